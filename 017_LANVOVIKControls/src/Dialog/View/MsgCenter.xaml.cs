@@ -1,0 +1,1581 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using COM.Model;
+using HSUCF.WPF.Controls;
+using LANVOVIK.Controls.Util;
+using System.Windows.Documents;
+using LANVOVIK.Control;
+using COM.T2ESB;
+using COM.Common;
+using HSUCF.Communication;
+using HSUCF.WPF.Control;
+using LANVOVIK.QuotationDataBase;
+using DB.BMQ;
+using COM.ZH;
+namespace LANVOVIK.Controls.Dialog.View
+{
+    /// <summary>
+    /// 消息中心界面逻辑
+    /// </summary>
+    public partial class MsgCenter : HsWindow
+    {
+
+        #region 私有变量   
+        /// <summary>
+        /// These collections are bound to the four grids and hold the rows on screen.
+        /// </summary>
+        private ObservableCollection<NewsList> _announceTitleList;//公告列表，界面数据
+        private ObservableCollection<NewsList> _notifyTitleList;//消息通知列表，界面数据
+        private ObservableCollection<NewsList> _newsTitleList;//新闻消息列表，界面数据
+        private ObservableCollection<NewsList> _mailTitleList;//站内信消息，界面数据
+        
+        /// <summary>
+        /// Parallel lists checked by the selection handlers. Only rows found here, and still
+        /// unread, are reported to the server.
+        /// </summary>
+        private List<NewsList> _announceList;  //公告列表
+        private List<NewsList> _notifyList;    //通知列表
+        private List<NewsList> _newsList;      //信息列表
+        private List<NewsList> _mailList;      //站内信消息
+
+        public RefreshDelegate Refresh; //回调函数
+
+        private string _noticeType;  //消息中心类型
+        private List<MsgInfo> msgNoticeList;    //条件查询消息列表，所有的查询都取条件查询中的该列表
+        private List<MsgInfo> mailList;    //条件查询消息列表，所有的查询都取条件查询中的该列表
+
+        private string _noticeCode;   //代码，跳转到目标代码中相应的消息
+
+        private bool _isMqFirstPopup;   //是否是mq初次弹出（当日首次弹出）
+
+        private string strHtml;
+        #endregion
+        private bool isLoad = false;
+        private bool _isLoaded;
+        #region 消息详情属性
+        /// <summary>
+        /// 总记录数
+        /// </summary>
+        private int totalCount;
+        /// <summary>
+        /// 页码
+        /// </summary>
+        private int pageNo;
+        /// <summary>
+        /// 每页行数
+        /// </summary>
+        private int pageSize;
+
+        #endregion
+
+        #region 构造函数
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="noticeType">弹出消息中心制定类型</param>
+        /// <param name="noticeCode">代码</param>
+        public MsgCenter(string noticeType = "", string noticeCode = "")
+        {           
+            // Grids are bound in the Loaded handler, not here. The collections below exist before
+            // any binding happens.
+            InitializeComponent();
+            //查询时间设置默认值，在方法OnMsgBoxCenter_Loaded中设置，因为要起Datepicker加载完毕之后设置            
+
+            _announceTitleList = new ObservableCollection<NewsList>();
+            _notifyTitleList = new ObservableCollection<NewsList>();
+            _newsTitleList = new ObservableCollection<NewsList>();
+            _mailTitleList = new ObservableCollection<NewsList>();
+            _announceList = new List<NewsList>();
+            _notifyList = new List<NewsList>();
+            _newsList = new List<NewsList>();
+            _mailList = new List<NewsList>();
+
+            // noticeType chooses the opening tab and the default row. The values "0" to "3" map to
+            // announcements, notices, news and mail.
+            _noticeType = noticeType;                                 
+            _isMqFirstPopup = false;                        
+            _noticeCode = noticeCode;
+
+        }
+        #endregion
+
+        #region    主界面程序事件
+        /// <summary>
+        /// 界面Load
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnMsgBoxCenter_Loaded(object sender, RoutedEventArgs e)
+        {
+            wbDetail.AfterBrowserCreated += WbDetail_AfterBrowserCreated;
+
+            // The default range is the last 7 days. Both values carry the current time of day, not
+            // midnight.
+            dtpStart.Value = DateTime.Now.AddDays(-7);
+            dtpEnd.Value = DateTime.Now;//默认查询起止时间
+            // The grids display these exact collection instances. Refresh code below uses Clear
+            // and Add on them so the bindings stay attached.
+            dgMail.ItemsSource = _mailTitleList;
+            dgMESSAGE.ItemsSource = _notifyTitleList;
+            dgNEWS.ItemsSource = _newsTitleList;
+            dgNOTICE.ItemsSource = _announceTitleList;
+            // Null, empty or "0" opens the announcement tab, "1" the notice tab and "2" the news
+            // tab. Any other value, including "3", opens the mail tab.
+            if (String.IsNullOrEmpty(_noticeType) || _noticeType.Equals("0"))
+                tabMain.SelectedIndex = 0;
+            else if (_noticeType.Equals("1"))
+                tabMain.SelectedIndex = 1;
+            else if (_noticeType.Equals("2"))
+                tabMain.SelectedIndex = 2;
+            else
+                tabMain.SelectedIndex = 3;
+            
+
+        }
+
+        private void WbDetail_AfterBrowserCreated(object sender, EventArgs e)
+        {
+            // The address handler is hooked only once the browser core exists. Address changes
+            // before that point are not routed to the default browser.
+            wbDetail.AddressChanged += wbDetail_AddressChanged;
+        }
+
+        /// <summary>
+        /// 公告标题栏行选择事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnDgNOTICE_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DataGrid dataGrid = sender as DataGrid;
+            if (dataGrid == null)
+                return;
+            dgNOTICE.ShowBusyIndicator();
+            NewsList list = dataGrid.SelectedItem as NewsList;
+            if (list == null)
+                return;
+
+            // Only rows held in _announceList and still flagged "0" are reported to the server.
+            // Rows already read skip the call and only navigate.
+            if (_announceList.Contains(list) && list.Read == "0")
+            {
+                var info = new NewsInfo();
+                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
+                info.MsgId = list.InfoNo;
+                // Message type codes per tab: "1" for announcements, "2" for notices, "3" for
+                // news, "4" for mail.
+                info.MsgType = "1";
+                info.MsgStatus = "1";
+                MiscAPI.UpdateMsgState(info, m =>
+                {
+                    // The unread-count cache entry is dropped before the result code is checked. A
+                    // rejected update still forces the count to be fetched again.
+                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
+                    var code = m.Attribute("code").Value;
+                    // Any code other than "error" counts as success.
+                    if (code != "error")
+                    {
+                        // The row is flagged read locally only after the server accepts the
+                        // update. A failed update leaves it at "0", so selecting it again retries
+                        // the call.
+                        list.Read = "1";
+                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
+                        if (t != null)
+                        {
+                            // Builds a DataTable.Select filter on the thread key. Single quotes
+                            // are doubled so a key such as a'b becomes 'a''b' and stays one
+                            // literal. A null InfoNo is matched as an empty string.
+                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
+                            if (Rows.Length > 0)
+                            {
+                                // Only the first row with this thread key is flagged. When the key
+                                // is not in the cached table, the status bar is left as it was.
+                                Rows[0]["THREAD_FLAG"] = "1";
+                                // The cache keeps this table, with the updated flag and a 5-second
+                                // expiry. The sorted copy made next is not written back to the
+                                // cache.
+                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
+                                using (DataView dv = new DataView(t))
+                                {
+                                    // ToTable copies the rows in view order, so t becomes a new
+                                    // table sorted by EVENT_TIME, newest first. The view is
+                                    // disposed once the copy exists.
+                                    dv.Sort = "EVENT_TIME desc";
+                                    t = dv.ToTable();
+                                }
+                                System.Data.DataTable tableNew = t;
+                                if (tableNew != null)
+                                {
+                                    // While an "IsSearchRead" cache entry exists, the status bar
+                                    // is not touched at all.
+                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                    {
+                                        // A sorted table with only one row leaves the status bar
+                                        // unchanged.
+                                        if (tableNew.DefaultView.Count > 1)
+                                        {
+                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                            if (tableTemp != null)
+                                            {
+                                                DataRow row = tableThreadKey.NewRow();
+                                                {
+                                                    // Values are written by index, so 0 to 4 must stay
+                                                    // in the same order as the Columns.Add calls above:
+                                                    // key, title, type, time, flag.
+                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                    // The flag is forced to "1" whatever the source row
+                                                    // holds.
+                                                    row[4] = "1";
+                                                }
+                                                tableThreadKey.Rows.Add(row);
+                                                // The bar first receives the chosen thread key. Its
+                                                // source is then replaced with the one-row table, so
+                                                // this order is kept.
+                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            System.Data.DataTable tableNew = t;
+                            if (tableNew != null)
+                            {
+                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                {
+                                    if (tableNew.DefaultView.Count > 1)
+                                    {
+                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                        if (tableTemp != null)
+                                        {
+                                            DataRow row = tableThreadKey.NewRow();
+                                            {
+                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                row[4] = "1";
+                                            }
+                                            tableThreadKey.Rows.Add(row);
+                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        // Stores null with the earliest possible expiry, after the status bar has
+                        // been updated.
+                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
+                    }
+                });
+            }
+
+            // The detail page is opened whether or not a mark-read request was sent. It is not
+            // tied to that request's callback. The host comes from the "ServerInfo:DetailUrl"
+            // cache entry, and InfoNo is appended as the "no" parameter.
+            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
+            wbDetail.Navigate(new Uri(url));
+
+        }
+        
+        private void CallbackDetail(IT2ESBMessage esbmsg, DataTable dataTable)
+        {
+            // Any nonzero error code ends the callback without further handling.
+            if (esbmsg.ErrorCode != "0")
+            {
+                return;
+            }
+            NewsInfo info = COM.ZH.CommonAPI.DataTableToModel<NewsInfo>(dataTable, 0);
+            if (string.IsNullOrEmpty(info.Title))
+                return;
+        }
+
+        /// <summary>
+        /// 消息标题栏行选择事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnDgMESSAGE_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            
+            DataGrid dataGrid = sender as DataGrid;
+            dgMESSAGE.ShowBusyIndicator();
+            if (dataGrid == null)
+                return;
+            NewsList list = dataGrid.SelectedItem as NewsList;
+            if (list == null)
+                return;
+            if (list != null)
+            {
+                if (string.IsNullOrEmpty(list.InfoNo))
+                {
+                    // A row without an InfoNo is replaced by the first notice row. The selected
+                    // row comes from _notifyTitleList, which is bound to this grid, so index 0
+                    // exists.
+                    list = _notifyTitleList[0];
+                }
+            }
+            if (_notifyList.Contains(list) && list.Read == "0")
+            {
+
+                var info = new NewsInfo();
+                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
+                info.MsgId = list.InfoNo;
+                info.MsgType = "2";
+                info.MsgStatus = "1";
+                MiscAPI.UpdateMsgState(info, m =>
+                {
+                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
+                    var code = m.Attribute("code").Value;
+                    if (code != "error")
+                    {
+                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
+                        if (t != null)
+                        {
+                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
+                            if (Rows.Length > 0)
+                            {
+                                Rows[0]["THREAD_FLAG"] = "1";
+                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
+                                using (DataView dv = new DataView(t))
+                                {
+                                    dv.Sort = "EVENT_TIME desc";
+                                    t = dv.ToTable();
+                                }
+                                System.Data.DataTable tableNew = t;
+                                if (tableNew != null)
+                                {
+                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                    {
+                                        if (tableNew.DefaultView.Count > 1)
+                                        {
+                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                            if (tableTemp != null)
+                                            {
+                                                DataRow row = tableThreadKey.NewRow();
+                                                {
+                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                    row[4] = "1";
+                                                }
+                                                tableThreadKey.Rows.Add(row);
+                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            System.Data.DataTable tableNew = t;
+                            if (tableNew != null)
+                            {
+                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                {
+                                    if (tableNew.DefaultView.Count > 1)
+                                    {
+                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                        if (tableTemp != null)
+                                        {
+                                            DataRow row = tableThreadKey.NewRow();
+                                            {
+                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                row[4] = "1";
+                                            }
+                                            tableThreadKey.Rows.Add(row);
+                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
+                    }
+                });
+            }
+            
+            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
+
+            wbDetail.Navigate(new Uri(url));
+        }
+
+        /// <summary>
+        /// 新闻消息列表选择事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnDgNEWS_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DataGrid dataGrid = sender as DataGrid;
+            dgNEWS.ShowBusyIndicator();
+            if (dataGrid == null)
+                return;
+            NewsList list = dataGrid.SelectedItem as NewsList;
+            if (list == null)
+                return;
+            if (_newsList.Contains(list) && list.Read == "0")
+            {
+                var info = new NewsInfo();
+                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
+                info.MsgId = list.InfoNo;
+                info.MsgType = "3";
+                info.MsgStatus = "1";
+                MiscAPI.UpdateMsgState(info, m =>
+                {
+                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
+                    var code = m.Attribute("code").Value;
+                    if (code != "error")
+                    {
+                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
+                        if (t != null)
+                        {
+                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
+                            if (Rows.Length > 0)
+                            {
+                                Rows[0]["THREAD_FLAG"] = "1";
+                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
+                                using (DataView dv = new DataView(t))
+                                {
+                                    dv.Sort = "EVENT_TIME desc";
+                                    t = dv.ToTable();
+                                }
+                                System.Data.DataTable tableNew = t;
+                                if (tableNew != null )
+                                {
+                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                    {
+                                        if (tableNew.DefaultView.Count > 1)
+                                        {
+                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                            if (tableTemp != null)
+                                            {
+                                                DataRow row = tableThreadKey.NewRow();
+                                                {
+                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                    row[4] = "1";
+                                                }
+                                                tableThreadKey.Rows.Add(row);
+                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            System.Data.DataTable tableNew = t;
+                            if (tableNew != null)
+                            {
+                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                {
+                                    if (tableNew.DefaultView.Count > 1)
+                                    {
+                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                        if (tableTemp != null)
+                                        {
+                                            DataRow row = tableThreadKey.NewRow();
+                                            {
+                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                row[4] = "1";
+                                            }
+                                            tableThreadKey.Rows.Add(row);
+                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
+                    }
+                });
+            }
+
+            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
+
+            wbDetail.Navigate(new Uri(url));
+        }
+
+
+
+        /// <summary>
+        /// 站内信消息列表选择事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnDgMail_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DataGrid dataGrid = sender as DataGrid;
+            dgMail.ShowBusyIndicator();
+            if (dataGrid == null)
+                return;
+            NewsList list = dataGrid.SelectedItem as NewsList;
+            if (list == null)
+                return;
+            if (_mailList.Contains(list) && list.Read == "0")
+            {
+                var info = new NewsInfo();
+                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
+                info.MsgId = list.InfoNo;
+                info.MsgType = "4";
+                // Mail marks its status with the current login mode rather than the fixed "1" used
+                // by the other tabs.
+                info.MsgStatus = DataConfig.Instance.LoginMode;
+                MiscAPI.UpdateMsgState(info, m =>
+                {
+                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
+                    var code = m.Attribute("code").Value;
+                    if (code != "error")
+                    {
+                        // Mail is also reported read through the CBG web API. The empty callback
+                        // means the result of that call is ignored.
+                        CommonAPI.CallCBGWebAPI("H105", (x, y) => { }, new KeyValue("message_id", list.InfoNo));//站内信进行已读标记
+
+                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
+                        if (t != null)
+                        {
+                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
+                            if (Rows.Length > 0)
+                            {
+                                Rows[0]["THREAD_FLAG"] = "1";
+                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
+                                using (DataView dv = new DataView(t))
+                                {
+                                    dv.Sort = "EVENT_TIME desc";
+                                    t = dv.ToTable();
+                                }
+                                System.Data.DataTable tableNew = t;
+                                if (tableNew != null)
+                                {
+                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                    {
+                                        if (tableNew.DefaultView.Count > 1)
+                                        {
+                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                            if (tableTemp != null)
+                                            {
+                                                DataRow row = tableThreadKey.NewRow();
+                                                {
+                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                    row[4] = "1";
+                                                }
+                                                tableThreadKey.Rows.Add(row);
+                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            System.Data.DataTable tableNew = t;
+                            if (tableNew != null)
+                            {
+                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
+                                {
+                                    if (tableNew.DefaultView.Count > 1)
+                                    {
+                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
+                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
+                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
+                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
+                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
+                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
+                                        if (tableTemp != null)
+                                        {
+                                            DataRow row = tableThreadKey.NewRow();
+                                            {
+                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
+                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
+                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
+                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
+                                                row[4] = "1";
+                                            }
+                                            tableThreadKey.Rows.Add(row);
+                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
+                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
+                    }
+                });
+            }
+
+            // Mail detail pages use type=MAIL. The other three tabs all request type=NOTICE.
+            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=MAIL";
+
+            wbDetail.Navigate(new Uri(url));
+        }
+
+        /// <summary>
+        /// 设置消息详情
+        /// </summary>
+        /// <param name="info"></param>
+        private void SetNewsInfo(NewsInfo info)
+        {
+            // A null Department or PublishTime shows only the label prefix.
+            txtTitle.Content = info.Title;
+            txtCreator.Content = "发布部门：" + info.Department;
+            txtTime.Content = "发布时间：" + info.PublishTime;
+            wbDetail.HtmlContent = info.Content;           
+        }
+
+        #endregion
+
+        #region 公共方法
+
+        /// <summary>
+        /// 设置消息公告列表默认选中项
+        /// </summary>
+        private void SetNoticeSelectedIndex()
+        {
+            // Selects the default announcement row for the requested type. With "0", the first
+            // announcement is selected when there is one. Types "1" to "3" are handled by the grid
+            // that owns them. Any other type, empty included, selects the first row of the first
+            // non-empty list, in the order announcements, notices, news, mail. When all lists are
+            // empty, the announcement selection is cleared.
+            switch (_noticeType)
+            {
+                case "0":
+                {
+                    // Resetting to -1 first means the next line always raises SelectionChanged,
+                    // even when row 0 was already selected. That reloads the detail page and
+                    // repeats the mark-read check. The same two-step pattern is used in every
+                    // branch and in the other Set*SelectedIndex methods.
+                    dgNOTICE.SelectedIndex = -1;                                      
+                    dgNOTICE.SelectedIndex = _announceTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "1":
+                    {
+                        dgMESSAGE.SelectedIndex = -1;
+                        dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "2":
+                    {
+                        dgNEWS.SelectedIndex = -1;
+                        dgNEWS.SelectedIndex = _newsTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "3":
+                {
+                    dgMail.SelectedIndex = -1;
+                    dgMail.SelectedIndex = _mailTitleList.Count > 0 ? 0 : -1;
+                }
+                    break;
+                default:
+                    {
+                        if (_announceTitleList.Count > 0)
+                        {
+                            dgNOTICE.SelectedIndex = -1;
+                            dgNOTICE.SelectedIndex = _announceTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_notifyTitleList.Count > 0)
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                            dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_newsTitleList.Count > 0)
+                        {
+                            dgNEWS.SelectedIndex = -1;
+                            dgNEWS.SelectedIndex = _newsTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_mailTitleList.Count > 0)
+                        {
+                            dgMail.SelectedIndex = -1;
+                            dgMail.SelectedIndex = _mailTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else
+                        {
+                            dgNOTICE.SelectedIndex = -1;
+                            dgNOTICE.SelectedIndex = _announceTitleList.Count > 0 ? 0 : -1;
+                        }
+                    }
+
+                    break;
+            }         
+           
+
+        }
+
+        /// <summary>
+        /// 设置消息广播列表默认选中项
+        /// </summary>
+        private void SetMsgSelectedIndex()
+        {
+            // Touches only the notice grid. With "0" its selection is cleared, and with "1" to "3"
+            // its first row is selected when there is one. For other types, the first row is
+            // selected only when the notice list is the first non-empty list or comes after empty
+            // announcements.
+            switch (_noticeType)
+            {
+                case "0":
+                    dgMESSAGE.SelectedIndex = -1;
+                    break;
+                case "1":
+                    {
+                        dgMESSAGE.SelectedIndex = -1;
+                        dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "2":
+                    {
+                        dgMESSAGE.SelectedIndex = -1;
+                        dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "3":
+                    {
+                        dgMESSAGE.SelectedIndex = -1;
+                        dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                default:
+                    {
+                        if (_announceTitleList.Count > 0)
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                        }
+                        else if (_notifyTitleList.Count > 0)
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                            dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_newsTitleList.Count > 0)
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                            dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_mailTitleList.Count > 0)
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                            dgMESSAGE.SelectedIndex = _notifyTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else
+                        {
+                            dgMESSAGE.SelectedIndex = -1;
+                        }
+                    }
+                    break;
+            }
+        }
+        /// <summary>
+        /// 设置站内信列表默认选中项
+        /// </summary>
+        private void SetMailSelectedIndex()
+        {
+            // Touches only the mail grid. Its first row is selected for "3", or for another type
+            // when every earlier list is empty and mail has rows. Every other case clears it.
+            switch (_noticeType)
+            {
+                case "0":
+                {
+                    dgMail.SelectedIndex = -1;
+                }
+                    break;
+                case "1":
+                    {
+                        dgMail.SelectedIndex = -1;
+                    }
+                    break;
+                case "2":
+                    {
+                        dgMail.SelectedIndex = -1;
+                    }
+                    break;
+                case "3":
+                    {
+                        dgMail.SelectedIndex = -1;
+                        dgMail.SelectedIndex = _mailTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                default:
+                    {
+                        if (_announceTitleList.Count > 0)
+                        {
+                            dgMail.SelectedIndex = -1;
+                        }
+                        else if (_notifyTitleList.Count > 0)
+                        {
+                            dgMail.SelectedIndex = -1;
+                        }
+                        else if (_newsTitleList.Count > 0)
+                        {
+                            dgMail.SelectedIndex = -1;
+                        }
+                        else if (_mailTitleList.Count > 0)
+                        {
+                            dgMail.SelectedIndex = -1;
+                            dgMail.SelectedIndex = _mailTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else
+                        {
+                            dgMail.SelectedIndex = -1;
+                        }
+                    }
+                    break;
+            }
+        }
+        /// <summary>
+        /// 设置消息新闻列表默认选中项
+        /// </summary>
+        private void SetNewsSelectedIndex()
+        {
+            // Touches only the news grid. Its first row is selected for "2", or for another type
+            // when announcements and notices are empty and news has rows.
+            switch (_noticeType)
+            {
+                case "0":
+                {
+                    dgNEWS.SelectedIndex = -1;
+                }
+                    break;
+                case "1":
+                {
+                    dgNEWS.SelectedIndex = -1;
+                }
+                    break;
+                case "2":
+                    {
+                        dgNEWS.SelectedIndex = -1;
+                        dgNEWS.SelectedIndex = _newsTitleList.Count > 0 ? 0 : -1;
+                    }
+                    break;
+                case "3":
+                {
+                    dgNEWS.SelectedIndex = -1;
+                }
+                    break;
+                default:
+                    {
+                        if (_announceTitleList.Count > 0)
+                        {
+                            dgNEWS.SelectedIndex = -1;
+                        }
+                        else if (_notifyTitleList.Count > 0)
+                        {
+                            dgNEWS.SelectedIndex = -1;
+                        }
+                        else if (_newsTitleList.Count > 0)
+                        {
+                            dgNEWS.SelectedIndex = -1;
+                            dgNEWS.SelectedIndex = _newsTitleList.Count > 0 ? 0 : -1;
+                        }
+                        else if (_mailTitleList.Count > 0)
+                        {
+                        }
+                        else
+                        {
+                            dgNEWS.SelectedIndex = -1;
+                        }
+                    }
+                    break;
+            }
+        }
+        /// <summary>
+        /// 选项卡选择事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnTabMain_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // SelectionChanged bubbles, so a row change in any DataGrid inside a tab also reaches
+            // this handler. Without this check, picking a row would rerun the tab logic below and
+            // clear the selection that was just made.
+            if (!ReferenceEquals(e.OriginalSource, tabMain))
+                return;
+            #region 消息广播
+            // Each branch clears its own grid selection, so coming back to a tab and picking the
+            // same row raises SelectionChanged again. The watermark is then reset for that tab's
+            // list.
+            if (this.tabMain.SelectedIndex == 1)
+            {
+                dgNOTICE.SelectedIndex = -1;
+                var wl = GridViewHelper.GetWelcomeControl(dgMESSAGE);
+                // Only two of the four grids have their visibility changed in each branch.
+                dgNOTICE.Visibility = Visibility.Hidden;
+                dgMESSAGE.Visibility = Visibility.Visible;
+                var pr = new PropertyRule(_notifyTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _notifyTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+            }
+            #endregion
+            #region 公告通知
+            if (this.tabMain.SelectedIndex == 0)
+            {
+                dgNOTICE.SelectedIndex = -1;
+                var wl = GridViewHelper.GetWelcomeControl(dgNOTICE);
+                dgNOTICE.Visibility = Visibility.Visible;
+                dgMESSAGE.Visibility = Visibility.Hidden;
+                var pr = new PropertyRule(_announceTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _announceTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+            }
+            #endregion
+            #region 新闻消息
+            if (this.tabMain.SelectedIndex == 2)
+            {
+                dgNEWS.SelectedIndex = -1;
+                var wl = GridViewHelper.GetWelcomeControl(dgNEWS);
+                dgNEWS.Visibility = Visibility.Visible;
+                dgNOTICE.Visibility = Visibility.Hidden;
+                var pr = new PropertyRule(_newsTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _newsTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+            }
+            #endregion
+            #region 站内信
+            if (this.tabMain.SelectedIndex == 3)
+            {
+                dgMail.SelectedIndex = -1;
+                var wl = GridViewHelper.GetWelcomeControl(dgMail);
+                dgMail.Visibility = Visibility.Visible;
+                dgNOTICE.Visibility = Visibility.Hidden;
+                var pr = new PropertyRule(_mailTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _mailTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+            }
+            #endregion
+        }
+
+        #endregion
+
+        #region 查询消息信息
+        /// <summary>
+        /// 消息信息第x页
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="e"></param>
+        private void MsgPagination_PageIndexChanged(DependencyObject o, PageIndexChangedEventArgs e)
+        {
+            // Only a real page move triggers a query. Equal old and new indexes are ignored.
+            int intOldValue = e.OldValue;
+            int intNewValue = e.NewValue;
+            if (intOldValue != intNewValue)
+            {
+                pageNo = msgPagination.CurrentPageIndex;
+
+                // The result is stored only in msgNoticeList, which GetNoticeCallback and
+                // GetNewsCallback read.
+                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+
+
+            }
+        }
+
+        /// <summary>
+        /// 邮件信息第x页
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="e"></param>
+        private void MailPagination_PageIndexChanged(DependencyObject o, PageIndexChangedEventArgs e)
+        {
+            int intOldValue = e.OldValue;
+            int intNewValue = e.NewValue;
+            if (intOldValue != intNewValue)
+            {
+                pageNo = mailPagination.CurrentPageIndex;
+                // This local shadows the totalCount field. It receives the value ConvertMailList
+                // hands back through ref, and only that value feeds mailPagination.TotalCount
+                // below.
+                int totalCount = 0;
+                List<MsgInfo> mailList = ConvertMailList(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+
+                // The grid collection is cleared before refilling. An empty result leaves the grid
+                // empty and the watermark visible.
+                _mailTitleList.Clear();
+                if (mailList != null && mailList.Count > 0)
+                {
+                    if (_mailList == null)
+                    {
+                        _mailList = new List<NewsList>();
+                    }
+                    else
+                    {
+                        _mailList.Clear();
+                    }
+
+                    foreach (MsgInfo pendingMsgInfo in mailList)
+                    {
+                        if (pendingMsgInfo != null)
+                        {
+                            // Each message yields two separate NewsList objects: one for the bound
+                            // grid collection, one for _mailList.
+                            _mailTitleList.Add(new NewsList
+                            {
+                                Read = pendingMsgInfo.Read == "21" ? "1" : "0",
+                                LetterTitle = pendingMsgInfo.Title,
+                                time = pendingMsgInfo.Time,
+                                InfoNo = pendingMsgInfo.Index
+                            });
+                            _mailList.Add(new NewsList
+                            {
+                                Read = pendingMsgInfo.Read == "21" ? "1" : "0",
+                                LetterTitle = pendingMsgInfo.Title,
+                                time = pendingMsgInfo.Time,
+                                InfoNo = pendingMsgInfo.Index
+                            });
+                        }
+                    }
+                }
+
+
+                this.mailPagination.TotalCount = totalCount;
+
+                // The welcome watermark is shown only while the list is empty. Visibility is set
+                // directly so it is right at once; Check then re-evaluates it through the
+                // LetterTitle rule.
+                var wl = GridViewHelper.GetWelcomeControl(dgMail);
+                var pr = new PropertyRule(_mailTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _mailTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+            }
+
+        }
+
+        /// <summary>
+        /// 转换查询结果中的消息列表
+        /// </summary>
+        /// <param name="startDate">起始日期</param>
+        /// <param name="endDate">结束日期</param>
+        /// <param name="noticeTitle">标题</param>
+        /// <param name="pagesize">页大小</param>
+        /// <param name="curpage">当前页码</param>
+        /// <param name="totalcount">总记录数</param>
+        private List<MsgInfo> ConvertNotice(string startDate, string endDate, string noticeTitle, int pagesize, int curpage, ref int totalcount)
+        {
+            List<MsgInfo> list = new List<MsgInfo>();
+            ObservableCollection<NewsList> titleList = new ObservableCollection<NewsList>();
+
+            string strStartDate = startDate;
+            string strEndDate = endDate;
+
+            MiscAPI.GetQueryNotices(strStartDate, strEndDate, noticeTitle, pagesize, curpage, false, (x, y) =>
+            {
+                if (y != null && y.Rows.Count > 0)
+                {
+                    // Every row carries the overall total, so it is read from the first row. The
+                    // callback writes the field; the ref parameter is copied from the field once
+                    // GetQueryNotices returns.
+                    totalCount = Convert.ToInt32(y.Rows[0]["TOTALCOUNT"]);
+
+                    foreach (DataRow dr in y.Rows)
+                    {
+                        MsgInfo msg = new MsgInfo();
+                        msg.Title = dr["MESSAGE_TITLE"].ToString();
+                        msg.Read = dr["READ_FLAG"].ToString();
+                        // Every row from this query is tagged "NOTICE". btnQuery_Click sorts rows
+                        // into tabs by this value.
+                        msg.MsgType = "NOTICE";
+                        msg.Index = dr["THREAD_KEY"].ToString();
+                        msg.Time = dr["EVENT_TIME"].ToString();
+                        list.Add(msg);
+                        NewsList nlist = new NewsList();
+                        nlist.Read = dr["READ_FLAG"].ToString();
+                        nlist.LetterTitle = dr["MESSAGE_TITLE"].ToString();
+                        nlist.time = dr["EVENT_TIME"].ToString();
+                        nlist.InfoNo = dr["THREAD_KEY"].ToString();
+                        titleList.Add(nlist);
+                       
+                    }
+
+                }
+
+                // Reapplies the default row selection once results have been handled.
+                SetNoticeSelectedIndex();
+
+            });
+
+            totalcount = totalCount;
+            return list;
+
+        }
+
+        /// <summary>
+        /// 转换邮件信息
+        /// </summary>
+        /// <param name="startDate"></param>
+        /// <param name="endDate"></param>
+        /// <param name="title"></param>
+        /// <param name="pagesize"></param>
+        /// <param name="curpage"></param>
+        /// <param name="totalcount"></param>
+        private List<MsgInfo> ConvertMailList(string startDate, string endDate, string title, int pagesize, int curpage, ref int totalcount)
+        {
+            List<MsgInfo> list = new List<MsgInfo>();
+            ObservableCollection<NewsList> titleList = new ObservableCollection<NewsList>();
+
+            string strStartDate = startDate;
+            string strEndDate = endDate;
+            string strTitle = title;
+
+            MiscAPI.QueryCBGMail(strStartDate, strEndDate, strTitle, pagesize, curpage, (x, y) =>
+            {
+                if (y != null && y.Rows.Count > 0)
+                {
+                    // The mail total comes from the ROWCOUNT column of the first row. An empty or
+                    // null result sets it to 0.
+                    totalCount = Convert.ToInt32(y.Rows[0]["ROWCOUNT"]);
+
+                    foreach (DataRow dr in y.Rows)
+                    {
+                        MsgInfo msg = new MsgInfo();
+                        msg.Title = dr["TITLE"].ToString();
+                        msg.Read = dr["READ_FLAG"].ToString();
+                        msg.MsgType = "MAIL";
+                        msg.Index = dr["MESSAGE_ID"].ToString();
+                        msg.Time = dr["CREATE_TIME"].ToString();
+                        list.Add(msg);
+                        NewsList nlist = new NewsList();
+                        nlist.Read = dr["READ_FLAG"].ToString();
+                        nlist.LetterTitle = dr["TITLE"].ToString();
+                        nlist.time = dr["CREATE_TIME"].ToString();
+                        nlist.InfoNo = dr["MESSAGE_ID"].ToString();
+                        titleList.Add(nlist);
+
+                    }
+                }
+                else
+                {
+                    totalCount = 0;
+                }
+
+                this.mailPagination.TotalCount = totalCount;
+                // Each mail result puts the pager back on page 1.
+                this.mailPagination.PageIndex = 1;
+
+                SetMailSelectedIndex();
+
+            });
+            totalcount = totalCount;
+            return list;
+        }
+        #endregion
+
+        #region 公告
+        /// <summary>
+        /// 公告信息第x页
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="e"></param>
+        private void NoticePagination_PageIndexChanged(DependencyObject o, PageIndexChangedEventArgs e)
+        {
+            int intOldValue = e.OldValue;
+            int intNewValue = e.NewValue;
+        }
+
+        /// <summary>
+        ///获取消息公告回调（公告列表）
+        /// </summary>
+        /// <param name="esbmsg"></param>
+        /// <param name="dataTable"></param>
+        private void GetNoticeCallback(IT2ESBMessage esbmsg, DataTable dataTable)
+        {
+            #region 返回错误
+            // On a nonzero error code, the server message is shown and the list is left unchanged.
+            if (esbmsg.ErrorCode != "0")
+            {
+                CommonHelper.MsgBox.ShowErrorMsg(esbmsg.ErrorMessage, null);                
+                return;
+            }
+            #endregion
+
+            // A missing or empty "totalcount" element counts as 1, so the pager still shows one
+            // page.
+            var tmpstr = esbmsg.OutElement("totalcount");
+            if (!String.IsNullOrEmpty(tmpstr))
+                totalCount = Convert.ToInt32(tmpstr);
+            else
+                totalCount = 1;
+
+            ObservableCollection<NewsList> titleList = new ObservableCollection<NewsList>();
+            // Rows come from msgNoticeList, the list stored by the most recent ConvertNotice call,
+            // not from dataTable.
+            foreach (MsgInfo msg in msgNoticeList)
+            {
+                NewsList list = new NewsList
+                {
+                    Read = msg.Read,
+                    LetterTitle = msg.Title,
+                    time = msg.Time,
+                    InfoNo = msg.Index
+                };
+                titleList.Add(list);
+            }
+
+            _announceTitleList = titleList;
+            _announceList = titleList.ToList();
+
+            // The pager is capped at 500 records. For example, a total of 1234 shows as 500 and a
+            // total of 37 shows as 37.
+            this.noticePagination.TotalCount = totalCount > 500 ? 500 : totalCount;
+            SetNoticeSelectedIndex();
+        }
+
+        /// <summary>
+        ///获取消息公告回调（新闻列表）
+        /// </summary>
+        /// <param name="esbmsg"></param>
+        /// <param name="dataTable"></param>
+        private void GetNewsCallback(IT2ESBMessage esbmsg, DataTable dataTable)
+        {
+            #region 返回错误
+            // On a nonzero error code, the server message is shown and the news list is left
+            // unchanged.
+            if (esbmsg.ErrorCode != "0")
+            {
+                CommonHelper.MsgBox.ShowErrorMsg(esbmsg.ErrorMessage, null);
+                return;
+            }
+            #endregion
+            
+            // A missing or empty "totalcount" element counts as 1.
+            var tmpstr = esbmsg.OutElement("totalcount");
+            if (!String.IsNullOrEmpty(tmpstr))
+                totalCount = Convert.ToInt32(tmpstr);
+            else
+                totalCount = 1;
+
+            ObservableCollection<NewsList> titleList = new ObservableCollection<NewsList>();
+            foreach (MsgInfo msg in msgNoticeList)
+            {
+                NewsList list = new NewsList
+                {
+                    Read = msg.Read,
+                    LetterTitle = msg.Title,
+                    time = msg.Time,
+                    InfoNo = msg.Index
+                };
+                titleList.Add(list);
+            }
+
+            _newsTitleList = titleList;
+            _newsList = titleList.ToList();
+
+            // Capped at 500 records, as for announcements.
+            this.newsPagination.TotalCount = totalCount > 500 ? 500 : totalCount;
+            SetNewsSelectedIndex();
+        }
+
+        /// <summary>
+        /// 新闻消息，页该变
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="e"></param>
+        private void NewsPagination_PageIndexChanged(DependencyObject o, PageIndexChangedEventArgs e)
+        {
+            int intOldValue = e.OldValue;
+            int intNewValue = e.NewValue;
+            if (intOldValue != intNewValue)
+            {
+                pageNo = newsPagination.CurrentPageIndex;
+                // This local shadows the totalCount field and alone feeds
+                // newsPagination.TotalCount below.
+                int totalCount = 0;
+                // News paging reuses the notice query with the current filter values.
+                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+                // Cleared before refilling, so an empty page leaves the grid empty and the
+                // watermark visible.
+                _newsTitleList.Clear();
+
+                if (msgNoticeList != null && msgNoticeList.Count > 0)
+                {
+                    if (_newsList == null)
+                    {
+                        _newsList = new List<NewsList>();
+                    }
+                    else
+                    {
+                        _newsList.Clear();
+                    }
+
+                    foreach (MsgInfo pendingMsgInfo in msgNoticeList)
+                    {
+                        if (pendingMsgInfo != null)
+                        {
+                            // One object goes to the bound grid collection and a separate one to
+                            // _newsList.
+                            _newsTitleList.Add(new NewsList
+                            {
+                                Read = pendingMsgInfo.Read,
+                                LetterTitle = pendingMsgInfo.Title,
+                                time = pendingMsgInfo.Time,
+                                InfoNo = pendingMsgInfo.Index
+                            });
+                            _newsList.Add(new NewsList
+                            {
+                                Read = pendingMsgInfo.Read,
+                                LetterTitle = pendingMsgInfo.Title,
+                                time = pendingMsgInfo.Time,
+                                InfoNo = pendingMsgInfo.Index
+                            });
+                        }
+                    }
+                }
+                this.newsPagination.TotalCount = totalCount;
+                var wl = GridViewHelper.GetWelcomeControl(dgNEWS);
+                var pr = new PropertyRule(_newsTitleList, "LetterTitle");
+                var wr = new WatermarkRule(wl) { Source = pr };
+                wl.Visibility = _newsTitleList.Count > 0 ? Visibility.Hidden : Visibility.Visible;
+                wr.Check();
+
+            }
+        }
+
+        #endregion
+
+        #region btn
+        /// <summary>
+        /// 清空按钮
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnClear_Click(object sender, RoutedEventArgs e)
+        {
+            txbTitle.Text = "";
+        }
+        /// <summary>
+        /// 查询按钮
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnQuery_Click(object sender, RoutedEventArgs e)
+        {
+
+
+            // Both dates are required before any range checks run, because the checks read
+            // .Value.Value.
+            if (dtpStart.Value == null)
+            {
+                CommonHelper.MsgBox.ShowWarnMsg("查询起始时间不能为空");
+                return;
+            }
+            if (dtpEnd.Value == null)
+            {
+                CommonHelper.MsgBox.ShowWarnMsg("查询结束时间不能为空");
+                return;
+            }
+            // DateDiff(start, end) is taken as days from start to end. A negative value means the
+            // end date comes before the start date.
+            if (DateTimeUtil.DateDiff(dtpStart.Value.Value, dtpEnd.Value.Value) < 0)
+            {
+                CommonHelper.MsgBox.ShowWarnMsg("查询截止时间必须大于等于开始时间，请选择日期");
+                return;
+            }
+            // Ranges longer than 90 days are rejected. For example, a start of day 1 and an end of
+            // day 92 gives 91 and is refused.
+            if (DateTimeUtil.DateDiff(dtpStart.Value.Value, dtpEnd.Value.Value) > 90)
+            {
+                CommonHelper.MsgBox.ShowWarnMsg("查询区间范围不能大于90天");
+                return;
+            }
+
+            // A new query starts from page number 0, while the notice pager itself is put back on
+            // index 1 below.
+            pageNo = 0;
+            int totalcount = 0;
+            // Only the yyyy-MM-dd part of each picker value is sent, so the time of day set in
+            // Loaded does not narrow the search.
+            msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalcount);
+            _announceTitleList.Clear();
+            _newsTitleList.Clear();
+
+            if (msgNoticeList != null && msgNoticeList.Count > 0)
+            {
+                foreach (MsgInfo msgInfo in msgNoticeList)
+                {
+                    if (msgInfo != null)
+                    {
+                        // Rows are routed by MsgType: "NOTICE" goes to the announcement tab,
+                        // "NEWS" to the news tab, and anything else is dropped.
+                        if (msgInfo.MsgType == "NOTICE")
+                        {
+                            _announceTitleList.Add(new NewsList
+                            {
+                                Read = msgInfo.Read,
+                                LetterTitle = msgInfo.Title,
+                                time = msgInfo.Time,
+                                InfoNo = msgInfo.Index
+                            });
+                            _announceList.Add(new NewsList
+                            {
+                                Read = msgInfo.Read,
+                                LetterTitle = msgInfo.Title,
+                                time = msgInfo.Time,
+                               InfoNo = msgInfo.Index
+                            });
+                        }
+                        else if (msgInfo.MsgType == "NEWS")
+                        {
+                            _newsTitleList.Add(new NewsList
+                            {
+                                Read = msgInfo.Read,
+                                LetterTitle = msgInfo.Title,
+                                time = msgInfo.Time,
+                                InfoNo = msgInfo.Index
+                            });
+                            _newsList.Add(new NewsList
+                            {
+                                Read = msgInfo.Read,
+                                LetterTitle = msgInfo.Title,
+                                time = msgInfo.Time,
+                                InfoNo = msgInfo.Index
+                            });
+                        }
+                    }                    
+                }
+
+               
+            }
+
+            if (noticePagination.CurrentPageIndex != 1)
+            {
+                noticePagination.PageIndex = 1;
+            }
+  
+            // The notice pager uses a fixed page size of 10.
+            noticePagination.PageSize = 10;
+            // Same 500-record cap as in the notice and news callbacks.
+            noticePagination.TotalCount = totalcount > 500 ? 500 : totalcount;
+
+
+        }
+        #endregion
+        /// <summary>
+        /// 调用默认浏览器
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void wbDetail_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+
+            // Addresses containing the portal host stay in the embedded browser. The test is a
+            // case-insensitive substring match, so the host anywhere in the URL, query string
+            // included, counts as the same site.
+            if (e.NewValue.ToString().ToLower().Contains("msgportal.example")) //判断是否和当前网址同域
+            {
+                return;
+            }
+            // Any other address is handed to the default browser, and the embedded view shows a
+            // loading placeholder instead of the outside page.
+            wbDetail.NavigateToString("<br/>加载中...");
+            UrlHelper.WebUrl(e.NewValue.ToString());
+            if (e.OldValue != null)
+            {
+                // Returns the embedded view to the page shown before the link was followed. When
+                // there was no earlier address (OldValue null), the placeholder stays.
+                wbDetail.Navigate(e.OldValue.ToString());
+            }
+        }
+        /// <summary>
+        /// 关闭窗口
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void msgBoxCenter_Closed(object sender, EventArgs e)
+        {
+            // Selection is cleared first. Its SelectionChanged finds no selected item and returns
+            // before any server call or navigation.
+            dgNOTICE.SelectedIndex = -1;
+            dgNOTICE.ItemsSource = null;
+            dgMESSAGE.ItemsSource = null;
+            dgNEWS.ItemsSource = null;
+            // The browser core is released here, so wbDetail must not be used after the window
+            // closes.
+            wbDetail.Dispose();  //销毁消息中心的浏览器内核信息
+
+        }
+    }
+}

@@ -1,0 +1,51 @@
+namespace LANVOVIK.Controls.Dialog.View
+{
+    public abstract class SpotSalePostion
+    {
+        /// <summary>
+        /// -1 marks "never set". Both values are static and shared by every window using this
+        /// class.
+        /// </summary>
+        private static double winLeft = -1;
+        private static double winTop = -1;
+        public static double WinLeft
+        {
+            get
+            {
+                // Unset reads as 0, the screen corner. A stored -1 also reads as 0.
+                if (winLeft == -1)
+                {
+                    return 0;
+                }
+                else
+                {
+                    return winLeft;
+                }
+            }
+            set
+            {
+                winLeft = value;
+            }
+        }
+
+        public static double WinTop
+        {
+            get
+            {
+                if (winTop == -1)
+                {
+
+                    return 0;
+                }
+                else
+                {
+                    return winTop;
+                }
+            }
+            set
+            {
+                winTop = value;
+            }
+        }
+    }
+}
