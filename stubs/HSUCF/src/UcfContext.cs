@@ -6,7 +6,7 @@ using HSUCF.Communication;
 
 namespace HSUCF.WPF.Core
 {
-    public static class UcfContext
+    public static partial class UcfContext
     {
         private static readonly object logLock = new object();
 
