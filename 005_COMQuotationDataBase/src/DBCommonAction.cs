@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using HSUCF.Cache;
+using LiteDB;
 using System.Diagnostics;
 using System.Collections;
 using System.Reflection;
@@ -150,11 +150,11 @@ namespace COM.QuotationDataBase
                     path = InitDBFileByBaseName(baseName);
                     using (var db = new LiteDatabase(path))
                     {
-                        using (var trans = db.BeginTrans())
+                        db.BeginTrans();
                         {
                             var col = db.GetCollection<T>(tableName);
                             col.Insert(list);
-                            trans.Commit();
+                            db.Commit();
                         }
 
                     }
@@ -163,11 +163,12 @@ namespace COM.QuotationDataBase
                 {
                     using (var db = new LiteDatabase(path))
                     {
-                        using (var trans = db.BeginTrans())
+                        db.BeginTrans();
                         {
                             if (db.CollectionExists(tableName))
                             {
-                                db.DropCollection(tableName);
+                                // A drop cannot run inside an open transaction: empty the table instead.
+                                db.GetCollection(tableName).DeleteAll();
                             }
 
                             // A null list returns here, after the drop and without calling Commit.
@@ -178,7 +179,7 @@ namespace COM.QuotationDataBase
 
                             var col = db.GetCollection<T>(tableName);
                             col.Insert(list);
-                            trans.Commit();
+                            db.Commit();
                         }
                     }
                 }
@@ -191,7 +192,7 @@ namespace COM.QuotationDataBase
         public void DeleteTable(string baseName, string tableName)
         {
 
-                // Only the drop is inside the try. Errors opening the file or committing reach the
+                // Only the drop is inside the try. Errors opening the file reach the
                 // caller.
                 if (string.IsNullOrEmpty(tableName)) return;
             string path = GetBasePath(baseName);
@@ -201,7 +202,6 @@ namespace COM.QuotationDataBase
             }
             using (var db = new LiteDatabase(path))
             {
-                using (var trans = db.BeginTrans())
                 {
                     try
                     {
@@ -217,8 +217,6 @@ namespace COM.QuotationDataBase
 
                         HSUCF.WPF.Core.UcfContext.LogError(ee.ToString());
                     }
-                    // Commit runs even when the drop failed and was logged.
-                    trans.Commit();
                 }
 
             }
@@ -235,7 +233,7 @@ namespace COM.QuotationDataBase
                 }
                 using (var db = new LiteDatabase(path))
                 {
-                    using (var trans = db.BeginTrans())
+                    db.BeginTrans();
                     {
                         var col = db.GetCollection<T>(tableName);
                         // The whole table is loaded only to get a runtime type for reflection. An
@@ -253,10 +251,10 @@ namespace COM.QuotationDataBase
                             // Equals compares boxed values, so V must be exactly the property's
                             // type. An int value never equals a long property, and nothing is
                             // deleted.
-                            col.Delete(x => propertyInfo.GetValue(x, null).Equals(value));
+                            DeleteWhere<T>(db, tableName, x => propertyInfo.GetValue(x, null).Equals(value));
                         }
 
-                        trans.Commit();
+                        db.Commit();
                     }
                 }
             }
@@ -291,7 +289,7 @@ namespace COM.QuotationDataBase
 
                         foreach (var item in listPValue)
                         {
-                            col.Delete(x => propertyInfo.GetValue(x, null).Equals(item));
+                            DeleteWhere<T>(db, tableName, x => propertyInfo.GetValue(x, null).Equals(item));
                         }
                     }
 
@@ -305,6 +303,41 @@ namespace COM.QuotationDataBase
 
         public void DeleteLastData<T>(string baseName, string tableName)
         {
+            try
+            {
+                if (string.IsNullOrEmpty(tableName)) return;
+                string path = GetBasePath(baseName);
+                if (string.IsNullOrEmpty(path))
+                {
+                    return;
+                }
+                using (var db = new LiteDatabase(path))
+                {
+                    // The record inserted last is the last one in insertion order.
+                    var last = db.GetCollection(tableName).FindAll().LastOrDefault();
+                    if (last != null)
+                    {
+                        db.GetCollection(tableName).Delete(last["_id"]);
+                    }
+                }
+            }
+            catch (Exception ee)
+            {
+                HSUCF.WPF.Core.UcfContext.LogError(ee.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Deletes the records whose stored object matches; the match runs on the objects read back,
+        /// so it may use reflection that a store query cannot express.
+        /// </summary>
+        static void DeleteWhere<T>(LiteDatabase db, string tableName, Func<T, bool> match)
+        {
+            var docs = db.GetCollection(tableName);
+            foreach (var doc in docs.FindAll().Where(d => match(db.Mapper.ToObject<T>(d))).ToList())
+            {
+                docs.Delete(doc["_id"]);
+            }
         }
 
         public void InsertDataToTable<T>(T tarObject, string basename, string tablename)
@@ -352,11 +385,11 @@ namespace COM.QuotationDataBase
 
                 using (var db = new LiteDatabase(path))
                 {
-                    using (var trans = db.BeginTrans())
+                    db.BeginTrans();
                     {
                         var col = db.GetCollection<T>(tablename);
                         col.Insert(list);
-                        trans.Commit();
+                        db.Commit();
                     }
 
                 }

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// Mono on Linux takes the program's Windows paths ("Config\sys\x.xml") as one file name. The files
+    /// the program ships lie in real folders, so each gets a link under its Windows name, both relative
+    /// to the working folder and after the program folder ("...\bin\" + @"\Config\...").
+    /// </summary>
+    internal static class WindowsPaths
+    {
+        [DllImport("libc", SetLastError = true)]
+        private static extern int symlink(string target, string linkPath);
+
+        private static bool linked;
+
+        public static void LinkShippedFiles()
+        {
+            if (linked || Path.DirectorySeparatorChar == '\\')
+                return;
+            linked = true;
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            string config = Path.Combine(baseDir, "Config");
+            if (!Directory.Exists(config))
+                return;
+            foreach (string file in Directory.GetFiles(config, "*", SearchOption.AllDirectories))
+            {
+                string windowsName = file.Substring(baseDir.Length).TrimStart('/').Replace('/', '\\');
+                symlink(file, Path.Combine(baseDir, windowsName));
+                symlink(file, Path.Combine(baseDir, "\\" + windowsName));
+            }
+        }
+    }
+}
