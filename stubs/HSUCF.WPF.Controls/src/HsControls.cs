@@ -10,6 +10,21 @@ namespace HSUCF.WPF.Controls
 {
     public class HsWindow : Window
     {
+        /// <summary>True while the window is shown by ShowDialog.</summary>
+        public bool IsModal { get; private set; }
+
+        public new bool? ShowDialog()
+        {
+            IsModal = true;
+            try
+            {
+                return base.ShowDialog();
+            }
+            finally
+            {
+                IsModal = false;
+            }
+        }
     }
 
     public class HsButton : Button
