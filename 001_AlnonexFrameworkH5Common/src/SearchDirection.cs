@@ -6,6 +6,14 @@ namespace Alnonex.Framework.H5Common
         /// Starts at 1, so default(SearchDirection) is 0, no named direction.
         /// </summary>
         ENUM_FORWARD = 1, //向前查找
-        ENUM_BACKWARD = 2 //向后查找
+        ENUM_BACKWARD = 2, //向后查找
+        /// <summary>
+        /// Ticks later than the newest one a snapshot already holds (H5ServiceCaller.SetLatestTick).
+        /// </summary>
+        Later = 3,
+        /// <summary>
+        /// The newest ticks, counted back from the last one.
+        /// </summary>
+        Backward = 4
     }
 }

@@ -16,7 +16,11 @@ namespace Alnonex.Framework.H5Common
         Suspend = 5,
         Break = 6,
         PosTrade = 7,
-        EndTrade = 8
+        EndTrade = 8,
+        /// <summary>
+        /// 交易中: the same state as Trade.
+        /// </summary>
+        交易中 = Trade
     }
 
     #endregion
