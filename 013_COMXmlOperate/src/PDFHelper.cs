@@ -21,47 +21,38 @@ namespace COM.XmlOperate
         /// <param name="fileName">导出后文件存放位置</param>
         /// <param name="isWaterMark">是否添加水印（未使用）</param>
         /// <returns></returns>
-        public static bool Export2PDF(object obj, string fileName, bool isWaterMark)
+        public static bool Export2PDF(object obj, string fileName, bool isWaterMark = true)
         {
             try
             {
-                fileName = "d:\\test.pdf";
                 HsDataGrid data = (HsDataGrid)obj;
                 if (data == null)
                 {
                     HsMessageBox.Show("没有要导出的数据");
                     return false;
                 }
-                // The table has 16 columns; SetWidths needs exactly 16 relative widths, scaled to
-                // the locked 820pt total. Cells fill rows left to right, and only complete 16-cell
-                // rows are written.
-                PdfPTable pdfTable = new PdfPTable(16);
+                // The copy is built before the document opens. A failed read still returns the
+                // rows read so far, and the export continues with them.
+                DataTable Ds = DataGridToTable(data);
+                // One table column per grid column, sharing the locked 820pt width equally.
+                PdfPTable pdfTable = new PdfPTable(Ds.Columns.Count);
                 pdfTable.TotalWidth = 820;
                 pdfTable.LockedWidth = true;
-                var relative = new float[] { 0, 33, 36, 130, 100, 100, 27, 50,
-                    36, 50, 50, 50, 25, 50, 25, 50
-                   
-                };
-
-                pdfTable.SetWidths(relative);
                 //创建字符集，解决导出pdf不能显示中文的问题
                 BaseFont TTFntBase = BaseFont.CreateFont(@"c:\windows\fonts\simkai.ttf", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
                 Font HeadFont = new iTextSharp.text.Font(TTFntBase, 12);
                 Font captionFont = new iTextSharp.text.Font(TTFntBase, 10);
                 Font normalFont = new iTextSharp.text.Font(TTFntBase, 8);
 
-                // The copy is built before the document opens. A failed read still returns the
-                // rows read so far, and the export continues with them.
-                DataTable Ds = DataGridToTable(data);
-                int count = data.Columns.Count;
+                int count = Ds.Columns.Count;
                 DataRow datas = null;
                 //此处导出为直接导出，不经过文件导出端，
                 //将datagrid的内容添加导出表格中
 
-                for (int k = 0; k < Ds.Rows.Count - 1; k++)
+                for (int k = 0; k < Ds.Rows.Count; k++)
                 {
                     datas = Ds.Rows[k];
-                    for (int i = 0; i < count - 1; i++)
+                    for (int i = 0; i < count; i++)
                     {
                         PdfPCell pdfCell = new PdfPCell(new Phrase(datas[i].ToString(), captionFont));
                         pdfCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -71,11 +62,12 @@ namespace COM.XmlOperate
 
                 // Rotated A4 is 842pt wide, wide enough for the 820pt table.
                 Document document = new Document(iTextSharp.text.PageSize.A4.Rotate());
+                string cacheFile = Path.GetTempFileName();
 
                 try
                 {
                     //导出文件的路径
-                    PdfWriter.GetInstance(document, new FileStream(@"C:\Windows\cache.pdf", FileMode.Create));//直接导出路径
+                    PdfWriter.GetInstance(document, new FileStream(cacheFile, FileMode.Create));//直接导出路径
                     //设置pdf的标题
                     document.AddAuthor("Sam Doe");
                     // Metadata must be set before Open; iText rejects it afterwards.
@@ -93,7 +85,8 @@ namespace COM.XmlOperate
 
                     // Close flushes and releases the temporary file so SetWatermark can read it.
                     document.Close();
-                    SetWatermark(@"C:\Windows\cache.pdf", fileName, "PELRIVIA", "", "", 123456);
+                    SetWatermark(cacheFile, fileName, "PELRIVIA", "", "", 123456);
+                    File.Delete(cacheFile);
 
                     // Opens the stamped file with its default shell handler.
                     System.Diagnostics.Process.Start(fileName);
@@ -101,13 +94,13 @@ namespace COM.XmlOperate
                 }
                 catch (DocumentException de)
                 {
-                    Console.WriteLine(de.Message);
-                    Console.ReadKey();
+                    HSUCF.WPF.Core.UcfContext.LogError(de.ToString());
+                    return false;
                 }
                 catch (IOException ioe)
                 {
-                    Console.WriteLine(ioe.Message);
-                    Console.ReadKey();
+                    HSUCF.WPF.Core.UcfContext.LogError(ioe.ToString());
+                    return false;
                 }
 
             }
@@ -158,7 +151,7 @@ namespace COM.XmlOperate
                     waterMarkContent = stamper.GetUnderContent(i);
                     waterMarkContent.SetGState(gs);
                     waterMarkContent.BeginText();
-                    waterMarkContent.SetColorFill(new iTextSharp.text.Color(30, 30, 30));//watermark color
+                    waterMarkContent.SetColorFill(new iTextSharp.text.BaseColor(30, 30, 30));//watermark color
                     waterMarkContent.SetFontAndSize(baseFont, 100);//watermark font size
                     // With 15 or more characters, each character is raised 20 less than the one
                     // before, starting at 500, giving a descending column.
@@ -232,14 +225,14 @@ namespace COM.XmlOperate
             System.Data.DataTable result = new System.Data.DataTable();
             try
             {
-                for (int i = 0; i < dg.Columns.Count - 1; i++)
+                for (int i = 0; i < dg.Columns.Count; i++)
                 {
                     result.Columns.Add(dg.Columns[i].Header.ToString());
                 }
-                for (int i = 0; i < 20; i++)
+                for (int i = 0; i < dg.Items.Count; i++)
                 {
                     DataRow dr = result.NewRow();
-                    for (int j = 0; j < dg.Columns.Count - 1; j++)
+                    for (int j = 0; j < dg.Columns.Count; j++)
                     {
                         // A cell that is not a TextBlock, or a row not yet realized, gives null
                         // here. The throw ends the copy, and the rows added before it are kept.

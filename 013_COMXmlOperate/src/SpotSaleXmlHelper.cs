@@ -234,13 +234,9 @@ namespace COM.XmlOperate
                         if (node.Attributes[strAccount].Value == GlobalData.UserId)
                         {
                             //先清空子节点
-                            for (int i = 0; i < node.ChildNodes.Count; i--, i++)
-                            {
-                                node.ChildNodes[i].ParentNode.RemoveChild(node.ChildNodes[i]);
-                            }
                             while (node.ChildNodes.Count > 0)
                             {
-                                node.ParentNode.RemoveChild(node.ChildNodes[0]);
+                                node.RemoveChild(node.ChildNodes[0]);
                             }
                             // Every usage in lstPreEntrust is written, including usages whose
                             // collection is empty.

@@ -310,9 +310,9 @@ namespace COM.XmlOperate
         {
             get
             {
-                // Returns true without reading the setting when XmlGlobal.OrdRansact.ContainsKey
-                // is false for this key. Most continuous settings fall back to true in this way.
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsRefreshEntrustInfo))
+                // Returns true when the "Hang" entry has no such setting. Most continuous settings
+                // fall back to true in this way.
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsRefreshEntrustInfo))
                 {
                     return true;
                 }
@@ -327,7 +327,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsRefreshEnableInfo))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsShowEntrustConfirmInfo))
                 {
                     return true;
                 }
@@ -342,7 +342,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsRefreshEnableInfo))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsRefreshEnableInfo))
                 {
                     return true;
                 }
@@ -357,7 +357,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsResetInputAfterEntrustOk))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsResetInputAfterEntrustOk))
                 {
                     return true;
                 }
@@ -372,7 +372,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsUseKeyboard))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsUseKeyboard))
                 {
                     return true;
                 }
@@ -387,7 +387,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsCheckUpDownPrice))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsCheckUpDownPrice))
                 {
                     return true;
                 }
@@ -402,7 +402,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsAdd2HqAfterEntrustOk))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsAdd2HqAfterEntrustOk))
                 {
                     // Unlike the other continuous settings, this one falls back to false.
                     return false;
@@ -418,7 +418,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsResetPrice))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsResetPrice))
                 {
                     return true;
                 }
@@ -433,7 +433,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsResetAmont))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsResetAmont))
                 {
                     return true;
                 }
@@ -448,7 +448,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsShowFiveQuoterPanel))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsShowFiveQuoterPanel))
                 {
                     return true;
                 }
@@ -463,7 +463,7 @@ namespace COM.XmlOperate
         {
             get
             {
-                if (!XmlGlobal.OrdRansact.ContainsKey(ContinuousKey_IsShowDealDetailPanel))
+                if (!XmlGlobal.OrdRansact[tradeMode].ContainsKey(ContinuousKey_IsShowDealDetailPanel))
                 {
                     return true;
                 }

@@ -275,6 +275,7 @@ namespace COM.XmlOperate
                     root.AppendChild(ele);
                 }
                 xml.Save(pathCrc);
+                rst = true;
             }
             catch (Exception exce)
             {
@@ -347,11 +348,7 @@ namespace COM.XmlOperate
                 doc.AppendChild(nodeUserSettings);
 
                 var content = DESCryptoService.Encode(doc.InnerXml, !LANVOVIKConfig.IsDevelopMode);
-                // InnerXml parses what Encode returns, so that output must be well-formed XML, and
-                // it is all the document holds when saved. The second argument is false in develop
-                // mode.
-                doc.InnerXml = content;
-                doc.Save("Config\\user\\TradePanelHeightSettings.xml");
+                File.WriteAllText("Config\\user\\TradePanelHeightSettings.xml", content);
                 rst = true;
             }
             catch (Exception exce)

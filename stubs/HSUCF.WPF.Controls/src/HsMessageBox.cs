@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace HSUCF.WPF.Controls
 {
-    public static class HsMessageBox
+    public static partial class HsMessageBox
     {
         public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button, MessageBoxImage image, MessageBoxResult defaultResult)
         {

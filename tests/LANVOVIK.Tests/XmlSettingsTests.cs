@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Input;
+using COM.Model;
+using COM.XmlOperate;
+using Xunit;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// The shipped settings files (015's Config, copied to the test output) read through 013's readers.
+    /// </summary>
+    [Collection("Settings files")]
+    public class XmlSettingsTests
+    {
+        public XmlSettingsTests()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        [Fact]
+        public void FunctionTableGivesEveryNamedIdAndItsKeys()
+        {
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+
+            Assert.Equal(330242, T2FuncPara.Login);
+            Assert.Equal(330228, T2FuncPara.QueryTodayOrder);
+            // The file spells this one SumbitTransferMall.
+            Assert.Equal(330245, T2FuncPara.SubmitTransfer);
+            int[] ids = typeof(T2FuncPara).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(f => f.FieldType == typeof(int)).Select(f => (int)f.GetValue(null)).ToArray();
+            Assert.Equal(46, ids.Length);
+            Assert.DoesNotContain(0, ids);
+            Assert.Equal(ids.Length, ids.Distinct().Count());
+
+            Assert.Equal(new[] { "user_id", "user_token" }, T2FuncPara.GetT2Para(T2FuncPara.HeartBeat));
+            Assert.Equal(9, T2FuncPara.GetT2Para(T2FuncPara.Login).Count);
+            Assert.Empty(T2FuncPara.GetT2Para(T2FuncPara.QueryHold));
+            Assert.Empty(T2FuncPara.GetT2Para(12345));
+        }
+
+        [Fact]
+        public void TradeDictionaryLooksUpByNameAndKey()
+        {
+            TradeKeyValues.LoadTradeKeyValuesFromXml("Config/sys/DataConfig/TradeDataDictionary.xml");
+
+            Assert.Equal("买入", TradeKeyValues.GetDictionValue("EntrustDirection", "1"));
+            Assert.Equal("卖出", TradeKeyValues.GetDictionValue("EntrustDirection", "2"));
+            Assert.Equal(string.Empty, TradeKeyValues.GetDictionValue("EntrustDirection", "3"));
+            Assert.Equal(string.Empty, TradeKeyValues.GetDictionValue("MarketType", "1"));
+        }
+
+        [Fact]
+        public void InitialXmlFillsSystemAndUserSettings()
+        {
+            XmlGlobal.InitialXml();
+
+            // SystemSettings.xml
+            Assert.True(GlobalData.CanNoName);
+            Assert.False(GlobalData.IsTradeGetOnePrice);
+            Assert.False(GlobalData.ShowZiXun);
+            Assert.Empty(XmlGlobal.StatusStockList);
+            // UserSettings.xml
+            Assert.Equal("15", XmlGlobal.OperateSystem["MarqueeTime"]);
+            Assert.False(XmlGlobal.NeverShowWelcome);
+            Assert.Equal(Key.F2, TradeSettings.ShortCutBuy);
+            Assert.Equal(Key.F4, TradeSettings.ShortCutCancel);
+            Assert.Equal(Key.F9, TradeSettings.ShortCutDeal);
+            Assert.True(TradeSettings.IsCheckPrice);
+            Assert.True(TradeSettings.SumbitEntrustInfo);
+            Assert.False(TradeSettings.IsUseKeyboard);
+            // DisplayMain.xml
+            Assert.Equal("请先选择商品", XmlGlobal.GB_MessageBoxDic["NoStock"]);
+        }
+
+        [Fact]
+        public void ContinuousSettingsReadTheHangEntryOrFallBack()
+        {
+            XmlGlobal.InitialXml();
+
+            // None is in the shipped file: each falls back.
+            Assert.True(TradeSettings.IsShowEntrustConfirmInfoOfContinuous);
+            Assert.True(TradeSettings.IsResetPriceAfterEntrustOkOfContinuous);
+            Assert.False(TradeSettings.IsAdd2HqAfterEntrustOkOfContinuous);
+
+            XmlGlobal.OrdRansact["Hang"][TradeSettings.ContinuousKey_IsShowEntrustConfirmInfo] = false;
+            XmlGlobal.OrdRansact["Hang"][TradeSettings.ContinuousKey_IsAdd2HqAfterEntrustOk] = true;
+            Assert.False(TradeSettings.IsShowEntrustConfirmInfoOfContinuous);
+            Assert.True(TradeSettings.IsAdd2HqAfterEntrustOkOfContinuous);
+            Assert.True(TradeSettings.IsRefreshEnableInfoOfContinuous);
+        }
+
+        [Fact]
+        public void DisplayTextsByPathAndKey()
+        {
+            XMLForTxtHelper.SaveMainTxt();
+
+            Assert.Equal("账号或密码错误", XMLForTxtHelper.GetMainContent("MainDisplay/LoginWnd/Display", "LoginFail"));
+            Assert.Equal(string.Empty, XMLForTxtHelper.GetMainContent("MainDisplay/LoginWnd/Display", "NoSuchText"));
+            var fiveBuy = XMLForTxtHelper.GetMainDictionary("MainDisplay/MarketUc/H5Connect/FiveBuy/Display");
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, fiveBuy.Keys);
+            Assert.Equal("买一", fiveBuy["1"]);
+        }
+    }
+}
