@@ -240,7 +240,7 @@ namespace COM.XmlOperate
                             }
                             while (node.ChildNodes.Count > 0)
                             {
-                                node.ParentNode.RemoveChild(node.ChildNodes[0]);
+                                node.RemoveChild(node.ChildNodes[0]);
                             }
                             // Every usage in lstPreEntrust is written, including usages whose
                             // collection is empty.

@@ -7,7 +7,8 @@ namespace LANVOVIK.Tests
     /// <summary>
     /// Mono on Linux takes the program's Windows paths ("Config\sys\x.xml") as one file name. The files
     /// the program ships lie in real folders, so each gets a link under its Windows name, both relative
-    /// to the working folder and after the program folder ("...\bin\" + @"\Config\...").
+    /// to the working folder and after the program folder, with or without its closing separator
+    /// (".../net48/" + @"\Config\..." or ".../net48" + @"\Config\...").
     /// </summary>
     internal static class WindowsPaths
     {
@@ -30,6 +31,7 @@ namespace LANVOVIK.Tests
                 string windowsName = file.Substring(baseDir.Length).TrimStart('/').Replace('/', '\\');
                 symlink(file, Path.Combine(baseDir, windowsName));
                 symlink(file, Path.Combine(baseDir, "\\" + windowsName));
+                symlink(file, baseDir.TrimEnd('/') + "\\" + windowsName);
             }
         }
     }
