@@ -49,7 +49,7 @@ namespace COM.T2
                     lstT2CMD.Add(model);
                 }
 
-                WinT2MessageViewModel.GetInstance().AddModel(model);
+                WinT2MessageViewModel.GetInstance(null).AddModel(model);
 
             }
         }

@@ -188,7 +188,7 @@ namespace COM.T2
                     List<string> lstKeys = new List<string>() { "market_id" };
                     List<object> lstValues = new List<object>() { "CTS" };
 
-                    TradeHelper.GetTradeInfoStr(functionId, "GetTradeTimeList", lstKeys, lstValues);
+                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "GetTradeTimeList", lstKeys, lstValues));
                     dt = UcfContext.T2.GetDataTable(esbmsg, lstKeys, lstValues);
 
                     if (dt == null || (dt != null && dt.Rows.Count == 0))
@@ -267,7 +267,7 @@ namespace COM.T2
         /// <param name="account">账号</param>
         /// <param name="pwd">密码</param>
         /// <returns></returns>
-        public static bool CheckLogin(string rootUserId, string account, string pwd, string phoneCode, string token, out string result)
+        public static bool CheckLogin(string rootUserId, string account, string pwd, string phoneCode, string token, ref string result)
         {
             var _isLogin = false;
             var functionId = T2FunctionID.Login;
@@ -320,7 +320,7 @@ namespace COM.T2
                     _logValues.Add(token); //手机验证票
        
 
-                    TradeHelper.GetTradeInfoStr(functionId, "Login", _lstKeys, _logValues);
+                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "Login", _lstKeys, _logValues));
                     dt = UcfContext.T2.GetDataTable(esbmsg, _lstKeys, _lstValues);
 
                     // A null or empty reply returns the configured no-data message.
@@ -401,7 +401,7 @@ namespace COM.T2
 
                     List<string> lstKeys = new List<string>() { "user_id" };
                     List<object> lstValues = new List<object>() { userid };
-                    TradeHelper.GetTradeInfoStr(functionId, "GetOperatorBillInfo", lstKeys, lstValues);
+                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "GetOperatorBillInfo", lstKeys, lstValues));
                     DataTable dt = UcfContext.T2.GetDataTable(esbmsg, lstKeys, lstValues);
 
                     if (dt != null && dt.Rows.Count > 0)
@@ -1300,7 +1300,7 @@ namespace COM.T2
         /// <param name="newPwd">新密码tbx.GetSecret();</param>
         /// <param name="pwdType">业务请固定传1 static</param>
         /// <returns></returns>
-        public static bool ChangeLoginPwd(string userId, string oldPwd, string newPwd, string pwdType, out string result)
+        public static bool ChangeLoginPwd(string userId, string oldPwd, string newPwd, string pwdType, ref string result)
         {
             bool _result = false;
             int functionId = 314310;
@@ -1359,7 +1359,7 @@ namespace COM.T2
         /// <param name="newPwd">新密码tbx.GetSecret();</param>
         /// <param name="pwdType">业务请固定传1 static</param>
         /// <returns></returns>
-        public static bool ChangePayPwd(string oldPwd, string newPwd, string pwdType, out string result)
+        public static bool ChangePayPwd(string oldPwd, string newPwd, string pwdType, ref string result)
         {
             bool _result = false;
 
@@ -1430,11 +1430,11 @@ namespace COM.T2
                     // values.
                     if (logValues != null)
                     {
-                        TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues);
+                        UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues));
                     }
                     else
                     {
-                        TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values);
+                        UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values));
                     }
 
                     // With no callback, nothing is sent. The call is still logged and the message
@@ -1488,11 +1488,11 @@ namespace COM.T2
                 esbmsg.SystemNo = (int) eT2Module.T2;
                 if (logValues != null)
                 {
-                    TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues);
+                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues));
                 }
                 else
                 {
-                    TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values);
+                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values));
                 }
                 // The caller-supplied timeout is passed through here, with 10000 as the default.
                 _dt = UcfContext.T2.GetDataTable(esbmsg, keys, values, null, timeout);
@@ -1676,11 +1676,11 @@ namespace COM.T2
                 perEmail,
                 regChkCode,
                 "mchtType02"};
-            TradeHelper.GetTradeInfoStr(
+            UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(
                 functionID,
                 "会员注册",
                 lstKeys,
-                lstValues);
+                lstValues));
             // The whole form travels as one JSON string under the single key "jsonObject".
             List<string> _lstkeys = new List<string>() { "jsonObject" };
 
@@ -2031,7 +2031,7 @@ namespace COM.T2
                 {
                     esbmsg = UcfContext.T2.GetT2Esbmsg(functionId);
                     esbmsg.SystemNo = (int) eT2Module.T2;
-                    TradeHelper.GetTradeInfoStr(functionId, "GetGoodsInfo", lstKeys, lstValues);
+                    UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(functionId, "GetGoodsInfo", lstKeys, lstValues));
                     UcfContext.T2.AsyncGetDataTable(esbmsg, Callback, lstKeys, lstValues);
                 }
                 catch (T2Exception ex)

@@ -30,8 +30,10 @@ namespace ExchangeServer
             RegisterT2();
         }
 
-        /// <summary>The seed file beside the program.</summary>
-        public static string DataFile => Path.Combine(Path.GetDirectoryName(typeof(Exchange).Assembly.Location), "ExchangeData.json");
+        /// <summary>The program's folder, which holds its seed file and the Function.xml of the trade client.</summary>
+        public static string Folder => AppDomain.CurrentDomain.BaseDirectory;
+
+        public static string DataFile => Path.Combine(Folder, "ExchangeData.json");
 
         /// <summary>The server's clock: market status and code expiry follow it.</summary>
         public Func<DateTime> Clock { get; set; } = () => DateTime.Now;

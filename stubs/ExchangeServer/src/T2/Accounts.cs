@@ -15,8 +15,11 @@ namespace ExchangeServer
         private readonly Dictionary<string, Tuple<string, DateTime>> codes = new Dictionary<string, Tuple<string, DateTime>>();
         private readonly Random random = new Random();
 
-        private void RegisterAccounts()
+        private void RegisterAccounts(Dictionary<string, int> configured)
         {
+            functions[configured["Login"]] = Login;
+            functions[configured["Exit"]] = Exit;
+            functions[configured["HeartBeat"]] = HeartBeat;
             functions[91010403] = SealPassword;
             functions[91010405] = PayFees;
             functions[91010402] = PhoneByAccount;
@@ -50,14 +53,14 @@ namespace ExchangeServer
             }
         }
 
-        /// <summary>Values in the configured order: root user, account, password, client IP, keep-alive, device, client type, SMS code, token.</summary>
+        /// <summary>A code, when given, is the SMS login code of the account or the check code issued for the token.</summary>
         private Table Login(T2Call call)
         {
-            User user = UserByAccount(call.At(1).Trim());
-            if (user == null || ExchangeData.Seal(call.At(2)) != user.SecretPwd)
+            User user = UserByAccount(call.Get("account").Trim());
+            if (user == null || ExchangeData.Seal(call.Get("login_pwd")) != user.SecretPwd)
                 return Success(false, "账号或密码错误");
-            string code = call.At(7);
-            if (code != string.Empty && !TakeCode("sendCodeS:" + user.Account, code) && !TakeCode("login:" + call.At(8), code))
+            string code = call.Get("check_code");
+            if (code != string.Empty && !TakeCode("sendCodeS:" + user.Account, code) && !TakeCode("login:" + call.Get("token"), code))
                 return Success(false, "验证码错误或已过期");
 
             Session session = new Session
@@ -65,7 +68,7 @@ namespace ExchangeServer
                 SessionId = Guid.NewGuid().ToString("N"),
                 Token = Guid.NewGuid().ToString("N"),
                 UserId = user.UserId,
-                Ip = call.At(3),
+                Ip = call.Get("client_ip"),
                 LastSeen = Clock(),
                 Link = call.Link
             };
@@ -79,18 +82,18 @@ namespace ExchangeServer
                     user.Name, user.Domain, user.NeedSms ? "Y" : "N", user.FirstLogin ? "Y" : "N", user.Status, Clock().ToString("yyyyMMdd"));
         }
 
-        /// <summary>Values in the configured order: account, client IP, client type, user id. Ends the session of this link.</summary>
+        /// <summary>Ends the user's session when it is this link's.</summary>
         private Table Exit(T2Call call)
         {
-            if (sessions.TryGetValue(call.At(3), out Session session) && session.Link == call.Link)
-                sessions.Remove(call.At(3));
+            if (sessions.TryGetValue(call.Get("user_id"), out Session session) && session.Link == call.Link)
+                sessions.Remove(call.Get("user_id"));
             return new Table("result").Add("1");
         }
 
-        /// <summary>Values in the configured order: user id, token. Fails for a token that a later login replaced, or a session left unrefreshed.</summary>
+        /// <summary>Fails for a token that a later login replaced, or a session left unrefreshed.</summary>
         private Table HeartBeat(T2Call call)
         {
-            LiveSession(call.At(0), call.At(1));
+            LiveSession(call.Get("user_id"), call.Get("user_token"));
             return new Table("result").Add("1");
         }
 

@@ -9,8 +9,12 @@ namespace ExchangeServer
 {
     public partial class Exchange
     {
-        private void RegisterBoards()
+        private void RegisterBoards(Dictionary<string, int> configured)
         {
+            functions[configured["GetNoticeInfoList"]] = NoticeList;
+            functions[configured["GetNoticeInfoByCode"]] = NoticeByCode;
+            functions[configured["GetMailInfoList"]] = MailList;
+            functions[configured["GetMailInfoById"]] = ReadMail;
             functions[306192] = Menus;
             functions[80011706] = SysBoards;
             functions[80011716] = SysBoardGoods;
@@ -156,31 +160,29 @@ namespace ExchangeServer
             return After(startDate) && Before(endDate);
         }
 
-        /// <summary>Values in the configured order: start date, end date, reader, type ("", "0": all), title part, page size, page, "1" for ticker notices only.</summary>
+        /// <summary>Notices of a type ("" or "0": all), newest first; horse_lamp "1" keeps the ticker notices only. Read marks are the reader's (root_user_id).</summary>
         private Table NoticeList(T2Call call)
         {
-            int.TryParse(call.At(3), out int type);
+            int type = call.GetInt("notice_type", 0);
             IEnumerable<Notice> notices = data.Notices
-                .Where(n => InRange(n.GmtCreate, call.At(0), call.At(1)) && (type == 0 || int.TryParse(n.NoticeType, out int t) && t == type)
-                    && n.NoticeTitle.Contains(call.At(4)) && (call.At(7) != "1" || n.HorseLamp == "1"))
+                .Where(n => InRange(n.GmtCreate, call.Get("start_date"), call.Get("end_date")) && (type == 0 || int.TryParse(n.NoticeType, out int t) && t == type)
+                    && n.NoticeTitle.Contains(call.Get("notice_title")) && (call.Get("horse_lamp") != "1" || n.HorseLamp == "1"))
                 .OrderByDescending(n => n.Id);
-            int.TryParse(call.At(5), out int size);
-            int.TryParse(call.At(6), out int page);
             Table table = NoticeTable();
-            foreach (Notice notice in Page(notices, size, page))
-                AddNotice(table, notice, call.At(2));
+            foreach (Notice notice in Page(notices, call.GetInt("page_size", 0), call.GetInt("current_page", 1)))
+                AddNotice(table, notice, call.Get("root_user_id"));
             return table;
         }
 
-        /// <summary>Values in the configured order: reader, notice code. Reading marks the notice read for the reader.</summary>
+        /// <summary>Reading a notice marks it read for the reader.</summary>
         private Table NoticeByCode(T2Call call)
         {
             Table table = NoticeTable();
-            Notice notice = data.Notices.FirstOrDefault(n => n.NoticeCode == call.At(1));
+            Notice notice = data.Notices.FirstOrDefault(n => n.NoticeCode == call.Get("notice_code"));
             if (notice != null)
             {
-                notice.ReadBy.Add(call.At(0));
-                AddNotice(table, notice, call.At(0));
+                notice.ReadBy.Add(call.Get("root_user_id"));
+                AddNotice(table, notice, call.Get("root_user_id"));
             }
             return table;
         }
@@ -206,10 +208,10 @@ namespace ExchangeServer
             return new Table("total_item", "items").Add(mails.Count, items);
         }
 
-        /// <summary>Values in the configured order: mail id first. Marks the mail read.</summary>
+        /// <summary>Marks the mail read.</summary>
         private Table ReadMail(T2Call call)
         {
-            Mail mail = data.Mail.FirstOrDefault(m => m.Id.ToString() == call.At(0));
+            Mail mail = data.Mail.FirstOrDefault(m => m.Id.ToString() == call.Get("id"));
             if (mail != null)
                 mail.Read = true;
             return new Table("result").Add(mail != null ? "true" : "false");

@@ -16,8 +16,10 @@ namespace ExchangeServer
 
         private readonly Dictionary<string, int> lastStatus = new Dictionary<string, int>();
 
-        private void RegisterMarkets()
+        private void RegisterMarkets(Dictionary<string, int> configured)
         {
+            functions[configured["GetMarketInfo"]] = MarketInfo;
+            functions[configured["QueryGoodInfo"]] = GoodsInfo;
             functions[306719] = MarketStatus;
             functions[91030020] = TradeTimes;
             functions[300579] = DictValue;
@@ -57,11 +59,11 @@ namespace ExchangeServer
             return new Table("market_id", "market_status").Add(call.Get("market_id"), StatusAt(MarketById(call.Get("market_id")), Clock()));
         }
 
-        /// <summary>Values in the configured order (none read): every market with its status and the date.</summary>
+        /// <summary>The market (every market for an empty market_id) with its status, and the date.</summary>
         private Table MarketInfo(T2Call call)
         {
             Table table = new Table("market_id", "market_name", "market_status", "sys_date");
-            foreach (Market market in data.Markets)
+            foreach (Market market in data.Markets.Where(m => call.Get("market_id") == string.Empty || m.MarketId == call.Get("market_id")))
                 table.Add(market.MarketId, market.MarketName, StatusAt(market, Clock()), Clock().ToString("yyyyMMdd"));
             return table;
         }
@@ -136,10 +138,9 @@ namespace ExchangeServer
                 .Add(g.GoodsCode, g.GoodsName, g.MarketId, g.Status, g.Price, g.PriceStep, g.UpLimit, g.DownLimit, g.MinAmount, g.AmountStep, held);
         }
 
-        /// <summary>Values in the configured order: user id, goods code.</summary>
         private Table GoodsInfo(T2Call call)
         {
-            Goods goods = GoodsByCode(call.At(1));
+            Goods goods = GoodsByCode(call.Get("goods_code"));
             return new Table("goods_code", "goods_name", "goods_type", "goods_status").Add(goods.GoodsCode, goods.GoodsName, goods.GoodsType, goods.Status);
         }
 

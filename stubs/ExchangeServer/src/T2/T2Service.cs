@@ -6,7 +6,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml;
+using COM.XmlOperate;
 using Newtonsoft.Json.Linq;
 
 namespace ExchangeServer
@@ -44,7 +47,7 @@ namespace ExchangeServer
         }
     }
 
-    /// <summary>One T2 request: its values by key, or by position for the functions whose keys the program configures.</summary>
+    /// <summary>One T2 request: its values by key.</summary>
     internal class T2Call
     {
         private readonly List<string> keys;
@@ -65,8 +68,6 @@ namespace ExchangeServer
             return index < 0 || index >= values.Count ? string.Empty : values[index] ?? string.Empty;
         }
 
-        public string At(int position) => position < values.Count ? values[position] ?? string.Empty : string.Empty;
-
         public int GetInt(string key, int fallback) => int.TryParse(Get(key), out int n) ? n : fallback;
     }
 
@@ -75,11 +76,24 @@ namespace ExchangeServer
         private readonly Dictionary<int, Func<T2Call, Table>> functions = new Dictionary<int, Func<T2Call, Table>>();
         private readonly List<Connection> t2Links = new List<Connection>();
 
+        /// <summary>The functions by id: the numbers the program writes, and the ids its Function.xml gives by name.</summary>
         private void RegisterT2()
         {
-            RegisterAccounts();
-            RegisterBoards();
-            RegisterMarkets();
+            Dictionary<string, int> configured = ConfiguredFunctions();
+            RegisterAccounts(configured);
+            RegisterBoards(configured);
+            RegisterMarkets(configured);
+        }
+
+        /// <summary>The function ids by name from the program's Function.xml (copied beside the server), read as the program reads it.</summary>
+        private static Dictionary<string, int> ConfiguredFunctions()
+        {
+            string path = Path.Combine(Folder, "Config", "sys", "DataConfig", "Function.xml");
+            XmlDocument doc = DESCryptoService.GetDocument(path) ?? throw new InvalidOperationException("cannot read " + path);
+            Dictionary<string, int> ids = new Dictionary<string, int>();
+            foreach (XmlElement function in doc.DocumentElement.GetElementsByTagName("FunctionID"))
+                ids[function.GetAttribute("Name")] = int.Parse(function.GetAttribute("Value"), CultureInfo.InvariantCulture);
+            return ids;
         }
 
         private JObject HandleT2Frame(Connection link, JObject frame)
