@@ -53,7 +53,7 @@ namespace ExchangeServer
             try
             {
                 exchange.t2 = new Listener(t2Port, exchange.HandleT2Frame, exchange.T2LinkChanged);
-                exchange.h5 = new Listener(h5Port, exchange.HandleH5Frame);
+                exchange.h5 = new Listener(h5Port, exchange.HandleH5Frame, exchange.H5LinkChanged);
             }
             catch
             {
@@ -75,7 +75,7 @@ namespace ExchangeServer
         {
             try
             {
-                JToken result = HandleH5((string)frame["method"], frame["params"] as JObject ?? new JObject());
+                JToken result = HandleH5(link, (string)frame["method"], frame["params"] as JObject ?? new JObject());
                 return new JObject { ["error_no"] = 0, ["error_info"] = string.Empty, ["data"] = result };
             }
             catch (Refusal refusal)

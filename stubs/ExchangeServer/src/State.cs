@@ -12,7 +12,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace ExchangeServer
 {
-    public class ExchangeData
+    public partial class ExchangeData
     {
         public int SessionMinutes { get; set; } = 30;
         public int CodeMinutes { get; set; } = 5;
@@ -90,7 +90,7 @@ namespace ExchangeServer
         public string End { get; set; }
     }
 
-    public class Goods
+    public partial class Goods
     {
         public string GoodsCode { get; set; }
         public string GoodsName { get; set; }
