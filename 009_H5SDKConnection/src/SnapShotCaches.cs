@@ -197,7 +197,7 @@ namespace H5SDK.Connection
                     {
                         // Discontinuous markets keep only the basic prices. The weighted average
                         // shows the settlement price, and every volume, ratio and count is zeroed.
-                        stock.LastPx = spotdata.last;
+                        // The tick direction is decided below, before LastPx is overwritten.
                         stock.OpenPrice = spotdata.open;
                         stock.HighPrice = spotdata.high;
                         stock.LowPrice = spotdata.low;
@@ -221,6 +221,7 @@ namespace H5SDK.Connection
                         {
                             stock.ChangeCor = -1;
                         }
+                        stock.LastPx = spotdata.last;
                         stock.CirculationValue = 0;
                         stock.CirculationShares = 0;
                         stock.TotalShares = 0;
@@ -434,7 +435,7 @@ namespace H5SDK.Connection
                 GetDicCountinuMarket();
                 if (disContmarks != null && disContmarks.Contains(stock.HqTypeCode.Split('.').First()))
                 {
-                    stock.LastPx = spotdata.last;
+                    // The tick direction is decided below, before LastPx is overwritten.
                     stock.OpenPrice = spotdata.open;
                     stock.HighPrice = spotdata.high;
                     stock.LowPrice = spotdata.low;
@@ -458,6 +459,7 @@ namespace H5SDK.Connection
                     {
                         stock.ChangeCor = -1;
                     }
+                    stock.LastPx = spotdata.last;
                     stock.CirculationValue = 0;
                     stock.CirculationShares = 0;
                     stock.TotalShares = 0;

@@ -10,7 +10,7 @@ namespace COM.Model
     /// <summary>
     /// A system or optional (user) board.
     /// </summary>
-    public class BoardXMLIn
+    public partial class BoardXMLIn
     {
     }
 

@@ -1,11 +1,9 @@
 namespace COM.Model
 {
     /// <summary>
-    /// A goods of the quote lists.
+    /// A goods of the quote lists: its quote (Stock) and its CCER details (CCERStock.Details.cs).
     /// </summary>
-    public class CCERStock
+    public partial class CCERStock : Stock
     {
-        public string ProdCode { get; set; }
-        public string HqTypeCode { get; set; }
     }
 }

@@ -23,10 +23,16 @@ namespace LANVOVIK.Tests
                 return;
             linked = true;
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            string config = Path.Combine(baseDir, "Config");
-            if (!Directory.Exists(config))
-                return;
-            foreach (string file in Directory.GetFiles(config, "*", SearchOption.AllDirectories))
+            foreach (string folder in new[] { "Config", "HSUCF" })
+            {
+                if (Directory.Exists(Path.Combine(baseDir, folder)))
+                    LinkFiles(baseDir, Path.Combine(baseDir, folder));
+            }
+        }
+
+        private static void LinkFiles(string baseDir, string folder)
+        {
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
             {
                 string windowsName = file.Substring(baseDir.Length).TrimStart('/').Replace('/', '\\');
                 symlink(file, Path.Combine(baseDir, windowsName));
