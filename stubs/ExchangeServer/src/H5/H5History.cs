@@ -264,7 +264,7 @@ namespace ExchangeServer
             return reply;
         }
 
-        /// <summary>The minutes of a day (yyyyMMdd, 0 today): today up to the current minute.</summary>
+        /// <summary>The minutes of a day (yyyyMMdd, 0 today): today up to the current minute, which a deal may have begun.</summary>
         private JToken Trend(Goods goods, long date)
         {
             Market market = MarketById(goods.MarketId);
@@ -276,7 +276,7 @@ namespace ExchangeServer
             Dictionary<int, Bar> byMinute = MinuteBars(goods, market, day).ToDictionary(b => (int)(b.Time % 10000));
             long price = day >= FirstDealDay(goods) ? PreClose(goods, day) : 0;
             long volume = 0, balance = 0;
-            foreach (int label in MinuteLabels(market).Where(l => day < now.Date || l <= Hhmm(now)))
+            foreach (int label in MinuteLabels(market).Where(l => day < now.Date || l <= Hhmm(now.AddSeconds(59.999))))
             {
                 byMinute.TryGetValue(label, out Bar bar);
                 price = bar?.Close ?? price;
