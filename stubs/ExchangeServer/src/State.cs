@@ -12,7 +12,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace ExchangeServer
 {
-    public class ExchangeData
+    public partial class ExchangeData
     {
         public int SessionMinutes { get; set; } = 30;
         public int CodeMinutes { get; set; } = 5;
@@ -46,7 +46,7 @@ namespace ExchangeServer
         }
     }
 
-    public class User
+    public partial class User
     {
         public string UserId { get; set; }
         public string RootUserId { get; set; }

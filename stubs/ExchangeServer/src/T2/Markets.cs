@@ -128,14 +128,18 @@ namespace ExchangeServer
             return new Table("goods_code", "goods_status").Add(goods.GoodsCode, goods.Status);
         }
 
-        /// <summary>Trading data of a goods for a user: prices and steps in hundredths, and what the user holds.</summary>
+        /// <summary>The user's trade accounts for a goods (one row each), with the goods' trading data: prices and steps in hundredths, and what the user holds.</summary>
         private Table GoodsAccount(T2Call call)
         {
             Goods g = GoodsByCode(call.Get("goods_code"));
             User user = UserById(call.Get("trade_user_id")) ?? throw new Refusal("用户不存在");
             user.Holdings.TryGetValue(g.GoodsCode, out long held);
-            return new Table("goods_code", "goods_name", "market_id", "goods_status", "last_price", "price_step", "up_price", "down_price", "min_amount", "amount_step", "enable_amount")
-                .Add(g.GoodsCode, g.GoodsName, g.MarketId, g.Status, g.Price, g.PriceStep, g.UpLimit, g.DownLimit, g.MinAmount, g.AmountStep, held);
+            Table table = new Table("goods_code", "goods_name", "market_id", "goods_status", "last_price", "price_step", "up_price", "down_price", "min_amount", "amount_step", "enable_amount",
+                "user_id", "user_code", "trade_account", "account_property", "settlement_account", "account_status");
+            foreach (TradeAccount a in user.TradeAccounts.Where(a => Fits(a, g)))
+                table.Add(g.GoodsCode, g.GoodsName, g.MarketId, g.Status, g.Price, g.PriceStep, g.UpLimit, g.DownLimit, g.MinAmount, g.AmountStep, held,
+                    user.UserId, a.UserCode, a.Account, a.Property, a.SettlementAccount, a.Status);
+            return table;
         }
 
         private Table GoodsInfo(T2Call call)

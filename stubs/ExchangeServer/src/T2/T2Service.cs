@@ -83,6 +83,7 @@ namespace ExchangeServer
             RegisterAccounts(configured);
             RegisterBoards(configured);
             RegisterMarkets(configured);
+            RegisterTrade(configured);
         }
 
         /// <summary>The function ids by name from the program's Function.xml (copied beside the server), read as the program reads it.</summary>
