@@ -16,12 +16,18 @@ namespace COM.TradeCore
         private int maxSellAmount;
         private COM.Model.UserCommand quickAmountCmd = null;
         /// <summary>
+        /// Sets Amount to MaxAmount divided by the parameter (1 all, 2 half, ...); 0 changes nothing.
         /// The parameter's text must be a whole number: Convert.ToInt32 throws FormatException
         /// otherwise, and a null parameter throws on ToString.
         /// </summary>
-        private void QuickAmount(object obj)
+        protected virtual void QuickAmount(object obj)
         {
             int num = Convert.ToInt32(obj.ToString());
+            if (num == 0)
+            {
+                return;
+            }
+            this.Amount = this.MaxAmount / num;
         }
 
         /// <summary>

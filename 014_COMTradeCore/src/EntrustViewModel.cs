@@ -2,7 +2,6 @@ using HSUCF.WPF.Core;
 using COM.Model;
 using System.Windows;
 using HSUCF.WPF.Controls;
-using COM.XmlOperate.Model;
 
 namespace COM.TradeCore
 {

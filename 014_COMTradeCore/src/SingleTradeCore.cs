@@ -2,7 +2,6 @@ namespace COM.TradeCore
 {
     using LANVOVIK.SpotSale.CtrlContent;
     using COM.Model;
-    using COM.XmlOperate.Model;
     using System.Threading.Tasks;
     using System.Windows;
 
