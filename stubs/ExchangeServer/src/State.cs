@@ -46,7 +46,7 @@ namespace ExchangeServer
         }
     }
 
-    public class User
+    public partial class User
     {
         public string UserId { get; set; }
         public string RootUserId { get; set; }
@@ -90,7 +90,7 @@ namespace ExchangeServer
         public string End { get; set; }
     }
 
-    public partial class Goods
+    public class Goods
     {
         public string GoodsCode { get; set; }
         public string GoodsName { get; set; }

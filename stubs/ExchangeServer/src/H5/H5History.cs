@@ -82,8 +82,8 @@ namespace ExchangeServer
         /// <summary>The first day with a deal of the goods, or today when there is none.</summary>
         private DateTime FirstDealDay(Goods goods)
         {
-            Deal first = data.Deals.FirstOrDefault(d => d.GoodsCode == goods.GoodsCode);
-            return first == null || first.Time.Date > Clock().Date ? Clock().Date : first.Time.Date;
+            Deal first = data.Deals.Where(d => d.GoodsCode == goods.GoodsCode).OrderBy(d => d.Date).FirstOrDefault();
+            return first == null || DealTime(first).Date > Clock().Date ? Clock().Date : DealTime(first).Date;
         }
 
         /// <summary>The built closes: the seed price on the last trade day before the first deal, and back from it to the listing.</summary>
@@ -100,7 +100,7 @@ namespace ExchangeServer
             }
             Dictionary<DateTime, (long, long)> closes = new Dictionary<DateTime, (long, long)>();
             long step = Math.Max(1, goods.PriceStep);
-            long close = goods.SeedPrice;
+            long close = goods.Price;
             for (int k = days.Count - 1; k >= 0; k--)
             {
                 double change = (Draw(goods, days[k], 1).NextDouble() - 0.5) * 0.04;
@@ -118,7 +118,7 @@ namespace ExchangeServer
             List<int> labels = MinuteLabels(market);
             if (date >= FirstDealDay(goods))
             {
-                return DealsOn(goods, date).GroupBy(d => MinuteOf(labels, d.Time))
+                return DealsOn(goods, date).GroupBy(d => MinuteOf(labels, DealTime(d)))
                     .Select(m => new Bar
                     {
                         Time = Stamp(date, m.Key),
@@ -297,16 +297,16 @@ namespace ExchangeServer
         /// <summary>The day's deals after the time after (HHMMSSmmm, 0 all), the newest count (0 all), oldest first.</summary>
         private JToken Ticks(Goods goods, int after, int count)
         {
-            List<Deal> deals = DealsOn(goods, Clock()).Where(d => int.Parse(d.Time.ToString("HHmmssfff")) > after).ToList();
+            List<Deal> deals = DealsOn(goods, Clock()).Where(d => int.Parse(d.Time) * 1000 > after).ToList();
             if (count > 0 && deals.Count > count)
                 deals = deals.Skip(deals.Count - count).ToList();
             return new JArray(deals.Select(d => new JObject
             {
-                ["businessTime"] = int.Parse(d.Time.ToString("HHmmssfff")),
+                ["businessTime"] = int.Parse(d.Time) * 1000,
                 ["hqPx"] = Yuan(d.Price),
                 ["businessAmount"] = d.Amount,
                 ["businessCount"] = 1,
-                ["businessDirection"] = d.Direction
+                ["businessDirection"] = Direction(d)
             }));
         }
     }

@@ -1,9 +1,9 @@
 // Stand-in for the exchange's quote (H5) server (outside code): login, markets and their boards
 // (a market is a finance group, its system boards holding its goods are its boards "MIC.PLATE"),
 // goods lists, the block file, and the snapshot of a goods computed from the goods, the deals of
-// the state and the open listed orders. The trade side reports each deal with Trade, and calls
-// QuoteChanged after any change to the listed orders of a goods; once it keeps orders it implements
-// ListedOrders. Snapshot prices are in price units (hundredths / 100).
+// the trade side's Quote (its deals and open orders). Each change of a goods' book (BookChanged)
+// pushes its snapshot to the links subscribed to it. Snapshot prices are in price units
+// (hundredths / 100).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,22 +15,8 @@ namespace ExchangeServer
 {
     public partial class Exchange
     {
-        /// <summary>
-        /// The open listed orders of a goods, best first, as (price in hundredths, amount) per price;
-        /// kept is set once the trade side keeps orders. Without it the levels come from the seed.
-        /// </summary>
-        partial void ListedOrders(Goods goods, List<(long Price, long Amount)> bids, List<(long Price, long Amount)> offers, ref bool kept);
-
-        /// <summary>Records a deal the trade side made (price in hundredths; direction 0 a buyer took it, 1 a seller) and pushes the quote.</summary>
-        public void Trade(string goodsCode, long price, long amount, int direction)
-        {
-            lock (sync)
-                data.Deals.Add(new Deal { GoodsCode = GoodsByCode(goodsCode).GoodsCode, Price = price, Amount = amount, Direction = direction, Time = Clock() });
-            QuoteChanged(goodsCode);
-        }
-
         /// <summary>Pushes the goods' snapshot to the H5 links subscribed to it.</summary>
-        public void QuoteChanged(string goodsCode)
+        private void QuoteChanged(string goodsCode)
         {
             JObject frame;
             List<Connection> targets;
@@ -47,6 +33,11 @@ namespace ExchangeServer
         {
             if (!data.H5Apps.Any(a => a.AppKey == (string)parameters["app_key"] && a.AppSecret == (string)parameters["app_secret"]))
                 throw new Refusal("appkey或appsecret错误");
+            if (h5Links.Count == 0)
+            {
+                BookChanged -= QuoteChanged;
+                BookChanged += QuoteChanged;
+            }
             h5Links.Add(link);
             return new JObject { ["server_name"] = data.H5ServerName, ["markets"] = new JArray(data.Markets.Select(m => m.MarketId)) };
         }
@@ -121,17 +112,24 @@ namespace ExchangeServer
             return goods;
         }
 
-        /// <summary>The close before today: the last deal of an earlier day, else the seed price.</summary>
+        /// <summary>The close before the day: the last deal of an earlier day, else the seed's price.</summary>
         private long PreClose(Goods goods, DateTime day)
         {
-            Deal last = data.Deals.LastOrDefault(d => d.GoodsCode == goods.GoodsCode && d.Time.Date < day.Date);
-            return last?.Price ?? goods.SeedPrice;
+            string date = day.ToString("yyyyMMdd");
+            Deal last = data.Deals.Where(d => d.GoodsCode == goods.GoodsCode && string.CompareOrdinal(d.Date, date) < 0).OrderBy(d => d.DealNo).LastOrDefault();
+            return last?.Price ?? goods.Price;
         }
 
         private List<Deal> DealsOn(Goods goods, DateTime day)
         {
-            return data.Deals.Where(d => d.GoodsCode == goods.GoodsCode && d.Time.Date == day.Date).ToList();
+            string date = day.ToString("yyyyMMdd");
+            return data.Deals.Where(d => d.GoodsCode == goods.GoodsCode && d.Date == date).OrderBy(d => d.DealNo).ToList();
         }
+
+        private static DateTime DealTime(Deal deal) => DateTime.ParseExact(deal.Date + deal.Time.PadLeft(6, '0'), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>0 when the buyer took the deal (its order came last), 1 when the seller did.</summary>
+        private static int Direction(Deal deal) => deal.BuyEntrustNo > deal.SellEntrustNo ? 0 : 1;
 
         private static decimal Yuan(long fen) => fen / 100m;
 
@@ -139,23 +137,15 @@ namespace ExchangeServer
         {
             DateTime now = Clock();
             Market market = MarketById(goods.MarketId);
-            List<Deal> deals = DealsOn(goods, now);
+            GoodsQuote quote = Quote(goods.GoodsCode);
+            List<Deal> deals = quote.Deals;
             long preClose = PreClose(goods, now);
-            long last = deals.Count > 0 ? deals[deals.Count - 1].Price : preClose;
-            long high = deals.Count > 0 ? deals.Max(d => d.Price) : 0;
-            long low = deals.Count > 0 ? deals.Min(d => d.Price) : 0;
-            long vol = deals.Sum(d => d.Amount);
-            decimal turnover = deals.Sum(d => Yuan(d.Price) * d.Amount);
+            long last = quote.LastPrice;
+            long vol = quote.Volume;
+            decimal turnover = Yuan(quote.Turnover);
             int status = StatusAt(market, now);
-
-            List<(long Price, long Amount)> bids = new List<(long Price, long Amount)>();
-            List<(long Price, long Amount)> offers = new List<(long Price, long Amount)>();
-            bool kept = false;
-            ListedOrders(goods, bids, offers, ref kept);
-            if (!kept && goods.Status == "1")
-                SeedLevels(goods, last, now, bids, offers);
-            long tolBuy = bids.Sum(b => b.Amount);
-            long tolSell = offers.Sum(o => o.Amount);
+            long tolBuy = quote.Bids.Sum(b => b.Amount);
+            long tolSell = quote.Asks.Sum(o => o.Amount);
 
             // Minutes traded so far today, and the average volume a minute of the five days before.
             int mins = market.TradeDays.Contains((int)now.DayOfWeek) ? MinuteLabels(market).Count(t => t <= Hhmm(now)) : 0;
@@ -166,9 +156,9 @@ namespace ExchangeServer
             {
                 ["ProdCode"] = goods.GoodsCode,
                 ["last"] = Yuan(last),
-                ["open"] = deals.Count > 0 ? Yuan(deals[0].Price) : 0m,
-                ["high"] = Yuan(high),
-                ["low"] = Yuan(low),
+                ["open"] = Yuan(quote.Open),
+                ["high"] = Yuan(quote.High),
+                ["low"] = Yuan(quote.Low),
                 ["preClose"] = Yuan(preClose),
                 ["close"] = deals.Count > 0 && status == StatusClosed && Hhmm(now) >= MinuteLabels(market).LastOrDefault() ? Yuan(last) : 0m,
                 ["wavg"] = vol > 0 ? Math.Round(turnover / vol, 2) : 0m,
@@ -179,14 +169,14 @@ namespace ExchangeServer
                 ["chg"] = Yuan(last - preClose),
                 // Percentages scaled by 100, as the client reads them.
                 ["chgPct"] = preClose == 0 ? 0m : Math.Round((last - preClose) * 10000m / preClose, 0),
-                ["amplitude"] = preClose == 0 || deals.Count == 0 ? 0m : Math.Round((high - low) * 10000m / preClose, 0),
+                ["amplitude"] = preClose == 0 || deals.Count == 0 ? 0m : Math.Round((quote.High - quote.Low) * 10000m / preClose, 0),
                 ["orderPct"] = tolBuy + tolSell == 0 ? 0m : Math.Round((tolBuy - tolSell) * 10000m / (tolBuy + tolSell), 0),
                 ["orderDiff"] = tolBuy - tolSell,
                 ["vol"] = vol,
-                ["outvol"] = deals.Where(d => d.Direction == 0).Sum(d => d.Amount),
-                ["invol"] = deals.Where(d => d.Direction == 1).Sum(d => d.Amount),
+                ["outvol"] = deals.Where(d => Direction(d) == 0).Sum(d => d.Amount),
+                ["invol"] = deals.Where(d => Direction(d) == 1).Sum(d => d.Amount),
                 ["turnover"] = turnover,
-                ["lastVol"] = deals.Count > 0 ? deals[deals.Count - 1].Amount : 0,
+                ["lastVol"] = quote.LastAmount,
                 ["tolBuyAmount"] = tolBuy,
                 ["tolSellAmount"] = tolSell,
                 ["volRatio"] = perMinute == 0 || mins == 0 ? 0m : Math.Round(vol / (decimal)mins / perMinute, 2),
@@ -194,27 +184,10 @@ namespace ExchangeServer
                 ["mins"] = mins,
                 ["tradeStatus"] = goods.Status != "1" ? 5 : status == StatusTrading ? 3 : status == StatusBreak ? 6 : status == StatusReady ? 1 : 8,
                 ["dataTimeStamp"] = int.Parse(now.ToString("HHmmssfff")),
-                ["bidInfos"] = new JArray(bids.Take(5).Select(b => new JObject { ["Price"] = Yuan(b.Price), ["Amount"] = b.Amount })),
-                ["offerInfos"] = new JArray(offers.Take(5).Select(o => new JObject { ["Price"] = Yuan(o.Price), ["Amount"] = o.Amount }))
+                ["bidInfos"] = new JArray(quote.Bids.Select(b => new JObject { ["Price"] = Yuan(b.Price), ["Amount"] = b.Amount })),
+                ["offerInfos"] = new JArray(quote.Asks.Select(o => new JObject { ["Price"] = Yuan(o.Price), ["Amount"] = o.Amount }))
             };
             return spot;
-        }
-
-        /// <summary>
-        /// Five levels each side of the last price, one price step apart within the limits; the amounts
-        /// are whole minimum lots drawn from the goods and the day, so they stay the same all day.
-        /// </summary>
-        private static void SeedLevels(Goods goods, long last, DateTime day, List<(long, long)> bids, List<(long, long)> offers)
-        {
-            Random draw = Draw(goods, day.Date, 3);
-            long step = Math.Max(1, goods.PriceStep);
-            for (int i = 1; i <= 5; i++)
-            {
-                if (last - i * step >= goods.DownLimit)
-                    bids.Add((last - i * step, goods.MinAmount * draw.Next(1, 10)));
-                if (last + i * step <= goods.UpLimit)
-                    offers.Add((last + i * step, goods.MinAmount * draw.Next(1, 10)));
-            }
         }
 
         /// <summary>The block file: one root block per system board of the market, its goods as members.</summary>
