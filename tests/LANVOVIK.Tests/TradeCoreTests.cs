@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows;
 using COM.Model;
 using COM.TradeCore;
 using COM.TradeCore.DatagridCore;
@@ -11,9 +13,10 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 014's entry form, checks and batch selection. SingleTradeCore's send overloads and MsgHelper hold
-    /// WPF's MessageBoxResult/Application in their bodies, which Mono cannot load (no PresentationFramework):
-    /// the confirm/send/result task cannot run here, so its steps are tested apart.
+    /// 014's entry form, checks, order pipeline and batch selection. Under Mono the WPF types come from the
+    /// test-only shim (tests/WpfShim), whose message box answers with MessageBox.Result. The result box is
+    /// shown from the worker through Dispatcher.Invoke, which Mono's WindowsBase does not implement: the
+    /// pipeline runs with the result box off.
     /// </summary>
     [Collection("Settings files")]
     public class TradeCoreTests
@@ -23,6 +26,8 @@ namespace LANVOVIK.Tests
         {
             public readonly List<string> Checked = new List<string>();
             public readonly List<string> Focused = new List<string>();
+            public readonly List<Thread> SentOn = new List<Thread>();
+            public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
 
             public Form()
             {
@@ -57,6 +62,20 @@ namespace LANVOVIK.Tests
             {
                 Checked.Add("Account");
                 return base.CheckTradeAccount(ref result);
+            }
+
+            public override bool SendEntrust(out string result)
+            {
+                SentOn.Add(Thread.CurrentThread);
+                result = string.Empty;
+                return true;
+            }
+
+            public override void SetBusy(bool isBusy)
+            {
+                base.SetBusy(isBusy);
+                if (!isBusy)
+                    Done.Set();
             }
         }
 
@@ -135,6 +154,42 @@ namespace LANVOVIK.Tests
 
             hang[TradeSettings.KeyIsClearAmount] = false;
             Assert.False(form.IsClearData());
+        }
+
+        [Fact]
+        public void SubmitAsksToConfirmThenSendsOnceOnAWorkerAndClearsTheForm()
+        {
+            XmlGlobal.InitialXml();
+            Dictionary<string, bool> hang = XmlGlobal.OrdRansact["Hang"];
+            hang[TradeSettings.KeySumbitEntrustInfo] = true;
+            hang[TradeSettings.KeyDisplayResult] = false;
+            hang[TradeSettings.KeyIsClear] = true;
+            hang[TradeSettings.KeyIsClearAmount] = false;
+            if (Application.Current == null)
+                new Application();
+            var answer = typeof(MessageBox).GetProperty("Result");
+            Form form = ValidForm();
+
+            try
+            {
+                answer.SetValue(null, MessageBoxResult.No);
+                form.SubmitTradeCmd.Execute(null);
+                Assert.Empty(form.SentOn);
+
+                // The confirmation's default button (Yes).
+                answer.SetValue(null, null);
+                form.SubmitTradeCmd.Execute(null);
+                Assert.True(form.Done.Wait(5000));
+            }
+            finally
+            {
+                answer.SetValue(null, null);
+            }
+            Assert.Single(form.SentOn);
+            Assert.NotSame(Thread.CurrentThread, form.SentOn[0]);
+            Assert.Equal(0m, form.Price);
+            Assert.Equal(100, form.Amount);
+            Assert.False(LoadingHelper.IsBusy);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -40,6 +42,37 @@ namespace LANVOVIK.Tests
             Assert.Equal(9, T2FuncPara.GetT2Para(T2FuncPara.Login).Count);
             Assert.Empty(T2FuncPara.GetT2Para(T2FuncPara.QueryHold));
             Assert.Empty(T2FuncPara.GetT2Para(12345));
+        }
+
+        [Fact]
+        public void RowReadersTakeTheReplyColumnsOfTheLayoutAndFallBackOnMissingOrBadValues()
+        {
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+            // The holdings grid as 002's holdings query reads it (ColumnLayout.xml).
+            Dictionary<string, string> names = FormatterHelper.GetT2OutParaDic(T2FuncPara.QueryHold, "dgvSpotSaleHold",
+                new[] { "ProdCode", "CurAmount", "CanUseAmount", "FreezeAmount", "Index", "NoSuchColumn" });
+            Assert.Equal("goods_code", names["ProdCode"]);
+            Assert.Equal("current_amount", names["CurAmount"]);
+            Assert.Equal(string.Empty, names["Index"]);
+            Assert.Equal(string.Empty, names["NoSuchColumn"]);
+
+            // A reply without frozen_amount, with a bad current_amount.
+            DataTable dt = new DataTable();
+            dt.Columns.Add("goods_code");
+            dt.Columns.Add("current_amount");
+            dt.Columns.Add("enable_amount");
+            DataRow row = dt.Rows.Add("CCER0001", "12a", "300");
+
+            Assert.Equal("CCER0001", FormatterHelper.GetColStringValue(dt, row, names["ProdCode"]));
+            Assert.Equal(string.Empty, FormatterHelper.GetColStringValue(dt, row, names["Index"]));
+            Assert.Equal(300m, FormatterHelper.GetColDecimalValue(dt, row, names["CanUseAmount"]));
+            Assert.Equal(0m, FormatterHelper.GetColDecimalValue(dt, row, names["CurAmount"]));
+            Assert.Equal(0m, FormatterHelper.GetColDecimalValue(dt, row, names["FreezeAmount"]));
+            Assert.Equal(300, FormatterHelper.GetColIntValue(dt, row, "enable_amount"));
+            Assert.Equal(1, FormatterHelper.GetColIntValue(dt, row, "current_amount"));
+            Assert.Equal(0, FormatterHelper.GetColIntValue(dt, row, "frozen_amount", 1, false));
+            Assert.Equal(5L, FormatterHelper.GetColLongValue(dt, row, "frozen_amount", 5));
+            Assert.Equal(0L, FormatterHelper.GetColLongValue(dt, row, "current_amount", 1, false));
         }
 
         [Fact]

@@ -1,0 +1,15 @@
+// Test-only stand-in for WPF under Mono, never shipped: the base types of the elements a tested path loads.
+// Mono's own WindowsBase gives DependencyObject.
+namespace System.Windows.Media
+{
+    public abstract class Visual : DependencyObject
+    {
+    }
+}
+
+namespace System.Windows
+{
+    public class UIElement : Media.Visual
+    {
+    }
+}
