@@ -57,10 +57,24 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void GetMarketListFillsTheCachesFromTheServersGoodsAndBoards()
+        {
+            Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+
+            Assert.True(SnapShotCaches.Instance.GetMarketInitFlag());
+            MarketInfo cts = Assert.Single(SnapShotCaches.Instance.AllmarketList);
+            Assert.Equal("CTS", cts.FinanceMic);
+            Assert.Contains("CTS.SB01", SnapShotCaches.Instance.AllsnapshotList.Keys);
+            Assert.Contains(SnapShotCaches.Instance.AllmarketStockList["CTS"], s => s.ProdCode == "CCER0001");
+            Assert.Contains(GlobalData.T2StockInfoList, s => s.ProdCode == "CCER0001");
+            Assert.Equal(cts.FinanceName, SnapShotCaches.Instance.GetMarketName("CTS"));
+        }
+
+        [Fact]
         public void CopyOfADiscontinuousMarketGivesAnUpAndADownTick()
         {
             // The listing market among the discontinuous ones (menu 11113), as the shipped SystemMenu.xml
-            // gives it; its reader builds MenuInfo, whose Visibility is WPF, so it cannot run on Mono.
+            // gives it; set here so that the test does not rest on SdkConnection having read the menus.
             XmlGlobal.marketBelongList = new List<MarketBelong> { new MarketBelong { Name = "非连续交易", MenuID = 11113, MarketCode = "CTS" } };
             CCERStock stock = new CCERStock { ProdCode = "CCER0001", HqTypeCode = "CTS.SB01" };
             int marketNo = XmlGlobal.H5_Mic["CTS"];

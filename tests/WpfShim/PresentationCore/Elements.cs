@@ -13,3 +13,13 @@ namespace System.Windows
     {
     }
 }
+
+namespace System.Windows
+{
+    public enum Visibility
+    {
+        Visible,
+        Hidden,
+        Collapsed
+    }
+}
