@@ -25,7 +25,7 @@ namespace COM.T2
     /// Static wrappers around T2 bus calls. Each method builds key and value lists, sends them, and
     /// maps the reply rows into GlobalData or return values.
     /// </summary>
-    public class T2Operate
+    public static class T2Operate
     {
         #region 登录T2
 
@@ -1765,7 +1765,7 @@ namespace COM.T2
             }
         }
 
-        public static int DateTime2Int(DateTime time)
+        public static int DateTime2Int(this DateTime time)
         {
             int n = 0;
             // The yyyyMMdd format always yields eight digits, so the result equals year * 10000 +

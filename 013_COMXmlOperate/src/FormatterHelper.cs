@@ -18,7 +18,7 @@ namespace COM.XmlOperate
     /// Shared static cell styles: InitHorAliStyle must succeed before text columns are built, or
     /// their CellStyle is null.
     /// </summary>
-    public class FormatterHelper
+    public static class FormatterHelper
     {
         private static Style rightCell = null;
         private static Style leftCell = null;
@@ -31,7 +31,7 @@ namespace COM.XmlOperate
         /// becomes "09:30:15", "915" becomes "00:09:15" and "7" becomes "00:00:07". A null time
         /// throws. An empty string is returned unchanged.
         /// </summary>
-        public static string DealTime(String time)
+        public static string DealTime(this String time)
         {
             if (time.Length >= 6)
             {
@@ -109,7 +109,7 @@ namespace COM.XmlOperate
         /// Splits exactly eight characters as 4-2-2, so "12345678" becomes "1234-56-78". The digits
         /// are not checked. Any other length is returned unchanged, and null throws.
         /// </summary>
-        public static string DealDate(string date)
+        public static string DealDate(this string date)
         {
             if (date.Length == 8)
             {
@@ -341,7 +341,7 @@ namespace COM.XmlOperate
         /// Returns string.Empty when colName is empty or not a column. DBNull also yields an empty
         /// string through ToString.
         /// </summary>
-        public static string GetColStringValue(DataTable dt, DataRow row, string colName)
+        public static string GetColStringValue(this DataTable dt, DataRow row, string colName)
         {
             string result = string.Empty;
            
@@ -356,7 +356,7 @@ namespace COM.XmlOperate
         /// TryParse leaves 0 on failure, so an absent column and unparsable text both give 0.
         /// Parsing uses the current culture.
         /// </summary>
-        public static decimal GetColDecimalValue(DataTable dt, DataRow row, string colName)
+        public static decimal GetColDecimalValue(this DataTable dt, DataRow row, string colName)
         {
             decimal result = 0;
             if (dt.Columns.Contains(colName))
@@ -385,7 +385,7 @@ namespace COM.XmlOperate
         /// <summary>
         /// Values outside the int range fail TryParse and so also fall back to defaultValue.
         /// </summary>
-        public static int GetColIntValue(DataTable dt, DataRow row, string colName, int defaultValue = 1, bool isUseDefault = true)
+        public static int GetColIntValue(this DataTable dt, DataRow row, string colName, int defaultValue = 1, bool isUseDefault = true)
         {
             int result = 0;
             if (dt.Columns.Contains(colName))

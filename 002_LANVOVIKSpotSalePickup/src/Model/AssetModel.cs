@@ -7,7 +7,7 @@ namespace LANVOVIK.SpotSale.Pickup.Model
     /// property ending in S, set separately. Assigning CurBalance does not update CurBalanceS, so a
     /// caller changing one must set the other for views to agree.
     /// </summary>
-    public class AssetModel : ViewModelBase
+    public class AssetModel : HSUCF.WPF.Core.ViewModelBase
     {
           /// <summary>
         /// 核算账户

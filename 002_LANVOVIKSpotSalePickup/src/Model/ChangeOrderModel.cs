@@ -1,4 +1,3 @@
-using LANVOVIK.Controls.SpotSale;
 
 namespace LANVOVIK.SpotSale.Pickup.Model
 {

@@ -1,6 +1,5 @@
 using System;
 using HSUCF.WPF.Core;
-using HSUCF.WPF.Core.View;
 
 namespace LANVOVIK.SpotSale.Pickup.Model
 {

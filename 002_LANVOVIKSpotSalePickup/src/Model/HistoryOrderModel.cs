@@ -1,5 +1,4 @@
 using System;
-using HSUCF.WPF.Core.View;
 using LANVOVIK.SpotSale.ViewModelBase;
 
 

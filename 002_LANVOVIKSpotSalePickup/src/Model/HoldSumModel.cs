@@ -1,6 +1,4 @@
 using HSUCF.WPF.Core;
-using HSUCF.WPF.Core.View;
-using HSUCF.WPF.Core.DataConvert;
 
 namespace LANVOVIK.SpotSale.Pickup.Model
 {

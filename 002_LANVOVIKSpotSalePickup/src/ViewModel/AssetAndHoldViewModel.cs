@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows;
-using COM.Define;
 using COM.Interface;
 using COM.Model;
 using COM.T2;
@@ -11,7 +10,6 @@ using COM.XmlOperate;
 using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.Pickup.View;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.SpotSale.T2.View;
 using LANVOVIK.SpotSale.ViewModelBase;
 using DB.Database;
 using HSUCF.Communication;
@@ -193,7 +191,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             Database.QuoteStock = tmpStock;
             if (Database.QuoteStock != null)
             {
-                LayoutOperation.CurLayout.CurPanelId = Convert.ToInt32(LayoutOperation.PANELTYPE.Quote);
+                LayoutOperation.CurLayout.CurPanelId = Convert.ToInt32(LayoutOperation.PANELTYPE.TimeChart);
                 LayoutOperation.CurLayout.CurPluginId = 1003;
             }
             else

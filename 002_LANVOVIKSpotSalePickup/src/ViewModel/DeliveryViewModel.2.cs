@@ -8,7 +8,7 @@ using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.Pickup.View;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.Interface;
 using COM.Model;
 using COM.T2;

@@ -208,7 +208,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             {
                 entrustBs = SelectEntrustBs.EntrustBsID;
             }
-            QueryHistoryDeal(this.StartDate.ToString("yyyyMMdd"), this.EndDate.ToString("yyyyMMdd"), prodCode, entrustBs);
+            QueryHistoryDeal(this.StartDate.ToString("yyyyMMdd"), this.EndDate.ToString("yyyyMMdd"), this.ProdCode, entrustBs);
             
         }
         #endregion

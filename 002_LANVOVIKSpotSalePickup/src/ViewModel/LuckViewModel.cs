@@ -152,11 +152,10 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                     model.ProdName = dt.GetColStringValue(tmp, dic["ProdName"]);//股票名称
                     model.ListDate = dt.GetColStringValue(tmp, dic["ListDate"]).DealDate();//上市日期
                     model.TradeDate = dt.GetColStringValue(tmp, dic["TradeDate"]).DealDate();//成交日期
-                    // Prices are stored as returned, with no division by 100, unlike the history
-                    // order parser.
-                    model.DealPrice = dt.GetColDecimalValue(tmp, dic["DealPrice"]);//成交价
+                    // Price and money arrive in hundredths, as in the history order parser.
+                    model.DealPrice = dt.GetColDecimalValue(tmp, dic["DealPrice"]) / 100;//成交价
                     model.DealAmount = dt.GetColDecimalValue(tmp, dic["DealAmount"]);//成交数量
-                    model.DealBalance = dt.GetColDecimalValue(tmp, dic["DealBalance"]);//成交金额
+                    model.DealBalance = dt.GetColDecimalValue(tmp, dic["DealBalance"]) / 100;//成交金额
                     model.ExtraStr1 = dt.GetColStringValue(tmp, dic["ExtraStr1"]);
                     model.ExtraStr2 = dt.GetColStringValue(tmp, dic["ExtraStr2"]);
                     model.ExtraStr3 = dt.GetColStringValue(tmp, dic["ExtraStr3"]);

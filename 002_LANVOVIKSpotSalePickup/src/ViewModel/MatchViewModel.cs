@@ -8,7 +8,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using COM.XmlOperate;
 using HSUCF.Communication;
-using HSUCF.WPF.MVVM;
 using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.ViewModelBase;
 using LANVOVIK.SpotSale.T2;
@@ -118,6 +117,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             {
                 this.LstMatch = null;
                 Visloading = System.Windows.Visibility.Hidden;
+                return;
             }
             // Rows are converted on a background task. Its continuation assigns the list and hides
             // the loading indicator.
@@ -181,7 +181,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                         ApplyDate = FormatterHelper.DealDate(FormatterHelper.GetColStringValue(dt, row, dic["ApplyDate"])),
                         ApplyStatus = FormatterHelper.GetColStringValue(dt, row, dic["ApplyStatus"]),
                         ApplyAmount = FormatterHelper.GetColDecimalValue(dt, row, dic["ApplyAmount"]),
-                        ApplyMoney = FormatterHelper.GetColDecimalValue(dt, row, dic["ApplyMoney"]),
+                        ApplyMoney = FormatterHelper.GetColDecimalValue(dt, row, dic["ApplyMoney"]) / 100,
                         StartMatch = FormatterHelper.GetColStringValue(dt, row, dic["StartMatch"]),
                         EndMatch = FormatterHelper.GetColStringValue(dt, row, dic["EndMatch"]),
                         ExtraStr1 = FormatterHelper.GetColStringValue(dt, row, dic["ExtraStr1"]),

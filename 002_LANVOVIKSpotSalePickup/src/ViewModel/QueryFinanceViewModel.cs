@@ -109,6 +109,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             {
                 this.LstData = null;
                 Visloading = System.Windows.Visibility.Hidden;
+                return;
             }
             // Conversion runs on a background task. Its continuation sets LstData and hides the
             // loading indicator.

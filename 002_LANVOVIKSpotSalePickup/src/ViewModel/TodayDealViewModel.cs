@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Controls;
-using Utility;
 using COM.XmlOperate;
 using LANVOVIK.SpotSale.ViewModelBase;
 using LANVOVIK.Controls.Converter;

@@ -1,0 +1,215 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows;
+using COM.T2;
+using COM.XmlOperate;
+using ExchangeServer;
+using HSUCF.Communication;
+using HSUCF.WPF.Core;
+using LANVOVIK.SpotSale.Pickup.Model;
+using LANVOVIK.SpotSale.T2;
+using LANVOVIK.SpotSale.ViewModelBase;
+using Xunit;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// The spot-sale query screens of 002 (LANVOVIK.SpotSale.Pickup), logged in as trader01 against the server
+    /// replacement in-process: each view model sends its query, its callback (on a worker) fills the rows, which
+    /// are read when the view model hides its loading spinner. Most of these view models are internal to 002:
+    /// they are made and read by reflection, through their public base (DatagridWithDateViewModel).
+    /// </summary>
+    [Collection("Settings files")]
+    public class PickupTests : IDisposable
+    {
+        private static readonly Assembly Pickup = typeof(AssetModel).Assembly;
+        private readonly Exchange server;
+
+        public PickupTests()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            WindowsPaths.LinkShippedFiles();
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+            server = Exchange.Start(0, 0);
+            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
+            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
+            UcfContext.T2.Connect(10000);
+            string msg = string.Empty;
+            Assert.True(T2Operate.CheckLogin("", "trader01", "Trade#2024a", "", "trader01pcClient", ref msg), msg);
+        }
+
+        public void Dispose()
+        {
+            UcfContext.T2.Disconnect();
+            server.Dispose();
+        }
+
+        private static DatagridWithDateViewModel Make(string viewModel, params object[] args)
+        {
+            return (DatagridWithDateViewModel)Activator.CreateInstance(Pickup.GetType("LANVOVIK.SpotSale.Pickup.ViewModel." + viewModel), args);
+        }
+
+        private static DatagridWithDateViewModel Range(DatagridWithDateViewModel vm, DateTime start, DateTime end)
+        {
+            vm.StartDate = start;
+            vm.EndDate = end;
+            return vm;
+        }
+
+        /// <summary>Runs a query and waits until the view model hides its spinner (set when the reply has been shown).</summary>
+        private static void Await(DataGridViewModelBase vm, Action query)
+        {
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                PropertyChangedEventHandler handler = (s, e) =>
+                {
+                    if (e.PropertyName == "Visloading" && vm.Visloading != Visibility.Visible)
+                        done.Set();
+                };
+                vm.PropertyChanged += handler;
+                try
+                {
+                    query();
+                    Assert.True(done.Wait(10000), "no reply shown");
+                }
+                finally
+                {
+                    vm.PropertyChanged -= handler;
+                }
+            }
+        }
+
+        private static object Get(object target, string property) => target.GetType().GetProperty(property).GetValue(target);
+
+        /// <summary>The named cells of each row of a list property ("a|b|c"), null when the list is null.</summary>
+        private static string[] Rows(object vm, string list, params string[] cells)
+        {
+            IEnumerable rows = (IEnumerable)Get(vm, list);
+            return rows?.Cast<object>().Select(r => string.Join("|", cells.Select(c => Text(Get(r, c))))).ToArray();
+        }
+
+        private static string Text(object value)
+        {
+            if (value is decimal d)
+                return d.ToString("0.####", CultureInfo.InvariantCulture);
+            if (value is DateTime t)
+                return t.ToString("yyyyMMdd");
+            return value?.ToString();
+        }
+
+        /// <summary>A spot-sale order of another user, sent as the server takes it (the user named in the request).</summary>
+        private static void OtherUsersOrder(string userId, string account, string code, string bs, string price, string amount)
+        {
+            T2Exception t2ex = null;
+            string info = string.Empty;
+            Assert.NotNull(T2Operate.SyncSendT2(T2FuncPara.SubmitEntrust, "test", new List<string> { "user_id", "trade_account", "goods_code", "entrust_amount", "entrust_price", "entrust_bs" },
+                new List<object> { userId, account, code, amount, price, bs }, ref t2ex, ref info));
+        }
+
+        /// <summary>trader01 buys 100 CCER0003 from trader02 at 45.00 and at 45.10 (spot sale, today).</summary>
+        private static void TwoBuysToday()
+        {
+            foreach (decimal price in new[] { 45.00m, 45.10m })
+            {
+                OtherUsersOrder("10002", "P10002", "CCER0003", "2", ((int)(price * 100)).ToString(), "100");
+                Assert.True(T2Func.SubmitEntrust("P10001", "CCER0003", 100, price, "0", "1", "1", out string result), result);
+            }
+        }
+
+        [Fact]
+        public void RecordQueriesFillTheirRowsForTheDateRange()
+        {
+            DateTime start = new DateTime(2024, 3, 1);
+            DateTime end = new DateTime(2024, 3, 31);
+
+            var orders = Range(Make("HistoryOrderViewModel"), start, end);
+            Await(orders, orders.RefreshCurrent);
+            Assert.Equal(new[] { "7|20240315|10:00:00|CCER0003|1|45|200|200|8|P10001" },
+                Rows(orders, "LstHistoryOrder", "EntrustNo", "EntrustDate", "EntrustTime", "ProdCode", "EntrustBs", "EntrustPrice", "EntrustAmount", "DealAmount", "EntrustStatus", "TradeAccount"));
+            // The range is the days asked for: the order of the 15th is outside the 16th to the 31st.
+            Await(orders, Range(orders, new DateTime(2024, 3, 16), end).RefreshCurrent);
+            Assert.Null(Rows(orders, "LstHistoryOrder", "EntrustNo"));
+
+            var deals = Range(Make("HistoryDealViewModel"), start, end);
+            deals.ProdCode = "CCER0003";
+            Await(deals, deals.RefreshCurrent);
+            Assert.Equal(new[] { "3|7|20240315|CCER0003|1|45|200|9000|2.7|10002|10001|10002" },
+                Rows(deals, "LstHistoryDeal", "DealNo", "EntrustNo", "DealDate", "ProdCode", "EntrustBs", "DealPrice", "DealAmount", "DealMoney", "Farex", "oppUserId", "BuyerId", "SellId"));
+            // A refresh sends the goods code the query sent.
+            deals.ProdCode = "CCER0001";
+            Await(deals, deals.RefreshCurrent);
+            Assert.Null(Rows(deals, "LstHistoryDeal", "DealNo"));
+
+            // Prices and money come in hundredths, as in every other grid.
+            var luck = Range(Make("LuckViewModel"), start, end);
+            Await(luck, luck.RefreshCurrent);
+            Assert.Equal(new[] { "CCER0002|2023-03-10|2024-03-22|68|300|20400|C10001" },
+                Rows(luck, "LstLuck", "ProdCode", "ListDate", "TradeDate", "DealPrice", "DealAmount", "DealBalance", "TradeAccount"));
+
+            var match = Range(Make("MatchViewModel"), start, end);
+            Await(match, match.RefreshCurrent);
+            Assert.Equal(new[] { "P20240320001|CCER0002|2024-03-20|已配号|1000|68000|100001|100010" },
+                Rows(match, "LstMatch", "ApplyNo", "ProdCode", "ApplyDate", "ApplyStatus", "ApplyAmount", "ApplyMoney", "StartMatch", "EndMatch"));
+
+            var finance = Range(Make("QueryFinanceViewModel"), start, end);
+            Await(finance, finance.RefreshCurrent);
+            Assert.Equal(new[] { "2024-03-25|30|人民币|4.35|100000" }, Rows(finance, "LstData", "Date", "Days", "MoneyType", "Rate", "Balance"));
+
+            var delivery = Range(Make("DeliveryViewModel", "19"), start, end);
+            Await(delivery, () => delivery.QueryCommand.Execute("CCER0003"));
+            Assert.Equal(new[] { "1|CCER0003|P10001|2024-03-18|200|已交收|买入交收" },
+                Rows(delivery, "LstDelivery", "Index", "ProdCode", "TradeAccount", "DeliveyDate", "DeliveryAmount", "DeliveryStatus", "Remarks"));
+        }
+
+        [Fact]
+        public void AnEmptyReplyLeavesNoRows()
+        {
+            // Matching and finance stop at an empty reply as the other grids do: no rows, nothing to export.
+            foreach (var (vm, list) in new[] { (Make("MatchViewModel"), "LstMatch"), (Make("QueryFinanceViewModel"), "LstData") })
+            {
+                Await(vm, Range(vm, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31)).RefreshCurrent);
+                Assert.True(vm.CanExport());
+                Await(vm, Range(vm, new DateTime(2023, 1, 1), new DateTime(2023, 1, 31)).RefreshCurrent);
+                Thread.Sleep(300);
+                Assert.Null(Get(vm, list));
+                Assert.False(vm.CanExport());
+            }
+        }
+
+        [Fact]
+        public void FundsFlowIsGroupedByCodeAndSideAndByDay()
+        {
+            TwoBuysToday();
+            DateTime today = DateTime.Now.Date;
+            var flow = Range(Make("FundsDetailViewModel"), new DateTime(2024, 3, 1), today);
+            Await(flow, flow.RefreshCurrent);
+            string day = today.ToString("yyyyMMdd");
+            Assert.Equal(new[] { "20240301|||0|0|4924028.2|4924028.2", "20240315|CCER0003|1|200|9000|-9002.7|5000000",
+                    $"{day}|CCER0003|1|100|4500|-4501.35|4995498.65", $"{day}|CCER0003|1|100|4510|-4511.35|4990987.3" },
+                Rows(flow, "LstFundsDetail", "DealDate", "ProdCode", "EntrustBs", "DealAmount", "DealMoney", "OccurMoney", "CurrentMoney"));
+
+            object gather = Get(flow, "CmdGather");
+            ((System.Windows.Input.ICommand)gather).Execute("2");
+            Assert.Equal(Visibility.Visible, Get(flow, "VisGatherOp"));
+            Assert.Equal(Visibility.Collapsed, Get(flow, "VisNormal"));
+            Assert.Equal(new[] { "||0|0|0", "CCER0003|1|400|18010|45.025" },
+                Rows(flow, "LstGatherCodeOp", "StockCode", "EntrustBs", "DealAmount", "DealBalance", "AvgBalance"));
+
+            ((System.Windows.Input.ICommand)gather).Execute("3");
+            Assert.Equal(Visibility.Visible, Get(flow, "VisGatherOpDate"));
+            Assert.Equal(new[] { "20240301|||0|0", "20240315|CCER0003|1|200|9000", $"{day}|CCER0003|1|200|9010" },
+                Rows(flow, "LstGatherOpDate", "DealDate", "StockCode", "EntrustBs", "DealAmount", "DealBalance"));
+
+            ((System.Windows.Input.ICommand)gather).Execute("0");
+            Assert.Equal(Visibility.Visible, Get(flow, "VisNormal"));
+            Assert.Equal(Visibility.Collapsed, Get(flow, "VisGatherOpDate"));
+        }
+    }
+}
