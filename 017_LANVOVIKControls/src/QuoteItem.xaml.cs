@@ -78,8 +78,7 @@ namespace LANVOVIK.Controls
 
         private void bd_Price_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-           
-
+            _eveQuickEntrust?.Invoke(Price);
         }
 
 

@@ -52,9 +52,9 @@ namespace LANVOVIK.Controls.Rules
         {
             // Accepts "0", a whole number of one to nine digits with no leading zero, or a
             // one-to-nine digit part and a one-to-eight digit fraction part.
-            regexNumber = @"^((0.\d{1,8})|[1-9]\d{0,8}|([1-9]\d{0,8}.\d{1,8})|(0))$";
+            regexNumber = @"^((0\.\d{1,8})|[1-9]\d{0,8}|([1-9]\d{0,8}\.\d{1,8})|(0))$";
 
-            regexIpPoint = @"^\d{1,3}.$";
+            regexIpPoint = @"^\d{1,3}\.$";
 
             regexIp = @"^((25[0-5]|2[0-4]\d|[1]{1}\d{1}\d{1}|[1-9]{1}\d{1}|\d{1})($|(?!\.$)\.)){4}$";
         }

@@ -46,6 +46,16 @@ namespace LANVOVIK.Controls.View
         /// </summary>
         private void SetKeyBordBtnContent(int index, char[] strChar)
         {
+            for (int i = 0; i < strChar.Length && index + i < keyPanel.Children.Count; i++)
+            {
+                char key = strChar[i];
+                int special = specialCharKey.IndexOf(key);
+                if (isShiftChar && special >= 0)
+                    key = specialCharValue[special];
+                else if (char.IsLetter(key) && isUpperChar != isShiftChar)
+                    key = char.ToUpper(key);
+                ((Button)keyPanel.Children[index + i]).Content = key.ToString();
+            }
         }
 
         /// <summary>
@@ -53,6 +63,15 @@ namespace LANVOVIK.Controls.View
         /// </summary>
         private void SoftKeyBoard_Click(object sender, RoutedEventArgs e)
         {
+            Button key = e.OriginalSource as Button;
+            if (key == null)
+                return;
+            _eveInputCharClick?.Invoke(key.Content.ToString(), SoftKeyboardKeys.Key);
+            if (isShiftChar)
+            {
+                isShiftChar = false;
+                SetKeyBordBtnContent(0, charStr);
+            }
         }
 
         /// <summary>
@@ -60,6 +79,8 @@ namespace LANVOVIK.Controls.View
         /// </summary>
         private void SoftKeyBoardCapsLock_Click(object sender, RoutedEventArgs e)
         {
+            isUpperChar = !isUpperChar;
+            SetKeyBordBtnContent(0, charStr);
         }
 
         /// <summary>
@@ -67,6 +88,8 @@ namespace LANVOVIK.Controls.View
         /// </summary>
         private void SoftKeyBoardShift_Click(object sender, RoutedEventArgs e)
         {
+            isShiftChar = !isShiftChar;
+            SetKeyBordBtnContent(0, charStr);
         }
 
         /// <summary>
@@ -74,14 +97,24 @@ namespace LANVOVIK.Controls.View
         /// </summary>
         private void SoftKeyBoardBackspace_Click(object sender, RoutedEventArgs e)
         {
+            _eveInputCharClick?.Invoke(string.Empty, SoftKeyboardKeys.Back);
         }
 
         private void LoadKeyBoard(object sender, RoutedEventArgs e)
         {
+            // The digit row starts at a random digit each time the keyboard is shown.
+            string digits = "1234567890";
+            randInt = new Random();
+            startIndex = randInt.Next(digits.Length);
+            charStr = (digits.Substring(startIndex) + digits.Substring(0, startIndex) + "qwertyuiopasdfghjkl;zxcvbnm,./").ToCharArray();
+            specialCharKey = new List<char>("1234567890;,./");
+            specialCharValue = new List<char>("!@#$%^&*():<>?");
+            SetKeyBordBtnContent(0, charStr);
         }
 
         private void SoftKeyBoardClose_Click(object sender, RoutedEventArgs e)
         {
+            _eveInputCharClick?.Invoke(string.Empty, SoftKeyboardKeys.Close);
         }
 
         /// <summary>
@@ -92,9 +125,11 @@ namespace LANVOVIK.Controls.View
         {
             add
             {
+                _eveInputCharClick += value;
             }
             remove
             {
+                _eveInputCharClick -= value;
             }
         }
     }

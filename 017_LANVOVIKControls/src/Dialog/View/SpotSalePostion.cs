@@ -12,15 +12,7 @@ namespace LANVOVIK.Controls.Dialog.View
         {
             get
             {
-                // Unset reads as 0, the screen corner. A stored -1 also reads as 0.
-                if (winLeft == -1)
-                {
-                    return 0;
-                }
-                else
-                {
-                    return winLeft;
-                }
+                return winLeft;
             }
             set
             {
@@ -32,15 +24,7 @@ namespace LANVOVIK.Controls.Dialog.View
         {
             get
             {
-                if (winTop == -1)
-                {
-
-                    return 0;
-                }
-                else
-                {
-                    return winTop;
-                }
+                return winTop;
             }
             set
             {
