@@ -1,8 +1,10 @@
 using LANVOVIK.Controls.Rules;
+using COM.Model;
+using COM.T2;
+using COM.XmlOperate;
 using HSUCF.Communication;
 using HSUCF.Tools;
 using HSUCF.WPF.Controls;
-using Alnonex.Framework.H5Common.TradeComm;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -72,7 +74,6 @@ namespace LANVOVIK.Controls.View
             get
             {
                 int rest = nMaxSendInterval - timeDelay;
-                Context.CheckCodeResetTime = rest.ToString();
 
                 if ((timeDelay == nMaxSendInterval) || (rest == 0))
                 {
@@ -115,6 +116,7 @@ namespace LANVOVIK.Controls.View
         {
             InitializeComponent();
             action = _action;
+            error_info = str_lockInfo;
         }
         #region Command
         private void bt_UnLocal_Click(object sender, RoutedEventArgs e)
@@ -145,13 +147,16 @@ namespace LANVOVIK.Controls.View
         #region Function
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            SetInfo(error_info);
+            board.EveInputCharClick -= Click_SoftKeyboard;
+            board.EveInputCharClick += Click_SoftKeyboard;
         }
         internal void SetInfo(string msg)
         {
             error_info = msg;
             tb_prompt.Text = error_info;
-            tb_Account.Text = Context.Channel.CurrentUser.UserName.DecryptString();
-            tb_Name.Text = Context.CustomInfo.Name;
+            tb_Account.Text = GlobalData.Account;
+            tb_Name.Text = GlobalData.UserFullName;
 
             this.txtCheckCode.Visibility = btnSoftKeyboard.Visibility = Visibility.Hidden;
 
@@ -178,8 +183,12 @@ namespace LANVOVIK.Controls.View
 
         private void Click_SoftKeyboard(string arg1, SoftKeyboardKeys arg2)
         {
-            Login_SoftkeyBoardVM.InvokeFromPasswordControl(txtPasswd, arg1, arg2);
-            txtPasswd.Password = txtPasswd.Text;
+            if (arg2 == SoftKeyboardKeys.Key)
+                txtPasswd.SetPasswordValue(txtPasswd.Password + arg1);
+            else if (arg2 == SoftKeyboardKeys.Back && txtPasswd.Password.Length > 0)
+                txtPasswd.SetPasswordValue(txtPasswd.Password.Substring(0, txtPasswd.Password.Length - 1));
+            else if (arg2 == SoftKeyboardKeys.Close)
+                CloseSoftKeyboard();
 
         }
 
@@ -229,36 +238,22 @@ namespace LANVOVIK.Controls.View
         {
             string str = this.tb_Account.Text.Trim();
 
-            HSUCF.Communication.IT2ESBMessage esb2 = HSUCF.Communication.T2ESBServiceFactory.Create("EOPT");
-
-            esb2.AddRequestType(HSUCF.Communication.RequestType.A);
-
-            esb2.AddTableIndex("1", 1);
-
-            esb2.AddField("posi_str");
-            esb2.AddValue("0", "0");
-
-            esb2.AddField("UserToken");
-            esb2.AddValue("0", LANVOVIK.Controls.Context.UserToken);
-
-            esb2.SetCompletedAction(CallbackGetCheckCode);
-
-            esb2.SendRequest();
+            T2Operate.GetForgetPWDCheckcode(str, "sendCodeS", CallbackGetCheckCode);
 
 
 
         }
         private void CallbackGetCheckCode(IT2ESBMessage esbmsg, DataTable dataTable)
         {
-            if (esbmsg != null)
+            if (dataTable != null && dataTable.Rows.Count > 0)
             {
-                if (esbmsg.ErrorNo == 0)
+                if (dataTable.Rows[0]["is_success"].ToString() == "1")
                 {
-                    this.sendCheckCodeSucess = esbmsg.GetValueByName(0, "error_info");
+                    this.sendCheckCodeSucess = XMLForTxtHelper.GetMainContent(@"MainDisplay/LoginWnd/Display", "SendCheckCodeSucess");
 
-                    this.sendCheckCode = esbmsg.GetValueByName(0, "lost_ver");
+                    this.sendCheckCode = XMLForTxtHelper.GetMainContent(@"MainDisplay/LoginWnd/Display", "SendCheckCode");
 
-                    this.nMaxSendInterval = int.Parse(esbmsg.GetValueByName(0, "interval"));
+                    this.nMaxSendInterval = 60;
 
                     try
                     {
@@ -268,8 +263,8 @@ namespace LANVOVIK.Controls.View
                 }
                 else
                 {
-                    error_info = esbmsg.ErrorInfo;
-                    ShowMsg(esbmsg.ErrorInfo.Trim());
+                    error_info = dataTable.Rows[0]["error_msg"].ToString();
+                    ShowMsg(error_info.Trim());
                 }
             }
         }
