@@ -1,12 +1,7 @@
-using COM.Layout.ZQQuery;
 using COM.Model;
-using COM.ServerConnector;
 using LANVOVIK.Util;
 using Alnonex.Framework.H5Common;
-using HSUCF.Cache;
 using HSUCF.WPF.Controls;
-using HSUCF.WPF.Core.Controls;
-using HSUCF.WPF.Core.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +31,7 @@ namespace LANVOVIK.Controls
             this.KentityList = kentityList;
             if (null != kentityList)
             {
-                this.ListPagination.TotalRecord = kentityList.Count;
+                this.ListPagination.TotalCount = kentityList.Count;
                 return;
             }
            
