@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alnonex.Framework.H5Common;
+using Alnonex.Framework.H5Service;
+using COM.Model;
+using COM.T2;
+using COM.XmlOperate;
+using ExchangeServer;
+using H5SDK.Connection;
+using HSUCF.Communication;
+using HSUCF.WPF.Core;
+using Xunit;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// 009's snapshot copy and the program's H5 calls, against the quote server replacement
+    /// started in-process on free loopback ports. Each test connects as the program does once its
+    /// licence check has passed: the settings files (MarketMic.xml gives the market numbers), the T2
+    /// client (Init + Connect), through which the users trade, and the H5 login with the program's app
+    /// key and secret.
+    /// </summary>
+    [Collection("Settings files")]
+    public class H5Tests : IDisposable
+    {
+        private readonly Exchange server;
+
+        public H5Tests()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            WindowsPaths.LinkShippedFiles();
+            XmlGlobal.InitialXml();
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+            server = Exchange.Start(0, 0);
+            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
+            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
+            UcfContext.T2.Connect(10000);
+            Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+        }
+
+        public void Dispose()
+        {
+            UcfContext.T2.Disconnect();
+            server.Dispose();
+        }
+
+        /// <summary>A listing order of a user in the listing (hang) trade; it deals with the crossing open orders.</summary>
+        private static void Hang(string userId, string account, string goods, string bs, int price, int amount)
+        {
+            T2Exception error = null;
+            string info = string.Empty;
+            List<string> keys = new List<string> { "user_id", "trade_account", "goods_code", "entrust_amount", "entrust_price", "entrust_bs", "biz_type" };
+            List<object> values = new List<object> { userId, account, goods, amount.ToString(), price.ToString(), bs, "10" };
+            Assert.True(T2Operate.SyncSendT2(T2FuncPara.HangTrade, "test", keys, values, ref error, ref info) != null, error?.ErrorInfo);
+        }
+
+        [Fact]
+        public void CopyOfADiscontinuousMarketGivesAnUpAndADownTick()
+        {
+            // The listing market among the discontinuous ones (menu 11113), as the shipped SystemMenu.xml
+            // gives it; its reader builds MenuInfo, whose Visibility is WPF, so it cannot run on Mono.
+            XmlGlobal.marketBelongList = new List<MarketBelong> { new MarketBelong { Name = "非连续交易", MenuID = 11113, MarketCode = "CTS" } };
+            CCERStock stock = new CCERStock { ProdCode = "CCER0001", HqTypeCode = "CTS.SB01" };
+            int marketNo = XmlGlobal.H5_Mic["CTS"];
+
+            // The last deal of the seed is at 51.50.
+            SnapShotCaches.Instance.copy(stock, H5ServiceCaller.GetSpotQuoteOne(stock.ProdCode, marketNo));
+            Assert.Equal(51.50m, stock.LastPx);
+            Assert.Equal(0, stock.ChangeCor);
+
+            // trader03 buys 200 of trader01's listed sell at 52.50.
+            Hang("10003", "C10003", "CCER0001", "1", 5250, 200);
+            SnapShotCaches.Instance.copy(stock, H5ServiceCaller.GetSpotQuoteOne(stock.ProdCode, marketNo));
+            Assert.Equal(52.50m, stock.LastPx);
+            Assert.Equal(1, stock.ChangeCor);
+
+            // trader01 sells 100 to trader03's listed buy at 51.50.
+            Hang("10001", "C10001", "CCER0001", "2", 5150, 100);
+            SnapShotCaches.Instance.copy(stock, H5ServiceCaller.GetSpotQuoteOne(stock.ProdCode, marketNo));
+            Assert.Equal(51.50m, stock.LastPx);
+            Assert.Equal(-1, stock.ChangeCor);
+            // The discontinuous branch shows the settlement price (the day's average) and no volume.
+            Assert.Equal(52.17m, stock.WavgPx);
+            Assert.Equal(0m, stock.BusinessAmount);
+            Assert.Equal(new[] { 51.50m, 52.50m }, new[] { stock.BidGroup[0].EntrustPx, stock.OfferGroup[0].EntrustPx });
+        }
+
+        [Fact]
+        public void OneSpotQuoteOfAGoodsFollowsItsDealsAndListedOrders()
+        {
+            int marketNo = XmlGlobal.H5_Mic["CTS"];
+            SpotData spot = H5ServiceCaller.GetSpotQuoteOne("CCER0002", marketNo);
+            Assert.Equal("CCER0002", spot.ProdCode);
+            // The seed's last deal (67.00, on an earlier day) and its open listed buy.
+            Assert.Equal(67.00m, spot.last);
+            Assert.Equal(67.00m, spot.preClose);
+            Assert.Equal(74.80m, spot.uppx);
+            Assert.Equal(61.20m, spot.downpx);
+            Assert.Equal(0m, spot.vol);
+            Assert.Equal(new[] { "67.00x500" }, spot.bidInfos.Select(b => b.Price.ToString("0.00") + "x" + b.Amount));
+            Assert.Empty(spot.offerInfos);
+
+            // trader01 lists 500 at 68.50 and 300 at 68.00; trader02 buys 400 at 68.50.
+            Hang("10001", "C10001", "CCER0002", "2", 6850, 500);
+            Hang("10001", "C10001", "CCER0002", "2", 6800, 300);
+            Hang("10002", "C10002", "CCER0002", "1", 6850, 400);
+            spot = H5ServiceCaller.GetSpotQuoteOne("CCER0002", marketNo);
+            Assert.Equal(68.50m, spot.last);
+            Assert.Equal(68.00m, spot.open);
+            Assert.Equal(68.50m, spot.high);
+            Assert.Equal(68.00m, spot.low);
+            Assert.Equal(400m, spot.vol);
+            Assert.Equal(100m, spot.lastVol);
+            Assert.Equal(1.50m, spot.chg);
+            Assert.Equal(new[] { "68.50x400" }, spot.offerInfos.Select(b => b.Price.ToString("0.00") + "x" + b.Amount));
+
+            Assert.Null(H5ServiceCaller.GetSpotQuoteOne("NOSUCH", marketNo));
+        }
+
+        [Fact]
+        public void ServerInfoGivesTheServersTime()
+        {
+            server.Clock = () => new DateTime(2024, 3, 15, 9, 30, 5);
+            Assert.True(H5ServiceCaller.GetServerIpAndPort(out string ip, out ushort port, out string _));
+
+            ServerInfo info = H5ServiceCaller.GetServerInfo(ip, port.ToString(), 5000);
+            Assert.Equal(93005, info.SrvTime);
+            Assert.Equal("现货行情服务", info.SrvName);
+            Assert.Equal("CTS", info.FinanceGrp.Single().FinanceMic);
+        }
+
+        [Fact]
+        public void GetLicenseFileIsRefused()
+        {
+            Assert.Equal(string.Empty, H5ServiceCaller.GetLicenseFile());
+        }
+    }
+}
