@@ -1,6 +1,9 @@
 using COM.Interface;
 using COM.Model;
 using Alnonex.Framework.H5Common;
+using Alnonex.Framework.H5SDK;
+using Alnonex.Service.H5Sdk;
+using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using System;
 using System.Collections.Concurrent;
@@ -80,26 +83,22 @@ namespace LANVOVIK.Controls
 
     public QuotePanelViewModel()
     {
-      IH5Sdk h5SdkSpot = H5Helper.H5SdkSpot;
-      Control quotePanel = H5Helper.QuotePanel;
-      SpotOnConnectFailHandler spotOnConnectFailHandler = new SpotOnConnectFailHandler(H5_OnConnectFail);
-      Action action = (() => h5SdkSpot.OnConnectFail += spotOnConnectFailHandler);
-      quotePanel.InvokeIfNeeded(action);
+      QuoteService.OnConnectFail += H5_OnConnectFail;
       this.unSubScribeStock = new Stock();
       this.updatehandle = new object();
+      this.BuyList = new ObservableCollection<EntrustInfo>();
+      this.SellList = new ObservableCollection<EntrustInfo>();
+      this.BuySourceList = new ObservableCollection<EntrustInfo>();
+      this.SellSourceList = new ObservableCollection<EntrustInfo>();
+      this.SortStockList = new ObservableCollection<CCERStock>();
+      this.InitSellBuyList(this.BuyList, 2);
+      this.InitSellBuyList(this.SellList, 3);
     }
 
     private void H5_OnConnectFail(object sender, EventArgs e)
     {
-      IH5Sdk h5SdkSpot = H5Helper.H5SdkSpot;
-      Control quotePanel = H5Helper.QuotePanel;
-      SpotOnConnectFailHandler spotOnConnectFailHandler = new SpotOnConnectFailHandler(H5_OnConnectFail);
-      // A new delegate still detaches the handler, because delegate removal matches on target and
-      // method rather than on instance. After one failure the handler stays off, since only the
-      // constructor attaches it.
-      Action action = (() => h5SdkSpot.OnConnectFail -= spotOnConnectFailHandler);
-      quotePanel.InvokeIfNeeded(action);
-      H5Helper.RtnHangH5Error();
+      // After one failure the handler stays off, since only the constructor attaches it.
+      QuoteService.OnConnectFail -= H5_OnConnectFail;
     }
 
     private void QuoteStockChangeEvent(object sender, EventArgs e)
@@ -139,10 +138,10 @@ namespace LANVOVIK.Controls
 
     private void InitSellBuyList(ObservableCollection<EntrustInfo> entrustInfoList, int tag)
     {
-      // Rows are appended, so a second call on the same list gives ten rows.
+      // Rows are appended, so a second call on the same list gives ten rows. Tag 3 is the sell side.
       for (int index = 0; index < 5; ++index)
       {
-        entrustInfoList.Add(new EntrustInfo() { Tag = tag, Title = "买" + (index + 1), LimitPirce = "--", Amount = "--", Count = "--"
+        entrustInfoList.Add(new EntrustInfo() { Tag = tag, Title = (tag == 3 ? "卖" : "买") + (index + 1), LimitPirce = "--", Amount = "--", Count = "--"
         });
       }
     }
@@ -150,40 +149,24 @@ namespace LANVOVIK.Controls
     private void ClearAmountDiff(ObservableCollection<EntrustInfo> FiveInfos)
     {
       foreach (EntrustInfo fiveInfo in FiveInfos)
-        fiveInfo.AmountDiff = string.Empty;
+        fiveInfo.AmountDiff = 0;
     }
 
     public void UpdateData(SpotData data, bool isHistory)
     {
-      // History ticks run on the caller's thread, while live ticks go through the panel's
-      // InvokeIfNeeded.
+      // History ticks run on the caller's thread, while live ticks go through the UI thread.
       if (isHistory)
         this.LevelOneTick(data, isHistory);
       else
-        H5Helper.QuotePanel.InvokeIfNeeded((Action) (() => this.LevelOneTick(data, isHistory)));
+        DispatchService.Invoke((Action) (() => this.LevelOneTick(data, isHistory)));
     }
 
     private void LevelOneTick(SpotData data, bool isHistory)
     {
-      // Market flag 1 scales the raw value with 3 decimals; every other market uses ToPrice's
-      // default.
-      Decimal num1 = this.CurStock.LocalCode.MarketFlag == (Char) 1 ? (Decimal) StockHelper.ToPrice(data.getLong(37121).ToString(), 3) : (Decimal) StockHelper.ToPrice(data.getLong(37121).ToString());
-      Decimal num2 = 0M;
-      // A zero prev close leaves the gap at 0, so the raw price goes through unchanged.
-      if (0M != this.CurStock.RawPrevClosePx)
-        num2 = this.BusinessAmount - this.CurStock.RawPrevClosePx;
-      // IndexChange gets the old LastPx and the new price minus the previous BusinessAmount's gap
-      // to prev close. BusinessAmount is only refreshed afterwards. Example: LastPx 10, price 12,
-      // BusinessAmount 11, prev close 10 gives IndexChange(10, 11).
-      H5Helper.IndexChange(this.LastPx, num1 - num2);
+      Decimal num1 = data.last;
       this.LastPx = num1;
-      this.BusinessAmount = this.H5HandleActionService.GetBusinessAmount(data, this.BusinessAmount);
+      this.BusinessAmount = data.vol;
       this.InitSellBuyList(data);
-      if (data.has(37269))
-        this.FactAmount = data.getInt(37269).ToString();
-      if (data.has(37268))
-        this.FactCount = StockHelper.ToDecimal(data.getLong(37268)).ToString("N6");
-      this.SetTransactionsByCount(data.getInt(131183));
     }
 
     private void SpotCallback(SpotData data)
@@ -229,67 +212,25 @@ namespace LANVOVIK.Controls
         this.ClearFiveData(this.BuyList);
       if (0 != this.SellSourceList.Count)
         this.ClearFiveData(this.SellList);
-      List<SpotSubscribe> spotSubscribeList = new List<SpotSubscribe>();
-      List<SpotSubscribe> spotSubscribes = spotSubscribeList;
-      SpotSubscribe spotSubscribe1 = new SpotSubscribe();
-      spotSubscribe1.SecuType = "2";
-      spotSubscribe1.Secunumber = stock.InstrumentId;
-      spotSubscribe1.Market = stock.MarketFlag.ToString();
-      List<EnumMarketFlag> marketFlag = new List<EnumMarketFlag>();
-      marketFlag.Add(EnumMarketFlag.SH);
-      spotSubscribe1.at_value = marketFlag;
-      SpotSubscribe spotSubscribe2 = spotSubscribe1;
-      spotSubscribes.Add(spotSubscribe2);
-      foreach (CCERStock sortStock in this.SortStockList)
-      {
-        SpotSubscribe spotSubscribe3 = new SpotSubscribe();
-        spotSubscribe3.SecuType = "2";
-        spotSubscribe3.Secunumber = sortStock.LocalCode.InstrumentId;
-        spotSubscribe3.Market = sortStock.LocalCode.MarketFlag.ToString();
-        List<EnumMarketFlag> enumMarketFlagList = new List<EnumMarketFlag>();
-        enumMarketFlagList.Add(EnumMarketFlag.SH);
-        spotSubscribe3.at_value = enumMarketFlagList;
-        spotSubscribeList.Add(spotSubscribe3);
-      }
-      MessageActionHelper.SendMessageAction(MessageUIType.SPOT, ActionType.Subscribe, JsonConverter.ModelConvertJson<List<SpotSubscribe>>(spotSubscribeList));
-      // The field list is sent as a second message after the instrument list.
-      MessageActionHelper.SendMessageAction(MessageUIType.SPOT, ActionType.Subscribe, "{\"by_entrust\":\"0\",\"sub_type\":\"0\",\"fields\":\"2,3,4,5,6,7,8,9,10,11,21,34,131183\"}");
+      foreach (Stock subStock in new List<Stock> { stock }.Concat(this.SortStockList))
+        H5Sdk.Instance.SpotUtil.SubStockBatch(subStock.ProdCode, MarketNo(subStock), this.SpotCallback);
     }
 
     public void UnSubScribeStockList()
     {
       // CurStock is remembered only while SortStockList has entries. Otherwise the last remembered
-      // stock is unsubscribed again, which at first is the empty Stock from the constructor.
+      // stock is unsubscribed again, which at first is the empty Stock from the constructor (no code,
+      // so nothing to unsubscribe).
       if (this.SortStockList.Count > 0)
-        this.unSubScribeStock = this.CurStock.LocalCode;
-      List<SpotSubscribe> spotSubscribeList = new List<SpotSubscribe>();
-      List<SpotSubscribe> spotSubscribes = spotSubscribeList;
-      SpotSubscribe spotSubscribe1 = new SpotSubscribe();
-      spotSubscribe1.SecuType = "2";
-      spotSubscribe1.Secunumber = this.unSubScribeStock.InstrumentId;
-      spotSubscribe1.Market = this.unSubScribeStock.MarketFlag.ToString();
-      List<EnumMarketFlag> marketFlag = new List<EnumMarketFlag>();
-      marketFlag.Add(EnumMarketFlag.SH);
-      spotSubscribe1.at_value = marketFlag;
-      SpotSubscribe spotSubscribe2 = spotSubscribe1;
-      spotSubscribes.Add(spotSubscribe2);
-      foreach (CCERStock sortStock in this.SortStockList)
-      {
-        SpotSubscribe spotSubscribe3 = new SpotSubscribe();
-        spotSubscribe3.SecuType = "2";
-        spotSubscribe3.Secunumber = sortStock.LocalCode.InstrumentId;
-        spotSubscribe3.Market = sortStock.LocalCode.MarketFlag.ToString();
-        List<EnumMarketFlag> enumMarketFlagList = new List<EnumMarketFlag>();
-        enumMarketFlagList.Add(EnumMarketFlag.SH);
-        spotSubscribe3.at_value = enumMarketFlagList;
-        spotSubscribeList.Add(spotSubscribe3);
-      }
-      MessageActionHelper.SendMessageAction(MessageUIType.SPOT, ActionType.UnSubscribe, JsonConverter.ModelConvertJson<List<SpotSubscribe>>(spotSubscribeList));
+        this.unSubScribeStock = this.CurStock;
+      foreach (Stock subStock in new List<Stock> { this.unSubScribeStock }.Concat(this.SortStockList))
+        if (subStock.ProdCode != null)
+          H5Sdk.Instance.SpotUtil.UnSubStockBatch(subStock.ProdCode, MarketNo(subStock));
     }
 
     public void RegistEvent()
     {
-      this.Gear = SingletonFactory<QuotePanel_DAO>.Instance.SelectGear();
+      this.Gear = LANVOVIKConfig.FivePostionCount;
     }
 
     public void CancelEvent()
@@ -302,7 +243,7 @@ namespace LANVOVIK.Controls
 
     private void SetSellGearByMenu()
     {
-      H5Helper.QuotePanel.InvokeIfNeeded((Action) (() =>
+      DispatchService.Invoke((Action) (() =>
       {
         // Nothing moves until the two source lists hold 13 rows between them. The title uses the
         // count taken before the insert.
@@ -328,7 +269,7 @@ namespace LANVOVIK.Controls
 
     private void SetBuyGearByMenu()
     {
-      H5Helper.QuotePanel.InvokeIfNeeded((Action) (() =>
+      DispatchService.Invoke((Action) (() =>
       {
         if (this.BuySourceList.Count + this.SellSourceList.Count < 13)
           return;

@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
+using Alnonex.Framework.H5Common;
+using COM.Model;
+using LANVOVIK.Controls;
 using LANVOVIK.Controls.Dialog.View;
 using LANVOVIK.Controls.Rules;
 using Xunit;
@@ -5,7 +10,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 017 LANVOVIK.Controls: the input rules, the pick windows' saved position.
+    /// 017 LANVOVIK.Controls: the input rules, the pick windows' saved position, the quote panel.
     /// </summary>
     public class ControlsTests
     {
@@ -30,6 +35,31 @@ namespace LANVOVIK.Tests
             SpotSalePostion.WinTop = 0;
             Assert.Equal(0, SpotSalePostion.WinLeft);
             SpotSalePostion.WinLeft = SpotSalePostion.WinTop = -1;
+        }
+
+        [Fact]
+        public void QuotePanelShowsTheFiveLevelsOfASnapshot()
+        {
+            QuotePanelViewModel panel = QuotePanelViewModel.Instance;
+            panel.CurStock = new CCERStock { ProdCode = "CCER0001", HqTypeCode = "CTS.SB01" };
+            SpotData snapshot = new SpotData
+            {
+                ProdCode = "CCER0001",
+                last = 51.5m,
+                vol = 300m,
+                bidInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 51.4m, Amount = 100m }, new BidOfferInfo { Price = 51.3m, Amount = 200m } },
+                offerInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 51.6m, Amount = 50m } }
+            };
+
+            panel.UpdateData(snapshot, true);
+
+            Assert.Equal(new[] { "买1", "买2", "买3", "买4", "买5" }, panel.BuyList.Select(r => r.Title));
+            Assert.Equal(new[] { "卖1", "卖2", "卖3", "卖4", "卖5" }, panel.SellList.Select(r => r.Title));
+            Assert.Equal(new[] { "51.4", "51.3", "--", "--", "--" }, panel.BuyList.Select(r => r.LimitPirce));
+            Assert.Equal(new[] { "100", "200", "--", "--", "--" }, panel.BuyList.Select(r => r.Amount));
+            Assert.Equal(new[] { "51.6", "--", "--", "--", "--" }, panel.SellList.Select(r => r.LimitPirce));
+            Assert.Equal(51.5m, panel.LastPx);
+            Assert.Equal(300m, panel.BusinessAmount);
         }
     }
 }
