@@ -3,6 +3,8 @@ using System.Linq;
 using Alnonex.Framework.H5Common;
 using COM.Model;
 using LANVOVIK.Controls;
+using LANVOVIK.Controls.Converter;
+using LANVOVIK.Controls.Model;
 using LANVOVIK.Controls.Dialog.View;
 using LANVOVIK.Controls.Rules;
 using Xunit;
@@ -10,7 +12,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 017 LANVOVIK.Controls: the input rules, the pick windows' saved position, the quote panel.
+    /// 017 LANVOVIK.Controls: the input rules, the pick windows' saved position, the converters, the quote panel.
     /// </summary>
     public class ControlsTests
     {
@@ -35,6 +37,27 @@ namespace LANVOVIK.Tests
             SpotSalePostion.WinTop = 0;
             Assert.Equal(0, SpotSalePostion.WinLeft);
             SpotSalePostion.WinLeft = SpotSalePostion.WinTop = -1;
+        }
+
+        [Fact]
+        public void ConvertersTellEachSideApart()
+        {
+            // SpotSellConvert (the query rows' colour by side) gives WPF brushes, which the test shim has not got.
+            var image = new BtBackgroundConverter();
+            Assert.Equal("../../DefIm/Res/heimask_cangdan.png", image.Convert("摘牌考克", null, null, null));
+            Assert.Equal("../../DefIm/Res/honmask_huotong.png", image.Convert("挂牌", null, null, null));
+            Assert.Equal("../../DefIm/Res/honmask_huotong.png", image.Convert(null, null, null, null));
+
+            var area = new AreaConverter();
+            Assert.Equal(true, area.Convert(AreaMode.Up, null, 0, null));
+            Assert.Equal(false, area.Convert(AreaMode.Up, null, 1, null));
+            Assert.Equal(true, area.Convert(AreaMode.UpDown, null, 1, null));
+            Assert.Equal(false, area.Convert("?", null, 0, null));
+
+            var project = new ProjectConverter();
+            Assert.Equal("项目商品", project.Convert(7, null, null, null));
+            Assert.Equal("非项目商品", project.Convert(0, null, null, null));
+            Assert.Equal("非项目商品", project.Convert("7", null, null, null));
         }
 
         [Fact]
