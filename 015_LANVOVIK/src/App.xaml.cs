@@ -11,7 +11,6 @@ using System.Windows;
 using Microsoft.Win32;
 using System.IO;
 using H5SDK.Connection;
-using H5SDK.Connection.Config;
 using System.Runtime.InteropServices;
 using Alnonex.Framework.H5Service;
 
@@ -111,6 +110,7 @@ namespace LANVOVIK
 
         private void AutoUpdater_UpdateExceptionOccur(object sender, UpdateExceptionEventArgs e)
         {
+            UcfContext.LogError("AutoUPdater error");
         }
 
         private void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
@@ -359,7 +359,27 @@ namespace LANVOVIK
 
         private int AutoUpdater_OnUpdate(string size, string date)
         {
-            return 1;
+            int returnValue = 0;
+            var autoReset = new AutoResetEvent(false);
+            Dispatcher.Invoke(new Action(() =>
+            {
+                var updateNoticeWnd = new UpdateNoticeWnd();
+                updateNoticeWnd.ShowActivated = false;
+                updateNoticeWnd.ShowInTaskbar = false;
+                updateNoticeWnd.SetMessage(size, date);
+                updateNoticeWnd.Topmost = true;
+                updateNoticeWnd.NoticeStateChanged += (s, e) =>
+                {
+                    if (e.UpdateNoticeState == UpdateNoticeState.Ok)
+                    {
+                        returnValue = 1;
+                    }
+                    autoReset.Set();
+                };
+                updateNoticeWnd.Show();
+            }));
+            autoReset.WaitOne();
+            return returnValue;
         }
         #endregion
     }

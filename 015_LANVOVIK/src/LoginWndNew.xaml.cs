@@ -336,11 +336,11 @@ namespace LANVOVIK
                 UserAccountList.Clear();
                 foreach (XmlNode xmlNode in xmlNodeList)
                 {
-                    var userAccount = xmlNode.Attributes["account"].Value;
+                    var userAccount = xmlNode.Attributes["userAccount"].Value;
                     bool exists = false;
                     foreach (var item in UserAccountList)
                     {
-                        if (item.Account == userAccount)
+                        if (item.userAccount == userAccount)
                         {
                             exists = true;
                             break;
@@ -375,12 +375,16 @@ namespace LANVOVIK
                     return;
                 }
 
-                var op = ((Operator)cmbUser.SelectedItem).Account;
+                var op = ((Operator)cmbUser.SelectedItem).userAccount;
 
                 _operatorList.Clear();
                 foreach (XmlNode xmlNode in xmlNodeList)
                 {
-                    var userAccount = xmlNode.Attributes["account"].Value;
+                    var userAccount = xmlNode.Attributes["userAccount"].Value;
+                    if (userAccount != op)
+                    {
+                        continue;
+                    }
                     _operatorList.Add(new Operator
                     {
                         userAccount = xmlNode.Attributes["userAccount"].Value,
@@ -467,11 +471,6 @@ namespace LANVOVIK
                 return;
             }
             reader.Document = doc;
-            reader.Document = new XmlDocument();
-            var xmldecl = reader.Document.CreateXmlDeclaration("1.0", "utf-8", null);
-            reader.Document.AppendChild(xmldecl);
-            reader.Document.AppendChild(reader.Document.CreateElement("OperatorList"));
-            reader.Document.SelectSingleNode("OperatorList").AppendChild(reader.Document.CreateElement("Operators"));
             var nodeList = reader.GetXmlNodeList("OperatorList/Operators/OperatorNo");
             RemoveXmlUserInfo(listRemoveUser, reader);
             foreach (XmlNode node in nodeList)
@@ -486,26 +485,6 @@ namespace LANVOVIK
                     File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"Config\user\UserAccount.xml", encodeStr, Encoding.UTF8);
 
                     return;
-                }
-            }
-            var operList = _operatorList.Where(q => q.Account != cmbOperator.Text.Trim()).ToList();
-
-            foreach (var currOper in operList)
-            {
-                if (!listRemoveUser.Exists(q => q.Account.Equals(currOper.Account)))
-                {
-                    var newNode = reader.GetXmlNode("OperatorList/Operators", 0);
-                    var node = reader.Document.CreateElement("OperatorNo");
-                    var xmlAttribute1 = reader.Document.CreateAttribute("userAccount");
-                    xmlAttribute1.Value = currOper.userAccount;
-                    var xmlAttribute2 = reader.Document.CreateAttribute("account");
-                    xmlAttribute2.Value = currOper.Account.Trim();
-                    var xmlAttribute3 = reader.Document.CreateAttribute("name");
-                    xmlAttribute3.Value = currOper.Name;
-                    node.Attributes.Append(xmlAttribute1);
-                    node.Attributes.Append(xmlAttribute2);
-                    node.Attributes.Append(xmlAttribute3);
-                    newNode.AppendChild(node);
                 }
             }
             var parentNode = reader.GetXmlNode("OperatorList/Operators", 0);
@@ -993,7 +972,7 @@ namespace LANVOVIK
             var nodeList = parentNode.ChildNodes;
             var listCount = opList.Count;
             var deleteCount = 0;
-            foreach (XmlNode node in nodeList)
+            foreach (XmlNode node in nodeList.Cast<XmlNode>().ToList())
             {
                 if (deleteCount >= listCount)
                 {
@@ -1006,6 +985,7 @@ namespace LANVOVIK
                     {
                         parentNode.RemoveChild(node);
                         deleteCount++;
+                        break;
                     }
                 }
             }
@@ -1030,7 +1010,7 @@ namespace LANVOVIK
             var nodeList = parentNode.ChildNodes;
             var listCount = opList.Count;
             var deleteCount = 0;
-            foreach (XmlNode node in nodeList)
+            foreach (XmlNode node in nodeList.Cast<XmlNode>().ToList())
             {
                 if (deleteCount >= listCount)
                 {
@@ -1042,16 +1022,18 @@ namespace LANVOVIK
                     {
                         parentNode.RemoveChild(node);
                         deleteCount++;
+                        break;
                     }
                 }
             }
-            foreach (XmlNode node in nodeList)
+            foreach (XmlNode node in nodeList.Cast<XmlNode>().ToList())
             {
                 foreach (var op in listRemoveUser)
                 {
                     if (node.Attributes["userAccount"].Value == op.userAccount)
                     {
                         parentNode.RemoveChild(node);
+                        break;
                     }
                 }
             }
@@ -1302,6 +1284,7 @@ namespace LANVOVIK
 
                         if (T2ConnectSuccess && H5ConnectSuccess)
                         {
+                            this.btnLogin.IsEnabled = true;
                             this.BtnEnable = true;
                             this.txtForget.IsEnabled = true;
                         }
@@ -2198,6 +2181,19 @@ namespace LANVOVIK
 
         private void AutoUpdate()
         {
+            UpdaterStartInfo startInfo = new UpdaterStartInfo
+            {
+                ConfigFile = @"Config\sys\Communication\t2sdk.ini",
+                MainAppName = @"LANVOVIK.exe",
+                UpdaterAppName = @"HSUCF\HSUCF.Update.exe",
+                LogDir = @"update\log\",
+            };
+            //获取开始更新的事件
+            AutoUpdater.OnUpdate -= AutoUpdater_OnUpdate;
+            AutoUpdater.OnUpdate += AutoUpdater_OnUpdate;
+            AutoUpdater.UpdateExceptionOccur -= AutoUpdater_UpdateExceptionOccur;
+            AutoUpdater.UpdateExceptionOccur += AutoUpdater_UpdateExceptionOccur;
+            AutoUpdater.Start(startInfo, null, -1);
         }
 
 
@@ -2556,6 +2552,10 @@ namespace LANVOVIK
             DataRow dr = dataTable.Rows[0];
             string checkCode = dataTable.Columns.Contains("check_code") ? dr["check_code"].ToString() : string.Empty;
             string token = dataTable.Columns.Contains("token") ? dr["token"].ToString() : string.Empty;
+            if (token == lastToken)
+            {
+                Dispatcher.BeginInvoke(new Action(() => { txtCaptcha.Text = checkCode; }));
+            }
         }
 
         private void ShowMessage(string message)
