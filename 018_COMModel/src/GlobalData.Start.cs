@@ -18,8 +18,12 @@ namespace COM.Model
         /// <summary>The ids of the system menus put first in the menu list.</summary>
         public static List<int> MenuIdList = new List<int>();
         /// <summary>The skin dictionary applied last, and its colour dictionary.</summary>
-        public static ResourceDictionary G_OldSkinDict;
-        public static ResourceDictionary G_OldColorStyleDict;
+        public static ResourceDictionary G_OldSkinDict { get { return (ResourceDictionary)oldSkinDict; } set { oldSkinDict = value; } }
+        public static ResourceDictionary G_OldColorStyleDict { get { return (ResourceDictionary)oldColorStyleDict; } set { oldColorStyleDict = value; } }
+
+        // Kept as object: a field of a WPF type would stop GlobalData from loading where WPF is absent (the tests).
+        private static object oldSkinDict;
+        private static object oldColorStyleDict;
 
         /// <summary>
         /// Starts the hot-key table empty: XMLOperate fills it from the user's settings, adding each key
