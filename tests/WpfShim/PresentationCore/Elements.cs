@@ -11,6 +11,13 @@ namespace System.Windows
 {
     public class UIElement : Media.Visual
     {
+        protected virtual void OnKeyDown(Input.KeyEventArgs e)
+        {
+        }
+    }
+
+    public class RoutedEventArgs : EventArgs
+    {
     }
 }
 
@@ -21,5 +28,12 @@ namespace System.Windows
         Visible,
         Hidden,
         Collapsed
+    }
+}
+
+namespace System.Windows.Input
+{
+    public class KeyEventArgs : RoutedEventArgs
+    {
     }
 }
