@@ -10,7 +10,6 @@ namespace DB.Database
     /// </summary>
     public static partial class Database
     {
-        public static CCERStock QuoteStock;
         public static List<CCERStock> AllStockList = new List<CCERStock>();
         public static Dictionary<string, BoardXMLIn> OptionBoardList = new Dictionary<string, BoardXMLIn>();
         public static Dictionary<string, ObservableCollection<CCERStock>> OptionStockList = new Dictionary<string, ObservableCollection<CCERStock>>();

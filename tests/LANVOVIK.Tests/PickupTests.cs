@@ -13,7 +13,9 @@ using COM.XmlOperate;
 using ExchangeServer;
 using HSUCF.Communication;
 using HSUCF.WPF.Core;
+using COM.TradeCore;
 using LANVOVIK.SpotSale.Pickup.Model;
+using LANVOVIK.SpotSale.Pickup.ViewModel;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
 using Xunit;
@@ -25,6 +27,10 @@ namespace LANVOVIK.Tests
     /// replacement in-process: each view model sends its query, its callback (on a worker) fills the rows, which
     /// are read when the view model hides its loading spinner. Most of these view models are internal to 002:
     /// they are made and read by reflection, through their public base (DatagridWithDateViewModel).
+    /// Under Mono two paths cannot run to their end: the rows of holdings, today's orders and today's deals are
+    /// coloured with frozen brushes (SpotSellConvert), and Mono's WindowsBase does not implement Freezable.Freeze;
+    /// the result box after a cancel or amend is shown through Dispatcher.Invoke, which Mono does not implement
+    /// either, so the pipeline stops after the send. Today's orders are read back through the history query.
     /// </summary>
     [Collection("Settings files")]
     public class PickupTests : IDisposable
@@ -84,6 +90,14 @@ namespace LANVOVIK.Tests
                     vm.PropertyChanged -= handler;
                 }
             }
+        }
+
+        /// <summary>Waits until the order pipeline's last send has been taken as the result text says.</summary>
+        private static void AwaitResult(TodayOrderViewModel vm, string result)
+        {
+            for (int i = 0; i < 200 && vm.GetResultStr() != result; i++)
+                Thread.Sleep(50);
+            Assert.Equal(result, vm.GetResultStr());
         }
 
         private static object Get(object target, string property) => target.GetType().GetProperty(property).GetValue(target);
@@ -210,6 +224,64 @@ namespace LANVOVIK.Tests
             ((System.Windows.Input.ICommand)gather).Execute("0");
             Assert.Equal(Visibility.Visible, Get(flow, "VisNormal"));
             Assert.Equal(Visibility.Collapsed, Get(flow, "VisGatherOpDate"));
+        }
+
+        [Fact]
+        public void FundsQueryFillsTheAccountsFundsInYuan()
+        {
+            AssetAndHoldViewModel vm = AssetAndHoldViewModel.GetHoldVm();
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                vm.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == "AssetVis" && vm.AssetVis != Visibility.Visible)
+                        done.Set();
+                };
+                vm.RefreshAsset();
+                Assert.True(done.Wait(10000), "no reply shown");
+            }
+            Assert.Equal(new[] { "F10001|人民币|5000000|5000000|5400500" }, Rows(vm, "LstAsset", "CalcAccount", "Currency", "CurBalance", "AvailableFunds", "TotalAsset"));
+        }
+
+        [Fact]
+        public void CancelRevokesAnOpenOrderRefusesAFilledOneAndAmendReplacesAnOrder()
+        {
+            if (Application.Current == null)
+                new Application();
+            TwoBuysToday();
+            Assert.True(T2Func.SubmitEntrust("P10001", "CCER0003", 300, 44.00m, "0", "1", "1", out string result), result);
+            Assert.True(T2Func.SubmitEntrust("P10001", "CCER0003", 200, 44.20m, "0", "1", "1", out result), result);
+            var today = Range(Make("HistoryOrderViewModel"), DateTime.Now.Date, DateTime.Now.Date);
+            Func<string[]> orders = () =>
+            {
+                Await(today, today.RefreshCurrent);
+                return Rows(today, "LstHistoryOrder", "EntrustNo", "EntrustPrice", "EntrustAmount", "EntrustStatus");
+            };
+            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|2", "18|44.2|200|2" }, orders());
+            TodayEntrustModel Row(int no, decimal price, decimal amount) =>
+                new TodayEntrustModel { EntrustNo = no, TradeAccount = "P10001", ProdCode = "CCER0003", EntrustBs = "1", EntrustPrice = price, EntrustAmount = amount };
+
+            // The confirmation is answered Yes (the test box's default button).
+            TodayOrderViewModel vm = TodayOrderViewModel.GetVm();
+            vm.CancelOrder(Row(17, 44.00m, 300));
+            AwaitResult(vm, "撤单成功！");
+            vm.CancelOrder(Row(14, 45.00m, 100));
+            AwaitResult(vm, "撤单失败！");
+            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|6", "18|44.2|200|2" }, orders());
+
+            // The amend window cannot open under Mono: what its OK hands over is set as ChangeOrder sets it, then sent as ChangeOrder sends it.
+            Type changeModel = Pickup.GetType("LANVOVIK.SpotSale.Pickup.Model.ChangeOrderModel");
+            object change = Activator.CreateInstance(changeModel);
+            foreach (var (name, value) in new (string, object)[] { ("Account", "P10001"), ("StockCode", "CCER0003"), ("Amount", 100m), ("Price", 44.50m), ("EntrustBs", "1"), ("EntrustMode", "1") })
+                changeModel.GetProperty(name).SetValue(change, value);
+            BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(TodayOrderViewModel).GetField("cancelModel", field).SetValue(vm, Row(18, 44.20m, 200));
+            typeof(TodayOrderViewModel).GetField("changModel", field).SetValue(vm, change);
+            typeof(TodayOrderViewModel).GetField("isSubmitOrder", field).SetValue(vm, true);
+            Assert.Equal(string.Join(Environment.NewLine, "改单：撤销原委托后按新价格和数量委托", "商品代码：CCER0003", "委托价格：44.50", "委托数量：100", "是否确认改单？"), vm.GetMsg());
+            SingleTradeCore.SendSingleEntrust(vm);
+            AwaitResult(vm, "改单委托成功！");
+            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|6", "18|44.2|200|6", "19|44.5|100|2" }, orders());
         }
     }
 }

@@ -5,6 +5,11 @@ namespace System.Windows.Media
     public abstract class Visual : DependencyObject
     {
     }
+
+    /// <summary>The type of the rows' colour (RowForeground of the query grids' models); Mono's Freezable cannot freeze it.</summary>
+    public abstract class Brush : Freezable
+    {
+    }
 }
 
 namespace System.Windows
