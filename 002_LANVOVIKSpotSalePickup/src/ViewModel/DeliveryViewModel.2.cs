@@ -248,6 +248,9 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             // query.
             lastQueryEndDate = end;
             lastQueryStartDate = start;
+            // A new query pages from its first row again.
+            index = 0;
+            isLast = false;
             if (!T2Func.QueryDelivery(code, start, end, goodMode, Callback))
             {
                 T2Helper.ChangeCMDDateTable(T2FuncCons.QueryDelivery, null);
