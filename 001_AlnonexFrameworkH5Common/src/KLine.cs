@@ -26,7 +26,7 @@ namespace Alnonex.Framework.H5Common
     /// business_amount is the volume, business_balance the turnover in hundredths; PCR is the
     /// change against the bar before in percent, priceChange the same in price units.
     /// </summary>
-    public class Kentity
+    public partial class Kentity
     {
         public long date_time { get; set; }
         public long new_px { get; set; }

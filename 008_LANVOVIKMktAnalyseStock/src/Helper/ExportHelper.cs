@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data;
+using System.Linq;
 using Alnonex.Framework.H5Service;
 using Alnonex.Framework.H5Common;
-using HSUCF.Loader;
 using Alnonex.Framework.H5Common.Service.H5;
 using LANVOVIK.Controls;
 namespace LANVOVIK.Mkt.AnalyseStock.Helper
@@ -42,6 +42,26 @@ namespace LANVOVIK.Mkt.AnalyseStock.Helper
                     }
                 }
                 sourcedata.Add(list);
+            }
+            // One row a grid row: its bound values in column order, then its index in _row.
+            for (int i = 0; i < sourcedata.Count; i++)
+            {
+                DataRow row = dtRealTime.NewRow();
+                for (int j = 0; j < sourcedata[i].Count && j < dtRealTime.Columns.Count - 1; j++)
+                {
+                    row[j] = sourcedata[i][j] == null ? (object)DBNull.Value : Convert.ToString(sourcedata[i][j]);
+                }
+                row["_row"] = i;
+                dtRealTime.Rows.Add(row);
+            }
+            // Written as text, tab-separated, under a header row of the column names.
+            using (StreamWriter writer = new StreamWriter((string)path, false, System.Text.Encoding.UTF8))
+            {
+                writer.WriteLine(string.Join("\t", dtRealTime.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                foreach (DataRow row in dtRealTime.Rows)
+                {
+                    writer.WriteLine(string.Join("\t", row.ItemArray));
+                }
             }
         }
 

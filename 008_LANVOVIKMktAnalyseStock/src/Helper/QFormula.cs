@@ -16,19 +16,19 @@ namespace LANVOVIK.Mkt.AnalyseStock.Helper
 			{
 				QFormula.qFormulaEngine = new QFormulaEngine();
 				QFormula.qFormulaEngine.FormulaChanged += new EventHandler(QFormula.QFormulaEngine_FormulaChanged);
-				AnalyseStock.Singleton.QFormulaEngine = QFormula.qFormulaEngine;
+				AnalyseMain.Singleton.QFormulaEngine = QFormula.qFormulaEngine;
 			}
 
 		}
 
 		private static void QFormulaEngine_FormulaChanged(object sender, EventArgs e)
 		{
-            // Skips the refresh when no AnalyseStock instance is set.
-            if (AnalyseStock.Singleton == null)
+            // Skips the refresh when no AnalyseMain instance is set.
+            if (AnalyseMain.Singleton == null)
             {
                 return;
             }
-            AnalyseStock.Singleton.RefreshQformula();
+            AnalyseMain.Singleton.RefreshQformula();
 		}
     }
 }

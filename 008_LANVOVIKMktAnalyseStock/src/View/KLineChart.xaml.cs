@@ -5,23 +5,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using HSUCF.WPF.Core;
-using HSUCF.WPF.Core.ApplicationEvent;
 using LANVOVIK.Mkt.AnalyseStock.Command;
 using LANVOVIK.Mkt.AnalyseStock.ViewModel;
 using COM.Model;
-using COM.Layout.Config;
 using ModulusFE;
 using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5Service;
-using ModulusFE.StockChartX;
 using ModulusFE.Indicators;
-using COM.QuotationDataBase.Interface;
 using System.Windows.Input;
 using System.Windows.Threading;
 using COM.Interface;
-using COM.Model.AppConfig;
-using COM.Model.QuotationExcute;
-using COM.Model.Exchange;
 using LANVOVIK.Mkt.AnalyseStock.Executer;
 using LANVOVIK.Mkt.AnalyseStock.View.Common;
 
@@ -158,6 +151,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             mi_DrawLineTool.Header = Lang.Get("hqtz_tctz");
             mi_HistoryTrendChart.Header = Lang.Get("hqtz_lstsk");
             mi_KLineListData.Header = Lang.Get("hqtz_klinedata");
+            InfoPanelCaptions = Common.Language._instance.InfoPanelKeys;
             PictureConfig picconfig = XmlManager.Instance.GetPictureConfig();
             KLineChartContol.Config.PanelMarginTop = picconfig.PanelMarginTop;
             KLineChartContol.Config.PanelMarginBottom = picconfig.PanelMarginBottom;
@@ -182,7 +176,9 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
         /// </summary>
         public void initialCompleteEvent(KLine stockKLineInfo)
         {
-
+            KLineChartContol.CurrentKLineChart.Peroid = ViewModel.KlineType;
+            KLineChartContol.CurrentStock = ViewModel.CurrentStock;
+            InitChart(stockKLineInfo);
         }
 
         /// <summary>
@@ -190,6 +186,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
         /// </summary>
         public void klineChart_ChartLoaded(object sender, EventArgs e)
         {
+            pictureCountChange();
         }
         #region--设置收盘时间段
         public void setCloseTime(Stock curstock)
@@ -247,6 +244,15 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
                 _panelDict.Add("_topPanel", null);
                 _panelDict.Add("_volumePanel", null);
             }
+            _topPanel = _panelDict["_topPanel"] = _panelDict["_topPanel"] ?? klineChart.MainChartPanel;
+            _volumePanel = _panelDict["_volumePanel"] = _panelDict["_volumePanel"] ?? klineChart.AddChartPanel(ChartPanel.PositionType.Top);
+            _volumeSeries = _volumePanel.ViewPrimarySeries;
+            SetChartPanelsSize();
+            _ma5 = _ma5 ?? new SimpleMovingAverage(5) { Stroke = new SolidColorBrush(Ma5StrokeColor) };
+            _ma10 = _ma10 ?? new SimpleMovingAverage(10) { Stroke = new SolidColorBrush(Ma10StrokeColor) };
+            _ma20 = _ma20 ?? new SimpleMovingAverage(20) { Stroke = new SolidColorBrush(Ma20StrokeColor) };
+            _ma60 = _ma60 ?? new SimpleMovingAverage(60) { Stroke = new SolidColorBrush(Ma60StrokeColor) };
+            _ma120 = _ma120 ?? new SimpleMovingAverage(120) { Stroke = new SolidColorBrush(Ma120StrokeColor) };
             // Moving averages leave the price panel before its captions are cleared and before
             // their Source is pointed at the primary series. _topPanel and _volumePanel must
             // already be set.
@@ -264,8 +270,11 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             _volumePanel.CrossHair.YAxis.DockPanel.Background = LANVOVIK.Mkt.AnalyseStock.View.Common.Colors.AxisBackground;
 
             KLineChartContol.IsDataUpdated = false;
-
-
+            KLineChartContol.PrimarySeries.Items.Clear();
+            KLineChartContol.PrimarySeries.Items.AddRange(stockKLineInfo.KentityList);
+            _volumeSeries.SetSource(KLineChartContol.PrimarySeries);
+            SetMaState(true);
+            _initcharted = true;
             KLineChartContol.IsDataUpdated = true;
             KLineChartContol.SetScaleAlignment();
 
@@ -451,7 +460,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
             string[] infoPanelCaptions = klineChart.InfoPanelCaptions;
 
-            Language languge = Language._instance;
+            Language languge = Common.Language._instance;
 
             // "as String[]" gives null if the property is not a string array, and the foreach then
             // throws NullReferenceException.
@@ -510,9 +519,13 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
         private void KLineChart_MouseEnter(object sender, MouseEventArgs e)
         {
+            Cursor = Cursors.Cross;
         }
         private void KLineChart_MouseLeave(object sender, MouseEventArgs e)
         {
+            Cursor = Cursors.Arrow;
+            crossHairsVisibility = false;
+            klineChart.ShowCrossHair = 0;
         }
         #endregion
         /// <summary>
@@ -520,6 +533,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
         /// </summary>
         private void KLineChart_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            crossHairsVisibility = true;
+            klineChart.ShowCrossHair = 1;
         }
 
         private void tc_Indicator_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -533,6 +548,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             {
                 _volumePanel.Height = 100;
             }
+            _volumePanel.Indicators.Clear();
+            AddIndicator((tc_Indicator.SelectedItem as ListBoxItem)?.Tag as string, _volumePanel);
         }
 
         #region 实时更新标题信息
@@ -891,7 +908,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
                 // Unless the chart's stock matches the active stock by code and market, an empty
                 // Stock is passed to the watchlist.
                 Stock stock = new Stock("", "");
-                if (KLineChartContol.CurrentStock.Code == maket_data.ActiveStock.Code && KLineChartContol.CurrentStock.MarketCode == maket_data.ActiveStock.MarketCode)
+                if (KLineChartContol.CurrentStock.ProdCode == maket_data.ActiveStock.ProdCode && KLineChartContol.CurrentStock.MarketCode == maket_data.ActiveStock.MarketCode)
                 {
                     stock = maket_data.ActiveStock;
                 }
@@ -924,7 +941,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
                 AppConfigReader appReader = CurrentApp.Session["AppConfigReader"] as AppConfigReader;
                 // Expects MaketData with an ActiveStock in the session. When the chart shows the
                 // active stock, that object is checked; otherwise the chart's own stock is.
-                if (KLineChartContol.CurrentStock.Code == maket_data.ActiveStock.Code && KLineChartContol.CurrentStock.MarketCode == maket_data.ActiveStock.MarketCode)
+                if (KLineChartContol.CurrentStock.ProdCode == maket_data.ActiveStock.ProdCode && KLineChartContol.CurrentStock.MarketCode == maket_data.ActiveStock.MarketCode)
                 {
                     // One colour marks stocks in the watchlist, the other the rest.
                     bt_optional.Background = appReader.IsSelectedStock(maket_data.ActiveStock) ? new SolidColorBrush(Color.FromArgb(255, 255, 155, 23)) : new SolidColorBrush(Color.FromArgb(255, 58, 94, 137));
@@ -939,6 +956,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
         #region--切换5日，和分析家数
         private void sb_analyseCount_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            ViewModel.PictureCount = ViewModel.GetPicCount(sb_analyseCount.SelectedItem as string ?? "");
+            pictureCountChange();
         }
         #endregion
 
@@ -949,7 +968,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             // The stock name is sent only when both market codes equal
             // Config.StockList.IMarketCode; otherwise an empty list is sent.
             if (KLineChartContol.CurrentStock.MarketCode ==Config.StockList.IMarketCode && KLineChartContol.CurrentStock.GenusMarketCode == Config.StockList.IMarketCode)
-                checkData.Add(KLineChartContol.CurrentStock.Name);
+                checkData.Add(KLineChartContol.CurrentStock.ProdName);
             IExecuteCommand QuotationExecute = CurrentApp.GetDynObject<IExecuteCommand>("QuotationExecute");
             // Nothing is sent when no QuotationExecute is registered.
             if (QuotationExecute != null)
@@ -960,6 +979,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
         private void klineChart_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            klineChart.Focus();
         }
 
         #region 鼠标滚轮时k线随着变化
@@ -973,6 +993,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             // ChangeAnalyseStock(true).
             if (delta < 0)
             {
+                ChangeAnalyseStock(false);
             }
             else
             {
@@ -1013,6 +1034,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             setCloseTime(KLineChartContol.CurrentStock);
             klineChart_ChartLoaded(null, null);
             this.LayoutUpdated += KLineChart_LayoutUpdated;
+            UcfContext.EventAggregator.Subscribe(this);
             KLine kLine = new KLine("");
             LoadCurrentStockKline(kLine);
         }
@@ -1058,7 +1080,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
         #region--上下拖动改变状态
         private void Mi_AddOrRemove_Click(object sender, RoutedEventArgs e)
         {
-
+            bt_optional_Click(sender, e);
         }
 
         private void Mi_ChangeTime_Click(object sender, RoutedEventArgs e)
@@ -1070,11 +1092,11 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
                 return;
             }
             // The INDEX code in the Market market is ignored.
-            if (KLineChartContol.CurrentStock.Code == "INDEX" && KLineChartContol.CurrentStock.MarketCode == "Market")
+            if (KLineChartContol.CurrentStock.ProdCode == "INDEX" && KLineChartContol.CurrentStock.MarketCode == "Market")
             {
                 return;
             }
-            Mi_ChangeTime.SetBindingCheck("切换缠论分析时间");
+            miPeriod.SetBindingCheck("切换缠论分析时间");
         }
         private void Mi_Export_Click(object sender, RoutedEventArgs e)
         {
@@ -1200,13 +1222,13 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             string savename = "";
             // The stock name is included only when it differs from the code ignoring case.
             // Otherwise the name is the code, a space, then the yyyyMMdd date.
-            if (KLineChartContol.CurrentStock.Name.ToLower() != KLineChartContol.CurrentStock.Code.ToLower())
+            if (KLineChartContol.CurrentStock.ProdName.ToLower() != KLineChartContol.CurrentStock.ProdCode.ToLower())
             {
-                savename = KLineChartContol.CurrentStock.Code + KLineChartContol.CurrentStock.Name + DateTime.Now.ToString("yyyyMMdd") + ".txt";
+                savename = KLineChartContol.CurrentStock.ProdCode + KLineChartContol.CurrentStock.ProdName + DateTime.Now.ToString("yyyyMMdd") + ".txt";
             }
             else
             {
-                savename = KLineChartContol.CurrentStock.Code + " " + DateTime.Now.ToString("yyyyMMdd") + ".txt";
+                savename = KLineChartContol.CurrentStock.ProdCode + " " + DateTime.Now.ToString("yyyyMMdd") + ".txt";
             }
             // File name rules: "*" becomes "8", "?" becomes "9", and \ / : [ ] . < > are removed.
             savename = savename.Replace("*", "8");
@@ -1225,7 +1247,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             reader.Key = "File_Complete";
             LANVOVIK.Mkt.AnalyseStock.Executer.PropEvaluator.SetBindingProperty(reader, "Value", DateTime.Now.ToString("yyyyMMddHHmmssMMMfff"));
             CurrentApp.Session["Source_" + reader.Key] = reader;
-            CallBackEvent("down_load", reader.Key + "/" + savename + "/" + KLineChartContol.CurrentStock.MarketCode + "/" + KLineChartContol.CurrentStock.Code + "/" + savedir);
+            CallBackEvent("down_load", reader.Key + "/" + savename + "/" + KLineChartContol.CurrentStock.MarketCode + "/" + KLineChartContol.CurrentStock.ProdCode + "/" + savedir);
             if (Config.Context.IsSimpleZh())
             {
                 fileTool.WriteStrToLocal(savedir + savename, UtilFuncs.ConvertString(strRealTime));
@@ -1276,10 +1298,13 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
         private void KLineChartContol_Unloaded(object sender, RoutedEventArgs e)
         {
+            this.LayoutUpdated -= KLineChart_LayoutUpdated;
+            UcfContext.EventAggregator.Unsubscribe(this);
         }
 
         private void sb_multeType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            ViewModel.RefreshStockRight(ViewModel.ConvertToMulteType(sb_multeType.SelectedItem as string ?? ""));
         }
 
         #region--绘图工具
@@ -1318,6 +1343,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
         private void klineChart_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
+            klineChart.Focus();
         }
     }
 }

@@ -10,7 +10,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 
 using ModulusFE;
-using ModulusFE.Controls;
 
 using COM.Model;
 using COM.Layout;
@@ -18,21 +17,16 @@ using COM.Interface;
 using COM.QuotationDataBase;
 
 using Alnonex.Framework.H5Common;
-using Alnonex.Framework.H5Connect;
 using Alnonex.Framework.H5Sdk;
-using Alnonex.Framework.H5Connect.H5Service;
 
-using LANVOVIK.Controls.BaseClass;
+using HSUCF.WPF.Core;
 
 using LANVOVIK.Mkt.AnalyseStock.Resource;
-using LANVOVIK.Mkt.AnalyseStock.Interface;
 using LANVOVIK.Mkt.AnalyseStock.Model;
-using LANVOVIK.Mkt.AnalyseStock.Truestd.DataTeam;
-using LANVOVIK.Mkt.AnalyseStock.Truestd.DataBase;
 
 namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
 {
-    public class KLineViewModel : KLineBase
+    public partial class KLineViewModel : KLineBase
     {
         #region Private Data/Property
         private InitialComplete initialCompleteHandler;
@@ -171,12 +165,12 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         {
             // This reloads only when the same symbol arrives with a changed product name. It keeps
             // the current stock's period, whereas RefreshCurrentStock uses KlineType.
-            bool flag = this.CurrentStock != null && this.CurrentStock.Symbol == stock.Symbol && this.CurrentStock.ProdName != stock.ProdName;
+            bool flag = this.CurrentStock != null && this.CurrentStock.ProdCode == stock.ProdCode && this.CurrentStock.ProdName != stock.ProdName;
             bool flag2 = flag;
             if (flag2)
             {
                 CCERStock cCERStock = new CCERStock(stock);
-                this.InitialKLineData(this.CurrentStock.KLineType, cCERStock.ProdCode, this.CurrentStock.HQTypeCode, this.CurrentStock.SharesPerHand);
+                this.InitialKLineData(this.CurrentStock.KLineType, cCERStock.ProdCode, this.CurrentStock.HqTypeCode, this.CurrentStock.SharesPerHand);
                 this.RefreshCurrentStock(cCERStock);
             }
         }
@@ -513,7 +507,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                 bool flag4 = flag3;
                 if (flag4)
                 {
-                    this.InitialKLineData(this.KlineType, this.CurrentStock.ProdCode, this.CurrentStock.HQTypeCode, this.CurrentStock.SharesPerHand);
+                    this.InitialKLineData(this.KlineType, this.CurrentStock.ProdCode, this.CurrentStock.HqTypeCode, this.CurrentStock.SharesPerHand);
                 }
             }
         }
@@ -525,6 +519,17 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void InitialKLineData(Peroid klineType, string prodCode, string hqTypeCode, int sharesPerHand)
         {
+            try
+            {
+                this.StockKLineInfo = ChartData.GetKLine(klineType, prodCode, hqTypeCode, KLineMax);
+            }
+            catch (Exception ex)
+            {
+                // No bars are drawn when the quote server gives none.
+                UcfContext.LogError(ex.ToString(), "K线数据请求失败");
+                this.StockKLineInfo = new KLine(prodCode);
+            }
+            this.initialCompleteHandler?.Invoke();
         }
 
         /// <summary>
@@ -536,7 +541,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             // The key is the product code, then the market, then the period's enum value padded to
             // three digits. For example, "X1" with market "M" and a period value of 7 gives
             // "X1M007".
-            return (stock as CCERStock).ProdCode + stock.Market + ((int)klinetype).ToString("000");
+            return (stock as CCERStock).ProdCode + stock.HqTypeCode + ((int)klinetype).ToString("000");
         }
 
         #endregion
@@ -866,7 +871,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             // CurrentStock is read on the worker thread when the task runs, not when the export is
             // requested. Switching stock right after the call therefore exports the new stock.
             string prodCode = this.CurrentStock.ProdCode;
-            string hqTypeCode = this.CurrentStock.HQTypeCode;
+            string hqTypeCode = this.CurrentStock.HqTypeCode;
             // A return code of 0 counts as success, and any other value shows the failure text.
             bool flag = RealTime.RequestExportsDaaFile(prodCode, hqTypeCode, path) == 0;
             bool flag2 = flag;

@@ -1,5 +1,10 @@
 using ModulusFE;
-using LANVOVIK.Controls.BaseClass;
+using HSUCF.WPF.Core;
+using Alnonex.Framework.H5Sdk;
+using LANVOVIK.Mkt.AnalyseStock.Resource;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -38,10 +43,10 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         public event InitialComplete initialComplete;
         private InitialComplete initialCompleteHandler;
         /// <summary>
-        /// CurrentStock is a ALRIFENStock, while preStock and most request methods take a
+        /// CurrentStock is a CCERStock, while preStock and most request methods take a
         /// COM.Model.Stock.
         /// </summary>
-        public COM.Model.ALRIFENStock CurrentStock { get; set; }
+        public COM.Model.CCERStock CurrentStock { get; set; }
 
         public List<TrendInfo> StockTrendInfo { get; set; }
 
@@ -57,7 +62,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
 
         public ObservableCollection<PeriodModel> OblistPeriod { get; set; }
 
-        public ObservableCollection<ALRIFENStock> OptionalStocks { get; set; }
+        public ObservableCollection<CCERStock> OptionalStocks { get; set; }
         public ObservableCollection<string> TrendTypes { get; set; }
 
         public Dictionary<string, string> PeriodTypeDic;
@@ -111,10 +116,57 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public TrendChartViewModel()
         {
+            this.PeriodTypeDic = new Dictionary<string, string>();
+            this.MulteTypeDic = new Dictionary<string, string>();
+            this.ExcelColTitleDic = new Dictionary<string, string>();
+            this.ExcelFenbiColTitleDic = new Dictionary<string, string>();
+            this.str_Optional = ApplicationConstant.STR_Optional;
+            this.str_AddOptional = ApplicationConstant.CONST_STR_AddOptional;
+            this.str_DeleteOptional = ApplicationConstant.CONST_STR_DeleteOptional;
+            this.str_menuAddOptn = ApplicationConstant.CONST_STR_menuAddOptn;
+            this.str_menuDeleteOptn = ApplicationConstant.CONST_STR_menuDeleteOptn;
+            this.OptionalBtContent = this.str_AddOptional;
+            this.MIHeader = this.str_AddOptional;
+            this.OptionalStocks = new ObservableCollection<CCERStock>();
+            this.StockTrendInfo = new List<TrendInfo>();
+            this.CurMulteType = MulteType.MET_Di;
+            this.CurTrendType = TrendType.OneDay;
+            // The time chart's menu: one to nine days.
+            this.TrendTypes = new ObservableCollection<string>();
+            this.OblistPeriod = new ObservableCollection<PeriodModel> { new PeriodModel(ApplicationConstant.MenuName_Cycle) };
+            foreach (TrendType type in Enum.GetValues(typeof(TrendType)))
+            {
+                string name = (int)type + "日";
+                this.TrendTypes.Add(name);
+                this.PeriodTypeDic.Add(name, type.ToString());
+                this.OblistPeriod.Add(new PeriodModel(name, type.ToString(), type == TrendType.OneDay, new RelayCommand(delegate (object a)
+                {
+                    this.SetCurTrendType(name);
+                    this.GetTrendDataByTrendTypeChange(this.CurrentStock);
+                })));
+            }
+            this.StrMulteTypeList = new ObservableCollection<string>();
+            this.MulteTypeDic.Add("不复权", "MulteTypeDiEx");
+            this.MulteTypeDic.Add("前复权", "MulteTypeForwardEx");
+            this.MulteTypeDic.Add("后复权", "MulteTypeBackWardEx");
+            this.ExcelColTitleDic.Add("time", "时间");
+            this.ExcelColTitleDic.Add("price", "价格");
+            this.ExcelColTitleDic.Add("avg_price", "均价");
+            this.ExcelColTitleDic.Add("amount", "成交量");
+            this.ExcelColTitleDic.Add("balance", "成交额");
+            this.ExcelFenbiColTitleDic.Add("time", "时间");
+            this.ExcelFenbiColTitleDic.Add("price", "价格");
+            this.ExcelFenbiColTitleDic.Add("amount", "成交量");
+            this.ExcelFenbiColTitleDic.Add("direction", "方向");
+            this.InitContextMenu();
         }
         private void InitContextMenu()
         {
-            return ;
+            // The same menu as the K-line's: add, options, delete, on this chart's goods.
+            base.GetContextMenu().Items.Clear();
+            base.GetContextMenu().Items.Add(new MenuItem { Header = this.str_menuAddOptn, Command = new RelayCommand(delegate (object a) { this.MIHeader = this.str_menuAddOptn; this.ChangeOptionalContentEvent(this, EventArgs.Empty); }) });
+            base.GetContextMenu().Items.Add(new MenuItem { Header = ApplicationConstant.CONST_STR_menuOption });
+            base.GetContextMenu().Items.Add(new MenuItem { Header = this.str_menuDeleteOptn, Command = new RelayCommand(delegate (object a) { this.MIHeader = this.str_menuDeleteOptn; this.ChangeOptionalContentEvent(this, EventArgs.Empty); }) });
         }
 
         /// <summary>
@@ -155,6 +207,18 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void ChangeOptionalContentEvent(object sender, System.EventArgs e)
         {
+            // As the K-line's: the add item adds the goods shown, the delete item removes it, and
+            // the button's text follows whether the goods is in the watchlist.
+            OptionalViewModel optional = StockManager.GetInstance().OptionalViewModel;
+            if (base.CurrentStock != null && this.MIHeader == this.str_menuAddOptn && !base.OptionalStocks.Contains(base.CurrentStock))
+            {
+                optional.AddOptionalStock(base.CurrentStock);
+            }
+            else if (base.CurrentStock != null && this.MIHeader == this.str_menuDeleteOptn)
+            {
+                optional.DeleteOptionalStock(base.CurrentStock);
+            }
+            this.SetOptionalBTContent();
         }
         #endregion 选中留下的股票信息
 
@@ -163,6 +227,11 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void RefreshStockName(COM.Model.Stock stock)
         {
+            // As the K-line's: the same goods under a new name is drawn again.
+            if (this.CurrentStock != null && this.CurrentStock.ProdCode == stock.ProdCode && this.CurrentStock.ProdName != stock.ProdName)
+            {
+                this.RefreshCurrentStock(new CCERStock(stock));
+            }
         }
         #region 属性字段
         private DateTime currentDate;
@@ -174,17 +243,33 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// 分时数据绘制
         /// </summary>
         /// <param name="curstock">切换股票</param>
-        public void RefreshCurrentStock(COM.Model.ALRIFENStock curstock)
+        public void RefreshCurrentStock(COM.Model.CCERStock curstock)
         {
-            
+            if (curstock == null)
+            {
+                return;
+            }
+            this.preStock = this.CurrentStock;
+            this.CurrentStock = curstock;
+            // The trade day shown: the market's date when it is set, else today.
+            this.currentDate = this.MarketDate == default(DateTime) ? DateTime.Today : this.MarketDate.Date;
+            base.SetKLineStock(curstock);
+            this.CurStockName = curstock.ProdName;
+            this.SetOptionalBTContent();
+            this.GetTrendDataByTrendTypeChange(curstock);
         }
 
+        /// <summary>The day's points: the server's (trendInfoList) when it gave any, else those held (localData).</summary>
         private void GetTrendOneDay(List<TrendInfo> localData,COM.Model.Stock curstock ,List<TrendInfo> trendInfoList)
         {
+            this.DrawTrendLine(trendInfoList.Count > 0 ? trendInfoList : localData);
         }
 
+        /// <summary>Keeps the points to draw and tells the chart.</summary>
         private void DrawTrendLine(List<TrendInfo> stockTrendInfo)
         {
+            this.StockTrendInfo = stockTrendInfo;
+            this.initialComplete?.Invoke();
         }
 
         /// <summary>
@@ -192,6 +277,19 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void GetTrendSomeDay(COM.Model.Stock stock, SpotData spotdata, uint date, uint crc, uint min_time, Action<List<TrendInfo>> callback)
         {
+            // date is yyyyMMdd, 0 for the trade day shown (today until it is set).
+            DateTime day = date == 0 ? this.currentDate : DateTime.ParseExact(date.ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+            List<TrendInfo> trendInfoList;
+            try
+            {
+                trendInfoList = ChartData.GetTrend(stock.ProdCode, stock.HqTypeCode, day);
+            }
+            catch (Exception ex)
+            {
+                UcfContext.LogError(ex.ToString(), "分时数据请求失败");
+                trendInfoList = new List<TrendInfo>();
+            }
+            callback(trendInfoList);
         }
 
         /// <summary>
@@ -213,6 +311,25 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         private void RequestTrendFive(COM.Model.Stock stock, SpotData spotdata, int days, Action<List<TrendInfo>> callback)
         {
+            // The days with points, newest last, back from the trade day shown; a week of days
+            // without any (a holiday) ends the search.
+            List<List<TrendInfo>> found = new List<List<TrendInfo>>();
+            int empty = 0;
+            for (DateTime day = this.currentDate; found.Count < days && empty < 7; day = day.AddDays(-1))
+            {
+                List<TrendInfo> points = null;
+                this.GetTrendSomeDay(stock, spotdata, uint.Parse(day.ToString("yyyyMMdd")), 0, 0, list => points = list);
+                if (points.Count > 0)
+                {
+                    found.Insert(0, points);
+                    empty = 0;
+                }
+                else
+                {
+                    empty++;
+                }
+            }
+            callback(found.SelectMany(d => d).ToList());
         }
 
         /// <summary>
@@ -259,8 +376,20 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// 权息流程中的分时数据获取
         /// </summary>
         /// <param name="curstock">股票</param>
-        public void GetTrendDataByTrendTypeChange(COM.Model.ALRIFENStock curstock)
+        public void GetTrendDataByTrendTypeChange(COM.Model.CCERStock curstock)
         {
+            if (curstock == null)
+            {
+                return;
+            }
+            if (this.CurTrendType == TrendType.OneDay)
+            {
+                this.GetTrendSomeDay(curstock, null, 0, 0, 0, list => this.GetTrendOneDay(this.StockTrendInfo, curstock, list));
+            }
+            else
+            {
+                this.RequestTrendFive(curstock, null, (int)this.CurTrendType, this.DrawTrendLine);
+            }
         }
 
         #region 切换走势类型
@@ -270,8 +399,12 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// <param name="typeName"></param>
         public void SetCurTrendType(String typeName)
         {
-            
-
+            // A name of the days menu ("5日"); any other leaves the type as it is.
+            TrendType type;
+            if (typeName != null && this.PeriodTypeDic.ContainsKey(typeName) && Enum.TryParse(this.PeriodTypeDic[typeName], out type))
+            {
+                this.CurTrendType = type;
+            }
         }
         #endregion 切换走势类型
 
@@ -283,8 +416,17 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// <returns></returns>
         public MulteType ConvertToMulteType(string str_Type)
         {
-
-            return default(MulteType);
+            // As the K-line's: an unknown name gives backward adjustment.
+            if (!this.MulteTypeDic.ContainsKey(str_Type))
+            {
+                return MulteType.MET_He;
+            }
+            string text = this.MulteTypeDic[str_Type];
+            if (text == MulteTypeID.MulteTypeDiEx.ToString())
+            {
+                return MulteType.MET_Di;
+            }
+            return text == MulteTypeID.MulteTypeForwardEx.ToString() ? MulteType.MET_Qj : MulteType.MET_He;
         }
         #endregion
 
@@ -296,7 +438,12 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
 
         public void SetStyle(StockChartX chart)
         {
-            return;
+            if (chart != null)
+            {
+                chart.Background = ChartPanelBackground;
+                chart.CrossHairBackground = CrosssHairBackgroudBrush;
+                chart.CrossHairBorderBrush = CrosssHairBoderBrush;
+            }
         }
 
         /// <summary>
@@ -306,7 +453,16 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
 
         public void SetStyle(ChartPanel panel)
         {
-            return;
+            if (panel != null)
+            {
+                panel.TrendStroke = TrendStroke;
+                panel.InfoPanelForeground = infoPanelBorderBrush;
+                panel.InfoPanelItemsBorderBrush = InfoPanelBackground;
+                panel.InfoPanelItemsBackground = TitleBarBorderBrush;
+                panel.CanvasIsEnabled = true;
+                panel.PanOption = AllowedPanOption.None;
+                panel.InfoPanelItemsOrientation = InfoPanelItemsOrientation.Horizontal;
+            }
         }
         #endregion
 
@@ -318,7 +474,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// <returns></returns>
         public List<TrendInfo> copy(List<Trend> trendList, COM.Model.Stock curStock)
         {
-            return null;
+            // The server's minutes of the trade day shown, each at its time.
+            return trendList.Select(m => new TrendInfo(this.currentDate.AddHours(m.min_time / 100).AddMinutes(m.min_time % 100), m)).ToList();
         }
 
         /// <summary>
@@ -326,15 +483,33 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void SetOptionalBTContent()
         {
+            if (base.CurrentStock != null)
+            {
+                this.OptionalBtContent = base.OptionalStocks.Contains(base.CurrentStock) ? this.str_DeleteOptional : this.str_AddOptional;
+            }
         }
 
         /// <summary>
         /// 按下条件股按钮
         /// </summary>
         public void ClickOptionalBT()
-        {           
-       
-           return;
+        {
+            // As the K-line's button: adds the goods shown, or removes it while the watchlist
+            // keeps at least one other.
+            if (base.CurrentStock == null)
+            {
+                return;
+            }
+            OptionalViewModel optional = StockManager.GetInstance().OptionalViewModel;
+            if (this.OptionalBtContent == this.str_AddOptional)
+            {
+                optional.AddOptionalStock(base.CurrentStock);
+            }
+            else if (base.OptionalStocks.Count >= 2)
+            {
+                optional.DeleteOptionalStock(base.CurrentStock);
+            }
+            this.SetOptionalBTContent();
         }
         //isExportBusy状态工具
         private bool isExportBusy=false;
@@ -343,6 +518,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void AsyncExprotRealTime2Excel(string path)
         {
+            Task.Factory.StartNew(() => this.SyncExprotRealTime(path));
         }
         /// <summary>
         /// 同步导出
@@ -350,6 +526,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// <param name="path"></param>
         private void SyncExprotRealTime(string path)
         {
+            bool ok = RealTime.RequestExportsDaaFile(this.CurrentStock.ProdCode, this.CurrentStock.HqTypeCode, path) == 0;
+            MessageBox.Show(ok ? ApplicationConstant.CONST_STR_ExprotSuccess : ApplicationConstant.CONST_STR_ExportFail);
         }
 
         //isTimeLineBusy状态工具
@@ -359,6 +537,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void AsyncExportTimeLine(string path)
         {
+            Task.Factory.StartNew(() => this.SyncExportTimeLine(path));
         }
 
         #region 导出5分钟分时
@@ -367,11 +546,20 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         private void SyncExportTimeLine(string path)
         {
+            // The 5-minute bars of the trade day shown.
+            string day = this.currentDate.ToString("yyyyMMdd");
+            bool ok = RequestFileHelper.RequestExportToFile(path, this.CurrentStock.ProdCode, Peroid.Peroid_Minute5, day + "0000", day + "2359", SelfType.SELF_INT) == 0;
+            MessageBox.Show(ok ? ApplicationConstant.CONST_STR_ExprotSuccess : ApplicationConstant.CONST_STR_ExportFail);
         }
         #endregion 导出5分钟分时
 
         internal void DealVisibility(string txt)
         {
+            // As the K-line's: items whose visibility reads txt show, the others collapse.
+            foreach (PeriodModel item in this.OblistPeriod)
+            {
+                item.Visibility = item.Visibility.ToString() == txt ? Visibility.Visible : Visibility.Collapsed;
+            }
         }
 
         //isFenbiBusy状态工具

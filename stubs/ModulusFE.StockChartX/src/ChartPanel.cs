@@ -16,6 +16,7 @@ namespace ModulusFE
 
         /// <summary>The series drawn in this panel, with its bar styles.</summary>
         public Series ViewPrimarySeries { get; } = new Series();
+        public CrossHair CrossHair { get; } = new CrossHair();
         public IndicatorCollection Indicators { get; } = new IndicatorCollection();
         public List<Caption> Captions { get; } = new List<Caption>();
 
@@ -37,6 +38,17 @@ namespace ModulusFE
         public FontFamily FontFamily { get; set; }
         public double FontSize { get; set; }
         public bool DisposedCalculation { get; set; }
+    }
+
+    /// <summary>The cross hair of a panel: its value axis, whose info area is a dock panel.</summary>
+    public class CrossHair
+    {
+        public CrossHairAxis YAxis { get; } = new CrossHairAxis();
+    }
+
+    public class CrossHairAxis
+    {
+        public System.Windows.Controls.DockPanel DockPanel { get; } = new System.Windows.Controls.DockPanel();
     }
 
     /// <summary>A text in a panel's title row, showing a value of the panel's data.</summary>

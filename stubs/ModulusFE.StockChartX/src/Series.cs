@@ -14,6 +14,9 @@ namespace ModulusFE
 
         public int Count => Source != null ? Source.Count : Items.Count;
 
+        /// <summary>The records shown: the source's when there is one, else its own.</summary>
+        public List<object> Records => Source != null ? Source.Records : Items;
+
         public bool IsViewportSensitive { get; set; }
 
         public List<SeriesBarStyle> SeriesBarStyles { get; } = new List<SeriesBarStyle>();

@@ -40,6 +40,11 @@ namespace ModulusFE
         public Brush CrossHairBackground { get; set; }
         public Brush CrossHairBorderBrush { get; set; }
 
+        /// <summary>Tells that the info panel's values were updated (a click on it).</summary>
+        public class InfoPanelUpdatedEventArgs : System.EventArgs
+        {
+        }
+
         public ChartPanel AddChartPanel(ChartPanel.PositionType position)
         {
             var panel = new ChartPanel();

@@ -9,7 +9,7 @@ namespace System.Windows.Media
 
 namespace System.Windows
 {
-    public class UIElement : Media.Visual
+    public partial class UIElement : Media.Visual
     {
         protected virtual void OnKeyDown(Input.KeyEventArgs e)
         {

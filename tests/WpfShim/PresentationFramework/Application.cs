@@ -4,7 +4,7 @@ using System.Windows.Threading;
 
 namespace System.Windows
 {
-    public class Application : DispatcherObject
+    public partial class Application : DispatcherObject
     {
         public Application()
         {

@@ -5,7 +5,7 @@ using System.Windows.Threading;
 
 namespace System.Windows
 {
-    public class FrameworkElement : UIElement
+    public partial class FrameworkElement : UIElement
     {
     }
 

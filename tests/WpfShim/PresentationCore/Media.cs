@@ -1,0 +1,45 @@
+// Test-only stand-in for WPF under Mono, never shipped: the colours and brushes the chart view models
+// and the chart's indicators hold in their fields.
+namespace System.Windows.Media
+{
+    public struct Color
+    {
+        public byte A { get; set; }
+        public byte R { get; set; }
+        public byte G { get; set; }
+        public byte B { get; set; }
+
+        public static Color FromArgb(byte a, byte r, byte g, byte b)
+        {
+            return new Color { A = a, R = r, G = g, B = b };
+        }
+
+        public static Color FromRgb(byte r, byte g, byte b)
+        {
+            return FromArgb(255, r, g, b);
+        }
+    }
+
+    public abstract class Brush : DependencyObject
+    {
+    }
+
+    public sealed class SolidColorBrush : Brush
+    {
+        public SolidColorBrush(Color color)
+        {
+            Color = color;
+        }
+
+        public Color Color { get; set; }
+    }
+}
+
+namespace System.Windows
+{
+    public partial class UIElement
+    {
+        public static readonly DependencyProperty IsEnabledProperty =
+            DependencyProperty.Register("IsEnabled", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
+    }
+}
