@@ -20,7 +20,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
 
         public KLineChartInfo CurrentKLineChart { get; } = new KLineChartInfo();
 
-        public Stock CurrentStock { get; set; }
+        /// <summary>The goods shown; an empty goods until one is drawn.</summary>
+        public Stock CurrentStock { get; set; } = new Stock();
 
         /// <summary>The latest quote of the goods (a point of its time chart).</summary>
         public TrendInfo CurrentViewOfSystem { get; set; }
