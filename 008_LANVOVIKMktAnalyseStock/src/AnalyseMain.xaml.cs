@@ -39,6 +39,7 @@ namespace LANVOVIK.Mkt.AnalyseStock
         {
             InitializeComponent();
             Singleton = this;
+            Helper.QFormula.InitQFormula(true);
             kLineChart.ViewModel = kLineViewModel;
             kLineViewModel.initialComplete += () => kLineChart.initialCompleteEvent(kLineViewModel.StockKLineInfo);
             trendViewModel.initialComplete += DrawTimeChart;

@@ -259,10 +259,10 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             this.GetTrendDataByTrendTypeChange(curstock);
         }
 
-        /// <summary>The day's points: the server's (trendInfoList) when it gave any, else those held (localData).</summary>
+        /// <summary>The day's points are the server's (trendInfoList); no day is stored here (localData).</summary>
         private void GetTrendOneDay(List<TrendInfo> localData,COM.Model.Stock curstock ,List<TrendInfo> trendInfoList)
         {
-            this.DrawTrendLine(trendInfoList.Count > 0 ? trendInfoList : localData);
+            this.DrawTrendLine(trendInfoList);
         }
 
         /// <summary>Keeps the points to draw and tells the chart.</summary>
@@ -384,7 +384,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             }
             if (this.CurTrendType == TrendType.OneDay)
             {
-                this.GetTrendSomeDay(curstock, null, 0, 0, 0, list => this.GetTrendOneDay(this.StockTrendInfo, curstock, list));
+                this.GetTrendSomeDay(curstock, null, 0, 0, 0, list => this.GetTrendOneDay(null, curstock, list));
             }
             else
             {
