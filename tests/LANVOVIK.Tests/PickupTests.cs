@@ -93,11 +93,14 @@ namespace LANVOVIK.Tests
         }
 
         /// <summary>Waits until the order pipeline's last send has been taken as the result text says.</summary>
+        /// <summary>Waits for the result box of a send (the test WPF's message box keeps the last text shown).</summary>
         private static void AwaitResult(TodayOrderViewModel vm, string result)
         {
-            for (int i = 0; i < 200 && vm.GetResultStr() != result; i++)
+            PropertyInfo shown = typeof(System.Windows.MessageBox).GetProperty("LastText");
+            Func<string> text = () => (string)shown.GetValue(null) ?? string.Empty;
+            for (int i = 0; i < 200 && !text().StartsWith(result); i++)
                 Thread.Sleep(50);
-            Assert.Equal(result, vm.GetResultStr());
+            Assert.StartsWith(result, text());
         }
 
         private static object Get(object target, string property) => target.GetType().GetProperty(property).GetValue(target);

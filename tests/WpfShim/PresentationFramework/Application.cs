@@ -53,6 +53,9 @@ namespace System.Windows
         /// <summary>The answer of every box while set (tests set it by reflection); null: the box's default button.</summary>
         public static MessageBoxResult? Result { get; set; }
 
+        /// <summary>The text of the last box shown (tests read it by reflection).</summary>
+        public static string LastText { get; private set; }
+
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {
             return Show(messageBoxText, caption, button, MessageBoxImage.None, MessageBoxResult.None);
@@ -70,6 +73,7 @@ namespace System.Windows
 
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult)
         {
+            LastText = messageBoxText;
             if (Result.HasValue)
                 return Result.Value;
             if (defaultResult != MessageBoxResult.None)
