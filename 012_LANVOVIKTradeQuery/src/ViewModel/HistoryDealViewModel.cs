@@ -152,7 +152,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             Visloading = Visibility.Visible;
             // If the request cannot be sent, no callback will come. The flags and the spinner are
             // reset here, and isLast stays false so another page can still be asked for.
-            if (!T2Func.QueryHistoryDeal(lastQueryStartDate, lastQueryEndDate, "", "", CallbackMore))
+            if (!T2Func.QueryHistoryDeal(lastQueryStartDate, lastQueryEndDate, "", "", CallbackMore, index: index))
             {
                 isLast = false;
                 isMoreGetting = false;
@@ -213,7 +213,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
         {
             try
             {
-                PDFHelper.Export2PDF(obj, "");
+                PDFHelper.Export2PDF(obj, System.IO.Path.Combine(System.IO.Path.GetTempPath(), GetUseFor() + ".pdf"));
             }
             catch (Exception ex)
             {

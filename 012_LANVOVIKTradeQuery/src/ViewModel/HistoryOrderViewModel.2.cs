@@ -161,7 +161,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
 
             // Repeats the date range saved by the last full query, so changing the date pickers
             // does not affect paging until the next search.
-            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, "", "", CallbackMore))
+            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, "", "", CallbackMore, index: this.index))
             {
                 // The request could not be sent, so isLast stays false and another "more" may be
                 // tried.
@@ -659,7 +659,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             // callback.
             if (!T2Func.QueryHistoryOrder(start, end, ProdCode, strDirect, CallbackQuery))
             {
-                T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHistoryDeal, null);
+                T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHistoryOrder, null);
                 this.LstHistoryOrder = null;
                 this.Visloading = System.Windows.Visibility.Collapsed;
             }

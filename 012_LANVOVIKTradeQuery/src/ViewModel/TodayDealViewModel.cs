@@ -338,8 +338,8 @@ namespace LANVOVIK.Trade.Query.ViewModel
                     msg.DealTime = FormatterHelper.DealTime(FormatterHelper.GetColStringValue(dt, drow, dic["DealTime"]));
                     msg.StockCode = FormatterHelper.GetColStringValue(dt, drow, dic["StockCode"]);
                     msg.StockName = FormatterHelper.GetColStringValue(dt, drow, dic["StockName"]);
-                    // Price, balance and fare are divided by 100, so 12345 becomes 123.45. Amount
-                    // and the Farex and income fields are not scaled.
+                    // Money columns (price, balance, fares, income) are divided by 100, so 12345
+                    // becomes 123.45. The amount is not scaled.
                     msg.DealPrice = FormatterHelper.GetColDecimalValue(dt, drow, dic["DealPrice"]) / 100;
                     msg.DealAmount = FormatterHelper.GetColDecimalValue(dt, drow, dic["DealAmount"]);
                     msg.TargetName = FormatterHelper.GetColStringValue(dt, drow, dic["TargetName"]);
@@ -354,9 +354,9 @@ namespace LANVOVIK.Trade.Query.ViewModel
                     msg.OppUserName = FormatterHelper.GetColStringValue(dt, drow, dic["OppUserName"]);
                     msg.OppUserId = FormatterHelper.GetColStringValue(dt, drow, dic["OppUserId"]);
                     msg.BusinessFare = FormatterHelper.GetColDecimalValue(dt, drow, dic["BusinessFare"]) / 100;
-                    msg.FarexCommission = FormatterHelper.GetColDecimalValue(dt, drow, dic["FarexCommission"]);
-                    msg.FarexTrade = FormatterHelper.GetColDecimalValue(dt, drow, dic["FarexTrade"]);
-                    msg.IncomeBalance = FormatterHelper.GetColDecimalValue(dt, drow, dic["IncomeBalance"]);
+                    msg.FarexCommission = FormatterHelper.GetColDecimalValue(dt, drow, dic["FarexCommission"]) / 100;
+                    msg.FarexTrade = FormatterHelper.GetColDecimalValue(dt, drow, dic["FarexTrade"]) / 100;
+                    msg.IncomeBalance = FormatterHelper.GetColDecimalValue(dt, drow, dic["IncomeBalance"]) / 100;
                     msg.UserAccount = FormatterHelper.GetColStringValue(dt, drow, dic["UserAccount"]);
                     msg.OppUserAccount = FormatterHelper.GetColStringValue(dt, drow, dic["OppUserAccount"]);
                     // Formatting uses the current culture. For example, 1234.5 becomes "￥1,234.50"

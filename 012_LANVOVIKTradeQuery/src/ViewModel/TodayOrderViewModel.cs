@@ -502,7 +502,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
                     return false;
                 }
             }
-            if (!SpotSale.T2.T2Func.HangSubmitRevoke(model.TradeAccount, model.EntrustNO, ref result, ""))
+            if (!SpotSale.T2.T2Func.HangSubmitRevoke(model.TradeAccount, model.EntrustNO, out result, ""))
             {
                 // Invoke is synchronous, so isContinue is set before it is tested below.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
