@@ -11,5 +11,29 @@ namespace System.Windows
 {
     public class UIElement : Media.Visual
     {
+        protected virtual void OnKeyDown(Input.KeyEventArgs e)
+        {
+        }
+    }
+
+    public class RoutedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace System.Windows
+{
+    public enum Visibility
+    {
+        Visible,
+        Hidden,
+        Collapsed
+    }
+}
+
+namespace System.Windows.Input
+{
+    public class KeyEventArgs : RoutedEventArgs
+    {
     }
 }

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the window and its bases (Application.MainWindow,
-// MessageBox owner), the cell style and the value converter that 013's FormatterHelper holds in its fields.
+// MessageBox owner), the fields of the password window, the cell style and the value converter that 013's FormatterHelper holds in its fields.
 using System.Globalization;
 using System.Windows.Threading;
 
@@ -11,6 +11,9 @@ namespace System.Windows
 
     public class Window : Controls.ContentControl
     {
+        protected virtual void OnClosing(ComponentModel.CancelEventArgs e)
+        {
+        }
     }
 
     public class Style : DispatcherObject
@@ -25,6 +28,33 @@ namespace System.Windows.Controls
     }
 
     public class ContentControl : Control
+    {
+    }
+
+    public class Panel : FrameworkElement
+    {
+    }
+
+    public class StackPanel : Panel
+    {
+    }
+
+    public class Button : Primitives.ButtonBase
+    {
+    }
+
+    public class TextBox : Primitives.TextBoxBase
+    {
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class ButtonBase : ContentControl
+    {
+    }
+
+    public class TextBoxBase : Control
     {
     }
 }
