@@ -8,7 +8,6 @@ using COM.Interface;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
 using LANVOVIK.Trade.Query.Model;
 using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.Pickup;

@@ -4,7 +4,6 @@ namespace LANVOVIK.Trade.Query.ViewModel
     using LANVOVIK.SpotSale.Pickup.Model;
     using LANVOVIK.SpotSale.T2;
     using LANVOVIK.SpotSale.ViewModelBase;
-    using LANVOVIK.Trade.HangCtrl.CommonCtrl;
     using LANVOVIK.Trade.Query.Model;
     using COM.Interface;
     using COM.Model;

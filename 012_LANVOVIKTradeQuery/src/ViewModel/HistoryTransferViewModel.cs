@@ -1,7 +1,6 @@
 namespace LANVOVIK.Trade.Query.ViewModel
 {
     using LANVOVIK.SpotSale.ViewModelBase;
-    using LANVOVIK.Trade.HangCtrl.CommonCtrl;
     using LANVOVIK.Trade.HangT2;
     using LANVOVIK.Trade.Query.Model;
     using COM.Interface;

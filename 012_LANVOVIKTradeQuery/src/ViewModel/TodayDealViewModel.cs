@@ -1,7 +1,6 @@
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.Model;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
 using LANVOVIK.Trade.HangT2;
 using LANVOVIK.Trade.Query.Model;
 using COM.Interface;

@@ -2,7 +2,7 @@ using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.Model;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.Query.Model;
 using COM.Interface;
 using COM.Model;
