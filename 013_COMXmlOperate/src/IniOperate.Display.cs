@@ -8,7 +8,9 @@ namespace COM.XmlOperate
     {
         Common,
         Fund,
-        Trade
+        Trade,
+        Query,
+        ttyt
     }
 
     public static partial class IniOperate

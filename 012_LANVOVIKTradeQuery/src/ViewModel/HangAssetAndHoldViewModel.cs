@@ -16,6 +16,7 @@ using COM.XmlOperate;
 using HSUCF.Communication;
 using HSUCF.WPF.Core;
 using HSUCF.WPF.Controls;
+using HoldModel = LANVOVIK.Trade.Query.Model.HoldModel;
 
 
 namespace LANVOVIK.Trade.Query.ViewModel

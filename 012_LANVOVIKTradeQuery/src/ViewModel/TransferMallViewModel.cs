@@ -1,5 +1,6 @@
 using LANVOVIK.SpotSale.ViewModelBase;
 using LANVOVIK.Trade.HangT2;
+using T2FuncCons = LANVOVIK.SpotSale.T2.T2FuncCons;
 using LANVOVIK.Trade.Query.Model;
 using COM.Interface;
 using COM.Model;
