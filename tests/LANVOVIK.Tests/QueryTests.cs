@@ -115,6 +115,29 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void MoreHistoryDealsAreTheNextPage()
+        {
+            SellIntoListedBuy();
+            int pageSize = T2Data.OnceQueryAmount;
+            T2Data.OnceQueryAmount = 2;
+            try
+            {
+                HistoryDealViewModel vm = new HistoryDealViewModel { StartDate = new DateTime(2024, 3, 1), EndDate = DateTime.Now.Date };
+                Await(vm, "LstHistoryDeal", vm.RefreshCurrent);
+                Assert.True(vm.HasMore());
+
+                // The third deal alone is a short page, the last. (Its rows are added through the dispatcher,
+                // which Mono has not got: the page is seen by the end of paging.)
+                vm.GetMore();
+                Assert.True(SpinWait.SpinUntil(() => !vm.HasMore(), 10000));
+            }
+            finally
+            {
+                T2Data.OnceQueryAmount = pageSize;
+            }
+        }
+
+        [Fact]
         public void HistoryOrdersOfTheRange()
         {
             HistoryOrderViewModel vm = new HistoryOrderViewModel { StartDate = new DateTime(2024, 3, 11), EndDate = new DateTime(2024, 3, 13) };
