@@ -1,5 +1,3 @@
-using COM.Bll;
-using COM.TradeCore.OrderManger;
 using H5SDK.Connection;
 using System;
 using System.ComponentModel;

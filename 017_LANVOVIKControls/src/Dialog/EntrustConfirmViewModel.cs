@@ -1,7 +1,3 @@
-using LANVOVIK.Message;
-using COM.Bll;
-using COM.ConstDefine;
-using COM.TradeCore.OrderManger;
 using HSUCF.WPF.Core;
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -1,4 +1,3 @@
-using Alnonex.Framework.H5Common.ExceptionHandle.Exceptions;
 using HSUCF.WPF.Core;
 
 namespace LANVOVIK.Controls.Dialog.Model

@@ -11,14 +11,8 @@ using COM.Model;
 using HSUCF.WPF.Controls;
 using LANVOVIK.Controls.Util;
 using System.Windows.Documents;
-using LANVOVIK.Control;
-using COM.T2ESB;
-using COM.Common;
+using COM.T2;
 using HSUCF.Communication;
-using HSUCF.WPF.Control;
-using LANVOVIK.QuotationDataBase;
-using DB.BMQ;
-using COM.ZH;
 namespace LANVOVIK.Controls.Dialog.View
 {
     /// <summary>
@@ -71,7 +65,7 @@ namespace LANVOVIK.Controls.Dialog.View
         /// <summary>
         /// 每页行数
         /// </summary>
-        private int pageSize;
+        private int pageSize = 10;
 
         #endregion
 
@@ -165,156 +159,23 @@ namespace LANVOVIK.Controls.Dialog.View
 
             // Only rows held in _announceList and still flagged "0" are reported to the server.
             // Rows already read skip the call and only navigate.
-            if (_announceList.Contains(list) && list.Read == "0")
-            {
-                var info = new NewsInfo();
-                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
-                info.MsgId = list.InfoNo;
-                // Message type codes per tab: "1" for announcements, "2" for notices, "3" for
-                // news, "4" for mail.
-                info.MsgType = "1";
-                info.MsgStatus = "1";
-                MiscAPI.UpdateMsgState(info, m =>
-                {
-                    // The unread-count cache entry is dropped before the result code is checked. A
-                    // rejected update still forces the count to be fetched again.
-                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
-                    var code = m.Attribute("code").Value;
-                    // Any code other than "error" counts as success.
-                    if (code != "error")
-                    {
-                        // The row is flagged read locally only after the server accepts the
-                        // update. A failed update leaves it at "0", so selecting it again retries
-                        // the call.
-                        list.Read = "1";
-                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
-                        if (t != null)
-                        {
-                            // Builds a DataTable.Select filter on the thread key. Single quotes
-                            // are doubled so a key such as a'b becomes 'a''b' and stays one
-                            // literal. A null InfoNo is matched as an empty string.
-                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
-                            if (Rows.Length > 0)
-                            {
-                                // Only the first row with this thread key is flagged. When the key
-                                // is not in the cached table, the status bar is left as it was.
-                                Rows[0]["THREAD_FLAG"] = "1";
-                                // The cache keeps this table, with the updated flag and a 5-second
-                                // expiry. The sorted copy made next is not written back to the
-                                // cache.
-                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
-                                using (DataView dv = new DataView(t))
-                                {
-                                    // ToTable copies the rows in view order, so t becomes a new
-                                    // table sorted by EVENT_TIME, newest first. The view is
-                                    // disposed once the copy exists.
-                                    dv.Sort = "EVENT_TIME desc";
-                                    t = dv.ToTable();
-                                }
-                                System.Data.DataTable tableNew = t;
-                                if (tableNew != null)
-                                {
-                                    // While an "IsSearchRead" cache entry exists, the status bar
-                                    // is not touched at all.
-                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                    {
-                                        // A sorted table with only one row leaves the status bar
-                                        // unchanged.
-                                        if (tableNew.DefaultView.Count > 1)
-                                        {
-                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                            if (tableTemp != null)
-                                            {
-                                                DataRow row = tableThreadKey.NewRow();
-                                                {
-                                                    // Values are written by index, so 0 to 4 must stay
-                                                    // in the same order as the Columns.Add calls above:
-                                                    // key, title, type, time, flag.
-                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                    // The flag is forced to "1" whatever the source row
-                                                    // holds.
-                                                    row[4] = "1";
-                                                }
-                                                tableThreadKey.Rows.Add(row);
-                                                // The bar first receives the chosen thread key. Its
-                                                // source is then replaced with the one-row table, so
-                                                // this order is kept.
-                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            System.Data.DataTable tableNew = t;
-                            if (tableNew != null)
-                            {
-                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                {
-                                    if (tableNew.DefaultView.Count > 1)
-                                    {
-                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                        if (tableTemp != null)
-                                        {
-                                            DataRow row = tableThreadKey.NewRow();
-                                            {
-                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                row[4] = "1";
-                                            }
-                                            tableThreadKey.Rows.Add(row);
-                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                        }
-                                    }
-                                }
-                            }
-                        }
-
-                        // Stores null with the earliest possible expiry, after the status bar has
-                        // been updated.
-                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
-                    }
-                });
-            }
-
-            // The detail page is opened whether or not a mark-read request was sent. It is not
-            // tied to that request's callback. The host comes from the "ServerInfo:DetailUrl"
-            // cache entry, and InfoNo is appended as the "no" parameter.
-            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
-            wbDetail.Navigate(new Uri(url));
+            // The notice is read through T2 (its detail by code), which marks it read on the server;
+            // the main window then refreshes its mail icon. The detail is shown from the reply.
+            NewsInfo info = ReadNotice(list, _announceList);
+            if (info != null)
+                SetNewsInfo(info);
 
         }
         
         private void CallbackDetail(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             // Any nonzero error code ends the callback without further handling.
-            if (esbmsg.ErrorCode != "0")
+            if (esbmsg.ErrorNo != 0 || dataTable == null || dataTable.Rows.Count < 1)
             {
                 return;
             }
-            NewsInfo info = COM.ZH.CommonAPI.DataTableToModel<NewsInfo>(dataTable, 0);
-            if (string.IsNullOrEmpty(info.Title))
+            NewsInfo info = new NewsInfo { NoticeTitle = dataTable.Rows[0]["notice_title"].ToString(), NoticeContent = dataTable.Rows[0]["notice_content"].ToString() };
+            if (string.IsNullOrEmpty(info.NoticeTitle))
                 return;
         }
 
@@ -343,109 +204,11 @@ namespace LANVOVIK.Controls.Dialog.View
                     list = _notifyTitleList[0];
                 }
             }
-            if (_notifyList.Contains(list) && list.Read == "0")
-            {
-
-                var info = new NewsInfo();
-                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
-                info.MsgId = list.InfoNo;
-                info.MsgType = "2";
-                info.MsgStatus = "1";
-                MiscAPI.UpdateMsgState(info, m =>
-                {
-                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
-                    var code = m.Attribute("code").Value;
-                    if (code != "error")
-                    {
-                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
-                        if (t != null)
-                        {
-                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
-                            if (Rows.Length > 0)
-                            {
-                                Rows[0]["THREAD_FLAG"] = "1";
-                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
-                                using (DataView dv = new DataView(t))
-                                {
-                                    dv.Sort = "EVENT_TIME desc";
-                                    t = dv.ToTable();
-                                }
-                                System.Data.DataTable tableNew = t;
-                                if (tableNew != null)
-                                {
-                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                    {
-                                        if (tableNew.DefaultView.Count > 1)
-                                        {
-                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                            if (tableTemp != null)
-                                            {
-                                                DataRow row = tableThreadKey.NewRow();
-                                                {
-                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                    row[4] = "1";
-                                                }
-                                                tableThreadKey.Rows.Add(row);
-                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            System.Data.DataTable tableNew = t;
-                            if (tableNew != null)
-                            {
-                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                {
-                                    if (tableNew.DefaultView.Count > 1)
-                                    {
-                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                        if (tableTemp != null)
-                                        {
-                                            DataRow row = tableThreadKey.NewRow();
-                                            {
-                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                row[4] = "1";
-                                            }
-                                            tableThreadKey.Rows.Add(row);
-                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                        }
-                                    }
-                                }
-                            }
-                        }
-
-                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
-                    }
-                });
-            }
-            
-            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
-
-            wbDetail.Navigate(new Uri(url));
+            // The notice is read through T2 (its detail by code), which marks it read on the server;
+            // the main window then refreshes its mail icon. The detail is shown from the reply.
+            NewsInfo info = ReadNotice(list, _notifyList);
+            if (info != null)
+                SetNewsInfo(info);
         }
 
         /// <summary>
@@ -462,108 +225,11 @@ namespace LANVOVIK.Controls.Dialog.View
             NewsList list = dataGrid.SelectedItem as NewsList;
             if (list == null)
                 return;
-            if (_newsList.Contains(list) && list.Read == "0")
-            {
-                var info = new NewsInfo();
-                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
-                info.MsgId = list.InfoNo;
-                info.MsgType = "3";
-                info.MsgStatus = "1";
-                MiscAPI.UpdateMsgState(info, m =>
-                {
-                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
-                    var code = m.Attribute("code").Value;
-                    if (code != "error")
-                    {
-                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
-                        if (t != null)
-                        {
-                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
-                            if (Rows.Length > 0)
-                            {
-                                Rows[0]["THREAD_FLAG"] = "1";
-                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
-                                using (DataView dv = new DataView(t))
-                                {
-                                    dv.Sort = "EVENT_TIME desc";
-                                    t = dv.ToTable();
-                                }
-                                System.Data.DataTable tableNew = t;
-                                if (tableNew != null )
-                                {
-                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                    {
-                                        if (tableNew.DefaultView.Count > 1)
-                                        {
-                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                            if (tableTemp != null)
-                                            {
-                                                DataRow row = tableThreadKey.NewRow();
-                                                {
-                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                    row[4] = "1";
-                                                }
-                                                tableThreadKey.Rows.Add(row);
-                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            System.Data.DataTable tableNew = t;
-                            if (tableNew != null)
-                            {
-                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                {
-                                    if (tableNew.DefaultView.Count > 1)
-                                    {
-                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                        if (tableTemp != null)
-                                        {
-                                            DataRow row = tableThreadKey.NewRow();
-                                            {
-                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                row[4] = "1";
-                                            }
-                                            tableThreadKey.Rows.Add(row);
-                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                        }
-                                    }
-                                }
-                            }
-                        }
-
-                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
-                    }
-                });
-            }
-
-            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=NOTICE";
-
-            wbDetail.Navigate(new Uri(url));
+            // The notice is read through T2 (its detail by code), which marks it read on the server;
+            // the main window then refreshes its mail icon. The detail is shown from the reply.
+            NewsInfo info = ReadNotice(list, _newsList);
+            if (info != null)
+                SetNewsInfo(info);
         }
 
 
@@ -582,115 +248,15 @@ namespace LANVOVIK.Controls.Dialog.View
             NewsList list = dataGrid.SelectedItem as NewsList;
             if (list == null)
                 return;
-            if (_mailList.Contains(list) && list.Read == "0")
+            // Opening a mail marks it read on the server (T2 mail by id); the main window then refreshes
+            // its mail icon. The mail is shown from its row.
+            if (_mailList.Contains(list) && list.Read == "0" && T2Operate.ReadMailInfo(list.InfoNo))
             {
-                var info = new NewsInfo();
-                info.PopupDate = DateTimeUtil.DatetimeToString(DateTime.Now, "yyyy-MM-dd");
-                info.MsgId = list.InfoNo;
-                info.MsgType = "4";
-                // Mail marks its status with the current login mode rather than the fixed "1" used
-                // by the other tabs.
-                info.MsgStatus = DataConfig.Instance.LoginMode;
-                MiscAPI.UpdateMsgState(info, m =>
-                {
-                    CacheOperate.Instance.DelCache("LANVOVIK:GetNoTreadCount");
-                    var code = m.Attribute("code").Value;
-                    if (code != "error")
-                    {
-                        // Mail is also reported read through the CBG web API. The empty callback
-                        // means the result of that call is ignored.
-                        CommonAPI.CallCBGWebAPI("H105", (x, y) => { }, new KeyValue("message_id", list.InfoNo));//站内信进行已读标记
-
-                        var t = CacheOperate.Instance.GetCache<DataTable>("LANVOVIK:StockMarketBarnew(MsgCenter)");
-                        if (t != null)
-                        {
-                            var Rows = t.Select("THREAD_KEY = '" + (list.InfoNo ?? "").Replace("'", "''") + "'");
-                            if (Rows.Length > 0)
-                            {
-                                Rows[0]["THREAD_FLAG"] = "1";
-                                CacheOperate.Instance.SetCache("LANVOVIK:StockMarketBarnew(MsgCenter)", t, DateTime.Now.AddSeconds(5));
-                                using (DataView dv = new DataView(t))
-                                {
-                                    dv.Sort = "EVENT_TIME desc";
-                                    t = dv.ToTable();
-                                }
-                                System.Data.DataTable tableNew = t;
-                                if (tableNew != null)
-                                {
-                                    if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                    {
-                                        if (tableNew.DefaultView.Count > 1)
-                                        {
-                                            System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                            System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                            tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                            tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                            tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                            tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                            if (tableTemp != null)
-                                            {
-                                                DataRow row = tableThreadKey.NewRow();
-                                                {
-                                                    row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                    row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                    row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                    row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                    row[4] = "1";
-                                                }
-                                                tableThreadKey.Rows.Add(row);
-                                                MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                                MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            System.Data.DataTable tableNew = t;
-                            if (tableNew != null)
-                            {
-                                if (CacheOperate.Instance.GetCache<string>("IsSearchRead") == null)
-                                {
-                                    if (tableNew.DefaultView.Count > 1)
-                                    {
-                                        System.Data.DataTable tableTemp = tableNew.DefaultView.ToTable().Rows[1].Table;
-                                        System.Data.DataTable tableThreadKey = new System.Data.DataTable("StockMarketBarnew");
-                                        tableThreadKey.Columns.Add("THREAD_KEY", typeof(System.String));
-                                        tableThreadKey.Columns.Add("MESSAGE_TITLE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_TYPE", typeof(System.String));
-                                        tableThreadKey.Columns.Add("EVENT_TIME", typeof(System.String));
-                                        tableThreadKey.Columns.Add("THREAD_FLAG", typeof(System.String));
-                                        if (tableTemp != null)
-                                        {
-                                            DataRow row = tableThreadKey.NewRow();
-                                            {
-                                                row[0] = tableTemp.Rows[0]["THREAD_KEY"].ToString();
-                                                row[1] = tableTemp.Rows[0]["MESSAGE_TITLE"].ToString();
-                                                row[2] = tableTemp.Rows[0]["THREAD_TYPE"].ToString();
-                                                row[3] = tableTemp.Rows[0]["EVENT_TIME"].ToString();
-                                                row[4] = "1";
-                                            }
-                                            tableThreadKey.Rows.Add(row);
-                                            MainFrame.MainWindow.Bar.DgBarClickTwo(tableTemp.Rows[0]["THREAD_KEY"].ToString());
-                                            MainFrame.MainWindow.Bar.DgBarOverrideSource(tableThreadKey);
-                                        }
-                                    }
-                                }
-                            }
-                        }
-
-                        CacheOperate.Instance.SetCache("LANVOVIK:GetNoTreadCount", null, DateTime.MinValue);
-                    }
-                });
+                list.Read = "1";
+                Refresh?.Invoke();
             }
-
-            // Mail detail pages use type=MAIL. The other three tabs all request type=NOTICE.
-            string url = "http://" + CacheOperate.Instance.GetCache("ServerInfo:DetailUrl") + "?no=" + list.InfoNo + "&type=MAIL";
-
-            wbDetail.Navigate(new Uri(url));
+            if (list.NewsInfo != null)
+                SetNewsInfo(list.NewsInfo);
         }
 
         /// <summary>
@@ -700,10 +266,10 @@ namespace LANVOVIK.Controls.Dialog.View
         private void SetNewsInfo(NewsInfo info)
         {
             // A null Department or PublishTime shows only the label prefix.
-            txtTitle.Content = info.Title;
-            txtCreator.Content = "发布部门：" + info.Department;
-            txtTime.Content = "发布时间：" + info.PublishTime;
-            wbDetail.HtmlContent = info.Content;           
+            txtTitle.Content = info.NoticeTitle;
+            txtCreator.Content = "发布部门：" + info.CreateOperator;
+            txtTime.Content = "发布时间：" + info.GmtCreate;
+            wbDetail.HtmlContent = info.NoticeContent;           
         }
 
         #endregion
@@ -1048,7 +614,7 @@ namespace LANVOVIK.Controls.Dialog.View
 
                 // The result is stored only in msgNoticeList, which GetNoticeCallback and
                 // GetNewsCallback read.
-                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyyMMdd"), dtpEnd.Value.Value.ToString("yyyyMMdd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
 
 
             }
@@ -1070,7 +636,7 @@ namespace LANVOVIK.Controls.Dialog.View
                 // hands back through ref, and only that value feeds mailPagination.TotalCount
                 // below.
                 int totalCount = 0;
-                List<MsgInfo> mailList = ConvertMailList(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+                List<MsgInfo> mailList = ConvertMailList(dtpStart.Value.Value.ToString("yyyyMMdd"), dtpEnd.Value.Value.ToString("yyyyMMdd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
 
                 // The grid collection is cleared before refilling. An empty result leaves the grid
                 // empty and the watermark visible.
@@ -1090,22 +656,18 @@ namespace LANVOVIK.Controls.Dialog.View
                     {
                         if (pendingMsgInfo != null)
                         {
-                            // Each message yields two separate NewsList objects: one for the bound
-                            // grid collection, one for _mailList.
-                            _mailTitleList.Add(new NewsList
+                            // One row object for the bound grid collection and _mailList, which the
+                            // selection handler checks by reference.
+                            NewsList row = new NewsList
                             {
-                                Read = pendingMsgInfo.Read == "21" ? "1" : "0",
+                                Read = pendingMsgInfo.Read == "1" ? "1" : "0",
                                 LetterTitle = pendingMsgInfo.Title,
                                 time = pendingMsgInfo.Time,
-                                InfoNo = pendingMsgInfo.Index
-                            });
-                            _mailList.Add(new NewsList
-                            {
-                                Read = pendingMsgInfo.Read == "21" ? "1" : "0",
-                                LetterTitle = pendingMsgInfo.Title,
-                                time = pendingMsgInfo.Time,
-                                InfoNo = pendingMsgInfo.Index
-                            });
+                                InfoNo = pendingMsgInfo.Index,
+                                NewsInfo = new NewsInfo { NoticeTitle = pendingMsgInfo.Title, CreateOperator = pendingMsgInfo.SenderName, GmtCreate = pendingMsgInfo.Time, NoticeContent = pendingMsgInfo.Content }
+                            };
+                            _mailTitleList.Add(row);
+                            _mailList.Add(row);
                         }
                     }
                 }
@@ -1142,41 +704,40 @@ namespace LANVOVIK.Controls.Dialog.View
             string strStartDate = startDate;
             string strEndDate = endDate;
 
-            MiscAPI.GetQueryNotices(strStartDate, strEndDate, noticeTitle, pagesize, curpage, false, (x, y) =>
+            // The T2 notice list of every type; T2 pages count from 1.
+            DataTable y = T2Operate.GetNotice(strStartDate, strEndDate, string.Empty, noticeTitle, pagesize, curpage, "0");
             {
                 if (y != null && y.Rows.Count > 0)
                 {
                     // Every row carries the overall total, so it is read from the first row. The
                     // callback writes the field; the ref parameter is copied from the field once
                     // GetQueryNotices returns.
-                    totalCount = Convert.ToInt32(y.Rows[0]["TOTALCOUNT"]);
+                    totalCount = Convert.ToInt32(y.Rows[0]["total_rows"]);
 
                     foreach (DataRow dr in y.Rows)
                     {
                         MsgInfo msg = new MsgInfo();
-                        msg.Title = dr["MESSAGE_TITLE"].ToString();
-                        msg.Read = dr["READ_FLAG"].ToString();
+                        msg.Title = dr["notice_title"].ToString();
+                        // The server's read mark is Y/N; the tabs use "1" read, "0" unread.
+                        msg.Read = dr["read_status"].ToString() == "Y" ? "1" : "0";
                         // Every row from this query is tagged "NOTICE". btnQuery_Click sorts rows
                         // into tabs by this value.
                         msg.MsgType = "NOTICE";
-                        msg.Index = dr["THREAD_KEY"].ToString();
-                        msg.Time = dr["EVENT_TIME"].ToString();
+                        msg.Index = dr["notice_code"].ToString();
+                        msg.Time = dr["gmt_create"].ToString();
                         list.Add(msg);
                         NewsList nlist = new NewsList();
-                        nlist.Read = dr["READ_FLAG"].ToString();
-                        nlist.LetterTitle = dr["MESSAGE_TITLE"].ToString();
-                        nlist.time = dr["EVENT_TIME"].ToString();
-                        nlist.InfoNo = dr["THREAD_KEY"].ToString();
+                        nlist.Read = msg.Read;
+                        nlist.LetterTitle = msg.Title;
+                        nlist.time = msg.Time;
+                        nlist.InfoNo = msg.Index;
                         titleList.Add(nlist);
                        
                     }
 
                 }
 
-                // Reapplies the default row selection once results have been handled.
-                SetNoticeSelectedIndex();
-
-            });
+            }
 
             totalcount = totalCount;
             return list;
@@ -1201,28 +762,28 @@ namespace LANVOVIK.Controls.Dialog.View
             string strEndDate = endDate;
             string strTitle = title;
 
-            MiscAPI.QueryCBGMail(strStartDate, strEndDate, strTitle, pagesize, curpage, (x, y) =>
+            // The T2 mail list gives the total and one page of mails.
+            DataTable y = T2Operate.GetMailList(strStartDate, strEndDate, strTitle, pagesize, curpage, ref totalCount);
             {
                 if (y != null && y.Rows.Count > 0)
                 {
-                    // The mail total comes from the ROWCOUNT column of the first row. An empty or
-                    // null result sets it to 0.
-                    totalCount = Convert.ToInt32(y.Rows[0]["ROWCOUNT"]);
 
                     foreach (DataRow dr in y.Rows)
                     {
                         MsgInfo msg = new MsgInfo();
-                        msg.Title = dr["TITLE"].ToString();
-                        msg.Read = dr["READ_FLAG"].ToString();
+                        msg.Title = dr["title"].ToString();
+                        msg.Read = dr["read_status"].ToString();
                         msg.MsgType = "MAIL";
-                        msg.Index = dr["MESSAGE_ID"].ToString();
-                        msg.Time = dr["CREATE_TIME"].ToString();
+                        msg.Index = dr["id"].ToString();
+                        msg.Time = dr["gmt_create"].ToString();
+                        msg.SenderName = dr["sender"].ToString();
+                        msg.Content = dr["content"].ToString();
                         list.Add(msg);
                         NewsList nlist = new NewsList();
-                        nlist.Read = dr["READ_FLAG"].ToString();
-                        nlist.LetterTitle = dr["TITLE"].ToString();
-                        nlist.time = dr["CREATE_TIME"].ToString();
-                        nlist.InfoNo = dr["MESSAGE_ID"].ToString();
+                        nlist.Read = msg.Read;
+                        nlist.LetterTitle = msg.Title;
+                        nlist.time = msg.Time;
+                        nlist.InfoNo = msg.Index;
                         titleList.Add(nlist);
 
                     }
@@ -1233,12 +794,10 @@ namespace LANVOVIK.Controls.Dialog.View
                 }
 
                 this.mailPagination.TotalCount = totalCount;
-                // Each mail result puts the pager back on page 1.
-                this.mailPagination.PageIndex = 1;
 
                 SetMailSelectedIndex();
 
-            });
+            }
             totalcount = totalCount;
             return list;
         }
@@ -1265,16 +824,16 @@ namespace LANVOVIK.Controls.Dialog.View
         {
             #region 返回错误
             // On a nonzero error code, the server message is shown and the list is left unchanged.
-            if (esbmsg.ErrorCode != "0")
+            if (esbmsg.ErrorNo != 0)
             {
-                CommonHelper.MsgBox.ShowErrorMsg(esbmsg.ErrorMessage, null);                
+                HsMessageBox.Show(esbmsg.ErrorInfo);                
                 return;
             }
             #endregion
 
             // A missing or empty "totalcount" element counts as 1, so the pager still shows one
             // page.
-            var tmpstr = esbmsg.OutElement("totalcount");
+            var tmpstr = dataTable != null && dataTable.Rows.Count > 0 ? dataTable.Rows[0]["total_rows"].ToString() : null;
             if (!String.IsNullOrEmpty(tmpstr))
                 totalCount = Convert.ToInt32(tmpstr);
             else
@@ -1314,15 +873,15 @@ namespace LANVOVIK.Controls.Dialog.View
             #region 返回错误
             // On a nonzero error code, the server message is shown and the news list is left
             // unchanged.
-            if (esbmsg.ErrorCode != "0")
+            if (esbmsg.ErrorNo != 0)
             {
-                CommonHelper.MsgBox.ShowErrorMsg(esbmsg.ErrorMessage, null);
+                HsMessageBox.Show(esbmsg.ErrorInfo);
                 return;
             }
             #endregion
             
             // A missing or empty "totalcount" element counts as 1.
-            var tmpstr = esbmsg.OutElement("totalcount");
+            var tmpstr = dataTable != null && dataTable.Rows.Count > 0 ? dataTable.Rows[0]["total_rows"].ToString() : null;
             if (!String.IsNullOrEmpty(tmpstr))
                 totalCount = Convert.ToInt32(tmpstr);
             else
@@ -1365,7 +924,7 @@ namespace LANVOVIK.Controls.Dialog.View
                 // newsPagination.TotalCount below.
                 int totalCount = 0;
                 // News paging reuses the notice query with the current filter values.
-                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
+                msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyyMMdd"), dtpEnd.Value.Value.ToString("yyyyMMdd"), txbTitle.Text, pageSize, pageNo, ref totalCount);
                 // Cleared before refilling, so an empty page leaves the grid empty and the
                 // watermark visible.
                 _newsTitleList.Clear();
@@ -1385,22 +944,16 @@ namespace LANVOVIK.Controls.Dialog.View
                     {
                         if (pendingMsgInfo != null)
                         {
-                            // One object goes to the bound grid collection and a separate one to
-                            // _newsList.
-                            _newsTitleList.Add(new NewsList
+                            // One row object for the bound grid collection and _newsList.
+                            NewsList row = new NewsList
                             {
                                 Read = pendingMsgInfo.Read,
                                 LetterTitle = pendingMsgInfo.Title,
                                 time = pendingMsgInfo.Time,
                                 InfoNo = pendingMsgInfo.Index
-                            });
-                            _newsList.Add(new NewsList
-                            {
-                                Read = pendingMsgInfo.Read,
-                                LetterTitle = pendingMsgInfo.Title,
-                                time = pendingMsgInfo.Time,
-                                InfoNo = pendingMsgInfo.Index
-                            });
+                            };
+                            _newsTitleList.Add(row);
+                            _newsList.Add(row);
                         }
                     }
                 }
@@ -1433,32 +986,10 @@ namespace LANVOVIK.Controls.Dialog.View
         /// <param name="e"></param>
         private void btnQuery_Click(object sender, RoutedEventArgs e)
         {
-
-
-            // Both dates are required before any range checks run, because the checks read
-            // .Value.Value.
-            if (dtpStart.Value == null)
+            string warning = CheckQueryDate(dtpStart.Value, dtpEnd.Value);
+            if (warning != null)
             {
-                CommonHelper.MsgBox.ShowWarnMsg("查询起始时间不能为空");
-                return;
-            }
-            if (dtpEnd.Value == null)
-            {
-                CommonHelper.MsgBox.ShowWarnMsg("查询结束时间不能为空");
-                return;
-            }
-            // DateDiff(start, end) is taken as days from start to end. A negative value means the
-            // end date comes before the start date.
-            if (DateTimeUtil.DateDiff(dtpStart.Value.Value, dtpEnd.Value.Value) < 0)
-            {
-                CommonHelper.MsgBox.ShowWarnMsg("查询截止时间必须大于等于开始时间，请选择日期");
-                return;
-            }
-            // Ranges longer than 90 days are rejected. For example, a start of day 1 and an end of
-            // day 92 gives 91 and is refused.
-            if (DateTimeUtil.DateDiff(dtpStart.Value.Value, dtpEnd.Value.Value) > 90)
-            {
-                CommonHelper.MsgBox.ShowWarnMsg("查询区间范围不能大于90天");
+                HsMessageBox.Show(warning);
                 return;
             }
 
@@ -1466,9 +997,9 @@ namespace LANVOVIK.Controls.Dialog.View
             // index 1 below.
             pageNo = 0;
             int totalcount = 0;
-            // Only the yyyy-MM-dd part of each picker value is sent, so the time of day set in
-            // Loaded does not narrow the search.
-            msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyy-MM-dd"), dtpEnd.Value.Value.ToString("yyyy-MM-dd"), txbTitle.Text, pageSize, pageNo, ref totalcount);
+            // Only the date part of each picker value is sent (yyyyMMdd, as the T2 lists take it), so
+            // the time of day set in Loaded does not narrow the search.
+            msgNoticeList = ConvertNotice(dtpStart.Value.Value.ToString("yyyyMMdd"), dtpEnd.Value.Value.ToString("yyyyMMdd"), txbTitle.Text, pageSize, pageNo, ref totalcount);
             _announceTitleList.Clear();
             _newsTitleList.Clear();
 
@@ -1482,37 +1013,27 @@ namespace LANVOVIK.Controls.Dialog.View
                         // "NEWS" to the news tab, and anything else is dropped.
                         if (msgInfo.MsgType == "NOTICE")
                         {
-                            _announceTitleList.Add(new NewsList
+                            NewsList row = new NewsList
                             {
                                 Read = msgInfo.Read,
                                 LetterTitle = msgInfo.Title,
                                 time = msgInfo.Time,
                                 InfoNo = msgInfo.Index
-                            });
-                            _announceList.Add(new NewsList
-                            {
-                                Read = msgInfo.Read,
-                                LetterTitle = msgInfo.Title,
-                                time = msgInfo.Time,
-                               InfoNo = msgInfo.Index
-                            });
+                            };
+                            _announceTitleList.Add(row);
+                            _announceList.Add(row);
                         }
                         else if (msgInfo.MsgType == "NEWS")
                         {
-                            _newsTitleList.Add(new NewsList
+                            NewsList row = new NewsList
                             {
                                 Read = msgInfo.Read,
                                 LetterTitle = msgInfo.Title,
                                 time = msgInfo.Time,
                                 InfoNo = msgInfo.Index
-                            });
-                            _newsList.Add(new NewsList
-                            {
-                                Read = msgInfo.Read,
-                                LetterTitle = msgInfo.Title,
-                                time = msgInfo.Time,
-                                InfoNo = msgInfo.Index
-                            });
+                            };
+                            _newsTitleList.Add(row);
+                            _newsList.Add(row);
                         }
                     }                    
                 }
@@ -1530,7 +1051,56 @@ namespace LANVOVIK.Controls.Dialog.View
             // Same 500-record cap as in the notice and news callbacks.
             noticePagination.TotalCount = totalcount > 500 ? 500 : totalcount;
 
+            // The default row is selected once the rows are in.
+            SetNoticeSelectedIndex();
 
+
+        }
+
+        /// <summary>
+        /// The query's dates: both set, the end not before the start, at most 90 days apart. Gives the
+        /// warning to show, or null.
+        /// </summary>
+        private static string CheckQueryDate(DateTime? start, DateTime? end)
+        {
+            // Both dates are required before any range checks run.
+            if (start == null)
+            {
+                return "查询起始时间不能为空";
+            }
+            if (end == null)
+            {
+                return "查询结束时间不能为空";
+            }
+            // Days from start to end. A negative value means the end date comes before the start date.
+            double days = (end.Value.Date - start.Value.Date).TotalDays;
+            if (days < 0)
+            {
+                return "查询截止时间必须大于等于开始时间，请选择日期";
+            }
+            // Ranges longer than 90 days are rejected. For example, a start of day 1 and an end of
+            // day 92 gives 91 and is refused.
+            if (days > 90)
+            {
+                return "查询区间范围不能大于90天";
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Reads a notice through T2 (its detail by code), which marks it read on the server for this
+        /// user. A row of the given tab list that was unread turns read and the main window refreshes
+        /// its mail icon. Gives the notice, or null when the server has none.
+        /// </summary>
+        private NewsInfo ReadNotice(NewsList list, List<NewsList> rows)
+        {
+            NewsInfo info = T2Operate.GetNotice(list.InfoNo);
+            if (info != null && rows.Contains(list) && list.Read == "0")
+            {
+                list.Read = "1";
+                Refresh?.Invoke();
+            }
+            return info;
         }
         #endregion
         /// <summary>
@@ -1551,7 +1121,7 @@ namespace LANVOVIK.Controls.Dialog.View
             // Any other address is handed to the default browser, and the embedded view shows a
             // loading placeholder instead of the outside page.
             wbDetail.NavigateToString("<br/>加载中...");
-            UrlHelper.WebUrl(e.NewValue.ToString());
+            System.Diagnostics.Process.Start(e.NewValue.ToString());
             if (e.OldValue != null)
             {
                 // Returns the embedded view to the page shown before the link was followed. When

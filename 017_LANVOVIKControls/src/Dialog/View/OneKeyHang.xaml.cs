@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using HSUCF.WPF.Controls;
 using COM;
-using COM.QuotationDataBase;
 using COM.Interface;
 using COM.TradeCore;
 

@@ -20,6 +20,8 @@ namespace LANVOVIK.Controls.Dialog.View
 
         private void HsWindow_Loaded(object sender, RoutedEventArgs e)
         {
+            // The registration page given by the login window (appSetting RegisterUrl).
+            registerCef.Navigate(tar_uri);
         }
 
         public string Test()

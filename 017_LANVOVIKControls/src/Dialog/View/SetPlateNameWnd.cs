@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using LANVOVIK.Controls.Common;
 using HSUCF.WPF.Controls;
 
 namespace LANVOVIK.Controls.Dialog.View

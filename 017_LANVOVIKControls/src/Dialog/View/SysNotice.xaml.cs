@@ -1,6 +1,4 @@
-using LANVOVIK.Communication.Model;
 using COM.Interface;
-using LANVOVIK.Communication.XmlOperate;
 using HSUCF.WPF.WebBrowser;
 using System;
 using System.Collections.Generic;
@@ -50,12 +48,12 @@ namespace LANVOVIK.Controls.Dialog.View
         }
 
         /// <summary>
-        /// The address is set only once the browser exists, and NContent is used directly as that
-        /// address.
+        /// The content is set once the browser exists: NContent is the notice's text or HTML, as the
+        /// main window passes it.
         /// </summary>
         private void WbDetail_AfterBrowserCreated(object sender, EventArgs e)
         {
-            this.wbContent.Address = this.NContent;
+            this.wbContent.HtmlContent = this.NContent;
         }
 
         private void wbDetail_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -113,9 +111,8 @@ namespace LANVOVIK.Controls.Dialog.View
         }
 
         /// <summary>
-        /// Runs when the fade ends. The window name must look like prefix_number: the part after
-        /// the first underscore is parsed as an int and mapped to the notice ID key, and a
-        /// non-numeric part throws.
+        /// Runs when the fade ends. Each notice is its own window that the main window shows, so
+        /// closing it is all that is left (the window is shown with Show, so no DialogResult).
         /// </summary>
         private void Ani_Completed(object sender, EventArgs e)
         {
@@ -124,51 +121,13 @@ namespace LANVOVIK.Controls.Dialog.View
                 MessageBox.Show("未确认的系统公告内容!", "系统提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             base.Close();
-            base.DialogResult = true;
-
-            NoticePopupManager.Instance.RegisterWindowCloseHandler();
-            NoticePopupManager.Instance.IsNoticeDialogShowing = false;
-            if(null == NoticePopupManager.Instance.WindowsDict[NoticePopupManager.Instance.GetNoticeID(Convert.ToInt32(this.Name.Split('_')[1]))])
-            {
-                NoticePopupManager.Instance.WindowsDict.Remove(NoticePopupManager.Instance.GetNoticeID(Convert.ToInt32(this.Name.Split('_')[1])));
-            }
-            //绑定下一个需要弹出公告明细
-            NoticePopupManager.Instance.IncrementPopupIndex();
-            //窗体淡出显示完毕，窗启动下一个窗体显示
-            NoticePopupManager.Instance.Learn();
-
         }
 
         /// <summary>
-        /// Builds one "id;" entry per window in WindowsDict, so NIds must hold at least that many
-        /// entries. For example, IDs 3 and 7 give "3;7;". Matching notices are marked confirmed and
-        /// reported with result_code 0.
+        /// OK closes the notice: the trade server keeps no confirmation of a shown notice.
         /// </summary>
         private void HsIconButton_Click(object sender, RoutedEventArgs e)
         {
-            string nid = string.Empty;
-            for (int i = 0; i < NoticePopupManager.Instance.WindowsDict.Count; i++)
-            {
-                nid = nid + NoticePopupManager.Instance.NIds[i] + ";";
-                for (int j = 0; j < NotificationManager.Instance.NoticeList.Count; j++)
-                {
-                    if (NotificationManager.Instance.NoticeList[j].Id == NoticePopupManager.Instance.NIds[i])
-                    {
-                        NotificationManager.Instance.NoticeList[j].IsConfirmed = true;
-                    }
-                }
-            }
-            string iData = "<result><result_code>0</result_code><result_info></result_info><notice_ids>" + nid + "</notice_ids></result>";
-            EntityNoticeConfirm entityNoticeConfirm = new EntityNoticeConfirm();
-            // Maps each element name to its dotted path inside iData for Load.
-            Dictionary<string, string> quote = new Dictionary<string, string>();
-            quote.Add("result", "result");
-            quote.Add("result_code", "result.result_code");
-            quote.Add("result_info", "result.result_info");
-            quote.Add("notice_ids", "result.notice_ids");
-            entityNoticeConfirm.Load(iData, quote);
-            string data = entityNoticeConfirm.Save("at");
-            ClientInterface.H5ReportNoticeConfirm(data);
             base.Close();
         }
 

@@ -1,11 +1,16 @@
 using COM.XmlOperate;
+using HSUCF.WPF.Controls;
+using HSUCF.WPF.Core;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace LANVOVIK.Controls.Dialog.View
 {
     /// <summary>
-    /// 系统选项
+    /// 系统选项: the user settings of UserSettings.xml's System list (XmlGlobal.OperateSystem, written
+    /// by XMLOperate.SaveTemParam): the announcement interval (SysAnnounceInterval), the marquee time
+    /// (MarqueeTime, handed to the main window at once), whether the announcement shows
+    /// (DisplayAnnounce), the notice interval and count; the auto-lock minutes are the screen lock's.
     /// </summary>
     public partial class SysSettings : HSUCF.WPF.Controls.HsWindow
     {
@@ -16,15 +21,14 @@ namespace LANVOVIK.Controls.Dialog.View
 
         private void OnOptions_Loaded(object sender, RoutedEventArgs e)
         {
-            this.txtAnnounceInterval.Value = new decimal?(Communication.Parameter.GlobalVariable.Instance.QueryAnnounceInterval);
-            this.txtTopN.Value = new decimal?(Communication.Parameter.GlobalVariable.Instance.QueryTopN);
-            this.txtNotifyInterval.Value = new decimal?(Communication.Parameter.GlobalVariable.Instance.QueryNotifyInterval);
-            this.txtAutoLockTime.Value = new decimal?(Communication.Parameter.GlobalVariable.Instance.AutoLockdTime);
-            this.marqueSpeed.Value = new decimal?(Communication.Manager.LocalStorageManager.Instance.MarqueSpeed);
-            this.chkDisplay.IsChecked = new bool?(Communication.Manager.LocalStorageManager.Instance.IsHadLoadedProdlistGrp2);
-            // Wraps the label's own text and the group name. For example, 显示 with group X gives
-            // (显示"X")。
-            this.lblWelcomeInfoRemark.Content = "(" + this.lblWelcomeInfoRemark.Content + "\"" + Communication.Parameter.GlobalVariable.Instance.ProdListGrp2Name + "\")。";
+            this.txtAnnounceInterval.Value = new decimal?(ReadSetting("SysAnnounceInterval"));
+            this.txtTopN.Value = new decimal?(ReadSetting("QueryTopN"));
+            this.txtNotifyInterval.Value = new decimal?(ReadSetting("QueryNotifyInterval"));
+            this.txtAutoLockTime.Value = new decimal?(LockWindowService.AutoLockMinutes);
+            this.marqueSpeed.Value = new decimal?(ReadSetting("MarqueeTime"));
+            this.chkDisplay.IsChecked = new bool?(ReadSetting("DisplayAnnounce") == 1);
+            // Wraps the label's own text and what it shows. For example, 显示 gives (显示"公告")。
+            this.lblWelcomeInfoRemark.Content = "(" + this.lblWelcomeInfoRemark.Content + "\"" + "公告" + "\")。";
         }
 
         private void OnBtnOk_Click(object sender, RoutedEventArgs e)
@@ -32,19 +36,25 @@ namespace LANVOVIK.Controls.Dialog.View
             // Each value goes through decimal, so an empty control throws. Fractions truncate
             // toward zero, so 2.9 becomes 2, and negatives below -1 throw OverflowException on the
             // uint casts.
-            Communication.Parameter.GlobalVariable.Instance.QueryAnnounceInterval = (uint)(decimal)this.txtAnnounceInterval.Value;
-            Communication.Parameter.GlobalVariable.Instance.QueryTopN = (uint)(decimal)this.txtTopN.Value;
-            Communication.Parameter.GlobalVariable.Instance.QueryNotifyInterval = (uint)(decimal)this.txtNotifyInterval.Value;
-            Communication.Parameter.GlobalVariable.Instance.AutoLockdTime = (uint)(decimal)this.txtAutoLockTime.Value;
-            Communication.Manager.LocalStorageManager.Instance.MarqueSpeed = (int)(decimal)this.marqueSpeed.Value;
-            Communication.Manager.LocalStorageManager.Instance.IsHadLoadedProdlistGrp2 = (bool)this.chkDisplay.IsChecked;
-            Communication.Manager.LocalStorageManager.Instance.WriteNoticeSpeed();
-            // The flag is stored as True or False before DisplayInfo.xml is written, so the file
-            // holds the new value.
-            XmlConfigAgent.Instance.Config("DisplayInfo", "IsProdList2", Communication.Manager.LocalStorageManager.Instance.IsHadLoadedProdlistGrp2.ToString());
-            Communication.Manager.LocalStorageManager.Instance.WriteConfigFile("DisplayInfo.xml");
+            XmlGlobal.OperateSystem["SysAnnounceInterval"] = ((uint)(decimal)this.txtAnnounceInterval.Value).ToString();
+            XmlGlobal.OperateSystem["QueryTopN"] = ((uint)(decimal)this.txtTopN.Value).ToString();
+            XmlGlobal.OperateSystem["QueryNotifyInterval"] = ((uint)(decimal)this.txtNotifyInterval.Value).ToString();
+            LockWindowService.AutoLockMinutes = (uint)(decimal)this.txtAutoLockTime.Value;
+            XmlGlobal.OperateSystem["MarqueeTime"] = ((int)(decimal)this.marqueSpeed.Value).ToString();
+            XmlGlobal.OperateSystem["DisplayAnnounce"] = (bool)this.chkDisplay.IsChecked ? "1" : "0";
+            // The main window's marquee takes the new time at once (seconds).
+            UcfContext.EventAggregator.Publish((int)(decimal)this.marqueSpeed.Value, false, "MarqueeData");
+            // Every value is stored before UserSettings.xml is written, so the file holds the new values.
+            XMLOperate.Instance.SaveTemParam();
             // The dialog closes with true only after every value has been stored.
             base.DialogResult = new bool?(true);
+        }
+
+        /// <summary>A whole-number setting of the System list; 0 when it is not set.</summary>
+        private static uint ReadSetting(string name)
+        {
+            uint value;
+            return XmlGlobal.OperateSystem.ContainsKey(name) && uint.TryParse(XmlGlobal.OperateSystem[name], out value) ? value : 0;
         }
     }
 }

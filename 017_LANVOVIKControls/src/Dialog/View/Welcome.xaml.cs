@@ -7,7 +7,8 @@ using System.Windows;
 using COM.Model;
 using HSUCF.Communication;
 using LANVOVIK.Controls.Converter;
-using COM.Interface.Control;
+using COM.T2;
+using COM.XmlOperate;
 using HSUCF.WPF.Controls;
 
 
@@ -27,19 +28,20 @@ namespace LANVOVIK.Controls.Dialog.View
 
         public Welcome(List<NewsList> newsList, NewsInfo firstInfo)
         {
-            this.MyInitialize();
+            this.InitializeComponent();
 
             _firstInfo = firstInfo;
             _titleList = newsList;
-            // The paging handlers index newsList with S3, so the item whose S1 equals firstInfo.S2
-            // must exist and its S3 must be its zero-based position in the list.
-            _curIndex = _titleList.Find(item => item.S1 == firstInfo.S2).S3;
+            // The paging handlers index newsList by position: the first notice's place in the list
+            // (-1 when it is not listed, so next shows the list's first notice).
+            _curIndex = _titleList.FindIndex(item => item.NoticeCode == firstInfo.NoticeCode);
             SetNewsInfo(firstInfo);
         }
 
         private void WbDetail_AfterBrowserCreated(object sender, EventArgs e)
         {
-            wbDetail.NavigateTo(GlobalUnity.HTTP_HOST_NAME_FC + "//CM/CB102/INDEX.HTM");
+            // The page is the notice's own HTML, shown again once the browser exists.
+            wbDetail.HtmlContent = strHtml;
         }
 
         private void btnPrePage_Click(object sender, RoutedEventArgs e)
@@ -49,7 +51,7 @@ namespace LANVOVIK.Controls.Dialog.View
                 return;
 
             _curIndex--;
-            SetNewsInfo(_titleList[_curIndex].NewsInfo);
+            SetNewsInfo(new NewsInfo { NoticeTitle = _titleList[_curIndex].NoticeTitle, NoticeCode = _titleList[_curIndex].NoticeCode });
         }
 
         private void btnNextPage_Click(object sender, RoutedEventArgs e)
@@ -58,46 +60,44 @@ namespace LANVOVIK.Controls.Dialog.View
                 return;
 
             _curIndex++;
-            SetNewsInfo(_titleList[_curIndex].NewsInfo);
+            SetNewsInfo(new NewsInfo { NoticeTitle = _titleList[_curIndex].NoticeTitle, NoticeCode = _titleList[_curIndex].NoticeCode });
         }
 
         private void WelcomeInfo_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Only a checked box is saved, and it is saved as "True". Unchecking never writes the
-            // setting back.
+            // Only a checked box is saved: the user setting DisplayAnnounce turns "0", which the main
+            // window reads before showing the announcement. Unchecking never writes the setting back.
             if (chkIsNeverShow.IsChecked == true)
             {
-                GlobalCache.GlobalConfigCache.UpdateGlobalConfigCitable("ShowWelcome", chkIsNeverShow.IsChecked.ToString());
+                XmlGlobal.OperateSystem["DisplayAnnounce"] = "0";
+                XMLOperate.Instance.SaveTemParam();
             }
         }
 
         private void WelcomeInfo_Loaded(object sender, RoutedEventArgs e)
         {
-            GetNoticeDetail(_firstInfo.S4);
+            GetNoticeDetail(_firstInfo.NoticeCode);
         }
 
         
         private void GetNoticeDetail(string code)
         { 
-            var t2Bll = new T2SuperDAL();
-            var parameters = new Dictionary<string, object>()
-            {
-                { "C1",code },
-            };
-            t2Bll.CallT2Service(T2RequestType.DG, "010004", parameters, GetNoticeDetailCallback);
+            // The notice by its code (T2 GetNoticeInfoByCode), which also marks it read.
+            T2Operate.GetNoticeInfoListByCode(code, GetNoticeDetailCallback);
         }
 
         private void GetNoticeDetailCallback(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             DispatchService.Invoke(() =>
             {
-                if (esbmsg.MessageHead.TStatus == TStatus.Success)
+                if (esbmsg.ErrorNo == 0)
                 {
                      
                     // An empty result leaves the previous notice's text on screen.
                     if (dataTable.Rows.Count != 0)
                     {
-                        this.wbDetail.HtmlContent = dataTable.Rows[0]["S12"].ToString(); 
+                        strHtml = dataTable.Rows[0]["notice_content"].ToString();
+                        this.wbDetail.HtmlContent = strHtml;
                     }
                 }
                 else 
@@ -116,8 +116,8 @@ namespace LANVOVIK.Controls.Dialog.View
             this.btnPrePage.IsEnabled = (_curIndex - 1 >= 0);
             this.btnNextPage.IsEnabled = (_curIndex + 1 < _titleList.Count);
 
-            this.txtDetailTitle.Text = obj.S2;
-            this.GetNoticeDetail(obj.S4);
+            this.txtDetailTitle.Text = obj.NoticeTitle;
+            this.GetNoticeDetail(obj.NoticeCode);
         }
 
         private void wbDetail_AddressChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)

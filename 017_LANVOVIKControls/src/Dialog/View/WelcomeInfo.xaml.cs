@@ -3,10 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using HSUCF.WPF.Controls;
 using COM.Model;
-using COM.Interface.Control;
+using COM.XmlOperate;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.Dialog.ViewModel;
-using HSUCF.Tools.Crypto;
 
 
 namespace LANVOVIK.Controls.Dialog.View
@@ -36,7 +35,7 @@ namespace LANVOVIK.Controls.Dialog.View
         
         public WelcomeInfo()
         {
-            this.MyInitialize();
+            this.InitializeComponent();
         }
 
         /// <summary>
@@ -67,7 +66,8 @@ namespace LANVOVIK.Controls.Dialog.View
             // The setting is saved before base.OnClosing. Unchecking never clears a saved "True".
             if (chkIsNeverShow.IsChecked == true)
             {
-                GlobalCache.GlobalConfigCache.UpdateGlobalConfigCitable("ShowWelcome", chkIsNeverShow.IsChecked.ToString());
+                XmlGlobal.OperateSystem["DisplayAnnounce"] = "0";
+                XMLOperate.Instance.SaveTemParam();
             }
             base.OnClosing(e);
         }

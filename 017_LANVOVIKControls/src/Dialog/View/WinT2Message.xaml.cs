@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HSUCF.WPF.Controls;
-using HSUCF.Tools;
-using H5SDK.Connection;
 using System.Collections.ObjectModel;
 using COM.Model;
+using COM.Model.TradeModel;
+using COM.T2;
 using System.Collections.Specialized;
-using COM.MetaData;
-using COM.GUIChart;
 using HSUCF.WPF.Common;
-using COM;
-using COM.AppContext;
 using System.Windows.Controls;
-using COM.Interface;
-using LANVOVIK.Controls.Dialog.ViewModel;
 
 namespace LANVOVIK.Controls.Dialog.View
 {
@@ -22,25 +16,17 @@ namespace LANVOVIK.Controls.Dialog.View
     {
         public WinT2Message()
         {
-            // Both grids and the window bind to the single H5T2Proxy.Instance.
+            // Both grids and the window bind to the single T2 message list (WinT2MessageViewModel, fed
+            // by T2Helper from its first use on, on this window's dispatcher).
             InitializeComponent();
             this.ResizeMode = System.Windows.ResizeMode.NoResize;//Why:修改可能带来的在比较大屏上会发现窗体禁用了缩放
             ///Why:初始化dg表格和窗体大小
-            dgRequestList.DataContext = H5T2Proxy.Instance;
-            dgAccpet.DataContext = H5T2Proxy.Instance;
-            this.DataContext = H5T2Proxy.Instance;//Why:添加显示交易数量和最小成交数量
-            // The request grid is 125 high while the resume button is enabled and 160 otherwise.
-            // It is set again on every change of that property.
-            H5T2Proxy.Instance.PropertyChanged +=(s,e) =>
-            {
-                if (e.PropertyName == "EnableResumeBtn")
-                {
-                    dgRequestList.Height = H5T2Proxy.Instance.EnableResumeBtn ? 125 : 160;
-                }
-            };
-
-            // Applies the initial height, since the handler above only fires on later changes.
-            dgRequestList.Height = H5T2Proxy.Instance.EnableResumeBtn ? 125 : 160;
+            WinT2MessageViewModel messages = WinT2MessageViewModel.GetInstance(Dispatcher);
+            dgRequestList.DataContext = messages;
+            dgAccpet.DataContext = messages;
+            this.DataContext = messages;//Why:添加显示交易数量和最小成交数量
+            // The request grid is 160 high (there is no resume button here).
+            dgRequestList.Height = 160;
             //Why:默认滚动条滚动到底部
             ScrollMethod(dgRequestList);
             ((INotifyCollectionChanged)dgRequestList.Items).CollectionChanged += (s, e) => { ScrollMethod(dgRequestList); };
@@ -56,7 +42,7 @@ namespace LANVOVIK.Controls.Dialog.View
         {
             // The detail text is rebuilt on every selection change, and only while the request
             // grid is visible.
-            var selectedData = dgRequestList.SelectedValue as HsDictionary;
+            var selectedData = dgRequestList.SelectedValue as WinT2MessageModel;
 
             if (selectedData == null)
             {
@@ -65,136 +51,21 @@ namespace LANVOVIK.Controls.Dialog.View
 
             if (dgRequestList.Visibility == System.Windows.Visibility.Visible)
             {
-                int content;
-                // A non-numeric t2Code, or a code with no parameter list, shows the caption. A
-                // missing message table shows contentDefine=content instead.
-                if (!int.TryParse(selectedData["t2Code"].Trim(), out content))
-                {
-                    txtContext.Text = selectedData["caption"];
-                    return;
-                }
+                // The request as sent, key=value a line (there are no message templates here to
+                // decode it with); its reply is the other grid.
+                txtContext.Text = selectedData.Description + Environment.NewLine + string.Join(Environment.NewLine,
+                    selectedData.SendMsg.Select((key, i) => key + "=" + (i < selectedData.SendMsgValue.Count ? selectedData.SendMsgValue[i] : null)));
+            }
+        }
 
-                ICollection<string> paraList;
-                var messageInfo = TableData.Instance.T2MsgInfo;
-
-                if (messageInfo == null)
-                {
-                    txtContext.Text = selectedData["contentDefine"] + "=" + selectedData["content"];
-                    return;
-                }
-
-                if (!messageInfo.ContainsKey(content))
-                {
-                    txtContext.Text = selectedData["caption"];
-                    return;
-                }
-
-                paraList = messageInfo[content];
-                if (paraList == null)
-                {
-                    txtContext.Text = selectedData["caption"];
-                    return;
-                }
-
-                IList<HsDictionary> dictList = new List<HsDictionary>();
-
-                // Three data shapes are handled, and order matters. An observable collection is
-                // caught by this first branch even when it holds HsDictionary items.
-                if (null != selectedData["data"] && selectedData["data"] is INotifyCollectionChanged)
-                {
-                    foreach (var t2Data in (System.Collections.IEnumerable)selectedData["data"])
-                    {
-                        var hsDictionary = new HsDictionary();
-
-                        if (t2Data is HsDictionary)
-                        {
-                            HsDictionary t2Dic = t2Data as HsDictionary;
-
-                            if (t2Dic.ContainsKey("data"))
-                            {
-                                if (t2Dic["data"] is System.Collections.IEnumerable)
-                                {
-                                    foreach (var obj in (System.Collections.IEnumerable)t2Dic["data"])
-                                    {
-                                        var _returnData = new HsDictionary();
-                                        GenneralHelper.CastToDictionary(obj as HsDictionary, _returnData);
-                                        hsDictionary += _returnData;
-                                    }
-                                }
-                            }
-                        }
-
-                        // An entry is added for every item, empty when nothing was found, so list
-                        // positions follow item positions.
-                        dictList.Add(hsDictionary);
-                    }
-                }
-                else if (null != selectedData["data"] && selectedData["data"] is IEnumerable<T2TransmitData>)
-                {
-                    foreach (var t2Data in (IEnumerable<T2TransmitData>)selectedData["data"])
-                    {
-                        var hsDictionary = new HsDictionary();
-
-                        foreach (var k in t2Data.Data)
-                        {
-                            // Only result sets with a positive count contribute rows.
-                            if (k.Value.ContainsKey("count") && (int)k.Value["count"] > 0)
-                            {
-                                foreach (var data in (ObservableCollection<HsDictionary>)k.Value["data"])
-                                {
-                                    var _sDic = new HsDictionary();
-                                    GenneralHelper.CastToDictionary(data, _sDic);
-                                    hsDictionary += _sDic;
-                                }
-                            }
-                        }
-
-                        dictList.Add(hsDictionary);
-                    }
-                }
-                else if (null != selectedData["data"] && selectedData["data"] is IEnumerable<HsDictionary>)
-                {
-                    foreach (var t2Data in selectedData["data"])
-                    {
-                        var hsData = t2Data as HsDictionary;
-
-                        if (hsData == null) continue;
-
-                        var hsDictionary = new HsDictionary
-                        {
-                            ["001"] = hsData["name"],
-                            ["002"] = hsData["shcode"]
-                        };
-
-                        if (hsData.ContainsKey("data"))
-                        {
-                            foreach (var keyData in (IEnumerable<HsDictionary>)hsData["data"])
-                            {
-                                var data = new HsDictionary();
-
-                                if (keyData.ContainsKey("tabname"))
-                                {
-                                    object _data;
-                                    object _caption;
-                                    // Each tab contributes its caption dictionary followed by its
-                                    // rows, so dictList alternates caption and data.
-                                    if (hsData.TryGetValue(keyData["tabname"], out _data) && keyData.TryGetValue("data", out _caption))
-                                    {
-                                        foreach (var obj in (IEnumerable<HsDictionary>)_data)
-                                        {
-                                            var _returnData = new HsDictionary();
-                                            GenneralHelper.CastToDictionary(obj, _returnData);
-                                            data += _returnData;
-                                        }
-                                        dictList.Add((HsDictionary)keyData["data"]);
-                                        dictList.Add(data);
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-                txtContext.Text = IList2Str(paraList.ToList(), dictList.Cast<object>().ToList());
+        /// <summary>
+        /// Shows the grid's last row.
+        /// </summary>
+        private void ScrollMethod(DataGrid grid)
+        {
+            if (grid.Items.Count > 0)
+            {
+                grid.ScrollIntoView(grid.Items[grid.Items.Count - 1]);
             }
         }
 

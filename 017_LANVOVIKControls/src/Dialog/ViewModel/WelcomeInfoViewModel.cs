@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using System.Text;
 using HSUCF.WPF.Core;
 using System.Runtime.InteropServices;
-using Alnonex.Framework.H5Service.UserConfigure;
 using Alnonex.Framework.H5Common;
-using Alnonex.Framework.H5Service.H5Manager;
 using COM;
-using Alnonex.Framework.H5SDK.Connection;
-using COM.Layout;
 
 namespace LANVOVIK.Controls.Dialog.ViewModel
 {
