@@ -26,6 +26,16 @@ namespace LANVOVIK.Trade.HangT2
             return isOK;
         }
 
+        /// <summary>
+        /// 挂牌大厅: the open listings of a goods on one side (bs "1" the listed buys, "2" the listed sells),
+        /// best price first; a page from index. Rows: entrust_no, trade_account, user_id, user_name,
+        /// entrust_price (hundredths), entrust_amount (what is left), entrust_date, entrust_time.
+        /// </summary>
+        public static bool QueryHangList(string code, string bs, OnReceivedDataTableDelegate callback, int index)
+        {
+            return QueryPage(T2FuncCons.QueryHangList, "挂牌大厅查询", Keys("goods_code", "entrust_bs", "biz_type"), Values(code, bs, "10"), index, callback);
+        }
+
         /// <summary>当日成交 of the listing trade, narrowed by side when given</summary>
         public static bool QueryTodayDeal(OnReceivedDataTableDelegate callback, int index, string bs)
         {

@@ -8,14 +8,14 @@ namespace LANVOVIK.Controls.Dialog.Model
     public class HangTradeModel : ViewModelBase
     {
         /// <summary>
-        /// Every property here is a plain auto-property, so setting one from code raises no change
-        /// notification through the base class. A bound view shows the new value only when it reads
-        /// the row again.
+        /// The pick's check and amount (DelistAmount) raise their change, as the pick window sets them
+        /// from code; every other property is a plain auto-property that a bound view reads once.
         /// </summary>
+        private bool isCheck;
         public bool IsCheck
         {
-            get;
-            set;
+            get { return isCheck; }
+            set { SetProperty(ref isCheck, value); }
         }
 
         /// <summary>
@@ -138,11 +138,12 @@ namespace LANVOVIK.Controls.Dialog.Model
         /// <summary>
         /// 摘牌量
         /// </summary>
+        private decimal delistAmount;
         public decimal DelistAmount
         {
             // Defaults to zero until assigned. Nothing here checks it against HangAmount.
-            get;
-            set;
+            get { return delistAmount; }
+            set { SetProperty(ref delistAmount, value); }
         }
 
         /// <summary>

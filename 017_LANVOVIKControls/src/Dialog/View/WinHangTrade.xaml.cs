@@ -3,28 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using COM;
-using COM.AppContext;
-using COM.Enum;
 using COM.Model;
-using COM.Model.Enum;
-using COM.TradeCore.Impl;
 using HSUCF.WPF.Controls;
-using COM.GUIChart;
 using HSUCF.WPF.Controls.Select;
 using LANVOVIK.Controls.Dialog.ViewModel;
-using LANVOVIK.Controls.Core;
 using System.Windows.Controls;
-using H5SDK.Connection;
-using COM.Model.Layout;
-using COM.BaseUIElement;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Timers;
-using LANVOVIK.Controls.Core.LargeContentSetting;
-using LANVOVIK.Controls.Core.Authentication.View;
 
 namespace LANVOVIK.Controls.Dialog.View
 {
+    /// <summary>
+    /// 闪电下单 (pick): the listings of a goods on the other side, the amount spread over them from the
+    /// clicked price level on, and the pick of the checked ones (WinHangTradeViewModel). Without detail
+    /// it shows the list and the pick only; M shows or hides the detail (the list's commands and the
+    /// checked amount).
+    /// </summary>
     public partial class WinHangTrade : HsWindow
     {
         /// <summary>
@@ -37,10 +31,13 @@ namespace LANVOVIK.Controls.Dialog.View
         private string hangEntrustWay;
         private WinHangTradeViewModel vm;
         private TradeAccountModel tradeAccount;
+        private bool enableTrade;
+        private bool showDetail;
 
         /// <summary>
-        /// When account is null, the account for the stock's market is chosen. An account is only
-        /// assigned when the view model has accounts and curStock is not null.
+        /// When account is null, the first of the user's accounts for the goods is chosen. Without
+        /// enableTrade (LANVOVIKConfig.PickFlag) only the best price level is picked from, whatever
+        /// level was clicked.
         /// </summary>
         public WinHangTrade(Stock curStock, string entrustWay, bool enableTrade, int postionIndex, bool showDetail = true, decimal hangAmount = 0, TradeAccountModel account = null)
         {
@@ -52,39 +49,12 @@ namespace LANVOVIK.Controls.Dialog.View
             this.hangEntrustWay = entrustWay;
             this.tradeAccount = account;
             
-            vm = (this.DataContext as WinHangTradeViewModel);
-            vm.hangPostion = postionIndex;
-            if (DataContext is WinHangTradeViewModel)
-            {
-                vm = (WinHangTradeViewModel)DataContext;
-                vm.PositionIndex = postionIndex;
-                vm.CurStock = curStock;
-                // ChangeViewEvent closes this window through CloseSelf, which also lifts the main
-                // window's blur.
-                vm.ChangeViewEvent += CloseSelf;
-                vm.EnableTrade = enableTrade;
-                vm.HangAmount = hangAmount.ToString();
-                vm.HangEntrustWay = entrustWay;
-                vm.CheckKey = ApiFunctionSetting.Instance.IdentificationObject.CheckKeyValue;
-                vm.VerificationUint.IvKeyValue = ApiFunctionSetting.Instance.IdentificationObject.HangEntrustInputValue;
-                vm.ShowDetail = showDetail;
-                vm.GetLimitDownProc += CodeModule_GetLimitDownProc;
-                vm.GetLimitUpProc += CodeModule_GetLimitUpProc;
-                vm.PropertyChanged += vm_PropertyChanged;                
-                // An account passed in explicitly takes precedence over the market match.
-                if (this.vm.TradeAccounts != null && curStock != null)
-                {
-                    vm.TradeAccount = vm.TradeAccounts.FidneMarketAccount(curStock.marketCode);
-                    if (account == null)
-                    {
-                        vm.TradeAccount = vm.TradeAccounts.FidneMarketAccount(curStock.marketCode);
-                    }
-                    else
-                    {
-                        vm.TradeAccount = account;
-                    }
-                }
-            }
+            // The view model lists and picks; it is made here with what the caller gives, as the XAML
+            // cannot make it.
+            this.enableTrade = enableTrade;
+            this.showDetail = showDetail;
+            vm = new WinHangTradeViewModel(curStock, entrustWay, enableTrade ? postionIndex : 0, hangAmount, CloseSelf, account);
+            this.DataContext = vm;
             // Until a position has been stored, the window is centered on its owner.
             if (winLeft == -1 || winTop == -1)
             {
@@ -94,8 +64,7 @@ namespace LANVOVIK.Controls.Dialog.View
             {
                 ShowNoDetail();
             }
-            // Runs even for a null stock, in which case only the placeholder subscription is
-            // registered.
+            // The goods is the view model's already: this sets the title.
             SubScribeStock(curStock);
             KeyDown += WinHangTrade_KeyDown;
         }
@@ -127,7 +96,8 @@ namespace LANVOVIK.Controls.Dialog.View
             winLeft = this.Left;
             winTop = this.Top;
             this.Close();
-            var winSimple = new WinHangTradeSimple(_curStock, hangEntrustWay,vm.ShowDetail, vm.TradeAccount);
+            // The simple view is this window without its detail.
+            var winSimple = new WinHangTrade(_curStock, hangEntrustWay, enableTrade, 0, false, 0, vm.SelectAccount);
             winSimple.Left = winLeft;
             winSimple.Top = winTop;
             winSimple.Show();
@@ -138,67 +108,55 @@ namespace LANVOVIK.Controls.Dialog.View
             winLeft = this.Left;
             winTop = this.Top;
             this.Close();
-            // The batch window comes from GetInstance, so repeated clicks reuse one window and
-            // just move it.
-            WinHangMultyTrades winMulty = WinHangMultyTrades.GetInstance();
+            // The batch view is this window with its detail: the list's commands to check several
+            // listings and the checked amount.
+            var winMulty = new WinHangTrade(_curStock, hangEntrustWay, enableTrade, 0, true, 0, vm.SelectAccount);
             winMulty.Left = winLeft;
             winMulty.Top = winTop;
             winMulty.Show();
         }
 
         /// <summary>
-        /// Why:切换股票进行订阅
+        /// Why:切换股票进行订阅. The listings are asked for when the goods is set, after a pick and on
+        /// refresh; the quotes are not subscribed from here, as the quote client keeps one
+        /// subscription a goods and unsubscribing on close would end the quote screens' one.
         /// </summary>
         /// <param name="stock"></param>
         public void SubScribeStock(Stock stock)
         {
-            // Unsubscribe first, with the same Id and handlers used below, so switching stocks
-            // never leaves the previous stock's quotes feeding ReceiveQuot.
-            HsUiManager.StockSubscribe.Unsubscribe(new StockQuotActive { Id = "HangTrade", NotifyHandler = ReceiveQuot });
-            HsUiManager.StockSubscribe.Unsubscribe(new StockLevel2QuotActive { NotifyHandler = ReceiveLevel2Quot });
-            if (stock == null)
+            if (vm != null && stock != null && !ReferenceEquals(stock, _curStock))
             {
-                // With no stock, only the "HangTradeEmpty" entry is registered, carrying the
-                // handler but no stocks.
-                HsUiManager.StockSubscribe.Subscribe(new StockQuotActive { Id = "HangTradeEmpty", NotifyHandler = ReceiveQuot }, 0);
-            }
-            if (stock != null)
-            {
-                var activeQuot = new StockQuotActive
-                {
-                    Id = "HangTrade",
-                    NotifyHandler = ReceiveQuot,
-                    Stocks = new List<Stock> {
-                    stock
-                       },
-                    Count = 1
-                };
-                // With a stock, "HangTradeEmpty" is registered again with IgnoreUnit and no
-                // handler, before the real subscription.
-                HsUiManager.StockSubscribe.Subscribe(new StockQuotActive { Id = "HangTradeEmpty", IgnoreUnit = true }, 0);
-                HsUiManager.StockSubscribe.Subscribe(activeQuot, 0);
-
-                // Depth quotes are only subscribed when the DepthSubscribe system parameter is on.
-                if (HsConfiguration.C1SystemParameter.DepthSubscribe)
-                {
-                    var level2ActiveQuot = new StockLevel2QuotActive
-                    {
-                        NotifyHandler = ReceiveLevel2Quot,
-                        Stocks = new List<Stock>
-                        {
-                            stock
-                        },
-                        Count = 1
-                    };
-                    HsUiManager.StockSubscribe.Subscribe(level2ActiveQuot, 0);
-                }
-
-                if (vm != null)
-                {
-                    vm.CurStock = stock;
-                }
+                _curStock = stock;
+                vm.SetStock(stock);
             }
             this.Title = "闪电下单";
+        }
+
+        /// <summary>Esc closes the window, Enter picks the checked listings.</summary>
+        private void WinHangTrade_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Escape)
+            {
+                Close();
+            }
+            else if (e.Key == Key.Enter)
+            {
+                vm.CmdMultiHangTrade.Execute(null);
+            }
+        }
+
+        /// <summary>True while no text or number box has the focus, so a letter key is the window's.</summary>
+        private bool ContentFree()
+        {
+            return !(Keyboard.FocusedElement is TextBoxBase);
+        }
+
+        /// <summary>Shows the detail that ShowNoDetail hides.</summary>
+        private void GetPositin()
+        {
+            dpFunc.Visibility = Visibility.Visible;
+            lblCheckAmount.Visibility = Visibility.Visible;
+            lblCheckAmountValue.Visibility = Visibility.Visible;
         }
 
         protected override void OnPreviewKeyDown(KeyEventArgs e)
@@ -214,16 +172,16 @@ namespace LANVOVIK.Controls.Dialog.View
             switch (e.Key)
             {
                 case Key.M:
-                    // The panel's visibility is the toggle state. vm.ShowDetail is set to match
+                    // The panel's visibility is the toggle state. showDetail is set to match
                     // before the panel is shown or hidden.
                     if (dpFunc.Visibility == Visibility.Collapsed)
                     {                      
-                        vm.ShowDetail = true;
+                        showDetail = true;
                         GetPositin();
                     }
                     else if (dpFunc.Visibility == Visibility.Visible)
                     {
-                        vm.ShowDetail = false;
+                        showDetail = false;
                         ShowNoDetail();
                     }
                     e.Handled = true;
@@ -233,40 +191,17 @@ namespace LANVOVIK.Controls.Dialog.View
 
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            // Restores the view model's button visibilities and ShowDetail to their defaults when
-            // this window closes.
-            if (vm != null)
-            {
-               vm.CleanUp();
-               vm.propertyChangedEvent -= ShowNoDetail;
-               vm.DeListVisiblity = Visibility.Visible;
-               vm.NoDetailVisibility = Visibility.Visible;
-               vm.MultyVisibility = Visibility.Visible;
-               vm.MoreVisibility = Visibility.Collapsed;
-               vm.ShowDetail = true;
-            }
-            // Uses the same Id and handlers as SubScribeStock, so the quote callbacks stop after
-            // close.
-            HsUiManager.StockSubscribe.Unsubscribe(new StockQuotActive { Id = "HangTrade", NotifyHandler = ReceiveQuot });
-            HsUiManager.StockSubscribe.Unsubscribe(new StockLevel2QuotActive { NotifyHandler = ReceiveLevel2Quot });
             KeyDown -= WinHangTrade_KeyDown;
             base.OnClosing(e);
         }
 
         private void HsNumericUpDown_LostFocus(object sender, RoutedEventArgs e)
         {
-            // Price and amount boxes recalculate their values before the common lost-focus
-            // handling.
-            if (this.vm != null && sender == vm.tlbEntrustPrice)
-            {                              
-                vm.CalEntrustPrice();               
-            }
-            else if (this.vm != null && sender == vm.tlbEntrustAmount)
+            // A listing's pick amount was typed: the checked amount is summed again.
+            if (this.vm != null)
             {
-                vm.CalEntrustAmount();
+                vm.getChkAmount();
             }
-
-            vm.HandleNumberInputLostFocus(sender);
         }
 
         private void cmbAccountType_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -275,32 +210,14 @@ namespace LANVOVIK.Controls.Dialog.View
         }
 
         /// <summary>
-        /// Resubscribes to the first stock in StockList. It then picks that stock's market account
-        /// if the combo lists it, otherwise the combo's first account.
+        /// Keeps the chosen account when the account list holds it, otherwise takes the list's first.
         /// </summary>
         private void AccountSelectionChanged(string type)
         {
-            vm.curSelectTradeAccountKey = this.hangEntrustWay;
-            Stock _curStock = vm.StockList == null ? null : vm.StockList.FirstOrDefault();
-            if (_curStock != null)
+            if (vm.LstAccount != null && cmbAccount.Items.Count > 0 && !cmbAccount.Items.OfType<TradeAccountModel>().Contains(vm.SelectAccount))
             {
-                SubScribeStock(_curStock);
+                vm.SelectAccount = cmbAccount.Items.Cast<TradeAccountModel>().FirstOrDefault();
             }
-            if (vm.TradeAccounts != null && cmbAccount.Items.Count > 0)
-            {
-                if (_curStock != null && vm.TradeAccounts.FidneMarketAccount(_curStock.marketCode) != null
-                    && cmbAccount.Items.OfType<TradeAccountModel>().Contains(vm.TradeAccounts.FidneMarketAccount(_curStock.marketCode)))
-                {
-                    vm.TradeAccount = vm.TradeAccounts.FidneMarketAccount(_curStock.marketCode);
-                }
-                else
-                {
-                    vm.TradeAccount = cmbAccount.Items.Cast<TradeAccountModel>().FirstOrDefault();
-                }
-            }
-
-            // Assigning the property to itself runs its setter again.
-            vm.FullScreenPosKeyPosition = vm.FullScreenPosKeyPosition;
         }
 
         private void HsCheckBox_Click(object sender, RoutedEventArgs e)
@@ -309,36 +226,10 @@ namespace LANVOVIK.Controls.Dialog.View
             {
                 var hsCheckBox = sender as HsCheckBox;
 
-                // A pending input verification takes priority over the super-risk acceptance
-                // prompt. The checkbox only takes effect when neither is needed.
-                if (vm.VerificationUint.InputVerifierEnable)
+                // 匿名: the pick is sent without the user's name when checked.
+                if (hsCheckBox != null)
                 {
-                    this.vm.IsVerifyDialogOpen = true;
-                   
-                    this.vm.IsHsCheckBoxEffevtive = false;
-                }
-                else if (vm.IsSuperRiskAccept == false)
-                {
-                    this.vm.IsSuperRiskAcceptDialogOpen = true;
-                    this.vm.IsHsCheckBoxEffevtive = false;
-                }
-                else
-                {
-                    this.vm.IsVerifyDialogOpen = false;
-                    this.vm.IsHsCheckBoxEffevtive = true;
-
-                    if (hsCheckBox != null)
-                    {
-                        // EntrustProp is "3" when checked and "0" when unchecked.
-                        if (hsCheckBox.IsChecked == true)
-                        {
-                            this.vm.EntrustProp = "3";
-                        }
-                        else
-                        {
-                            this.vm.EntrustProp = "0";
-                        }
-                    }
+                    this.vm.IsNoName = hsCheckBox.IsChecked == true;
                 }
             }
         }

@@ -4,6 +4,7 @@ using HSUCF.WPF.Core;
 using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5SDK;
 using System;
+using System.Linq;
 
 namespace LANVOVIK.Controls.Dialog.ViewModel
 {
@@ -21,7 +22,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             // The stock carries only the code, so UpdataStock gets no quote fields from this path.
             // lastStockInfo is left unchanged.
             Stock curStock = new Stock();
-            curStock.StockCode = StockCode;
+            curStock.ProdCode = StockCode;
             UpdataStock(curStock);
         }
 
@@ -34,7 +35,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         {
             // A push is accepted when either its code or its name matches, and dropped only when
             // both differ. For example, the same code with a different name still updates.
-            if (value == null || (StockCode != value.StockCode && StockName != value.StockName))
+            if (value == null || (StockCode != value.ProdCode && StockName != value.ProdName))
             {
                 return;
             }
@@ -90,7 +91,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
                 // Exceptions from the SDK are caught here, so a failed subscribe never reaches the
                 // caller. The callback is empty, so nothing happens in this class beyond the SDK
                 // call.
-                H5Sdk.Instance.SpotUtil.SubStockBatch(stock, SubScribeStockCallBack);
+                H5Sdk.Instance.SpotUtil.SubStockBatch(stock.ProdCode, MarketNo(stock), SubScribeStockCallBack);
             }
             catch (Exception ex)
             { }
@@ -113,10 +114,18 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             try
             {
                 // As with subscribing, SDK exceptions stop here and do not reach the caller.
-                H5Sdk.Instance.SpotUtil.UnSubStockBatch(stock);
+                H5Sdk.Instance.SpotUtil.UnSubStockBatch(stock.ProdCode, MarketNo(stock));
             }
             catch (Exception ex)
             { }
+        }
+
+        /// <summary>The quote server's number of the goods' market (from its HqTypeCode, MIC first).</summary>
+        private static int MarketNo(Stock stock)
+        {
+            int marketNo;
+            H5CommonData.MicMarketNoDic.TryGetValue((stock.HqTypeCode ?? string.Empty).Split('.').First(), out marketNo);
+            return marketNo;
         }
 
         /// <summary>

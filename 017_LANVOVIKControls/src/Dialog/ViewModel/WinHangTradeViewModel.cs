@@ -1,26 +1,25 @@
-using COM.Interface.Trade;
 using LANVOVIK.Controls.Dialog.Model;
-using LANVOVIK.Controls.Dialog.Resources;
 using COM.Model;
-using COM.Service.HSU;
+using COM.T2;
 using COM.TradeCore;
 using COM.XmlOperate;
-using HSU.CF.Core.Collection;
 using HSUCF.Communication;
-using HSUCF.WPF.Controls;
-using HSUCF.WPF.Controls.Message;
 using HSUCF.WPF.Core;
+using LANVOVIK.SpotSale.T2;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.Runtime.CompilerServices;
+using System.Linq;
 using System.Windows;
-using System.Windows.Documents;
-using HSUCF.WPF.Core.Contract;
 
 namespace LANVOVIK.Controls.Dialog.ViewModel
 {
+    /// <summary>
+    /// 摘牌: lists the open listings of a goods on the other side (the listing hall, T2 QueryHangList),
+    /// spreads the amount asked for over them from the chosen price level on, and picks the checked
+    /// ones with the user's trade account (T2 HangTrade with the listing's entrust number), one order each.
+    /// </summary>
     public partial class WinHangTradeViewModel : ViewModelBase, ISendEntrust
     {
         #region 变量
@@ -160,7 +159,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         public decimal MaxAmount
         {
             get { return maxAmount; }
-            set { maxAmount = value; }
+            set { SetProperty(ref maxAmount, value); }
         }
 
         /// <summary>
@@ -175,13 +174,13 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         public Visibility VisAll
         {
             get { return visAll; }
-            set { visAll = value; }
+            set { SetProperty(ref visAll, value); }
         }
 
         public Visibility Visloading
         {
             get { return visloading; }
-            set { visloading = value; }
+            set { SetProperty(ref visloading, value); }
         }
 
         public bool IsNoName
@@ -193,19 +192,26 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         public ObservableCollection<HangTradeModel> LstHang
         {
             get { return lstHang; }
-            set { lstHang = value; }
+            set { SetProperty(ref lstHang, value); }
         }
 
+        /// <summary>The account to pick with; a new one asks for its maximum.</summary>
         public TradeAccountModel SelectAccount
         {
             get { return selectAccount; }
-            set { selectAccount = value; }
+            set
+            {
+                if (SetProperty(ref selectAccount, value))
+                {
+                    OnSelectAccountChange(value);
+                }
+            }
         }
 
         public List<TradeAccountModel> LstAccount
         {
             get { return lstAccount; }
-            set { lstAccount = value; }
+            set { SetProperty(ref lstAccount, value); }
         }
 
         #region 命令
@@ -234,7 +240,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
 
         public RelayCommand RefreshCmd
         {
-            get { return refreshCmd; }
+            get { return refreshCmd ?? (refreshCmd = new RelayCommand(RefreshCurrent)); }
         }
 
         #endregion
@@ -250,17 +256,21 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         public WinHangTradeViewModel(Stock stock, string entrustWay, int postionIndex, decimal hangAmount, Action closeact, TradeAccountModel account = null)
         {
             SelectedIndex = postionIndex;
-            // The buy side is chosen only when entrustWay equals EntrustWay.MNRC; any other value,
-            // null included, means sell.
-            isBuy = entrustWay == EntrustWay.MNRC;
+            // The buy side is chosen only when entrustWay is "2", as the buy pages (PickBuy,
+            // PgDelistBuy) pass it; any other value, null included, means sell.
+            isBuy = entrustWay == "2";
             m_hangAmount = hangAmount;
             close = closeact;
+
+            // The account is assigned first: the goods' account list, asked for below, keeps it
+            // chosen when it lists it. No goods is set yet, so no maximum is asked for here.
+            SelectAccount = account;
 
             // With no product, the side is still pushed to the UI, and isCloseWhenNull records
             // that the dialog was opened with nothing to load.
             if (stock == null)
             {
-                isBuy = entrustWay == EntrustWay.MNRC;
+                isBuy = entrustWay == "2";
                 SetEntrustWayUI(isBuy);
 
                 isCloseWhenNull = true;
@@ -272,149 +282,344 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
 
                 SetStock(_curStock);
             }
-
-            // The account is assigned last, after either branch has run. The setter only stores
-            // the field, so OnSelectAccountChange is not called from here.
-            SelectAccount = account;
         } 
         #endregion
 
         #region 方法
 
+        /// <summary>
+        /// The pick's side and the side of the listings it picks: buying picks the listed sells.
+        /// </summary>
+        private void SetEntrustWayUI(bool buy)
+        {
+            entrustBs = buy ? "1" : "2";
+            querybs = buy ? "2" : "1";
+            strMaxName = buy ? "可买" : "可卖";
+        }
+
         public void GetGoodsAccount()
         {
+            T2Func.GetGoodsAccount(_curStock.ProdCode, CallbackGoodsAccount);
         }
 
+        /// <summary>
+        /// The user's usable accounts for the goods. The account the window was given stays chosen
+        /// when it is listed, else the first is taken.
+        /// </summary>
         private void CallbackGoodsAccount(IT2ESBMessage esbmsg, DataTable dataTable)
         {
+            List<TradeAccountModel> accounts = new List<TradeAccountModel>();
+            if (dataTable != null)
+            {
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    if (row["account_status"].ToString() != "0")
+                    {
+                        continue;
+                    }
+                    accounts.Add(new TradeAccountModel
+                    {
+                        UserID = row["user_id"].ToString(),
+                        UserCode = row["user_code"].ToString(),
+                        TradeAccount = row["trade_account"].ToString(),
+                        Prop = row["account_property"].ToString(),
+                        MarketID = row["market_id"].ToString(),
+                        SettlementAccount = row["settlement_account"].ToString(),
+                        ShowAccount = row["trade_account"].ToString()
+                    });
+                }
+            }
+            TradeAccountList = accounts;
+            LstAccount = accounts;
+            SelectAccount = accounts.FirstOrDefault(a => selectAccount != null && a.TradeAccount == selectAccount.TradeAccount) ?? accounts.FirstOrDefault();
         }
 
+        /// <summary>用户最大交易量: what the account can buy or sell at the pick's price.</summary>
         protected void GetBalance(string code, string account)
         {
+            T2Func.QueryInfo(account, "10", code, GetPrice(), CallbackBalance);
         }
 
         private void CallbackBalance(IT2ESBMessage esbmsg, DataTable dataTable)
         {
+            T2Helper.ChangeCMDDateTable(T2FuncCons.QueryInfo, dataTable);
+            if (dataTable != null && dataTable.Rows.Count > 0)
+            {
+                MaxAmount = Convert.ToDecimal(dataTable.Rows[0][isBuy ? "enable_buy" : "enable_sell"]);
+                OnPropertyChanged("MaxAmountStr");
+            }
         }
 
         private void OnSelectAccountChange(TradeAccountModel value)
         {
+            if (value != null && _curStock != null)
+            {
+                GetBalance(_curStock.ProdCode, value.TradeAccount);
+            }
         }
 
+        /// <summary>
+        /// A goods to pick in: its side, the user's accounts for it and the first page of its listings.
+        /// </summary>
         internal void SetStock(Stock srcStock)
         {
+            _curStock = srcStock;
+            SetEntrustWayUI(isBuy);
+            GetGoodsAccount();
+            RefreshCurrent();
         }
 
+        /// <summary>The price of the first checked listing, else the goods' last price.</summary>
         private decimal GetPrice()
         {
-            return 0;
+            HangTradeModel first = LstHang?.FirstOrDefault(r => r.IsCheck);
+            return first != null ? first.HangPrice : _curStock.LastPx;
         }
 
         private void ChangeMarketID(string marketID)
         {
         }
 
+        /// <summary>
+        /// A page of the listings: the first replaces the list and spreads the amount, a further one
+        /// (GetMore) is added to it.
+        /// </summary>
         private void CallbackHangTrade(IT2ESBMessage esbmsg, DataTable dataTable)
         {
+            T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHangList, dataTable);
+            bool first = lastQueryIndex == 0;
+            ObservableCollection<HangTradeModel> rows = DealDt(dataTable, first);
+            // The list is replaced, not changed in place, so the window takes it on its own thread.
+            LstHang = first ? rows : new ObservableCollection<HangTradeModel>(LstHang.Concat(rows));
+            lastQueryIndex += rows.Count;
+            isLastPage = rows.Count < T2Data.OnceQueryAmount;
+            getChkAmount();
+            VisAll = Visibility.Visible;
+            Visloading = Visibility.Collapsed;
         }
 
+        /// <summary>The amount of the checked listings.</summary>
         public void getChkAmount()
         {
+            ChkAmount = LstHang == null ? 0 : LstHang.Where(r => r.IsCheck).Sum(r => r.DelistAmount);
+            OnPropertyChanged("ChkAmount");
         }
 
         private void CallbackSpliteHangTrade(IT2ESBMessage esbmsg, DataTable dataTable)
         {
         }
 
+        /// <summary>
+        /// The listing rows (prices in hundredths become yuan). With initSum the amount asked for is
+        /// spread from the first listing of the chosen price level (SelectedIndex, 0 the best) on,
+        /// each taking what it has left; the user's own listings cannot be picked.
+        /// </summary>
         private ObservableCollection<HangTradeModel> DealDt(DataTable dt, bool initSum = true)
         {
-            return null;
+            ObservableCollection<HangTradeModel> rows = new ObservableCollection<HangTradeModel>();
+            if (dt == null)
+            {
+                return rows;
+            }
+            foreach (DataRow row in dt.Rows)
+            {
+                rows.Add(new HangTradeModel
+                {
+                    HangDate = row["entrust_date"] + " " + row["entrust_time"],
+                    StockCode = row["goods_code"].ToString(),
+                    StockName = row["goods_name"].ToString(),
+                    TargetName = row["user_name"].ToString(),
+                    TargetId = row["user_id"].ToString(),
+                    HangAmount = Convert.ToDecimal(row["entrust_amount"]),
+                    HangPrice = Convert.ToDecimal(row["entrust_price"]) / 100,
+                    TradeAccount = row["trade_account"].ToString(),
+                    UserId = row["user_id"].ToString(),
+                    MarketID = row["market_id"].ToString(),
+                    TargetOrderNo = row["entrust_no"].ToString(),
+                    EntrustNoStr = row["entrust_no"].ToString(),
+                    Enable = row["user_id"].ToString() != GlobalData.UserId
+                });
+            }
+            if (initSum)
+            {
+                List<decimal> prices = rows.Select(r => r.HangPrice).Distinct().ToList();
+                decimal left = m_hangAmount;
+                if (SelectedIndex >= 0 && SelectedIndex < prices.Count)
+                {
+                    foreach (HangTradeModel row in rows.SkipWhile(r => r.HangPrice != prices[SelectedIndex]).Where(r => r.Enable))
+                    {
+                        if (left <= 0)
+                        {
+                            break;
+                        }
+                        row.DelistAmount = Math.Min(left, row.HangAmount);
+                        row.IsCheck = true;
+                        left -= row.DelistAmount;
+                    }
+                }
+                sumAmount = m_hangAmount - left;
+            }
+            return rows;
         }
 
         public bool IsShowMsg()
         {
-            return true;
+            return TradeSettings.SumbitEntrustInfo;
         }
 
         public string GetMsg()
         {
-            return null;
+            return string.Format("委托方向：摘牌{0}\r\n商品：{1} {2}\r\n账户：{3}\r\n数量：{4}\r\n确认摘牌？", isBuy ? "买入" : "卖出", _curStock.ProdCode, _curStock.ProdName,
+                SelectAccount?.TradeAccount, ChkAmount);
         }
 
+        /// <summary>
+        /// Picks each checked listing with its amount, at its price, with the chosen account; result
+        /// lists each listing's order number or the server's reason.
+        /// </summary>
         public bool SendEntrust(out string result)
         {
-            result = null;
-            return true;
+            List<string> lines = new List<string>();
+            bool allOK = SelectAccount != null;
+            if (SelectAccount == null)
+            {
+                lines.Add("请选择交易账户");
+            }
+            else
+            {
+                foreach (HangTradeModel row in LstHang.Where(r => r.IsCheck && r.DelistAmount > 0).ToList())
+                {
+                    string reason;
+                    int entrustNo;
+                    bool ok = LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust(SelectAccount.TradeAccount, row.StockCode, row.DelistAmount, row.HangPrice, entrustBs, "1",
+                        IsNoName ? "2" : "1", row.TargetOrderNo, row.TradeAccount, out reason, out entrustNo);
+                    lines.Add(string.Format("挂牌{0} 摘{1}：{2}", row.TargetOrderNo, row.DelistAmount, ok ? "委托编号" + entrustNo : reason));
+                    allOK &= ok;
+                }
+            }
+            isOK = allOK;
+            result = string.Join("\r\n", lines);
+            return allOK;
         }
 
         public string GetResultStr()
         {
-            return null;
+            return isOK ? "摘牌委托已提交" : "摘牌委托失败";
         }
 
         public void SetBusy(bool isBusy)
         {
+            Visloading = isBusy ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public bool IsShowResult()
         {
-            return true;
+            return TradeSettings.DisplayResult;
         }
 
         public bool IsClearData()
         {
-            return true;
+            return TradeSettings.IsClear;
         }
 
         public void ClearData()
         {
+            UnSelectAll();
         }
 
         public bool IsRefresh()
         {
-            return true;
+            return TradeSettings.IsRefresh;
         }
 
+        /// <summary>The first page of the listings again.</summary>
         public void RefreshCurrent()
         {
+            lastQueryIndex = 0;
+            Visloading = Visibility.Visible;
+            LANVOVIK.Trade.HangT2.T2Func.QueryHangList(_curStock.ProdCode, querybs, CallbackHangTrade, 0);
         }
 
+        /// <summary>A listing's check turns over (its whole amount when it had none); without one, all turn on, or off when all were on.</summary>
         private void SelectCancel(object obj)
         {
+            HangTradeModel row = obj as HangTradeModel;
+            if (row != null)
+            {
+                if (row.Enable)
+                {
+                    row.IsCheck = !row.IsCheck;
+                    if (row.IsCheck && row.DelistAmount <= 0)
+                    {
+                        row.DelistAmount = row.HangAmount;
+                    }
+                }
+                getChkAmount();
+            }
+            else if (LstHang != null && LstHang.Where(r => r.Enable).All(r => r.IsCheck))
+            {
+                UnSelectAll();
+            }
+            else
+            {
+                SelectAll();
+            }
         }
 
         private void UnSelectAll()
         {
+            foreach (HangTradeModel row in LstHang ?? new ObservableCollection<HangTradeModel>())
+            {
+                row.IsCheck = false;
+            }
+            getChkAmount();
         }
 
         private void ReverseAll()
         {
+            foreach (HangTradeModel row in (LstHang ?? new ObservableCollection<HangTradeModel>()).Where(r => r.Enable))
+            {
+                SelectCancel(row);
+            }
         }
 
         private void SelectAll()
         {
+            foreach (HangTradeModel row in (LstHang ?? new ObservableCollection<HangTradeModel>()).Where(r => r.Enable && !r.IsCheck))
+            {
+                SelectCancel(row);
+            }
         }
 
+        /// <summary>The next page of the listings, while there is one.</summary>
         private void GetMore(object obj)
         {
+            if (!isLastPage)
+            {
+                LANVOVIK.Trade.HangT2.T2Func.QueryHangList(_curStock.ProdCode, querybs, CallbackHangTrade, lastQueryIndex);
+            }
         }
 
         private bool ShowMsg(string msg)
         {
-            return true;
+            return MsgHelper.ShowMsg(msg, null) == MessageBoxResult.Yes;
         }
 
         private bool SyncShowMsg(string msg)
         {
+            MsgHelper.ShowMsg(msg);
             return true;
         }
 
+        /// <summary>Picks the checked listings: confirm, send, result, clear and refresh as set.</summary>
         private void MultiTrade(object obj)
         {
+            SingleTradeCore.SendSingleEntrust(this);
         }
 
         private void MultiHangTrade(object obj)
         {
+            MultiTrade(obj);
         }
 
         #endregion

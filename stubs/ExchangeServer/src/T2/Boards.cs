@@ -160,17 +160,17 @@ namespace ExchangeServer
             return After(startDate) && Before(endDate);
         }
 
-        /// <summary>Notices of a type ("" or "0": all), newest first; horse_lamp "1" keeps the ticker notices only. Read marks are the reader's (root_user_id).</summary>
+        /// <summary>Notices of a type ("" or "0": all), newest first; horse_lamp "1" keeps the ticker notices only. Read marks are the reader's (root_user_id); each row carries the number of notices found (total_rows).</summary>
         private Table NoticeList(T2Call call)
         {
             int type = call.GetInt("notice_type", 0);
-            IEnumerable<Notice> notices = data.Notices
+            List<Notice> notices = data.Notices
                 .Where(n => InRange(n.GmtCreate, call.Get("start_date"), call.Get("end_date")) && (type == 0 || int.TryParse(n.NoticeType, out int t) && t == type)
                     && n.NoticeTitle.Contains(call.Get("notice_title")) && (call.Get("horse_lamp") != "1" || n.HorseLamp == "1"))
-                .OrderByDescending(n => n.Id);
+                .OrderByDescending(n => n.Id).ToList();
             Table table = NoticeTable();
             foreach (Notice notice in Page(notices, call.GetInt("page_size", 0), call.GetInt("current_page", 1)))
-                AddNotice(table, notice, call.Get("root_user_id"));
+                AddNotice(table, notice, call.Get("root_user_id"), notices.Count);
             return table;
         }
 
@@ -182,18 +182,18 @@ namespace ExchangeServer
             if (notice != null)
             {
                 notice.ReadBy.Add(call.Get("root_user_id"));
-                AddNotice(table, notice, call.Get("root_user_id"));
+                AddNotice(table, notice, call.Get("root_user_id"), 1);
             }
             return table;
         }
 
         private static Table NoticeTable() => new Table("id", "notice_code", "notice_title", "notice_content", "notice_type", "notice_status", "market_id",
-            "create_operator", "gmt_create", "gmt_modify", "user_id", "read_status");
+            "create_operator", "gmt_create", "gmt_modify", "user_id", "read_status", "total_rows");
 
-        private static void AddNotice(Table table, Notice n, string reader)
+        private static void AddNotice(Table table, Notice n, string reader, int total)
         {
             table.Add(n.Id, n.NoticeCode, n.NoticeTitle, n.NoticeContent, n.NoticeType, n.NoticeStatus, n.MarketId,
-                n.CreateOperator, n.GmtCreate, n.GmtModify, reader, n.ReadBy.Contains(reader) ? "Y" : "N");
+                n.CreateOperator, n.GmtCreate, n.GmtModify, reader, n.ReadBy.Contains(reader) ? "Y" : "N", total);
         }
 
         /// <summary>One row: the number of mails found and one page of them as a nested table.</summary>

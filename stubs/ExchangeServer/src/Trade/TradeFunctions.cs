@@ -25,6 +25,7 @@ namespace ExchangeServer
             functions[configured["QueryHold"]] = Holdings;
             functions[configured["QueryTodayOrder"]] = TodayOrders;
             functions[configured["QueryCancelOrder"]] = CancellableOrders;
+            functions[configured["QueryHangList"]] = HangList;
             functions[configured["QueryHistoryOrder"]] = HistoryOrders;
             functions[configured["QueryTodayDeal"]] = TodayDeals;
             functions[configured["QueryHistoryDeal"]] = HistoryDeals;

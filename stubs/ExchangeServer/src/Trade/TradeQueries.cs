@@ -85,6 +85,24 @@ namespace ExchangeServer
 
         private Table CancellableOrders(T2Call call) => OrderTable(Slice(OrdersOf(call).Where(o => o.IsOpen), call));
 
+        /// <summary>
+        /// The listing hall: every user's open listings of a goods on one side (entrust_bs), best price
+        /// first (the lowest sell, the highest buy), then the oldest; the amount is what is left, the
+        /// owner's name is hidden when it listed without a name.
+        /// </summary>
+        private Table HangList(T2Call call)
+        {
+            Caller(call);
+            bool sells = call.Get("entrust_bs") == "2";
+            IEnumerable<Order> open = data.Orders.Where(o => o.IsOpen && o.BizType == "10" && Given(call, "goods_code", o.GoodsCode) && Given(call, "entrust_bs", o.EntrustBs));
+            Table table = new Table("entrust_no", "entrust_date", "entrust_time", "goods_code", "goods_name", "market_id", "trade_account", "user_id", "user_name", "entrust_bs",
+                "entrust_price", "entrust_amount", "no_name");
+            foreach (Order o in Slice((sells ? open.OrderBy(o => o.Price) : open.OrderByDescending(o => o.Price)).ThenBy(o => o.EntrustNo), call))
+                table.Add(o.EntrustNo, o.Date, o.Time, o.GoodsCode, GoodsByCode(o.GoodsCode).GoodsName, GoodsByCode(o.GoodsCode).MarketId, o.TradeAccount, o.UserId,
+                    o.NoName == "2" ? "匿名" : UserById(o.UserId).ShortName, o.EntrustBs, o.Price, o.Left, o.NoName);
+            return table;
+        }
+
         private Table HistoryOrders(T2Call call) => OrderTable(Slice(OrdersOf(call).Where(o => InDays(call, o.Date)), call));
 
         private Order OrderByNo(long entrustNo) => data.Orders.First(o => o.EntrustNo == entrustNo);
