@@ -157,8 +157,7 @@ namespace LANVOVIK.Controls.Dialog.View
             if (list == null)
                 return;
 
-            // Only rows held in _announceList and still flagged "0" are reported to the server.
-            // Rows already read skip the call and only navigate.
+            // Only rows held in _announceList and still flagged "0" turn read here.
             // The notice is read through T2 (its detail by code), which marks it read on the server;
             // the main window then refreshes its mail icon. The detail is shown from the reply.
             NewsInfo info = ReadNotice(list, _announceList);
@@ -265,7 +264,7 @@ namespace LANVOVIK.Controls.Dialog.View
         /// <param name="info"></param>
         private void SetNewsInfo(NewsInfo info)
         {
-            // A null Department or PublishTime shows only the label prefix.
+            // A null CreateOperator or GmtCreate shows only the label prefix.
             txtTitle.Content = info.NoticeTitle;
             txtCreator.Content = "发布部门：" + info.CreateOperator;
             txtTime.Content = "发布时间：" + info.GmtCreate;
@@ -710,8 +709,7 @@ namespace LANVOVIK.Controls.Dialog.View
                 if (y != null && y.Rows.Count > 0)
                 {
                     // Every row carries the overall total, so it is read from the first row. The
-                    // callback writes the field; the ref parameter is copied from the field once
-                    // GetQueryNotices returns.
+                    // field is written here; the ref parameter is copied from it below.
                     totalCount = Convert.ToInt32(y.Rows[0]["total_rows"]);
 
                     foreach (DataRow dr in y.Rows)

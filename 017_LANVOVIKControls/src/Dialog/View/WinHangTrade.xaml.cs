@@ -76,7 +76,7 @@ namespace LANVOVIK.Controls.Dialog.View
         }
 
         /// <summary>
-        /// Only hides controls. Callers set vm.ShowDetail themselves to keep it in step.
+        /// Only hides controls. Callers set showDetail themselves to keep it in step.
         /// </summary>
         void ShowNoDetail()
         {
