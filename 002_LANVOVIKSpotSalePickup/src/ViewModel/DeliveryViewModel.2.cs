@@ -8,7 +8,7 @@ using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.Pickup.View;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.Interface;
 using COM.Model;
 using COM.T2;
@@ -248,6 +248,9 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             // query.
             lastQueryEndDate = end;
             lastQueryStartDate = start;
+            // A new query pages from its first row again.
+            index = 0;
+            isLast = false;
             if (!T2Func.QueryDelivery(code, start, end, goodMode, Callback))
             {
                 T2Helper.ChangeCMDDateTable(T2FuncCons.QueryDelivery, null);
