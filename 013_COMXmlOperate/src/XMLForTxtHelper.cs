@@ -20,6 +20,13 @@ namespace COM.XmlOperate
             mainDoc = DESCryptoService.GetDocument(Const.SYSTEM_DISPLAYMAIN_PATH);
         }
 
+        /// <summary>The spot-sale screens take their texts from the same display document (and CNResource.ini on
+        /// first use): loads it again, as the login does before the spot-sale screens open.</summary>
+        public static void SaveSpotSaleTxt()
+        {
+            SaveMainTxt();
+        }
+
         /// <summary>The text with this key under the path, or string.Empty.</summary>
         public static string GetMainContent(string xpath, string key)
         {

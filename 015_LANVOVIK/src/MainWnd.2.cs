@@ -2,54 +2,34 @@ using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5Sdk;
 using Alnonex.Framework.H5Service;
 using LANVOVIK.Continuous.Main;
-using LANVOVIK.Controls.Base;
-using LANVOVIK.Controls.Base.Helper;
 using LANVOVIK.Login.Window;
-using LANVOVIK.Model;
 using LANVOVIK.SpotSale.Main;
-using LANVOVIK.View.Main;
 using System;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Linq;
 using System.Windows.Input;
-using LANVOVIK.Template;
 using System.Windows.Media.Animation;
 using Database = DB.Database;
 using HSUCF.Communication;
 using System.Data;
 using HSUCF.Tools;
-using LANVOVIK.Login.Event;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using HSUCF.WPF.WebBrowser;
 using COM.Model;
-using LANVOVIK.T2;
-using LANVOVIK.Log;
-using LANVOVIK.ViewModel.Main;
-using LANVOVIK.MarketData.Home;
-using AcceptModel;
-using LANVOVIK.LimitWindow;
 using COM.XmlOperate;
 using System.Windows.Shell;
-using LANVOVIK.ViewModel.Login;
-using LANVOVIK.MarketData.QuoteViews;
-using LANVOVIK.MarketData.QuoteUtilitys;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using LANVOVIK.Style;
 using EntrustAll.View;
-using Controls_WPF;
 using EntrustAll.ViewModel;
-using LANVOVIK.ViewModel.Trade;
 using COM.Layout;
 using LANVOVIK.Trade.MainViewModel;
 using System.Configuration;
-using LANVOVIK.View.MCView;
 using COM.T2;
 using LANVOVIK.Controls.Dialog.View;
-using LANVOVIK.MarketData.Common;
 
 namespace LANVOVIK
 {
@@ -288,7 +268,7 @@ namespace LANVOVIK
             bt_Browsers.Add(sender as HsButton);
             if (isBrowshMarket)
             {
-                ((sender as HsButton).Visibility = Visibility.Collapsed);
+                (sender as HsButton).Visibility = Visibility.Collapsed;
             }
         }
 

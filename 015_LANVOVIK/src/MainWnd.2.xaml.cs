@@ -23,26 +23,16 @@ using LANVOVIK.Controls.View;
 using LANVOVIK.Controls.Dialog.ViewModel;
 using System.Xml;
 
-using T2Sdk.Util;
 using HSUCF.Tools;
-using COM.Util;
-using HSUCF.WPF.Core.Logic;
 
-using LANVOVIK.SpotSale.Main.View;
 using Alnonex.Framework.H5Service;
 using LANVOVIK.Controls.Dialog.View;
 using LANVOVIK.Mkt.AnalyseStock;
-using HSUCF.Tools.Code;
-using Alnonex.Framework.H5Service.Core;
-using HSUCF.WPF.Controls.Notify;
 using System.Collections.Generic;
-using H5SDK.QuotaModule.ViewModel;
 using H5SDK.Connection;
 using System.Windows.Interop;
 using HSUCF.WPF.WebBrowser;
 using System.Runtime.InteropServices;
-using HSUCF.Communication.WebSocket;
-using LANVOVIK.Trade.MainViewModel.Quicksale;
 using HSUCF.Tools.UIExtensions;
 
 using System.Runtime.CompilerServices;
@@ -54,7 +44,6 @@ using LANVOVIK.SpotSale.Main;
 using LANVOVIK.Controls.UIHelp;
 using EntrustAll.View;
 using System.Windows.Threading;
-using HSUCF.Tools.UIExtensions.Attach;
 
 namespace LANVOVIK
 {

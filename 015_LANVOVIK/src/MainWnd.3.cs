@@ -324,27 +324,5 @@ namespace LANVOVIK
         }
 
         #endregion
-
-        private struct MPoint
-        {
-            public int X;
-            public int Y;
-
-            public MPoint(int x, int y)
-            {
-                X = x;
-                Y = y;
-            }
-        }
-
-        /// <summary>
-        /// Matches the Win32 LASTINPUTINFO layout, so keep the field order. cbSize must hold the
-        /// struct size (8 bytes) before the call.
-        /// </summary>
-        internal struct LASTINPUTINFO
-        {
-            public uint cbSize;
-            public uint dwTime;
-        }
     }
 }

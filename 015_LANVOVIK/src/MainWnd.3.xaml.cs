@@ -10,26 +10,16 @@ using System.Timers;
 
 using HSUCF.WPF.Core;
 using HSUCF.WPF.Controls;
-using HSUCF.WPF.Commands;
 using HSUCF.WPF.WebBrowser;
-using HSUCF.Tools.Common;
 
 using COM.Model;
 using COM.T2;
-using COM.Util;
 using COM.XmlOperate;
 using COM.Layout;
-using COM.Sql;
 using COM.Interface;
 
 using DB.Database;
 
-using LANVOVIK.Bright.View;
-using LANVOVIK.Continuous.View;
-using LANVOVIK.Controls.Collapsed;
-using LANVOVIK.Controls.Wnd;
-using LANVOVIK.SpotSale.View;
-using LANVOVIK.Trade.View;
 using LANVOVIK.Mkt.AnalyseStock.View;
 
 namespace LANVOVIK

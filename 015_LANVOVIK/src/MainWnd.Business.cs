@@ -5,7 +5,6 @@ using HSUCF.Communication;
 using HSUCF.Tools;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
-using Alnonex.Framework.H5Sdk.Model;
 using Alnonex.Framework.H5Service;
 using System;
 using System.Collections.Generic;
@@ -533,9 +532,9 @@ namespace LANVOVIK
         {
             COM.Model.MenuInfo item = new COM.Model.MenuInfo()
             {
-                ID = HSUCF.Tools.XmlEx.XmlValueToInt(node.Attributes["ID"]),
-                Name = HSUCF.Tools.XmlEx.XmlValueToString(node.Attributes["Name"]),
-                IconResourceKey = HSUCF.Tools.XmlEx.XmlValueToString(node.Attributes["IconResourceKey"])
+                ID = XmlEx.XmlValueToInt(node.Attributes["ID"]),
+                Name = XmlEx.XmlValueToString(node.Attributes["Name"]),
+                IconResourceKey = XmlEx.XmlValueToString(node.Attributes["IconResourceKey"])
             };
             if (langNode != null)
             {
@@ -543,10 +542,10 @@ namespace LANVOVIK
                 // Menus node only, also for nested items, because the same root node is passed
                 // down the recursion. An ID missing there makes FirstOrDefault return null, and
                 // reading Attributes then throws.
-                item.Name= HSUCF.Tools.XmlEx.XmlValueToString
+                item.Name= XmlEx.XmlValueToString
                     (
                     langNode.ChildNodes.Cast<System.Xml.XmlNode>()
-                    .FirstOrDefault(m => HSUCF.Tools.XmlEx.XmlValueToInt(m.Attributes["ID"]) == item.ID).Attributes["Name"]
+                    .FirstOrDefault(m => XmlEx.XmlValueToInt(m.Attributes["ID"]) == item.ID).Attributes["Name"]
                     );
             }
 

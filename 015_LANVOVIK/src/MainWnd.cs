@@ -19,11 +19,7 @@ using HSUCF.Tools;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.WebBrowser;
 using COM.Layout;
-using H5Service;
-using H5SDK.Controls;
-using QuotationMkt;
 using DB.Database;
-using LANVOVIK.i18n;
 using LANVOVIK.Controls.Dialog.View;
 using LANVOVIK.Mkt.AnalyseStock;
 namespace LANVOVIK {

@@ -137,12 +137,20 @@ namespace COM.Layout
         /// </summary>
         public enum PANELTYPE : int
         {
+            // the names the main window uses: the quote drawing (the plugin's own view), the K-line and the time chart
+            QUOTATION_DRAWING = 0,
+            KLINE = KLine,
+            TIME = TimeChart,
             TimeChart = 1,
             KLine = 2,
             FTen = 3,
             FOne = 4,
             SepratePrice = 5,
             None = -1,
+            fenshichart = TimeChart,
+            kChart = KLine,
+            fenTenDays = FTen,
+            fenRightDays = FOne,
         }
 
         /// <summary>
@@ -150,10 +158,26 @@ namespace COM.Layout
         /// </summary>
         public enum TrendState : int
         {
+            // the main window's and the trade views' names: the trade panel open, closed, largest, smallest (the
+            // first four), at its normal height, hidden, without its tab menu, full screen, shown, half height, and
+            // the trade panel placed below or above the quotes
+            Open = TrendOpen,
+            Close = TrendClose,
+            MAX = TrendMax,
+            Min = TrendMin,
+            Normal = 4,
+            Hide = 5,
+            HideTabMenu = 6,
+            FullScreen = 7,
+            Show = 8,
+            Half = 9,
+            opbottom = 10,
+            optop = 11,
             TrendOpen = 0,
             TrendClose = 1,
             TrendMax = 2,
             TrendMin = 3,
+            None = -1,
         }
 
         #endregion

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace COM.Model
 {
     /// <summary>
@@ -5,6 +7,11 @@ namespace COM.Model
     /// </summary>
     public class BoardGroupXMLIn
     {
+        public string BoardGroupId { get; set; }
+        public string BoardGroupCode { get; set; }
+        public string BoardGroupName { get; set; }
+        public List<string> BoardIdList { get; set; } = new List<string>();
+        public string BoardType { get; set; }
     }
 
     /// <summary>
@@ -12,6 +19,12 @@ namespace COM.Model
     /// </summary>
     public partial class BoardXMLIn
     {
+        public string BoardId { get; set; }
+        public string BoardCode { get; set; }
+        public string BoardName { get; set; }
+        public string BoardType { get; set; }
+        public int BoardSort { get; set; }
+        public string HqTypeCode { get; set; }
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ namespace COM.Model
         public string Name { get; set; }
         public string IconResourceKey { get; set; }
         public string IndexURL { get; set; }
+        public string GroupCode { get; set; }
         public Visibility IsVisible { get; set; }
         public FuncType FuncType { get; set; }
         public List<MenuInfo> Children { get; set; } = new List<MenuInfo>();
@@ -22,6 +23,8 @@ namespace COM.Model
     /// </summary>
     public enum FuncType
     {
-        OpenURL
+        OpenURL,
+        URL,
+        LocalFunc
     }
 }

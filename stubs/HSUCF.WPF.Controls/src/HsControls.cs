@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace HSUCF.WPF.Controls
 {
-    public class HsWindow : Window
+    public partial class HsWindow : Window
     {
         /// <summary>True while the window is shown by ShowDialog.</summary>
         public bool IsModal { get; private set; }
