@@ -18,6 +18,7 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
+        public bool Handled { get; set; }
     }
 }
 

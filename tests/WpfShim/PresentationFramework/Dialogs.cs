@@ -23,6 +23,34 @@ namespace System.Windows.Controls.Primitives
 {
     public class Selector : ItemsControl
     {
+        private int selectedIndex = -1;
+
+        /// <summary>The position of the chosen item in ItemsSource, or -1.</summary>
+        public int SelectedIndex
+        {
+            get { return selectedIndex; }
+            set { selectedIndex = value; }
+        }
+
+        /// <summary>The item of ItemsSource at SelectedIndex, or null.</summary>
+        public object SelectedItem
+        {
+            get
+            {
+                int i = 0;
+                if (ItemsSource != null)
+                {
+                    foreach (object item in ItemsSource)
+                    {
+                        if (i++ == selectedIndex)
+                        {
+                            return item;
+                        }
+                    }
+                }
+                return null;
+            }
+        }
     }
 
     public class MultiSelector : Selector

@@ -14,6 +14,19 @@ namespace System.Windows
         protected virtual void OnClosing(ComponentModel.CancelEventArgs e)
         {
         }
+
+        public Window Owner { get; set; }
+
+        /// <summary>Nothing is shown under the tests: the dialog closes at once, with no answer.</summary>
+        public bool? ShowDialog()
+        {
+            return null;
+        }
+
+        public void Close()
+        {
+            OnClosing(new ComponentModel.CancelEventArgs());
+        }
     }
 
     public class Style : DispatcherObject
@@ -45,6 +58,7 @@ namespace System.Windows.Controls
 
     public class TextBox : Primitives.TextBoxBase
     {
+        public string Text { get; set; }
     }
 }
 

@@ -73,6 +73,7 @@ namespace System.Windows.Controls
     public class ItemsControl : Control
     {
         public ItemCollection Items { get; } = new ItemCollection();
+        public IEnumerable ItemsSource { get; set; }
     }
 
     public class HeaderedItemsControl : ItemsControl

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using COM.Model;
+using COM.T2;
+using COM.XmlOperate;
+using Alnonex.Framework.H5Service;
+using ExchangeServer;
+using H5SDK.Connection;
+using HSUCF.WPF.Controls;
+using HSUCF.WPF.Core;
+using Xunit;
+using Application = System.Windows.Application;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// The login window's own methods (015 LoginWndNew), run on a window object that is not shown (Mono has no
+    /// WPF to build one; the test WPF shim lets its class load): the account list, and the loads after a login.
+    /// </summary>
+    [Collection("Settings files")]
+    public class LoginWindowTests
+    {
+        private static object Field(object window, string name)
+        {
+            return typeof(LoginWndNew).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(window);
+        }
+
+        private static void SetField(object window, string name, object value)
+        {
+            typeof(LoginWndNew).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(window, value);
+        }
+
+        private static object Run(object window, string method, params object[] args)
+        {
+            return typeof(LoginWndNew).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, args);
+        }
+
+        /// <summary>A window with the fields its constructor and XAML would give the methods under test.</summary>
+        private static object Window()
+        {
+            object window = FormatterServices.GetUninitializedObject(typeof(LoginWndNew));
+            SetField(window, "cmbUser", new HsComboBox());
+            SetField(window, "cmbOperator", new HsComboBox());
+            SetField(window, "listRemoveUser", new List<Operator>());
+            SetField(window, "_operatorList", new ObservableCollection<Operator>());
+            SetField(window, "UserAccountList", new ObservableCollection<Operator>());
+            return window;
+        }
+
+        [Fact]
+        public void TheAccountListKeepsEveryUserThatLoggedIn()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            WindowsPaths.LinkShippedFiles();
+            // The list is written under the application base, which .NET ends with a separator but the runner's
+            // domain under Mono does not: run it in a domain whose base has one.
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar };
+            AppDomain domain = AppDomain.CreateDomain("Accounts", null, setup);
+            try
+            {
+                domain.DoCallBack(WriteReadAndDeleteAccounts);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void WriteReadAndDeleteAccounts()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "user", "UserAccount.xml");
+            string shipped = File.ReadAllText(file);
+            try
+            {
+                // Two users log in one after the other: each login writes the user (XmlWriter, as initMainWindow does).
+                object window = Window();
+                foreach (string[] user in new[] { new[] { "trader01", "张三" }, new[] { "trader02", "李四" } })
+                {
+                    ((HsComboBox)Field(window, "cmbUser")).Text = user[0];
+                    ((HsComboBox)Field(window, "cmbOperator")).Text = user[0];
+                    GlobalData.holderName = user[1];
+                    Run(window, "XmlWriter", true);
+                }
+
+                // The next start reads both back; the last one is offered.
+                object next = Window();
+                Run(next, "XmlReader");
+                var users = (ObservableCollection<Operator>)Field(next, "UserAccountList");
+                Assert.Equal(new[] { "trader01/张三", "trader02/李四" }, users.Select(u => u.Account + "/" + u.Name).ToArray());
+                Assert.Equal("trader02", Assert.Single((ObservableCollection<Operator>)Field(next, "_operatorList")).Account);
+
+                // One is deleted and the window closes (Close_SaveXml): the other stays.
+                Run(next, "DeleteUserAccount", "trader01");
+                Run(next, "DeleteXmlUserInfo", Field(next, "listRemoveUser"));
+                object last = Window();
+                Run(last, "XmlReader");
+                Assert.Equal("trader02", Assert.Single((ObservableCollection<Operator>)Field(last, "UserAccountList")).Account);
+            }
+            finally
+            {
+                File.WriteAllText(file, shipped);
+            }
+        }
+
+        [Fact]
+        public void TheLoginLoadsTheMenusAndTheBoards()
+        {
+            // What the login button runs (SynccheckLogin), after the licence check: the window's CheckLogin, which
+            // logs in and loads the goods, the menus (the server's and the system menus) and the boards.
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            WindowsPaths.LinkShippedFiles();
+            XmlGlobal.InitialXml();
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+            Exchange server = Exchange.Start(0, 0);
+            try
+            {
+                UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
+                UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
+                UcfContext.T2.Connect(10000);
+                Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                if (Application.Current == null)
+                    new Application();
+                XmlGlobal.GB_SystemBoardList.Clear();
+                XmlGlobal.GB_SystemBlock.Clear();
+                XmlGlobal.GB_SystemBoardGroup.Clear();
+                XmlGlobal.GB_OptionalBoardList.Clear();
+                XmlGlobal.GB_OptionalBoard.Clear();
+
+                object[] login = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
+                Assert.True((bool)Run(Window(), "CheckLogin", login), (string)login[5]);
+
+                Assert.Equal("10001", GlobalData.UserId);
+                // The server's menu groups with their entries (the system menus of SystemMenu.xml join them only for a
+                // member with the over-the-counter groups 22876 to 22878, which the seeded menus have not got).
+                Assert.Equal(new[] { "现货交易", "交易查询" }, XmlGlobal.SystemMenuList.Select(m => m.Name).ToArray());
+                Assert.Equal(new[] { "挂牌买入", "挂牌卖出", "摘牌交易" }, XmlGlobal.SystemMenuList[0].Children.Select(m => m.Name).ToArray());
+                Assert.Equal(new[] { 11111, 11114 }, GlobalData.MenuIdList);
+                // The system boards with their goods, grouped under "999", and the user's own board.
+                Assert.Equal(new[] { "风电:2", "林业与光伏:2" }, XmlGlobal.GB_SystemBoardList.Values.Select(b => b.BoardName + ":" + b.StockList.Count).ToArray());
+                Assert.Equal(XmlGlobal.GB_SystemBoardList.Keys, XmlGlobal.GB_SystemBoardGroup["999"].BoardIdList);
+                Assert.Contains(XmlGlobal.GB_SystemBlock.Values.SelectMany(s => s), s => s.ProdCode == "CCER0002" && s.HqTypeCode == "CTS.OTH");
+                BoardXMLIn mine = Assert.Single(XmlGlobal.GB_OptionalBoardList.Values);
+                Assert.Equal("我的自选", mine.BoardName);
+                Assert.Equal("CCER0001", Assert.Single(mine.StockList).ProdCode);
+            }
+            finally
+            {
+                UcfContext.T2.Disconnect();
+                server.Dispose();
+            }
+        }
+    }
+}
