@@ -320,6 +320,7 @@ namespace LANVOVIK
                 MCHelper.InitMCSubscriber("EXCH_ACCOUC_STATE_NOTICE", this.ReciveExchAccount);   // 注册账户状态通知
                 MCHelper.InitMCSubscriber("exchange.uc.tradegoodsname.sync", this.ReciveMarketStatus);//市场状态主推
                 MCHelper.InitMCSubscriber("EXCH_TRADE_DISCONTINUOUS_NOTICE", this.ReciveContractTradeTranState);//合约交易状态
+                MCHelper.InitMCSubscriber(T2Data.EntrustStatusInfo, this.ReciveExchMatch);//成交推送
             }
         }
         /// <summary>
@@ -570,6 +571,7 @@ namespace LANVOVIK
                 }
                 else if (flag == "tradeStatus")
                 {
+                    SetTradeFlag();
                 }
                 else
                 {
@@ -657,7 +659,7 @@ namespace LANVOVIK
         /// </summary>
         private void ReciveExchMatch(int subscribeID, byte[] data, HSUCF.Communication.SubscribeRecvData appendData)
         {
-            DataTable dt = MCHelper.GetPublishedMsg(subscribeID, data, appendData);
+            ReciveEntrustStateInfo(subscribeID, data, appendData);
         }
         #endregion
 

@@ -164,12 +164,7 @@ namespace LANVOVIK
         {
             if (GlobalData.Account == string.Empty)
             {
-                quotaMain.HideCurQuot();
-                T2Operate.ExitClient();
-                MCHelper.CancelAllTopic();
-                SpotSaleXmlHelper.SavePreXml();
-                this.Visibility = Visibility.Collapsed;
-                ReLoginWindow();
+                ReLogin();
                 return;
             }
 
@@ -190,7 +185,28 @@ namespace LANVOVIK
                     return;
                 }
             }
+            OpenQuickEntrust(Key.F3, price);
+        }
 
+        /// <summary>
+        /// Opens the buy (F2) or sell (F3) page of the trade view shown; its page takes the quote's goods
+        /// (Database.QuoteStock) and price.
+        /// </summary>
+        private void OpenQuickEntrust(Key key, decimal price)
+        {
+            UcfContext.LogInfo("快捷交易：" + key + " " + price);
+            if (Database.CurMainMenuID == (int)eDataFlag.trade && spotSaleMain != null)
+            {
+                spotSaleMain.ExeShortKey(key);
+            }
+            else if (Database.CurMainMenuID == (int)eDataFlag.eMOdeln && continuousTradeMain != null)
+            {
+                continuousTradeMain.doHotKey(key);
+            }
+            else if (tradeHangMain != null)
+            {
+                tradeHangMain.ExeShortKey(key);
+            }
         }
 
         private void LinkOfficeNet(string uri)
@@ -208,12 +224,7 @@ namespace LANVOVIK
         {
             if (GlobalData.Account == string.Empty)
             {
-                quotaMain.HideCurQuot();
-                T2Operate.ExitClient();
-                MCHelper.CancelAllTopic();
-                SpotSaleXmlHelper.SavePreXml();
-                this.Visibility = Visibility.Collapsed;
-                ReLoginWindow();
+                ReLogin();
                 return;
             }
             //弹交易窗口
@@ -232,6 +243,7 @@ namespace LANVOVIK
                     return;
                 }
             }
+            OpenQuickEntrust(Key.F2, price);
         }
 
         private void bt_Sell_Click(object sender, RoutedEventArgs e)
@@ -794,38 +806,17 @@ namespace LANVOVIK
             int OldId = Database.CurMainMenuID;
             Database.CurMainMenuID = Id;
 
-            foreach (var item in XmlGlobal.SystemMenuList)
-            {
-                if (Id == item.ID)
-                {
-                    CurMenuInfo = item;
-                    break;
-                }
-                else
-                {
-                    if (item.Children.Count > 0)
-                    {
-                        foreach (var children in item.Children)
-                        {
-                            if (Id == children.ID)
-                            {
-                                CurMenuInfo = children;
-                                break;
-                            }
-                        }
-                    }
-                }
-            }
-            //添加H5菜单点击URL是空的情况，不允许菜单打开
-            if (null != CurMenuInfo && CurMenuInfo.FuncType != FuncType.LocalFunc && CurMenuInfo.IndexURL == "" && Id != LANVOVIKConfig.TransactID)
+            CurMenuInfo = MenuRoute.Find(XmlGlobal.SystemMenuList, Id) ?? CurMenuInfo;
+            MenuView view = MenuRoute.ViewOf(Id, CurMenuInfo);
+            if (view == MenuView.None)
             {
                 Database.CurMainMenuID = OldId;
                 return;
             }
 
-            switch (Id)
+            switch (view)
             {
-                case LANVOVIKConfig.TransactID:
+                case MenuView.SpotSale:
                     //左右行情卡关闭
                     if (tradeHangMain != null)
                         tradeHangMain.UnloadUC();
@@ -847,7 +838,7 @@ namespace LANVOVIK
 
                     showcontinue = true;
                     break;
-                case LANVOVIKConfig.CTransactID:
+                case MenuView.Continuous:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
@@ -856,7 +847,7 @@ namespace LANVOVIK
                     analysePlugin.SetQuotePanelContinueVisible(Id);
                     showcontinue = true;
                     break;
-                case LANVOVIKConfig.SpotTradeID:
+                case MenuView.SpotQuote:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
@@ -868,14 +859,18 @@ namespace LANVOVIK
                     showspBuySell = true;
                     showcontinue = true;
                     break;
-                case LANVOVIKConfig.TradeHangID:
+                case MenuView.TradeHang:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
 
                     if (spotSaleMain != null)
                         spotSaleMain.UnLoadUc();
-                    OpenTradeHangMain(false, -1, false);
+                    // The listing menu opens the trade view, a listing entry (111141-111144) its page.
+                    if (Id == LANVOVIKConfig.TradeHangID)
+                        OpenTradeHangMain(false, -1, false);
+                    else
+                        OpenTradeHangMain(false, Id, true);
 
                     quotaMain.SetZindexMaxQuotaGrid(LANVOVIKConfig.TradeHangID, QuickBuy, QuickSell);
                     analysePlugin.SetQuotePanelContinueVisible(Id);
@@ -883,25 +878,7 @@ namespace LANVOVIK
                     showspBuySell = true;
                     showcontinue = true;
                     break;
-                case 111141:
-                case 111142:
-                case 111143:
-                case 111144:
-                    Panel.SetZIndex(ContinuTrans, 2);
-                    Panel.SetZIndex(grdBrowser, 1);
-                    isWeb = false;
-
-                    if (spotSaleMain != null)
-                        spotSaleMain.UnLoadUc();
-                    OpenTradeHangMain(false, Id, true);
-
-                    quotaMain.SetZindexMaxQuotaGrid(LANVOVIKConfig.TradeHangID, QuickBuy, QuickSell);
-                    analysePlugin.SetQuotePanelContinueVisible(Id);
-
-                    showspBuySell = true;
-                    showcontinue = true;
-                    break;
-                case LANVOVIKConfig.StockAnalyseAID:
+                case MenuView.QuoteGrid:
                     new Thread(() =>
                     {
                         while (true)
@@ -976,6 +953,8 @@ namespace LANVOVIK
 
         private void SetDiscontinuVisibe(bool visibility)
         {
+            bt_Buy.Visibility = visibility ? Visibility.Visible : Visibility.Collapsed;
+            bt_Sell.Visibility = bt_Buy.Visibility;
         }
         #endregion
     }

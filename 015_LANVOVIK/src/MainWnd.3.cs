@@ -8,6 +8,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Data;
+using System.Windows.Media;
 using System.Windows.Shapes;
 
 namespace LANVOVIK
@@ -48,6 +50,8 @@ namespace LANVOVIK
         internal HsButton bt_KLine;
         internal HsButton bt_FOne;
         internal HsButton bt_ZiXun;
+        internal HsButton bt_Buy;
+        internal HsButton bt_Sell;
         internal StackPanel hq_jy;
         internal HsButton btnQuotes;
         internal HsButton btnTrade;
@@ -104,16 +108,17 @@ namespace LANVOVIK
             this.MinWind.SizeChanged += new SizeChangedEventHandler(MinWind_SizeChanged);
 
             // 快捷键命令
-            this.AddCommandBinding(bt_FTen_Click, Key.F10);
-            this.AddCommandBinding(bt_FOne_Click, Key.F1);
-            this.AddCommandBinding(bt_Market_Click);
-            this.AddCommandBinding(F2_Click, Key.F2);
-            this.AddCommandBinding(F3_Click, Key.F3);
-            this.AddCommandBinding(F4_Click, Key.F4);
-            this.AddCommandBinding(F7_Click, Key.F7);
-            this.AddCommandBinding(F8_Click, Key.F8);
-            this.AddCommandBinding(F9_Click, Key.F9);
-            this.AddCommandBinding(bt_Market_Click);
+            this.AddCommandBinding(new RoutedUICommand("F10", "F10", typeof(MainWnd)), bt_FTen_Click, Key.F10);
+            this.AddCommandBinding(new RoutedUICommand("F1", "F1", typeof(MainWnd)), bt_FOne_Click, Key.F1);
+            this.AddCommandBinding(new RoutedUICommand("Esc", "Esc", typeof(MainWnd)), bt_Market_Click, Key.Escape);
+            this.AddCommandBinding(new RoutedUICommand("F11", "F11", typeof(MainWnd)), bt_Market_Click, Key.F11);
+            // The trade keys are the configured hot keys (DataCommands' gestures), bound again by ResetHotKey.
+            this.AddCommandBinding(DataCommands.CmdBuy, F2_Click);
+            this.AddCommandBinding(DataCommands.CmdSell, F3_Click);
+            this.AddCommandBinding(DataCommands.CmdRevoke, F4_Click);
+            this.AddCommandBinding(DataCommands.CmdHold, F7_Click);
+            this.AddCommandBinding(DataCommands.CmdOrder, F8_Click);
+            this.AddCommandBinding(DataCommands.CmdDeal, F9_Click);
 
             this.root = new Grid();
             this.bdroot = new Border();
@@ -142,6 +147,18 @@ namespace LANVOVIK
             this.ContinuTrans.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             this.mainContentHost.Children.Add(this.ContinuTrans);
 
+            // The web pages, beside the native content: the two swap their z-index.
+            this.grdBrowser = new Grid();
+            Grid.SetColumn(this.grdBrowser, 1);
+            this.mainContentHost.Children.Add(this.grdBrowser);
+            StackPanel browserButtons = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Top };
+            this.grdBrowser.Children.Add(browserButtons);
+            AddButton(browserButtons, null, OnBtnBack_Click);
+            AddButton(browserButtons, null, OnBtnGo_Click);
+            AddButton(browserButtons, null, OnBtnRefresh_Click);
+            this.hprWait = new HsProgressRing();
+            this.grdBrowser.Children.Add(this.hprWait);
+
             // 标题栏按钮
             this.titleGrid = new Grid();
             this.ContinuTrans.Children.Add(this.titleGrid);
@@ -153,7 +170,10 @@ namespace LANVOVIK
             this.bt_timeChart = AddButton(titleButtons, Properties.Resources.btnChangeTimeChart, bt_timeChart_Click);
             this.bt_KLine = AddButton(titleButtons, Properties.Resources.btnChangeKLine, bt_KLine_Click);
             this.bt_FOne = AddButton(titleButtons, Properties.Resources.btnChangeFOne, bt_FOne_Click);
-            this.bt_ZiXun = AddButton(titleButtons, Properties.Resources.btnChangeZiXun, null);
+            this.bt_ZiXun = AddButton(titleButtons, Properties.Resources.btnChangeZiXun, bt_ZiXun_Click);
+            // Quick buy and sell of the quote's goods, shown by SetDiscontinuVisibe on the spot and listing menus.
+            this.bt_Buy = AddButton(titleButtons, Properties.Resources.btnChangeBuy, bt_Buy_Click);
+            this.bt_Sell = AddButton(titleButtons, Properties.Resources.btnChangeSell, bt_Sell_Click);
 
             this.hq_jy = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
             this.titleGrid.Children.Add(this.hq_jy);
@@ -167,13 +187,11 @@ namespace LANVOVIK
             this.optianlGrid = new RowDefinition();
             this.tradeGrid = new RowDefinition();
             this.pluginPanel.RowDefinitions.Add(this.optianlGrid);
+            this.pluginPanel.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             this.pluginPanel.RowDefinitions.Add(this.tradeGrid);
             this.ContinuTrans.Children.Add(this.pluginPanel);
 
             this.marketPanel = new Grid();
-            this.marketPanel.ColumnDefinitions.Add(new ColumnDefinition());
-            this.marketPanel.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            this.marketPanel.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             this.marketPanel.PreviewKeyDown += new KeyEventHandler(marketPanel_PreviewKeyDown);
             this.marketPanel.PreviewKeyUp += new KeyEventHandler(marketPanel_PreviewKeyUp);
             this.pluginPanel.Children.Add(this.marketPanel);
@@ -189,27 +207,18 @@ namespace LANVOVIK
             this.multePeriod = new MultePeriodChartCtrl();
             this.marketPanel.Children.Add(this.multePeriod);
 
-            this.gsp_marketTrend = new GridSplitter { Width = 3, HorizontalAlignment = HorizontalAlignment.Stretch };
-            Grid.SetColumn(this.gsp_marketTrend, 1);
+            // The splitter between the quote row and the trade row.
+            this.gsp_marketTrend = new GridSplitter { Height = 3, HorizontalAlignment = HorizontalAlignment.Stretch, ResizeDirection = GridResizeDirection.Rows };
+            Grid.SetRow(this.gsp_marketTrend, 1);
             this.gsp_marketTrend.DragStarted += new DragStartedEventHandler(gsp_marketTrend_DragStarted);
             this.gsp_marketTrend.DragCompleted += new DragCompletedEventHandler(gsp_marketTrend_DragCompleted);
-            this.marketPanel.Children.Add(this.gsp_marketTrend);
+            this.pluginPanel.Children.Add(this.gsp_marketTrend);
 
-            this.trendPanel = new Grid();
-            Grid.SetColumn(this.trendPanel, 2);
+            // The trade views' host, in the trade row.
+            this.trendPanel = new Grid { Name = "trendPanel" };
+            Grid.SetRow(this.trendPanel, 2);
             this.trendPanel.SizeChanged += new SizeChangedEventHandler(trendPanel_SizeChanged);
-            this.marketPanel.Children.Add(this.trendPanel);
-
-            this.grdBrowser = new Grid();
-            Grid.SetRow(this.grdBrowser, 1);
-            this.pluginPanel.Children.Add(this.grdBrowser);
-            StackPanel browserButtons = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Top };
-            this.grdBrowser.Children.Add(browserButtons);
-            AddButton(browserButtons, null, OnBtnBack_Click);
-            AddButton(browserButtons, null, OnBtnGo_Click);
-            AddButton(browserButtons, null, OnBtnRefresh_Click);
-            this.hprWait = new HsProgressRing();
-            this.grdBrowser.Children.Add(this.hprWait);
+            this.pluginPanel.Children.Add(this.trendPanel);
 
             // 状态栏
             this.gridStatusBar = new Grid();
@@ -247,11 +256,22 @@ namespace LANVOVIK
             statusItems.Children.Add(this.dateTime);
 
             this.convertToolBar = AddButton(statusItems, null, convertToolBar_Click);
+            this.convertToolBar.RenderTransformOrigin = new Point(0.5, 0.5);
+            this.convertToolBar.RenderTransform = new RotateTransform();
             this.bt_webCancel = AddButton(statusItems, null, Btn_Cancel);
             this.btnSet = AddButton(statusItems, null, OnBtnSettings_Click);
             this.btnLock = AddButton(statusItems, null, OnBtnLock_Click);
             this.btnGuide = AddButton(statusItems, null, OnGuide_Click);
+            // The skins, in a menu below the button.
+            HsButton btnSkin = AddButton(statusItems, Properties.Resources.btnChangeSkinText, btnTop_Click);
+            HsContextMenu skinMenu = new HsContextMenu();
+            skinMenu.Items.Add(SkinItem(Properties.Resources.darkThemeText, darkTheme_Click));
+            skinMenu.Items.Add(SkinItem(Properties.Resources.blueThemeText, blueTheme_Click));
+            skinMenu.Items.Add(SkinItem(Properties.Resources.lightThemeText, lightTheme_Click));
+            btnSkin.ContextMenu = skinMenu;
             this.btnHelp = AddButton(statusItems, null, About_Click);
+            this.btnHelp.Name = "btnHelp";
+            this.RegisterName("btnHelp", this.btnHelp);
 
             // 侧边菜单
             this.flyoutComplexMenu = new HsFlyout();
@@ -282,18 +302,31 @@ namespace LANVOVIK
             Style secMenuStyle = new Style(typeof(HsButton), this.accordMenu.TryFindResource(typeof(HsButton)) as Style);
             secMenuStyle.Setters.Add(new EventSetter(ButtonBase.ClickEvent, new RoutedEventHandler(btnSecMenu_Click)));
             this.accordMenu.Resources.Add(typeof(HsButton), secMenuStyle);
+            // The groups of the user's menus, each a header with its name over one button per child (Tag: the id).
+            this.accordMenu.ItemsSource = COM.XmlOperate.XmlGlobal.SystemMenuList;
+            FrameworkElementFactory group = new FrameworkElementFactory(typeof(StackPanel));
+            FrameworkElementFactory header = new FrameworkElementFactory(typeof(TextBlock));
+            header.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            group.AppendChild(header);
+            FrameworkElementFactory children = new FrameworkElementFactory(typeof(ItemsControl));
+            children.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Children"));
+            FrameworkElementFactory child = new FrameworkElementFactory(typeof(HsButton));
+            child.SetBinding(ContentControl.ContentProperty, new Binding("Name"));
+            child.SetBinding(FrameworkElement.TagProperty, new Binding("ID"));
+            children.SetValue(ItemsControl.ItemTemplateProperty, new DataTemplate { VisualTree = child });
+            group.AppendChild(children);
+            this.accordMenu.ItemTemplate = new DataTemplate { VisualTree = group };
             this.bdMenuRoot.Child = this.accordMenu;
 
             this.Content = this.root;
         }
 
         /// <summary>
-        /// Each call creates its own RoutedCommand, so no two calls share a command. With no keys,
-        /// the handler is bound but no key gesture invokes it.
+        /// Binds the command to the handler; the keys, if any, invoke it (the trade commands carry their own
+        /// configured gestures).
         /// </summary>
-        private void AddCommandBinding(ExecutedRoutedEventHandler executed, params Key[] keys)
+        private void AddCommandBinding(RoutedUICommand command, ExecutedRoutedEventHandler executed, params Key[] keys)
         {
-            RoutedCommand command = new RoutedCommand();
             CommandBinding binding = new CommandBinding(command);
             binding.Executed += executed;
             this.CommandBindings.Add(binding);
@@ -303,6 +336,13 @@ namespace LANVOVIK
                 // letter key makes the KeyBinding constructor throw.
                 this.InputBindings.Add(new KeyBinding(command, key, ModifierKeys.None));
             }
+        }
+
+        private static MenuItem SkinItem(string header, RoutedEventHandler click)
+        {
+            MenuItem item = new MenuItem { Header = header };
+            item.Click += click;
+            return item;
         }
 
         /// <summary>

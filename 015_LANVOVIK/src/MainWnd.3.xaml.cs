@@ -48,12 +48,7 @@ namespace LANVOVIK
             if (GlobalData.Account == string.Empty)
             {
                 //账户未登录，先重新登录账户
-                this.quotaMain.HideCurQuot();
-                T2Operate.ExitClient();
-                MCHelper.CancelAllTopic();
-                SpotSaleXmlHelper.SavePreXml();
-                this.Visibility = Visibility.Hidden;
-                this.ReLoginWindow();
+                this.ReLogin();
                 // The flags are set as on a successful entry, so the top-right button returns to
                 // trading once the user logs in again.
                 _isHideQuotesButtons = true;
@@ -451,6 +446,16 @@ namespace LANVOVIK
         /// </summary>
         private void gsp_marketTrend_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
         {
+            // The quote row's height, kept for the web pages or the native views (SaveXml saves it).
+            if (isWeb)
+            {
+                GlobalData.TradePanelHeight = optianlGrid.ActualHeight;
+            }
+            else
+            {
+                GlobalData.TradePanelHeightGP = optianlGrid.ActualHeight;
+            }
+            marketHeight = new GridLength(optianlGrid.ActualHeight);
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ using System.Windows.Threading;
 using COM.Model;
 using COM.XmlOperate;
 using HSUCF.WPF.Controls;
+using HSUCF.WPF.Core;
+using Alnonex.Service.H5Sdk;
 using HSUCF.WPF.WebBrowser;
 using LANVOVIK.Continuous.Main;
 using LANVOVIK.Controls.Dialog.View;
@@ -115,6 +117,30 @@ namespace LANVOVIK
         {
             this.isBrowshMarket = isBrowshMarket;
             InitializeComponent();
+            // The quote area's plugins (Config/sys/Resources/Menus.xml): PluginIdChanged looks each plugin id up there.
+            SetTestMenus();
+            this.Loaded += MainWnd_Loaded;
+
+            DateTimeIntial();
+            if (!isBrowshMarket)
+            {
+                StartTimerToken();
+                StartRefreshTimerToken();
+                InitMCSub();
+            }
+
+            LockWindowService.AutoLockEvent += LockWindowService_AutoLockEvent;
+            LockWindowService.LockWindowCloseEvent += LockWindowService_LockWindowCloseEvent;
+            UcfContext.T2.OnRegister += T2_OnRegister;
+            UcfContext.T2.OnClose += T2_OnClose;
+            _t2Flag = UcfContext.T2.Connected;
+            QuoteService.OnConnectSuccess += H5_OnConnectSuccess;
+            QuoteService.OnConnectSuccess += ServerInit_Success;
+            QuoteService.OnConnectFail += H5_OnConnectFail;
+            QuoteService.OnReConnectNtimesFail += H5_OnConnectFail;
+            UcfContext.EventAggregator.Subscribe(this);
+            GlobalData.AccountChanged += ChangeAccount;
+            LoadingHelper.BusyChanged += ShowOrHideRect;
         }
 
         /// <summary>
@@ -147,6 +173,11 @@ namespace LANVOVIK
             DisplayCurrentUser();
             RefreshTradeData();
             RefreshTimeEntrustData();
+            if (!isBrowshMarket)
+            {
+                StartTimerToken();
+                StartRefreshTimerToken();
+            }
         }
     }
 }

@@ -85,6 +85,8 @@ namespace LANVOVIK {
             if (GlobalData.Account == string.Empty) {
                 return;
             }
+            this.lbUserName.Text = GlobalData.Account;
+            this.lbWelcome.Text = GlobalData.UserFullName;
         }
 
         /// <summary>

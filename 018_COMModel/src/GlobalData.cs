@@ -8,7 +8,24 @@ namespace COM.Model
     public static partial class GlobalData
     {
         public static string UserId;
-        public static string Account;
+        private static string account;
+
+        /// <summary>The logged-in account; a change is told to AccountChanged (the main window).</summary>
+        public static string Account
+        {
+            get { return account; }
+            set
+            {
+                bool changed = account != value;
+                account = value;
+                if (changed)
+                {
+                    AccountChanged?.Invoke(value);
+                }
+            }
+        }
+
+        public static event System.Action<string> AccountChanged;
 
         /// <summary>"1" when the user is a middleman.</summary>
         public static string MiddleMan;

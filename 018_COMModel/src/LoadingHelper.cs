@@ -5,6 +5,23 @@ namespace COM.Model
     /// </summary>
     public static partial class LoadingHelper
     {
-        public static bool IsBusy { get; set; }
+        private static bool isBusy;
+
+        /// <summary>A change is told to BusyChanged (the main window's wait ring).</summary>
+        public static bool IsBusy
+        {
+            get { return isBusy; }
+            set
+            {
+                bool changed = isBusy != value;
+                isBusy = value;
+                if (changed)
+                {
+                    BusyChanged?.Invoke(value);
+                }
+            }
+        }
+
+        public static event System.Action<bool> BusyChanged;
     }
 }

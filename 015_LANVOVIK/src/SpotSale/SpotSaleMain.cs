@@ -5,6 +5,10 @@ using System.Windows.Input;
 using COM.Layout;
 using COM.Model;
 using COM.XmlOperate;
+using LANVOVIK.SpotSale.Pickup.ViewModel;
+using LANVOVIK.SpotSale.ViewModelBase;
+using System.Windows.Data;
+using System.Windows.Navigation;
 
 namespace LANVOVIK.SpotSale.Main
 {
@@ -47,7 +51,7 @@ namespace LANVOVIK.SpotSale.Main
                 {
                     foreach (MenuInfo page in menu.Children.Count > 0 ? menu.Children : new List<MenuInfo> { menu })
                     {
-                        tabs.Items.Add(new TabItem { Header = page.Name, Tag = page });
+                        tabs.Items.Add(new TabItem { Header = page.Name, Tag = page, Content = new Frame { Content = GetPage(page.ID), NavigationUIVisibility = NavigationUIVisibility.Hidden } });
                     }
                 }
             }
@@ -55,6 +59,36 @@ namespace LANVOVIK.SpotSale.Main
             {
                 tabs.SelectedIndex = 0;
             }
+        }
+
+        /// <summary>The page of a spot-sale menu id: a grid of 002's rows (holdings, today's orders, today's
+        /// deals) read by its view model when shown, or null for an id with none.</summary>
+        private static Page GetPage(int id)
+        {
+            DataGridViewModelBase vm;
+            string rows;
+            switch (id)
+            {
+                case 111:
+                    vm = AssetAndHoldViewModel.GetHoldVm();
+                    rows = "LstHold";
+                    break;
+                case 112:
+                    vm = TodayOrderViewModel.GetVm();
+                    rows = "LstTodayEntrust";
+                    break;
+                case 113:
+                    vm = TodayDealViewModel.GetVm();
+                    rows = "LstTodayDeal";
+                    break;
+                default:
+                    return null;
+            }
+            DataGrid grid = new DataGrid { IsReadOnly = true };
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(rows));
+            Page page = new Page { DataContext = vm, Content = grid };
+            page.Loaded += (s, e) => vm.RefreshCurrent();
+            return page;
         }
 
         public void UnLoadUc()
