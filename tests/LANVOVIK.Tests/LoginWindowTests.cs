@@ -132,14 +132,16 @@ namespace LANVOVIK.Tests
                 XmlGlobal.GB_OptionalBoardList.Clear();
                 XmlGlobal.GB_OptionalBoard.Clear();
 
+                GlobalData.IsPayFees = T2Operate.GetPayFees("trader01");
                 object[] login = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
                 Assert.True((bool)Run(Window(), "CheckLogin", login), (string)login[5]);
 
                 Assert.Equal("10001", GlobalData.UserId);
-                // The server's menu groups with their entries (the system menus of SystemMenu.xml join them only for a
-                // member with the over-the-counter groups 22876 to 22878, which the seeded menus have not got).
-                Assert.Equal(new[] { "现货交易", "交易查询" }, XmlGlobal.SystemMenuList.Select(m => m.Name).ToArray());
-                Assert.Equal(new[] { "挂牌买入", "挂牌卖出", "摘牌交易" }, XmlGlobal.SystemMenuList[0].Children.Select(m => m.Name).ToArray());
+                // The system menus of SystemMenu.xml (for a paying member with the over-the-counter groups 22876 to
+                // 22878) before the server's menu groups with their entries.
+                Assert.Equal(new[] { "系统菜单", "现货交易", "交易查询" }, XmlGlobal.SystemMenuList.Select(m => m.Name).ToArray());
+                Assert.Equal(new[] { 11111, 11114 }, XmlGlobal.SystemMenuList[0].Children.Select(m => m.ID).ToArray());
+                Assert.Equal(new[] { "挂牌买入", "挂牌卖出", "摘牌交易" }, XmlGlobal.SystemMenuList[1].Children.Select(m => m.Name).ToArray());
                 Assert.Equal(new[] { 11111, 11114 }, GlobalData.MenuIdList);
                 // The system boards with their goods, grouped under "999", and the user's own board.
                 Assert.Equal(new[] { "风电:2", "林业与光伏:2" }, XmlGlobal.GB_SystemBoardList.Values.Select(b => b.BoardName + ":" + b.StockList.Count).ToArray());

@@ -61,6 +61,11 @@ namespace System.Windows
             return Show(messageBoxText, caption, button, MessageBoxImage.None, MessageBoxResult.None);
         }
 
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
+        {
+            return Show(messageBoxText, caption, button, icon, MessageBoxResult.None);
+        }
+
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button)
         {
             return Show(messageBoxText, caption, button, MessageBoxImage.None, MessageBoxResult.None);

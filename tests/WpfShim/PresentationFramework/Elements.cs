@@ -9,7 +9,7 @@ namespace System.Windows
     {
     }
 
-    public class Window : Controls.ContentControl
+    public partial class Window : Controls.ContentControl
     {
         protected virtual void OnClosing(ComponentModel.CancelEventArgs e)
         {

@@ -26,6 +26,7 @@ namespace System.Windows.Controls
 
     public class TextBlock : FrameworkElement
     {
+        public string Text { get; set; }
     }
 
     public class UserControl : ContentControl

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using COM.Model;
+using COM.T2;
+using COM.XmlOperate;
+using ExchangeServer;
+using HSUCF.Communication;
+using HSUCF.WPF.Controls;
+using HSUCF.WPF.Core;
+using Xunit;
+using Application = System.Windows.Application;
+
+namespace LANVOVIK.Tests
+{
+    /// <summary>
+    /// The main window's jobs (015 MainWnd), run on a window object that is not shown (Mono has no WPF to build
+    /// one; the test WPF shim lets its class load), against the server replacement, behind the licence check
+    /// (the T2 client is connected as ConnectT2 does once a licence passed).
+    /// </summary>
+    [Collection("Settings files")]
+    public class MainTests : IDisposable
+    {
+        private readonly Exchange server;
+
+        public MainTests()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            WindowsPaths.LinkShippedFiles();
+            XmlGlobal.InitialXml();
+            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
+            server = Exchange.Start(0, 0);
+            Connect(UcfContext.T2);
+            if (Application.Current == null)
+                new Application();
+            GlobalData.IsLock = false;
+        }
+
+        public void Dispose()
+        {
+            UcfContext.T2.Disconnect();
+            server.Dispose();
+            GlobalData.IsLock = false;
+        }
+
+        private void Connect(T2DataHandler t2)
+        {
+            t2.Init(@"Config\sys\Communication\t2sdk.ini", false);
+            t2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
+            t2.Connect(10000);
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static object Run(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
+                args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)?.Invoke(target, args)
+                ?? target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+        }
+
+        /// <summary>A main window object with this thread's dispatcher (its queued UI work waits, as no loop runs).</summary>
+        private static MainWnd Window()
+        {
+            MainWnd window = (MainWnd)FormatterServices.GetUninitializedObject(typeof(MainWnd));
+            // Mono's DispatcherObject finds its dispatcher by the thread it was made on.
+            typeof(DispatcherObject).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                .First(f => f.FieldType == typeof(Thread)).SetValue(window, Thread.CurrentThread);
+            Assert.NotNull(Dispatcher.CurrentDispatcher);
+            return window;
+        }
+
+        private static void Login()
+        {
+            string msg = string.Empty;
+            Assert.True(T2Operate.CheckLogin("", "trader01", "Trade#2024a", "", "trader01pcClient", ref msg), msg);
+            GlobalData.Account = "trader01";
+        }
+
+        [Fact]
+        public void TheStatusBarShowsTheMarketStatusTheServerGives()
+        {
+            MainWnd window = Window();
+            TextBlock status = new TextBlock();
+            SetField(window, "lbTradeStatus", status);
+            SetField(window, "_t2Flag", true);
+            // A Monday, trading 09:30-11:30 and 13:00-15:00, ready 30 minutes before.
+            var expected = new Dictionary<DateTime, string>
+            {
+                { new DateTime(2026, 12, 14, 10, 0, 0), "交易" },
+                { new DateTime(2026, 12, 14, 12, 0, 0), "休市" },
+                { new DateTime(2026, 12, 14, 9, 10, 0), "就绪" },
+                { new DateTime(2026, 12, 14, 20, 0, 0), "闭市" },
+            };
+            foreach (var time in expected)
+            {
+                server.Clock = () => time.Key;
+                Run(window, "SetTradeFlag");
+                Run(window, "ChangeStatus");
+                Assert.Equal(time.Value, status.Text);
+            }
+            SetField(window, "_t2Flag", false);
+            Run(window, "ChangeStatus");
+            Assert.Equal("网络异常", status.Text);
+        }
+
+        [Fact]
+        public void TheMenuRouterOpensTheNativeViewsAndTheWebPagesOfTheShippedMenus()
+        {
+            // The menus as the login builds them (the window's CheckLogin): the server's groups and, for a member
+            // with the over-the-counter groups, the system menus of SystemMenu.xml.
+            object login = FormatterServices.GetUninitializedObject(typeof(LoginWndNew));
+            SetField(login, "cmbUser", new HsComboBox());
+            SetField(login, "cmbOperator", new HsComboBox());
+            SetField(login, "listRemoveUser", new List<Operator>());
+            SetField(login, "_operatorList", new ObservableCollection<Operator>());
+            SetField(login, "UserAccountList", new ObservableCollection<Operator>());
+            GlobalData.IsPayFees = T2Operate.GetPayFees("trader01");
+            object[] args = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
+            Assert.True((bool)Run(login, "CheckLogin", args), (string)args[5]);
+
+            var views = XmlGlobal.SystemMenuList.SelectMany(m => m.Children)
+                .ToDictionary(m => m.ID, m => MenuRoute.ViewOf(m.ID, MenuRoute.Find(XmlGlobal.SystemMenuList, m.ID)));
+            Assert.Equal(MenuView.SpotSale, views[LANVOVIKConfig.TransactID]);
+            Assert.Equal(MenuView.TradeHang, views[LANVOVIKConfig.TradeHangID]);
+            foreach (int web in new[] { 11, 12, 13, 21, 22, 23 })
+                Assert.Equal(MenuView.WebPage, views[web]);
+            // A web menu without its page is not opened.
+            Assert.Equal(MenuView.None, MenuRoute.ViewOf(24, new MenuInfo { ID = 24, IndexURL = string.Empty }));
+        }
+
+        [Fact]
+        public void AFailedHeartbeatLocksTheScreen()
+        {
+            // No live session (never logged in, or replaced by a later login): the server refuses the heartbeat.
+            GlobalData.UserId = "10001";
+            GlobalData.Token = "expired";
+            MainWnd window = Window();
+            GlobalData.WndLockData = null;
+            Run(window, "UpdateTradeInfo", null, null);
+            Assert.True(GlobalData.IsLock);
+            Assert.Equal("屏幕已锁定，请输入登录密码重新登录", GlobalData.WndLockData);
+        }
+
+        [Fact]
+        public void ALoginElsewhereReachesTheAccountNoticeHandler()
+        {
+            Login();
+            LANVOVIKConfig.IsMC = "0";
+            MCHelper.CancelAllTopic();
+            MainWnd window = Window();
+            Run(window, "InitMCSub");
+
+            // The same user logs in from another address: the server pushes the account-state notice to this client.
+            string log = Path.Combine(UcfContext.LogFolder, DateTime.Now.ToString("yyyyMMdd") + ".log");
+            long seen = File.Exists(log) ? new FileInfo(log).Length : 0;
+            T2DataHandler other = new T2DataHandler();
+            Connect(other);
+            try
+            {
+                List<object> values = new List<object> { "", "trader01", "Trade#2024a", "10.0.0.9", "0", "pcClient", "7", "", "" };
+                other.GetDataTable(other.GetT2Esbmsg(T2FuncPara.Login), T2FuncPara.GetT2Para(T2FuncPara.Login), values);
+                string line = null;
+                for (int i = 0; i < 50 && line == null; i++)
+                {
+                    Thread.Sleep(100);
+                    using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        stream.Seek(seen, SeekOrigin.Begin);
+                        line = new StreamReader(stream).ReadToEnd().Split('\n').FirstOrDefault(l => l.Contains("异地登录提醒：IP -[10.0.0.9]"));
+                    }
+                }
+                Assert.NotNull(line);
+            }
+            finally
+            {
+                other.Disconnect();
+                MCHelper.CancelAllTopic();
+            }
+        }
+    }
+}
