@@ -12,7 +12,6 @@ using COM.Model;
 using COM.TradeCore;
 using EntrustAll.ViewModel;
 using System.Windows;
-using LANVOVIK.SpotSale.TradeQuery;
 
 namespace EntrustAll.View
 {

@@ -13,7 +13,7 @@ using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.ContrlOperate;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.Query.Model;
 using COM.Interface;
 using COM.Model;

@@ -12,10 +12,7 @@ using COM.Model;
 using COM.XmlOperate;
 
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.SpotSale.T2.BizEntity;
-using LANVOVIK.SpotSale.Base;
-using LANVOVIK.Trade.HangCtrl;
-using LANVOVIK.Trade.Base;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.HangT2;
 
 using EntrustAll.ViewModel;

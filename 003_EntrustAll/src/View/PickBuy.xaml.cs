@@ -21,7 +21,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using LANVOVIK.Controls.Dialog.View;
-using LANVOVIK.Controls.RealStockBiz.ViewModel;
 using System.Linq;
 using Alnonex.Framework.H5Common;
 

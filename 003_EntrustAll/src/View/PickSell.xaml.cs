@@ -1,7 +1,6 @@
 using LANVOVIK.Controls;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.Dialog.View;
-using LANVOVIK.Controls.RealStockBiz.ViewModel;
 using LANVOVIK.Controls.ViewModel;
 using COM.Model;
 using COM.XmlOperate;

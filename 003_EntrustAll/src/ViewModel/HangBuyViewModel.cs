@@ -4,7 +4,7 @@ using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.Model;
 using COM.T2;
 using COM.TradeCore;

@@ -7,7 +7,7 @@ using COM.XmlOperate;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using EntrustAll.Model;
 using HSUCF.Communication;
 using HSUCF.WPF.Controls;

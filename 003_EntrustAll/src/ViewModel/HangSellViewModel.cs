@@ -8,7 +8,7 @@ using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.T2;
 using DB.Database;
 using HSUCF.Communication;

@@ -8,7 +8,6 @@ using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.Trade.HangCtrl;
 using DB.Database;
 using HSUCF.Communication;
 using System.Data;

@@ -6,7 +6,6 @@ using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.Trade.HangCtrl;
 using HSUCF.Communication;
 
 namespace EntrustAll.ViewModel

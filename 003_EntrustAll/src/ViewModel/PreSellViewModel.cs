@@ -8,16 +8,13 @@ using COM.Layout;
 using COM.Model;
 using COM.Model.TradeModel;
 using COM.TradeCore;
-using COM.Window;
 using COM.XmlOperate;
-using COM.XmlOperate.ExcelCreator;
-using COM.XmlOperate.MiscXmlHelper;
 using LANVOVIK.Controls.BizHelper;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using LANVOVIK.Trade.Query;
 using LANVOVIK.Trade.HangT2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 
 namespace EntrustAll.ViewModel
 {

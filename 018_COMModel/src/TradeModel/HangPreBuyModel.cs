@@ -3,7 +3,7 @@ namespace COM.Model.TradeModel
     /// <summary>
     /// A pre-order of the listing trade, kept per user in UserAccount.xml until it is submitted.
     /// </summary>
-    public class HangPreBuyModel
+    public partial class HangPreBuyModel
     {
         public bool IsNoName { get; set; }
         public string StockCode { get; set; }
