@@ -7,7 +7,8 @@ namespace COM.XmlOperate
     public enum enumBizType
     {
         Common,
-        Fund
+        Fund,
+        Trade
     }
 
     public static partial class IniOperate
