@@ -49,7 +49,7 @@ namespace EntrustAll.View
             {
                 return;
             }
-            FivePostionModel model = tbl.DataContext as FivePostionModel;
+            EntrustInfo model = tbl.DataContext as EntrustInfo;
             if (null == model)
             {
                 return;
@@ -63,7 +63,7 @@ namespace EntrustAll.View
                 return;
             }
             //商品数据
-            StockDataModel curStock = this.viewModel.CurStock;//当前商品
+            Stock curStock = this.viewModel.CurStock;//当前商品
             if (null == curStock)
             {
                 return;
@@ -112,7 +112,7 @@ namespace EntrustAll.View
                 return;
             }
             //商品数据
-            StockDataModel curStock = this.viewModel.CurStock;
+            Stock curStock = this.viewModel.CurStock;
             if (null == curStock)
             {
                 string strMsg = IniOperate.GetDisplaySetting("TipBase", "MustSelect1Record", enumBizType.NoChange);

@@ -47,13 +47,13 @@ namespace EntrustAll.View
             {
                 return;
             }
-            FivePostionModel model = tbl.DataContext as FivePostionModel;
+            EntrustInfo model = tbl.DataContext as EntrustInfo;
             if (null == model)
             {
                 return;
             }
             //商品数据
-            StockDataModel curStock = this.viewModel.CurStock;//当前商品
+            Stock curStock = this.viewModel.CurStock;//当前商品
             if (null == curStock)
             {
                 return;
@@ -105,7 +105,13 @@ namespace EntrustAll.View
                 return;
             }
             //商品数据
-            StockDataModel curStock = this.viewModel.CurStock;
+            Stock curStock = this.viewModel.CurStock;
+            if (null == curStock)
+            {
+                string strMsg = IniOperate.GetDisplaySetting("TipBase", "MustSelect1Record", enumBizType.NoChange);
+                HsMessageBox.Show(Application.Current.MainWindow, strMsg, LANVOVIKConfig.MsgInfo, MessageBoxButton.OK);
+                return;
+            }
             // Typed quantity: no pick flag and index 0, because no quote row was chosen.
             // ShowDialog blocks until the dialog closes.
             Window win = new WinHangTrade(curStock, "1", false, 0, false, qty);

@@ -11,6 +11,7 @@ using System.Windows.Media;
 using System.Windows.Markup;
 using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
+using LANVOVIK.Controls.Rules;
 using LANVOVIK.Controls.ContrlOperate;
 using LANVOVIK.SpotSale.T2;
 using HangSettings = COM.XmlOperate.TradeSettings;
@@ -227,6 +228,13 @@ namespace EntrustAll.View
         /// <param name="e"></param>
         private void TxtPrice_KeyDown(object sender, KeyEventArgs e)
         {
+            //如果键盘输入就改变跟随状态
+            if (LegalInputHelper.IsNumberKey(e.Key))
+            {
+                // Typing a digit turns following off, so a typed price is not overwritten by
+                // market updates.
+                vm.IsFollow = false;
+            }
         }
 
 

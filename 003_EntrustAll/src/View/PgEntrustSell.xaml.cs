@@ -17,6 +17,7 @@ using LANVOVIK.Trade.HangT2;
 
 using EntrustAll.ViewModel;
 using LANVOVIK.Controls.BizHelper;
+using LANVOVIK.Controls.Rules;
 using static COM.Model.GlobalData;
 
 
@@ -79,7 +80,7 @@ namespace EntrustAll.View
         private void TxtPrice_KeyDown(object sender, KeyEventArgs e)
         {
             //如果键盘输入就改变跟随状态
-            if(PriceHelper.IsNumberKey(e.Key))
+            if(LegalInputHelper.IsNumberKey(e.Key))
             {
                 // Typing a digit turns following off, so a typed price is not overwritten by
                 // market updates.
@@ -119,8 +120,9 @@ namespace EntrustAll.View
         private void LoadBase(object sender, RoutedEventArgs e)
         {
             // Runs on every Loaded, so the side panels match the current settings each time the
-            // page is shown.
+            // page is shown; the goods accounts are loaded as on the buy page.
             Update();
+            vm.GetGoodsAccount();
             txtCode.Focus();
             txtCode.SelectAll();
         }

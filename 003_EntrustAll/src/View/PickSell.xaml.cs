@@ -78,7 +78,7 @@ namespace EntrustAll.View
                 return;
             }
 
-            FivePostionModel fmMode = tbcontent.DataContext as FivePostionModel;
+            EntrustInfo fmMode = tbcontent.DataContext as EntrustInfo;
             if (fmMode == null)
             {
                 return;

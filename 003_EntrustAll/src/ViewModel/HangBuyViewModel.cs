@@ -245,17 +245,13 @@ namespace EntrustAll.ViewModel
             return true;
         }
 
-        protected virtual void QuickAmount(object obj)
+        /// <summary>
+        /// QuickAmountCmd (btnAll, btn2-btn4): obj is a divisor of the maximum, as 014's QuickAmount sets it.
+        /// For example, MaxAmount 1000 with obj 4 gives 250; zero changes nothing.
+        /// </summary>
+        protected override void QuickAmount(object obj)
         {
-            // obj is a divisor. For example, MaxAmount 1000 with obj 4 gives 250. Zero returns
-            // early because decimal division by zero throws. A null or non-numeric obj throws
-            // before that.
-            int type = Convert.ToInt32(obj.ToString());
-            if (type == 0)
-            {
-                return;
-            }
-            Amount = MaxAmount / type;
+            base.QuickAmount(obj);
         }
 
         /// <summary>
@@ -408,7 +404,7 @@ namespace EntrustAll.ViewModel
 
             // The submit runs off the UI thread. isSuccess and result are read only in the
             // continuation, which starts after the task ends.
-            Task.Factory.StartNew(() => { isSuccess = T2Func.SubmitEntrust(SelectAccount.TradeAccount, StockCode, Amount, Price, "0", "1", "1", ref result); })
+            Task.Factory.StartNew(() => { isSuccess = T2Func.SubmitEntrust(SelectAccount.TradeAccount, StockCode, Amount, Price, "0", "1", "1", out result); })
             .ContinueWith(t =>
             {
                 // ContinueWith without options also runs when the submit throws. In that case the

@@ -353,7 +353,7 @@ namespace EntrustAll.ViewModel
             }
             if (this.SelectAccount != null)
             {
-                this.GetBalance(this.StockCode, this.SelectAccount.TradeAccount, "1");
+                this.GetBalance(this.StockCode, this.SelectAccount.TradeAccount, "2");
                 this.GetMaxEntrust(this.StockCode, this.SelectAccount.TradeAccount);
             }
             // Subscribing comes last, so events raised during the initial load are not handled
@@ -375,7 +375,7 @@ namespace EntrustAll.ViewModel
             OnDgIndexChange(DgIndex);
             if (SelectAccount != null)
             {
-                GetBalance(StockCode, SelectAccount.TradeAccount, "1");
+                GetBalance(StockCode, SelectAccount.TradeAccount, "2");
 
                 GetMaxEntrust(StockCode, SelectAccount.TradeAccount);
             }
@@ -397,7 +397,7 @@ namespace EntrustAll.ViewModel
             if (model != null)
             {
                 this.GetMaxEntrust(this.StockCode, model.TradeAccount);
-                this.GetBalance(this.StockCode, model.TradeAccount, "1");
+                this.GetBalance(this.StockCode, model.TradeAccount, "2");
             }
         }
 
@@ -420,9 +420,10 @@ namespace EntrustAll.ViewModel
             if (this.SelectAccount != null)
             {
                 this.GetMaxEntrust(code, this.SelectAccount.TradeAccount);
-                this.GetBalance(code, this.SelectAccount.TradeAccount, "1");
+                this.GetBalance(code, this.SelectAccount.TradeAccount, "2");
             }
             this.GetGoodInfo(code);
+            this.GetGoodsAccount();
 
             if (Database.QuoteStock == null)
             {

@@ -28,6 +28,8 @@ namespace EntrustAll.ViewModel
             : base()
         {
             GlobalData.RegesitorUpdateVm(this);
+            // A buy: the balance queries of HangBuyViewModel read the buy column.
+            this.EntrustBS = "1";
             // Starts from the saved "Buy" list. LoadPage reloads it later and replaces this
             // instance.
             this.lstPreBuy = SpotSaleXmlHelper.GetPreLst("Buy");
@@ -479,7 +481,9 @@ namespace EntrustAll.ViewModel
         {
             isSubmitAll = true;
             this.selectCounter = lstPreBuy.Count;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
 
         internal void SubmitSelectPre()
@@ -498,7 +502,9 @@ namespace EntrustAll.ViewModel
                 return;
             }
             isSubmitAll = false;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
         #endregion
     }

@@ -173,7 +173,7 @@ namespace EntrustAll.ViewModel
             // The balance query runs only with a selected account.
             if (base.SelectAccount != null)
             {
-                base.GetBalance(base.StockCode, base.SelectAccount.TradeAccount, "1");
+                base.GetBalance(base.StockCode, base.SelectAccount.TradeAccount, "2");
             }
         }
         #endregion
@@ -467,7 +467,9 @@ namespace EntrustAll.ViewModel
         {
             isSubmitAll = true;
             this.selectCounter = lstPreBuy.Count;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
 
         private void SubmitSelectPre()
@@ -486,7 +488,9 @@ namespace EntrustAll.ViewModel
                 return;
             }
             isSubmitAll = false;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
         #endregion
     }

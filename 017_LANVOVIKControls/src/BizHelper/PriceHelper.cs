@@ -5,7 +5,7 @@ namespace LANVOVIK.Controls.BizHelper
     /// <summary>
     /// Helpers of the entry and order screens' texts.
     /// </summary>
-    public static class PriceHelper
+    public static partial class PriceHelper
     {
         /// <summary>
         /// The lines of a confirmation text (the ini texts of a page, with their {0}.. places) joined one a line,
