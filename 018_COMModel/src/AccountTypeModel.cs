@@ -3,7 +3,7 @@ namespace COM.Model
     /// <summary>
     /// A kind of trade account offered in an entry form's account-type list.
     /// </summary>
-    public class AccountTypeModel
+    public partial class AccountTypeModel
     {
     }
 }

@@ -13,6 +13,7 @@ using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Rules;
 using LANVOVIK.Controls.ContrlOperate;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.Query.Model;

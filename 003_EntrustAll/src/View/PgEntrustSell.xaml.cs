@@ -11,6 +11,7 @@ using COM.Interface;
 using COM.Model;
 using COM.XmlOperate;
 
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.HangT2;

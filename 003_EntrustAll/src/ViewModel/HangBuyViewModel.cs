@@ -2,6 +2,7 @@ using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
 using HangSettings = COM.XmlOperate.TradeSettings;
@@ -40,8 +41,8 @@ namespace EntrustAll.ViewModel
         #region property
         public List<TradeAccountModel> TradeAccount
         {
-            get { return GetValue<List<TradeAccountModel>>(() => { return TradeAccount; }); }
-            set { SetValue<List<TradeAccountModel>>(() => { return TradeAccount; }, value); }
+            get { return GetValue<List<TradeAccountModel>>(() => TradeAccount); }
+            set { SetValue<List<TradeAccountModel>>(() => TradeAccount, value); }
         }
         #endregion
 
@@ -653,7 +654,7 @@ namespace EntrustAll.ViewModel
             {
                 num = Convert.ToDecimal(dataTable.Rows[0]["enable_buy_h"]);
             }
-            MaxAmount = num;
+            MaxAmount = (int)num;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.ViewModel;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
 using HangSettings = COM.XmlOperate.TradeSettings;
@@ -366,14 +367,14 @@ namespace EntrustAll.ViewModel
                 {
                     if (dataTable.Columns.Contains("enable_buy"))
                     {
-                        MaxAmount = Convert.ToDecimal(dataTable.Rows[0]["enable_buy"]);
+                        MaxAmount = (int)Convert.ToDecimal(dataTable.Rows[0]["enable_buy"]);
                     }
                 }
                 else
                 {
                     if (dataTable.Columns.Contains("enable_sell"))
                     {
-                        MaxAmount = Convert.ToDecimal(dataTable.Rows[0]["enable_sell"]);
+                        MaxAmount = (int)Convert.ToDecimal(dataTable.Rows[0]["enable_sell"]);
                     }
                 }
             }
@@ -831,7 +832,7 @@ namespace EntrustAll.ViewModel
                     Price = arg2;
                     break;
                 case EntrustParaType.Amount:
-                    Amount = arg2;
+                    Amount = (int)arg2;
                     break;
                 default:
                     break;

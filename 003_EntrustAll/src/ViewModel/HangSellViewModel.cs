@@ -7,6 +7,7 @@ using COM.XmlOperate;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.T2;
@@ -484,7 +485,7 @@ namespace EntrustAll.ViewModel
             {
                 result = Convert.ToDecimal(dataTable.Rows[0]["enable_sell_h"]);
             }
-            this.MaxAmount = result;
+            this.MaxAmount = (int)result;
         }
 
         private void GetGoodInfo(string code)
