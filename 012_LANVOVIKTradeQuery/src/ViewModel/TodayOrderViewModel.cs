@@ -2,7 +2,7 @@ using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.Model;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.Query.Model;
 using COM.Interface;
 using COM.Model;
@@ -502,7 +502,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
                     return false;
                 }
             }
-            if (!SpotSale.T2.T2Func.HangSubmitRevoke(model.TradeAccount, model.EntrustNO, ref result, ""))
+            if (!SpotSale.T2.T2Func.HangSubmitRevoke(model.TradeAccount, model.EntrustNO, out result, ""))
             {
                 // Invoke is synchronous, so isContinue is set before it is tested below.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
