@@ -10,7 +10,18 @@ namespace COM.XmlOperate
         Fund,
         Trade,
         Query,
-        ttyt
+        ttyt,
+        // 003's listing screens
+        NoChange,
+        configXml,
+        Spec,
+        ChageCode,
+        Hang,
+        Code,
+        T2,
+        Spot,
+        UserCenter,
+        委托
     }
 
     public static partial class IniOperate

@@ -150,6 +150,9 @@ namespace COM.Layout
         /// </summary>
         public enum TrendState : int
         {
+            // The trade panel's (003 TradeMain) half screen beside the open trend, and its full screen.
+            Half = TrendOpen,
+            Full = TrendMax,
             TrendOpen = 0,
             TrendClose = 1,
             TrendMax = 2,

@@ -6,7 +6,7 @@ namespace COM.Model
     /// <summary>
     /// A menu entry read from the menu files, with its sub-menus.
     /// </summary>
-    public class MenuInfo
+    public partial class MenuInfo
     {
         public int ID { get; set; }
         public string Name { get; set; }

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the colours and brushes the chart view models
-// and the chart's indicators hold in their fields.
+// and the chart's indicators hold in their fields, and the frozen row brushes of the trade grids (SpotSellConvert).
 namespace System.Windows.Media
 {
     public struct Color
@@ -20,7 +20,7 @@ namespace System.Windows.Media
         }
     }
 
-    public abstract class Brush : DependencyObject
+    public abstract class Brush : Freezable
     {
     }
 
@@ -32,6 +32,21 @@ namespace System.Windows.Media
         }
 
         public Color Color { get; set; }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new SolidColorBrush(Color);
+        }
+    }
+
+    /// <summary>The named colours the quote colours (COM.Model.StockExtension) are made of.</summary>
+    public static class Colors
+    {
+        public static Color Red { get { return Color.FromRgb(255, 0, 0); } }
+
+        public static Color Green { get { return Color.FromRgb(0, 128, 0); } }
+
+        public static Color Black { get { return Color.FromRgb(0, 0, 0); } }
     }
 }
 
