@@ -16,6 +16,7 @@ using EntrustAll.Model;
 using EntrustAll.ViewModel;
 using ExchangeServer;
 using H5SDK.Connection;
+using LANVOVIK.Controls.Dialog.ViewModel;
 using HSUCF.WPF.Core;
 using LANVOVIK.Trade.Query.Model;
 using LANVOVIK.Trade.Query.ViewModel;
@@ -209,9 +210,13 @@ namespace LANVOVIK.Tests
                 return assets.LstHold.Single(h => h.StockCode == "CCER0001").InitAmount;
             };
 
-            // trader03 picks the listed buy: sells into it at its price.
+            // trader03 picks the listed buy from the delist sell page (PgDelistSell opens WinHangTrade with "1" and the amount):
+            // sells into it at its price.
             GlobalData.UserId = "10003";
-            Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10003", "CCER0001", 100, 0, "2", "1", "1", listed.ToString(), "C10001", out result, out int pick), result);
+            WinHangTradeViewModel pick = new WinHangTradeViewModel(new Stock { ProdCode = "CCER0001" }, "1", 0, 100, null);
+            Poll(() => pick.LstHang != null && pick.SelectAccount != null, "the listed buys and the seller's account");
+            Assert.Equal(listed.ToString(), pick.LstHang.Single(h => h.IsCheck).TargetOrderNo);
+            Assert.True(pick.SendEntrust(out result), result);
             Assert.Equal("CCER0001|C10003|52.00|100", dealt());
             Assert.Equal(900m, held());
 
