@@ -42,7 +42,7 @@ namespace LANVOVIK.Tests
         [Fact]
         public void ConvertersTellEachSideApart()
         {
-            // SpotSellConvert (the query rows' colour by side) freezes its brushes, and Mono's Freezable.Freeze is not implemented.
+            // SpotSellConvert (the query rows' colour by sign) is run through the rows it colours (PickupTests, QueryTests).
             var image = new BtBackgroundConverter();
             Assert.Equal("../../DefIm/Res/heimask_cangdan.png", image.Convert("摘牌考克", null, null, null));
             Assert.Equal("../../DefIm/Res/honmask_huotong.png", image.Convert("挂牌", null, null, null));

@@ -8,6 +8,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
+using System.Windows.Media;
+using COM.Model;
 using COM.T2;
 using COM.TradeCore;
 using COM.XmlOperate;
@@ -27,10 +29,7 @@ namespace LANVOVIK.Tests
     /// replacement in-process: each view model sends its query, its callback (on a worker) fills the rows, which
     /// are read when the view model hides its loading spinner. Most of these view models are internal to 002:
     /// they are made and read by reflection, through their public base (DatagridWithDateViewModel).
-    /// Under Mono two paths cannot run to their end: the rows of holdings, today's orders and today's deals are
-    /// coloured with frozen brushes (SpotSellConvert), and Mono's WindowsBase does not implement Freezable.Freeze;
-    /// the result box after a cancel or amend is shown through Dispatcher.Invoke, which Mono does not implement
-    /// either, so the pipeline stops after the send. Today's orders are read back through the history query.
+    /// A row's colour is read as the quote colour it is (up, down, equal).
     /// </summary>
     [Collection("Settings files")]
     public class PickupTests : IDisposable
@@ -92,16 +91,8 @@ namespace LANVOVIK.Tests
             }
         }
 
-        /// <summary>Waits until the order pipeline's last send has been taken as the result text says.</summary>
-        /// <summary>Waits for the result box of a send (the test WPF's message box keeps the last text shown).</summary>
-        private static void AwaitResult(TodayOrderViewModel vm, string result)
-        {
-            PropertyInfo shown = typeof(System.Windows.MessageBox).GetProperty("LastText");
-            Func<string> text = () => (string)shown.GetValue(null) ?? string.Empty;
-            for (int i = 0; i < 200 && !text().StartsWith(result); i++)
-                Thread.Sleep(50);
-            Assert.StartsWith(result, text());
-        }
+        /// <summary>The text of the last box shown (the test WPF's message box keeps it).</summary>
+        private static string LastText() => (string)typeof(MessageBox).GetProperty("LastText").GetValue(null);
 
         private static object Get(object target, string property) => target.GetType().GetProperty(property).GetValue(target);
 
@@ -118,6 +109,8 @@ namespace LANVOVIK.Tests
                 return d.ToString("0.####", CultureInfo.InvariantCulture);
             if (value is DateTime t)
                 return t.ToString("yyyyMMdd");
+            if (value is SolidColorBrush brush)
+                return new[] { ("up", StockExtension.UpColor), ("down", StockExtension.DownColor), ("equal", StockExtension.EqualColor) }.First(c => Equals(c.Item2, brush.Color)).Item1;
             return value?.ToString();
         }
 
@@ -230,6 +223,27 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void HoldingsAndTodaysDealsFillTheirRowsAndTotals()
+        {
+            AssetAndHoldViewModel hold = AssetAndHoldViewModel.GetHoldVm();
+            Func<string[]> holdings = () =>
+            {
+                Await(hold, () => hold.RefreshHold());
+                return Rows(hold, "LstHold", "Index", "ProdCode", "CurAmount", "CanUseAmount", "FreezeAmount", "IncomeBalance", "LastPrice", "RowForeground")
+                    .Concat(Rows(hold, "LstSummery", "CurAmount", "CanUseAmount", "FreezeAmount", "IncomeBalance")).ToArray();
+            };
+            // Each row is coloured by the sign of its income; the totals row is of the last reply alone.
+            Assert.Equal(new[] { "1|CCER0001|5000|3500|1500|-2500|51.5|down", "2|CCER0002|2000|2000|0|-2000|67|down", "3|CCER0003|200|200|0|0|45|equal", "7200|5700|1500|-4500" }, holdings());
+            TwoBuysToday();
+            Assert.Equal(new[] { "1|CCER0001|5000|3500|1500|-2500|51.5|down", "2|CCER0002|2000|2000|0|-2000|67|down", "3|CCER0003|400|400|0|27.3|45.1|up", "7400|5900|1500|-4472.7" }, holdings());
+
+            TodayDealViewModel deals = TodayDealViewModel.GetVm();
+            Await(deals, deals.RefreshCurrent);
+            Assert.Equal(new[] { "1|4|14|CCER0003|1|45|100|4500|1.35|10002|up", "2|5|16|CCER0003|1|45.1|100|4510|1.35|10002|up", "200|9010|2.7" }, Rows(deals, "LstTodayDeal", "Index", "DealNo", "EntrustNo", "ProdCode", "EntrustBs", "DealPrice", "DealAmount", "DealMoney", "Farex", "oppUserId", "RowForeground")
+                .Concat(Rows(deals, "LstSummery", "DealAmount", "DealMoney", "Farex")));
+        }
+
+        [Fact]
         public void FundsQueryFillsTheAccountsFundsInYuan()
         {
             AssetAndHoldViewModel vm = AssetAndHoldViewModel.GetHoldVm();
@@ -254,23 +268,21 @@ namespace LANVOVIK.Tests
             TwoBuysToday();
             Assert.True(T2Func.SubmitEntrust("P10001", "CCER0003", 300, 44.00m, "0", "1", "1", out string result), result);
             Assert.True(T2Func.SubmitEntrust("P10001", "CCER0003", 200, 44.20m, "0", "1", "1", out result), result);
-            var today = Range(Make("HistoryOrderViewModel"), DateTime.Now.Date, DateTime.Now.Date);
-            Func<string[]> orders = () =>
-            {
-                Await(today, today.RefreshCurrent);
-                return Rows(today, "LstHistoryOrder", "EntrustNo", "EntrustPrice", "EntrustAmount", "EntrustStatus");
-            };
-            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|2", "18|44.2|200|2" }, orders());
+            // Today's orders, each coloured by its side, and their totals (amount, dealt, revoked).
+            TodayOrderViewModel vm = TodayOrderViewModel.GetVm();
+            Func<string[]> orders = () => Rows(vm, "LstTodayEntrust", "Index", "EntrustNo", "EntrustPrice", "EntrustAmount", "DealAmount", "RevokeAmount", "EntrustStatus", "RowForeground")
+                .Concat(Rows(vm, "LstSummery", "EntrustAmount", "DealAmount", "RevokeAmount")).ToArray();
+            Await(vm, vm.RefreshCurrent);
+            Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|0|2|up", "4|18|44.2|200|0|0|2|up", "700|200|0" }, orders());
             TodayEntrustModel Row(int no, decimal price, decimal amount) =>
                 new TodayEntrustModel { EntrustNo = no, TradeAccount = "P10001", ProdCode = "CCER0003", EntrustBs = "1", EntrustPrice = price, EntrustAmount = amount };
 
-            // The confirmation is answered Yes (the test box's default button).
-            TodayOrderViewModel vm = TodayOrderViewModel.GetVm();
-            vm.CancelOrder(Row(17, 44.00m, 300));
-            AwaitResult(vm, "撤单成功！");
-            vm.CancelOrder(Row(14, 45.00m, 100));
-            AwaitResult(vm, "撤单失败！");
-            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|6", "18|44.2|200|2" }, orders());
+            // The confirmation is answered Yes (the test box's default button); the result is shown, then the orders are read again.
+            Await(vm, () => vm.CancelOrder(Row(17, 44.00m, 300)));
+            Assert.StartsWith("撤单成功！", LastText());
+            Await(vm, () => vm.CancelOrder(Row(14, 45.00m, 100)));
+            Assert.StartsWith("撤单失败！", LastText());
+            Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|0|2|up", "700|200|300" }, orders());
 
             // The amend window cannot open under Mono: what its OK hands over is set as ChangeOrder sets it, then sent as ChangeOrder sends it.
             Type changeModel = Pickup.GetType("LANVOVIK.SpotSale.Pickup.Model.ChangeOrderModel");
@@ -282,9 +294,9 @@ namespace LANVOVIK.Tests
             typeof(TodayOrderViewModel).GetField("changModel", field).SetValue(vm, change);
             typeof(TodayOrderViewModel).GetField("isSubmitOrder", field).SetValue(vm, true);
             Assert.Equal(string.Join(Environment.NewLine, "改单：撤销原委托后按新价格和数量委托", "商品代码：CCER0003", "委托价格：44.50", "委托数量：100", "是否确认改单？"), vm.GetMsg());
-            SingleTradeCore.SendSingleEntrust(vm);
-            AwaitResult(vm, "改单委托成功！");
-            Assert.Equal(new[] { "14|45|100|8", "16|45.1|100|8", "17|44|300|6", "18|44.2|200|6", "19|44.5|100|2" }, orders());
+            Await(vm, () => SingleTradeCore.SendSingleEntrust(vm));
+            Assert.StartsWith("改单委托成功！", LastText());
+            Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|200|6|up", "5|19|44.5|100|0|0|2|up", "800|200|500" }, orders());
         }
     }
 }

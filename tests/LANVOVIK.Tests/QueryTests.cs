@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows;
+using System.Windows.Media;
+using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
 using ExchangeServer;
@@ -71,8 +74,23 @@ namespace LANVOVIK.Tests
             Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0002", 200, 0, "2", "1", "1", "12", "C10002", out string result, out int no), result);
         }
 
+        /// <summary>trader01 lists 100 CCER0001 for sale at 53.00, above every buy: it stays open.</summary>
+        private static void ListASale()
+        {
+            Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0001", 100, 53.00m, "2", "1", "1", "", "", out string result, out int no), result);
+        }
+
+        /// <summary>A row's colour as the quote colour it is.</summary>
+        private static string Colour(Brush brush)
+        {
+            Color color = ((SolidColorBrush)brush).Color;
+            return Equals(color, StockExtension.UpColor) ? "up" : Equals(color, StockExtension.DownColor) ? "down" : Equals(color, StockExtension.EqualColor) ? "equal" : "?";
+        }
+
+        private static string LastText() => (string)typeof(MessageBox).GetProperty("LastText").GetValue(null);
+
         [Fact]
-        public void FundsAfterADealAreShownInYuan()
+        public void HoldingsAndFundsAfterADeal()
         {
             HangAssetAndHoldViewModel vm = HangAssetAndHoldViewModel.GetHoldVm();
             Assert.Equal(5000000m, Await(vm, "LstAsset", vm.RefreshAsset).LstAsset.Single().CurBalance);
@@ -83,6 +101,78 @@ namespace LANVOVIK.Tests
             AssetModel funds = Await(vm, "LstAsset", vm.RefreshAsset).LstAsset.Single();
             Assert.Equal(new[] { 5013395.98m, 5013395.98m, 0m }, new[] { funds.CurBalance, funds.AvailableFunds, funds.FrozenBalance });
             Assert.True(vm.CanExprotAsset());
+
+            // What is left of the goods sold, its cost and worth; each row coloured by the sign of its income.
+            Await(vm, "LstHold", vm.QueryHold);
+            Assert.Equal(new[] { "1|CEA|CCER0003|P10001|200|200|0|45.00|45.00|9000.00|0.00|0|equal", "2|CCER|CCER0002|C10001|1800|1800|0|68.00|67.00|120600.00|-1800.00|-1.47|down",
+                    "3|CCER|CCER0001|C10001|5000|3500|1500|52.00|51.50|257500.00|-2500.00|-0.96|down" }, vm.LstHold.Select(h => $"{h.Index}|{h.StockType}|{h.StockCode}|{h.TradeAccount}|{h.InitAmount}|{h.EnableSellAmount}|{h.FrozenAmount}|{h.CostPrice:0.00}|{h.CurrentPrice}|{h.MarketValue:0.00}|{h.FloatValue:0.00}|{h.FloatRate}|{Colour(h.RowForeground)}"));
+        }
+
+        [Fact]
+        public void TodaysOrdersByStateAndTodaysDeals()
+        {
+            SellIntoListedBuy();
+            SellIntoListedBuy();
+            ListASale();
+            TodayOrderViewModel orders = TodayOrderViewModel.GetVm();
+            Func<int, string[]> byState = state =>
+            {
+                orders.SelectEntrustState = state;
+                Await(orders, "LstTodayEntrust", orders.RefreshCurrent);
+                return orders.LstTodayEntrust.OrderBy(o => o.EntrustNO).Select(o => $"{o.OrderNo}|{o.StockCode}|{o.EntrustBs}|{o.OrderPrice:0.00}|{o.OrderAmount}|{o.DealAmount}|{o.OrderStatus}|{Colour(o.RowForeground)}")
+                    .Concat(orders.LstSummery.Select(t => $"{t.OrderAmount}|{t.DealAmount}|{t.RevokeAmount}")).ToArray();
+            };
+            // All, then the open ones (index 1), then the filled ones (index 5); the totals are of the rows shown.
+            Assert.Equal(new[] { "13|CCER0002|2|67.00|200|200|8|up", "14|CCER0002|2|67.00|200|200|8|up", "15|CCER0001|2|53.00|100|0|2|up", "500|400|0" }, byState(0));
+            Assert.Equal(new[] { "15|CCER0001|2|53.00|100|0|2|up", "100|0|0" }, byState(1));
+            Assert.Equal(new[] { "13|CCER0002|2|67.00|200|200|8|up", "14|CCER0002|2|67.00|200|200|8|up", "400|400|0" }, byState(5));
+            orders.SelectEntrustState = 0;
+
+            TodayDealViewModel deals = TodayDealViewModel.GetVm();
+            Await(deals, "LstTodayDeal", deals.RefreshCurrent);
+            Assert.Equal(new[] { "4|13|CCER0002|C10001|67.00|200|13400.00|4.02|4.02|西南林业", "5|14|CCER0002|C10001|67.00|200|13400.00|4.02|4.02|西南林业", "400|26800.00" },
+                deals.LstTodayDeal.OrderBy(d => d.DealNo).Select(d => $"{d.DealNo}|{d.OrderNo}|{d.StockCode}|{d.TradeAccount}|{d.DealPrice:0.00}|{d.DealAmount}|{d.DealBalance:0.00}|{d.BusinessFare:0.00}|{d.FarexCommission:0.00}|{d.OppUserName}")
+                .Concat(deals.LstSummery.Select(t => $"{t.DealAmount}|{t.DealBalance:0.00}")));
+        }
+
+        [Fact]
+        public void DoubleClickCancelsAnOpenOrderOnceConfirmedAndRefusesAFilledOne()
+        {
+            XmlGlobal.InitialXml();
+            XmlGlobal.OrdRansact["Hang"][TradeSettings.KeySumbitEntrustInfo] = true;
+            XmlGlobal.OrdRansact["Hang"][TradeSettings.KeyIsRefresh] = true;
+            if (Application.Current == null)
+                new Application();
+            SellIntoListedBuy();
+            ListASale();
+            TodayOrderViewModel vm = TodayOrderViewModel.GetVm();
+            vm.SelectEntrustState = 0;
+            Func<string[]> rows = () => vm.LstTodayEntrust.OrderBy(o => o.EntrustNO).Select(o => $"{o.OrderNo}|{o.OrderStatus}|{o.RevokeAmount}").ToArray();
+            Await(vm, "LstTodayEntrust", vm.RefreshCurrent);
+            TodayOrderModel filled = vm.LstTodayEntrust.Single(o => o.OrderStatus == "8"), open = vm.LstTodayEntrust.Single(o => o.OrderStatus == "2");
+            var answer = typeof(MessageBox).GetProperty("Result");
+            try
+            {
+                // The settings ask to confirm: answered No, nothing is sent.
+                answer.SetValue(null, MessageBoxResult.No);
+                vm.MouseDoubleClick(open);
+                Assert.Equal(string.Join(Environment.NewLine, "撤单", "交易账户：C10001", "委托编号：14", "商品代码：CCER0001", "商品名称：内蒙风电减排量2021", "委托价格：53", "是否确认撤单？"), LastText());
+                // A filled order is refused before anything is asked or sent.
+                vm.MouseDoubleClick(filled);
+                Assert.Equal("当前委托单状态不能撤单", LastText());
+                Await(vm, "LstTodayEntrust", vm.RefreshCurrent);
+                Assert.Equal(new[] { "13|8|0", "14|2|0" }, rows());
+
+                // Answered Yes: revoked, the result shown, today's orders read again.
+                answer.SetValue(null, null);
+                Await(vm, "LstTodayEntrust", () => vm.MouseDoubleClick(open));
+                Assert.StartsWith("撤单成功！", LastText());
+                Assert.Equal(new[] { "13|8|0", "14|6|100" }, rows());
+            }
+            finally
+            {
+                answer.SetValue(null, null);
+            }
         }
 
         [Fact]
@@ -126,10 +216,13 @@ namespace LANVOVIK.Tests
                 Await(vm, "LstHistoryDeal", vm.RefreshCurrent);
                 Assert.True(vm.HasMore());
 
-                // The third deal alone is a short page, the last. (Its rows are added through the dispatcher,
-                // which Mono has not got: the page is seen by the end of paging.)
+                // The third deal alone is a short page, the last; its rows are added through the dispatcher.
+                if (Application.Current == null)
+                    new Application();
                 vm.GetMore();
-                Assert.True(SpinWait.SpinUntil(() => !vm.HasMore(), 10000));
+                Assert.True(SpinWait.SpinUntil(() => !vm.IsMoreGetting(), 10000));
+                Assert.False(vm.HasMore());
+                Assert.Equal(new[] { "20240311", "20240312", DateTime.Now.ToString("yyyyMMdd") }, vm.LstHistoryDeal.Select(d => d.DealDate.ToString("yyyyMMdd")));
             }
             finally
             {

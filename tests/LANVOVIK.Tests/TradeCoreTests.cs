@@ -14,9 +14,8 @@ namespace LANVOVIK.Tests
 {
     /// <summary>
     /// 014's entry form, checks, order pipeline and batch selection. Under Mono the WPF types come from the
-    /// test-only shim (tests/WpfShim), whose message box answers with MessageBox.Result. The result box is
-    /// shown from the worker through Dispatcher.Invoke, which Mono's WindowsBase does not implement: the
-    /// pipeline runs with the result box off.
+    /// test-only shim (tests/WpfShim), whose message box answers with MessageBox.Result. The pipeline runs
+    /// here with the result box off (PickupTests reads that box).
     /// </summary>
     [Collection("Settings files")]
     public class TradeCoreTests

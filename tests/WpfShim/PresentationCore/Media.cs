@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the colours and brushes the chart view models
-// and the chart's indicators hold in their fields.
+// and the chart's indicators hold in their fields, and the named colours of the quote (StockExtension).
 namespace System.Windows.Media
 {
     public struct Color
@@ -20,6 +20,14 @@ namespace System.Windows.Media
         }
     }
 
+    public sealed class Colors
+    {
+        public static Color Black => Color.FromRgb(0, 0, 0);
+        public static Color Green => Color.FromRgb(0, 128, 0);
+        public static Color Red => Color.FromRgb(255, 0, 0);
+    }
+
+    // Not a Freezable here: the program's Freeze call on a brush runs the rebuilt WindowsBase's Freeze, which touches nothing.
     public abstract class Brush : DependencyObject
     {
     }

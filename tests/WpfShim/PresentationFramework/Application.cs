@@ -56,6 +56,11 @@ namespace System.Windows
         /// <summary>The text of the last box shown (tests read it by reflection).</summary>
         public static string LastText { get; private set; }
 
+        public static MessageBoxResult Show(string messageBoxText)
+        {
+            return Show(messageBoxText, string.Empty, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+        }
+
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {
             return Show(messageBoxText, caption, button, MessageBoxImage.None, MessageBoxResult.None);
