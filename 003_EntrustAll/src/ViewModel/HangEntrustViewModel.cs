@@ -1,9 +1,10 @@
 using LANVOVIK.Controls;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.ViewModel;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using LANVOVIK.Trade.Query.Model;
 using LANVOVIK.Trade.Query.ViewModel;
 using COM.Interface;
@@ -16,7 +17,6 @@ using Alnonex.Framework.H5Service;
 using H5SDK.Connection;
 using HSUCF.Communication;
 using HSUCF.WPF.Core;
-using HSUCF.WPF.Core.Event;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -367,14 +367,14 @@ namespace EntrustAll.ViewModel
                 {
                     if (dataTable.Columns.Contains("enable_buy"))
                     {
-                        MaxAmount = Convert.ToDecimal(dataTable.Rows[0]["enable_buy"]);
+                        MaxAmount = (int)Convert.ToDecimal(dataTable.Rows[0]["enable_buy"]);
                     }
                 }
                 else
                 {
                     if (dataTable.Columns.Contains("enable_sell"))
                     {
-                        MaxAmount = Convert.ToDecimal(dataTable.Rows[0]["enable_sell"]);
+                        MaxAmount = (int)Convert.ToDecimal(dataTable.Rows[0]["enable_sell"]);
                     }
                 }
             }
@@ -832,7 +832,7 @@ namespace EntrustAll.ViewModel
                     Price = arg2;
                     break;
                 case EntrustParaType.Amount:
-                    Amount = arg2;
+                    Amount = (int)arg2;
                     break;
                 default:
                     break;
