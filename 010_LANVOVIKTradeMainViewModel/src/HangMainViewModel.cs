@@ -8,7 +8,8 @@ using EntrustAll.ViewModel;
 
 
 using COM.XmlOperate;
-using COM.Layout.LayoutOperation;
+using static COM.Layout.LayoutOperation;
+using HangSettings = COM.XmlOperate.TradeSettings;
 
 using EntrustAll.View;
 

@@ -143,6 +143,10 @@ namespace COM.Layout
             FOne = 4,
             SepratePrice = 5,
             None = -1,
+            fenshichart = TimeChart,
+            kChart = KLine,
+            fenTenDays = FTen,
+            fenRightDays = FOne,
         }
 
         /// <summary>
@@ -154,6 +158,7 @@ namespace COM.Layout
             TrendClose = 1,
             TrendMax = 2,
             TrendMin = 3,
+            None = -1,
         }
 
         #endregion

@@ -47,27 +47,24 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         #endregion
 
         #region public property
-        public bool IsDelegetClearData { get { return true; } set { } }
-        public bool IsClearAmount { get { return true; } set { } }
-        public bool IsDelegetPrompt { get { return true; } set { } }
-        public bool IsPriceLinkage { get { return true; } set { } }
-        public bool IsLinkHq { get { return true; } set { } }
-        public bool IsOrderPrompt { get { return true; } set { } }
-        public bool IsRefresh { get { return true; } set { } }
-        public bool IsCheckMax { get { return true; } set { } }
-        public bool IsCheckPrice { get { return true; } set { } }
-        public bool IsShowFivePostion { get { return true; } set { } }
-        public bool IsShowTimePostion { get { return true; } set { } }
-        public bool IsUseKeyboard { get { return true; } set { } }
-        /// <summary>
-        /// Key.None is the WPF value for no key. Each hotkey property reads as that value.
-        /// </summary>
-        public Key KeyBuy { get { return Key.None; } set { } }
-        public Key KeySell { get { return Key.None; } set { } }
-        public Key KeyCancel { get { return Key.None; } set { } }
-        public Key KeyHold { get { return Key.None; } set { } }
-        public Key KeyOrder { get { return Key.None; } set { } }
-        public Key KeyDeal { get { return Key.None; } set { } }
+        public bool IsDelegetClearData { get { return isClearPrice; } set { isClearPrice = value; } }
+        public bool IsClearAmount { get { return isClearAmount; } set { isClearAmount = value; } }
+        public bool IsDelegetPrompt { get { return isDisplaySubmitInfo; } set { isDisplaySubmitInfo = value; } }
+        public bool IsPriceLinkage { get { return isPriceLinkage; } set { isPriceLinkage = value; } }
+        public bool IsLinkHq { get { return islinkHq; } set { islinkHq = value; } }
+        public bool IsOrderPrompt { get { return isConfirmEntrust; } set { isConfirmEntrust = value; } }
+        public bool IsRefresh { get { return isRefresh; } set { isRefresh = value; } }
+        public bool IsCheckMax { get { return isCheckMax; } set { isCheckMax = value; } }
+        public bool IsCheckPrice { get { return isCheckPrice; } set { isCheckPrice = value; } }
+        public bool IsShowFivePostion { get { return isShowFivePostion; } set { isShowFivePostion = value; } }
+        public bool IsShowTimePostion { get { return isShowTimePostion; } set { isShowTimePostion = value; } }
+        public bool IsUseKeyboard { get { return isUseKeyboard; } set { isUseKeyboard = value; } }
+        public Key KeyBuy { get { return keyBuy; } set { keyBuy = value; } }
+        public Key KeySell { get { return keySell; } set { keySell = value; } }
+        public Key KeyCancel { get { return keyCancel; } set { keyCancel = value; } }
+        public Key KeyHold { get { return keyHold; } set { keyHold = value; } }
+        public Key KeyOrder { get { return keyOrder; } set { keyOrder = value; } }
+        public Key KeyDeal { get { return keyDeal; } set { keyDeal = value; } }
         #endregion
 
         #region others
