@@ -21,8 +21,6 @@ using LANVOVIK.SpotSale.Pickup.View;
 
 using LANVOVIK.Trade.Query.ViewModel;
 
-using LANVOVIK.SpotSale.EntrustAll.View;
-using LANVOVIK.SpotSale.EntrustAll.ViewModel;
 
 using LANVOVIK.Trade.Query.View;
 using LANVOVIK.Controls.Dialog.View;
