@@ -169,6 +169,8 @@ namespace COM.Layout
             Hide = 5,
             HideTabMenu = 6,
             FullScreen = 7,
+            // the trade panel (003 TradeMain) at full screen
+            Full = FullScreen,
             Show = 8,
             Half = 9,
             opbottom = 10,

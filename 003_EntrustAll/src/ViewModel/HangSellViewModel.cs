@@ -7,8 +7,9 @@ using COM.XmlOperate;
 using LANVOVIK.Controls.BizHelper;
 using LANVOVIK.Controls.Converter;
 using LANVOVIK.Controls.ViewModel;
+using LANVOVIK.SpotSale.CtrlContent;
 using LANVOVIK.SpotSale.T2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 using COM.T2;
 using DB.Database;
 using HSUCF.Communication;
@@ -353,7 +354,7 @@ namespace EntrustAll.ViewModel
             }
             if (this.SelectAccount != null)
             {
-                this.GetBalance(this.StockCode, this.SelectAccount.TradeAccount, "1");
+                this.GetBalance(this.StockCode, this.SelectAccount.TradeAccount, "2");
                 this.GetMaxEntrust(this.StockCode, this.SelectAccount.TradeAccount);
             }
             // Subscribing comes last, so events raised during the initial load are not handled
@@ -375,7 +376,7 @@ namespace EntrustAll.ViewModel
             OnDgIndexChange(DgIndex);
             if (SelectAccount != null)
             {
-                GetBalance(StockCode, SelectAccount.TradeAccount, "1");
+                GetBalance(StockCode, SelectAccount.TradeAccount, "2");
 
                 GetMaxEntrust(StockCode, SelectAccount.TradeAccount);
             }
@@ -397,7 +398,7 @@ namespace EntrustAll.ViewModel
             if (model != null)
             {
                 this.GetMaxEntrust(this.StockCode, model.TradeAccount);
-                this.GetBalance(this.StockCode, model.TradeAccount, "1");
+                this.GetBalance(this.StockCode, model.TradeAccount, "2");
             }
         }
 
@@ -420,9 +421,10 @@ namespace EntrustAll.ViewModel
             if (this.SelectAccount != null)
             {
                 this.GetMaxEntrust(code, this.SelectAccount.TradeAccount);
-                this.GetBalance(code, this.SelectAccount.TradeAccount, "1");
+                this.GetBalance(code, this.SelectAccount.TradeAccount, "2");
             }
             this.GetGoodInfo(code);
+            this.GetGoodsAccount();
 
             if (Database.QuoteStock == null)
             {
@@ -483,7 +485,7 @@ namespace EntrustAll.ViewModel
             {
                 result = Convert.ToDecimal(dataTable.Rows[0]["enable_sell_h"]);
             }
-            this.MaxAmount = result;
+            this.MaxAmount = (int)result;
         }
 
         private void GetGoodInfo(string code)

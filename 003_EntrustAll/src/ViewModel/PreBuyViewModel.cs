@@ -8,16 +8,13 @@ using COM.Layout;
 using COM.Model;
 using COM.Model.TradeModel;
 using COM.TradeCore;
-using COM.Window;
 using COM.XmlOperate;
-using COM.XmlOperate.ExcelCreator;
-using COM.XmlOperate.MiscXmlHelper;
 using LANVOVIK.Controls.BizHelper;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using LANVOVIK.Trade.Query;
 using LANVOVIK.Trade.HangT2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 
 namespace EntrustAll.ViewModel
 {
@@ -31,6 +28,8 @@ namespace EntrustAll.ViewModel
             : base()
         {
             GlobalData.RegesitorUpdateVm(this);
+            // A buy: the balance queries of HangBuyViewModel read the buy column.
+            this.EntrustBS = "1";
             // Starts from the saved "Buy" list. LoadPage reloads it later and replaces this
             // instance.
             this.lstPreBuy = SpotSaleXmlHelper.GetPreLst("Buy");
@@ -482,7 +481,9 @@ namespace EntrustAll.ViewModel
         {
             isSubmitAll = true;
             this.selectCounter = lstPreBuy.Count;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
 
         internal void SubmitSelectPre()
@@ -501,7 +502,9 @@ namespace EntrustAll.ViewModel
                 return;
             }
             isSubmitAll = false;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
         #endregion
     }

@@ -8,16 +8,13 @@ using COM.Layout;
 using COM.Model;
 using COM.Model.TradeModel;
 using COM.TradeCore;
-using COM.Window;
 using COM.XmlOperate;
-using COM.XmlOperate.ExcelCreator;
-using COM.XmlOperate.MiscXmlHelper;
 using LANVOVIK.Controls.BizHelper;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using LANVOVIK.Trade.Query;
 using LANVOVIK.Trade.HangT2;
-using LANVOVIK.Trade.HangCtrl;
+using HangSettings = COM.XmlOperate.TradeSettings;
 
 namespace EntrustAll.ViewModel
 {
@@ -176,7 +173,7 @@ namespace EntrustAll.ViewModel
             // The balance query runs only with a selected account.
             if (base.SelectAccount != null)
             {
-                base.GetBalance(base.StockCode, base.SelectAccount.TradeAccount, "1");
+                base.GetBalance(base.StockCode, base.SelectAccount.TradeAccount, "2");
             }
         }
         #endregion
@@ -470,7 +467,9 @@ namespace EntrustAll.ViewModel
         {
             isSubmitAll = true;
             this.selectCounter = lstPreBuy.Count;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
 
         private void SubmitSelectPre()
@@ -489,7 +488,9 @@ namespace EntrustAll.ViewModel
                 return;
             }
             isSubmitAll = false;
-            SingleTradeCore.SendSingleEntrust(this);
+            // The rows were checked when they were queued (SubmitLocal): the batch is sent without
+            // checking the entry form, which may be empty by now.
+            SingleTradeCore.SendSingleEntrust((ISendEntrust)this);
         }
         #endregion
     }
