@@ -21,7 +21,9 @@ namespace COM.XmlOperate
         T2,
         Spot,
         UserCenter,
-        委托
+        委托,
+        // 010's delivery and transfer pages
+        HangSpot
     }
 
     public static partial class IniOperate
