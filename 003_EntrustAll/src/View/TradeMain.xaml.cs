@@ -590,11 +590,11 @@ namespace EntrustAll.View
 
         private void Btn_Set_Click(object sender, RoutedEventArgs e)
         {
-            new SysSetWind()
-            {
-                Owner = Application.Current.MainWindow,
-                ResetCmd = resetHotKeyCmd,
-            }.ShowDialog();
+            // The trade mode's own settings window (010 HangMainViewModel: the Hang settings).
+            SysSetWind wnd = (SysSetWind)vmTradeMain.GetSysWind();
+            wnd.Owner = Application.Current.MainWindow;
+            wnd.ResetCmd = resetHotKeyCmd;
+            wnd.ShowDialog();
 
             // Runs after the modal settings dialog closes, so the page can apply the changed
             // settings.
