@@ -8,7 +8,8 @@ using EntrustAll.ViewModel;
 
 
 using COM.XmlOperate;
-using COM.Layout.LayoutOperation;
+using static COM.Layout.LayoutOperation;
+using HangSettings = COM.XmlOperate.TradeSettings;
 
 using EntrustAll.View;
 
@@ -20,8 +21,6 @@ using LANVOVIK.SpotSale.Pickup.View;
 
 using LANVOVIK.Trade.Query.ViewModel;
 
-using LANVOVIK.SpotSale.EntrustAll.View;
-using LANVOVIK.SpotSale.EntrustAll.ViewModel;
 
 using LANVOVIK.Trade.Query.View;
 using LANVOVIK.Controls.Dialog.View;
