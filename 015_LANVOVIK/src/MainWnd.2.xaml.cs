@@ -206,6 +206,8 @@ namespace LANVOVIK
             else if (tradeHangMain != null)
             {
                 tradeHangMain.ExeShortKey(key);
+                // The entry page shown takes the price as a click on its five levels hands it.
+                (tradeHangMain.curPage?.DataContext as EntrustAll.ViewModel.HangEntrustViewModel)?.DealClick(EntrustParaType.Price, price);
             }
         }
 

@@ -81,6 +81,26 @@ namespace LANVOVIK.Tests
             return window;
         }
 
+        private static string LogFile => Path.Combine(UcfContext.LogFolder, DateTime.Now.ToString("yyyyMMdd") + ".log");
+
+        private static long LogLength() => File.Exists(LogFile) ? new FileInfo(LogFile).Length : 0;
+
+        /// <summary>The first line the log took after <paramref name="seen"/> bytes that holds the text, or null after 5 s.</summary>
+        private static string LogLine(long seen, string text)
+        {
+            string line = null;
+            for (int i = 0; i < 50 && line == null; i++)
+            {
+                Thread.Sleep(100);
+                using (var stream = new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    stream.Seek(seen, SeekOrigin.Begin);
+                    line = new StreamReader(stream).ReadToEnd().Split('\n').FirstOrDefault(l => l.Contains(text));
+                }
+            }
+            return line;
+        }
+
         private static void Login()
         {
             string msg = string.Empty;
@@ -163,29 +183,52 @@ namespace LANVOVIK.Tests
             Run(window, "InitMCSub");
 
             // The same user logs in from another address: the server pushes the account-state notice to this client.
-            string log = Path.Combine(UcfContext.LogFolder, DateTime.Now.ToString("yyyyMMdd") + ".log");
-            long seen = File.Exists(log) ? new FileInfo(log).Length : 0;
+            long seen = LogLength();
             T2DataHandler other = new T2DataHandler();
             Connect(other);
             try
             {
                 List<object> values = new List<object> { "", "trader01", "Trade#2024a", "10.0.0.9", "0", "pcClient", "7", "", "" };
                 other.GetDataTable(other.GetT2Esbmsg(T2FuncPara.Login), T2FuncPara.GetT2Para(T2FuncPara.Login), values);
-                string line = null;
-                for (int i = 0; i < 50 && line == null; i++)
-                {
-                    Thread.Sleep(100);
-                    using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                    {
-                        stream.Seek(seen, SeekOrigin.Begin);
-                        line = new StreamReader(stream).ReadToEnd().Split('\n').FirstOrDefault(l => l.Contains("异地登录提醒：IP -[10.0.0.9]"));
-                    }
-                }
-                Assert.NotNull(line);
+                Assert.NotNull(LogLine(seen, "异地登录提醒：IP -[10.0.0.9]"));
             }
             finally
             {
                 other.Disconnect();
+                MCHelper.CancelAllTopic();
+            }
+        }
+
+        private static string Trade(params object[] keysAndValues)
+        {
+            T2Exception t2ex = null;
+            string info = string.Empty;
+            var dt = T2Operate.SyncSendT2(T2FuncPara.HangTrade, "test", keysAndValues.Where((k, i) => i % 2 == 0).Cast<string>().ToList(), keysAndValues.Where((v, i) => i % 2 == 1).ToList(), ref t2ex, ref info);
+            Assert.True(dt != null, t2ex?.ErrorInfo);
+            return dt.Rows[0]["entrust_no"].ToString();
+        }
+
+        [Fact]
+        public void ADealReachesTheDealNoticeHandlerOfItsOwnSideOnly()
+        {
+            Login();
+            LANVOVIKConfig.IsMC = "0";
+            MCHelper.CancelAllTopic();
+            MainWnd window = Window();
+            Run(window, "InitMCSub");
+
+            // trader01 (10001) lists 500 of CCER0002 at 68.00; trader02 (10002) picks 200 of it.
+            long seen = LogLength();
+            try
+            {
+                string listed = Trade("user_id", "10001", "trade_account", "C10001", "goods_code", "CCER0002", "entrust_amount", "500", "entrust_price", "6800", "entrust_bs", "2", "biz_type", "10");
+                Trade("user_id", "10002", "trade_account", "C10002", "goods_code", "CCER0002", "entrust_amount", "200", "entrust_price", "0", "entrust_bs", "1",
+                    "target_entrust_no", listed, "biz_type", "10");
+                // The first notice is the seller's: the buyer's, pushed first, goes to trader02's user only.
+                Assert.Contains("委托单号 -[" + listed + "]；成交价格 -[68]；成交数量 -[200]", LogLine(seen, "成交信息："));
+            }
+            finally
+            {
                 MCHelper.CancelAllTopic();
             }
         }

@@ -66,7 +66,7 @@ namespace EntrustAll.View
         private bool isVmChange = false;
 
         //当前视图
-        private Page curPage = null;
+        public Page curPage = null;
 
         //当前视图VM
         private ITradeFunc curPageVm = null;

@@ -823,7 +823,7 @@ namespace EntrustAll.ViewModel
             }
         }
 
-        internal void DealClick(EntrustParaType arg1, decimal arg2)
+        public void DealClick(EntrustParaType arg1, decimal arg2)
         {
             // Parameter types other than price and amount are ignored.
             switch (arg1)

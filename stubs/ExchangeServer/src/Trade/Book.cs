@@ -2,7 +2,8 @@
 // or a spot-sale order is kept open until it is filled or revoked; a new order deals with the open
 // orders of other users on the other side at a crossing price (the best price first, then the
 // oldest, at the open order's price); a pick deals with the one listed order it names. Each deal
-// moves money (and each side's fee) and goods between the two users and writes their funds flow.
+// moves money (and each side's fee) and goods between the two users, writes their funds flow and
+// pushes each its deal notice.
 // Quote(code) is what the quote side reads: last price and volume, the deals and the five levels.
 using System;
 using System.Collections.Generic;
@@ -176,6 +177,9 @@ namespace ExchangeServer
                     UserId = user.UserId, BizType = order.BizType, Date = deal.Date, Time = deal.Time, GoodsCode = deal.GoodsCode, EntrustBs = order.EntrustBs,
                     Price = price, Amount = amount, Money = deal.Money, Occur = occur, After = user.Balance, Remark = order == buy ? "买入成交" : "卖出成交"
                 });
+                // The deal notice to the side's user (the client's deal push, filtered by user_id).
+                Push("exchange.uft.report.fs.match", new Table("user_id", "goods_code", "goods_name", "entrust_no", "business_price", "business_amount", "trade_account", "business_time")
+                    .Add(user.UserId, deal.GoodsCode, GoodsByCode(deal.GoodsCode).GoodsName, order.EntrustNo, price, amount, order.TradeAccount, deal.Time));
             }
         }
 
