@@ -37,14 +37,7 @@ namespace LANVOVIK.Tests
 
         public ChartTests()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            XmlGlobal.InitialXml();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            server = Exchange.Start(0, 0);
-            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-            UcfContext.T2.Connect(10000);
+            server = TestServer.Start(initialXml: true);
             Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
             // The quote init registers the market numbers the chart requests name.
             Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());

@@ -31,15 +31,8 @@ namespace LANVOVIK.Tests
 
         public DialogTests()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            server = Exchange.Start(0, 0);
-            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-            UcfContext.T2.Connect(10000);
-            string msg = string.Empty;
-            Assert.True(T2Operate.CheckLogin("", "trader01", "Trade#2024a", "", "trader01pcClient", ref msg), msg);
+            server = TestServer.Start();
+            TestServer.LoginTrader01();
         }
 
         public void Dispose()

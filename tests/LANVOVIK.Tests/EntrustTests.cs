@@ -36,16 +36,8 @@ namespace LANVOVIK.Tests
 
         public EntrustTests()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            XmlGlobal.InitialXml();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            server = Exchange.Start(0, 0);
-            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-            UcfContext.T2.Connect(10000);
-            string msg = string.Empty;
-            Assert.True(T2Operate.CheckLogin("", "trader01", "Trade#2024a", "", "trader01pcClient", ref msg), msg);
+            server = TestServer.Start(initialXml: true);
+            TestServer.LoginTrader01();
             Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
             Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
             if (Application.Current == null)

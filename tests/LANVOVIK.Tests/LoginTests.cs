@@ -38,15 +38,9 @@ namespace LANVOVIK.Tests
         {
             // ForgetpwdWnd("1", account), the second step of a login that the server asks to confirm: its buttons
             // send the code and check the one typed, on a window that is not shown (its DispatcherObject part made).
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            Exchange server = Exchange.Start(0, 0);
+            Exchange server = TestServer.Start();
             try
             {
-                UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-                UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-                UcfContext.T2.Connect(10000);
 
                 Assert.NotNull(Dispatcher.CurrentDispatcher);
                 ForgetpwdWnd window = (ForgetpwdWnd)FormatterServices.GetUninitializedObject(typeof(ForgetpwdWnd));

@@ -112,16 +112,9 @@ namespace LANVOVIK.Tests
         {
             // What the login button runs (SynccheckLogin), after the licence check: the window's CheckLogin, which
             // logs in and loads the goods, the menus (the server's and the system menus) and the boards.
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            XmlGlobal.InitialXml();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            Exchange server = Exchange.Start(0, 0);
+            Exchange server = TestServer.Start(initialXml: true);
             try
             {
-                UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-                UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-                UcfContext.T2.Connect(10000);
                 Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
                 Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
                 if (Application.Current == null)

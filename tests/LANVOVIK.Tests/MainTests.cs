@@ -32,12 +32,7 @@ namespace LANVOVIK.Tests
 
         public MainTests()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            XmlGlobal.InitialXml();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            server = Exchange.Start(0, 0);
-            Connect(UcfContext.T2);
+            server = TestServer.Start(initialXml: true);
             if (Application.Current == null)
                 new Application();
             GlobalData.IsLock = false;
@@ -48,13 +43,6 @@ namespace LANVOVIK.Tests
             UcfContext.T2.Disconnect();
             server.Dispose();
             GlobalData.IsLock = false;
-        }
-
-        private void Connect(T2DataHandler t2)
-        {
-            t2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-            t2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-            t2.Connect(10000);
         }
 
         private static void SetField(object target, string name, object value)
@@ -185,7 +173,7 @@ namespace LANVOVIK.Tests
             // The same user logs in from another address: the server pushes the account-state notice to this client.
             long seen = LogLength();
             T2DataHandler other = new T2DataHandler();
-            Connect(other);
+            TestServer.Connect(other, server);
             try
             {
                 List<object> values = new List<object> { "", "trader01", "Trade#2024a", "10.0.0.9", "0", "pcClient", "7", "", "" };

@@ -25,13 +25,7 @@ namespace LANVOVIK.Tests
 
         public T2Tests()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            WindowsPaths.LinkShippedFiles();
-            T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            server = Exchange.Start(0, 0);
-            UcfContext.T2.Init(@"Config\sys\Communication\t2sdk.ini", false);
-            UcfContext.T2.Configuration.Servers = "127.0.0.1:" + server.T2Port;
-            UcfContext.T2.Connect(10000);
+            server = TestServer.Start();
         }
 
         public void Dispose()
