@@ -57,18 +57,8 @@ namespace LANVOVIK.Tests
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             WindowsPaths.LinkShippedFiles();
-            // The list is written under the application base, which .NET ends with a separator but the runner's
-            // domain under Mono does not: run it in a domain whose base has one.
-            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar };
-            AppDomain domain = AppDomain.CreateDomain("Accounts", null, setup);
-            try
-            {
-                domain.DoCallBack(WriteReadAndDeleteAccounts);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The accounts are written under the application base ("base + path").
+            WindowsPaths.RunWithSeparatedBase("Accounts", WriteReadAndDeleteAccounts);
         }
 
         private static void WriteReadAndDeleteAccounts()

@@ -17,6 +17,24 @@ namespace LANVOVIK.Tests
 
         private static bool linked;
 
+        /// <summary>
+        /// Runs code that writes under the application base as "base + path": .NET ends that base with a separator,
+        /// the runner's domain under Mono does not, so the code runs in a domain whose base has one.
+        /// </summary>
+        public static void RunWithSeparatedBase(string name, CrossAppDomainDelegate code)
+        {
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar };
+            AppDomain domain = AppDomain.CreateDomain(name, null, setup);
+            try
+            {
+                domain.DoCallBack(code);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         public static void LinkShippedFiles()
         {
             if (linked || Path.DirectorySeparatorChar == '\\')

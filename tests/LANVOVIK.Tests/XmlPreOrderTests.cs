@@ -15,18 +15,8 @@ namespace LANVOVIK.Tests
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             WindowsPaths.LinkShippedFiles();
-            // SavePreXml writes under the application base, which .NET ends with a separator but
-            // the runner's domain under Mono does not: run it in a domain whose base has one.
-            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + Path.DirectorySeparatorChar };
-            AppDomain domain = AppDomain.CreateDomain("PreOrders", null, setup);
-            try
-            {
-                domain.DoCallBack(SaveAndLoad);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The pre-orders are written under the application base ("base + path").
+            WindowsPaths.RunWithSeparatedBase("PreOrders", SaveAndLoad);
         }
 
         private static void SaveAndLoad()
