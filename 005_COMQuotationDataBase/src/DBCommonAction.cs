@@ -137,7 +137,7 @@ namespace COM.QuotationDataBase
             {
 
                 if (string.IsNullOrEmpty(tableName)) return;
-                // A missing store is created and filled. An existing one has the table dropped and
+                // A missing store is created and filled. An existing one has the table emptied and
                 // refilled inside one transaction.
                 string path = GetBasePath(baseName);
                 if (string.IsNullOrEmpty(path))
@@ -171,7 +171,7 @@ namespace COM.QuotationDataBase
                                 db.GetCollection(tableName).DeleteAll();
                             }
 
-                            // A null list returns here, after the drop and without calling Commit.
+                            // A null list returns here, after the table is emptied and without calling Commit.
                             if (list == null)
                             {
                                 return;

@@ -110,7 +110,6 @@ namespace LANVOVIK
 
         private void AutoUpdater_UpdateExceptionOccur(object sender, UpdateExceptionEventArgs e)
         {
-            UcfContext.LogError("AutoUPdater error");
         }
 
         private void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
@@ -359,27 +358,7 @@ namespace LANVOVIK
 
         private int AutoUpdater_OnUpdate(string size, string date)
         {
-            int returnValue = 0;
-            var autoReset = new AutoResetEvent(false);
-            Dispatcher.Invoke(new Action(() =>
-            {
-                var updateNoticeWnd = new UpdateNoticeWnd();
-                updateNoticeWnd.ShowActivated = false;
-                updateNoticeWnd.ShowInTaskbar = false;
-                updateNoticeWnd.SetMessage(size, date);
-                updateNoticeWnd.Topmost = true;
-                updateNoticeWnd.NoticeStateChanged += (s, e) =>
-                {
-                    if (e.UpdateNoticeState == UpdateNoticeState.Ok)
-                    {
-                        returnValue = 1;
-                    }
-                    autoReset.Set();
-                };
-                updateNoticeWnd.Show();
-            }));
-            autoReset.WaitOne();
-            return returnValue;
+            return 1;
         }
         #endregion
     }

@@ -2181,19 +2181,6 @@ namespace LANVOVIK
 
         private void AutoUpdate()
         {
-            UpdaterStartInfo startInfo = new UpdaterStartInfo
-            {
-                ConfigFile = @"Config\sys\Communication\t2sdk.ini",
-                MainAppName = @"LANVOVIK.exe",
-                UpdaterAppName = @"HSUCF\HSUCF.Update.exe",
-                LogDir = @"update\log\",
-            };
-            //获取开始更新的事件
-            AutoUpdater.OnUpdate -= AutoUpdater_OnUpdate;
-            AutoUpdater.OnUpdate += AutoUpdater_OnUpdate;
-            AutoUpdater.UpdateExceptionOccur -= AutoUpdater_UpdateExceptionOccur;
-            AutoUpdater.UpdateExceptionOccur += AutoUpdater_UpdateExceptionOccur;
-            AutoUpdater.Start(startInfo, null, -1);
         }
 
 

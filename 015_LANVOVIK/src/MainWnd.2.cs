@@ -634,7 +634,6 @@ namespace LANVOVIK
             Application.Current.Dispatcher.Invoke(new Action(
               () =>
               {
-                  UcfContext.LogInfo("成交信息：委托单号 -[" + entrust_no + "]；成交价格 -[" + price + "]；成交数量 -[" + business_amount + "]");
                   SysNotice notice = new SysNotice();
                   notice.NTitle = "成交信息！";
                   // SysNotice receives HTML here, with one h5 line per field.

@@ -164,7 +164,12 @@ namespace LANVOVIK
         {
             if (GlobalData.Account == string.Empty)
             {
-                ReLogin();
+                quotaMain.HideCurQuot();
+                T2Operate.ExitClient();
+                MCHelper.CancelAllTopic();
+                SpotSaleXmlHelper.SavePreXml();
+                this.Visibility = Visibility.Collapsed;
+                ReLoginWindow();
                 return;
             }
 
@@ -194,7 +199,6 @@ namespace LANVOVIK
         /// </summary>
         private void OpenQuickEntrust(Key key, decimal price)
         {
-            UcfContext.LogInfo("快捷交易：" + key + " " + price);
             if (Database.CurMainMenuID == (int)eDataFlag.trade && spotSaleMain != null)
             {
                 spotSaleMain.ExeShortKey(key);
@@ -226,7 +230,12 @@ namespace LANVOVIK
         {
             if (GlobalData.Account == string.Empty)
             {
-                ReLogin();
+                quotaMain.HideCurQuot();
+                T2Operate.ExitClient();
+                MCHelper.CancelAllTopic();
+                SpotSaleXmlHelper.SavePreXml();
+                this.Visibility = Visibility.Collapsed;
+                ReLoginWindow();
                 return;
             }
             //弹交易窗口
@@ -808,17 +817,38 @@ namespace LANVOVIK
             int OldId = Database.CurMainMenuID;
             Database.CurMainMenuID = Id;
 
-            CurMenuInfo = MenuRoute.Find(XmlGlobal.SystemMenuList, Id) ?? CurMenuInfo;
-            MenuView view = MenuRoute.ViewOf(Id, CurMenuInfo);
-            if (view == MenuView.None)
+            foreach (var item in XmlGlobal.SystemMenuList)
+            {
+                if (Id == item.ID)
+                {
+                    CurMenuInfo = item;
+                    break;
+                }
+                else
+                {
+                    if (item.Children.Count > 0)
+                    {
+                        foreach (var children in item.Children)
+                        {
+                            if (Id == children.ID)
+                            {
+                                CurMenuInfo = children;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            //添加H5菜单点击URL是空的情况，不允许菜单打开
+            if (null != CurMenuInfo && CurMenuInfo.FuncType != FuncType.LocalFunc && CurMenuInfo.IndexURL == "" && Id != LANVOVIKConfig.TransactID)
             {
                 Database.CurMainMenuID = OldId;
                 return;
             }
 
-            switch (view)
+            switch (Id)
             {
-                case MenuView.SpotSale:
+                case LANVOVIKConfig.TransactID:
                     //左右行情卡关闭
                     if (tradeHangMain != null)
                         tradeHangMain.UnloadUC();
@@ -840,7 +870,7 @@ namespace LANVOVIK
 
                     showcontinue = true;
                     break;
-                case MenuView.Continuous:
+                case LANVOVIKConfig.CTransactID:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
@@ -849,7 +879,7 @@ namespace LANVOVIK
                     analysePlugin.SetQuotePanelContinueVisible(Id);
                     showcontinue = true;
                     break;
-                case MenuView.SpotQuote:
+                case LANVOVIKConfig.SpotTradeID:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
@@ -861,18 +891,14 @@ namespace LANVOVIK
                     showspBuySell = true;
                     showcontinue = true;
                     break;
-                case MenuView.TradeHang:
+                case LANVOVIKConfig.TradeHangID:
                     Panel.SetZIndex(ContinuTrans, 2);
                     Panel.SetZIndex(grdBrowser, 1);
                     isWeb = false;
 
                     if (spotSaleMain != null)
                         spotSaleMain.UnLoadUc();
-                    // The listing menu opens the trade view, a listing entry (111141-111144) its page.
-                    if (Id == LANVOVIKConfig.TradeHangID)
-                        OpenTradeHangMain(false, -1, false);
-                    else
-                        OpenTradeHangMain(false, Id, true);
+                    OpenTradeHangMain(false, -1, false);
 
                     quotaMain.SetZindexMaxQuotaGrid(LANVOVIKConfig.TradeHangID, QuickBuy, QuickSell);
                     analysePlugin.SetQuotePanelContinueVisible(Id);
@@ -880,7 +906,25 @@ namespace LANVOVIK
                     showspBuySell = true;
                     showcontinue = true;
                     break;
-                case MenuView.QuoteGrid:
+                case 111141:
+                case 111142:
+                case 111143:
+                case 111144:
+                    Panel.SetZIndex(ContinuTrans, 2);
+                    Panel.SetZIndex(grdBrowser, 1);
+                    isWeb = false;
+
+                    if (spotSaleMain != null)
+                        spotSaleMain.UnLoadUc();
+                    OpenTradeHangMain(false, Id, true);
+
+                    quotaMain.SetZindexMaxQuotaGrid(LANVOVIKConfig.TradeHangID, QuickBuy, QuickSell);
+                    analysePlugin.SetQuotePanelContinueVisible(Id);
+
+                    showspBuySell = true;
+                    showcontinue = true;
+                    break;
+                case LANVOVIKConfig.StockAnalyseAID:
                     new Thread(() =>
                     {
                         while (true)

@@ -48,7 +48,12 @@ namespace LANVOVIK
             if (GlobalData.Account == string.Empty)
             {
                 //账户未登录，先重新登录账户
-                this.ReLogin();
+                this.quotaMain.HideCurQuot();
+                T2Operate.ExitClient();
+                MCHelper.CancelAllTopic();
+                SpotSaleXmlHelper.SavePreXml();
+                this.Visibility = Visibility.Hidden;
+                this.ReLoginWindow();
                 // The flags are set as on a successful entry, so the top-right button returns to
                 // trading once the user logs in again.
                 _isHideQuotesButtons = true;

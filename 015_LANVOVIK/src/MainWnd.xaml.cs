@@ -129,7 +129,19 @@ namespace LANVOVIK
             
             // Unread messages are checked from one calendar month back through today, both as
             // yyyyMMdd.
-            RefreshMsg();
+            DateTime Lastday = DateTime.Now.AddMonths(-1);
+            string sdate = Lastday.ToString("yyyyMMdd");
+            string today = DateTime.Now.ToString("yyyyMMdd");
+            if (T2Operate.IsExistUnreadMsg(sdate, today))
+            {
+                this.btnEMail.Background = TryFindResource("MessageNew") as ImageBrush;
+                this.btnEMail.IconResourceKey = "";           
+            }
+            else
+            {
+                this.btnEMail.Background = Brushes.Transparent;
+                this.btnEMail.IconResourceKey = "ico_email";
+            }
 
             #region 隐藏菜单 (无菜单情况下 跳主页菜单情况下 在之前跳转过 或有激活菜单的情况下 进行跳转)
             if (!isBrowshMarket)
@@ -586,7 +598,19 @@ namespace LANVOVIK
 
 
                 #endregion
-                RefreshMsg();
+                DateTime Lastday = DateTime.Now.AddMonths(-1);
+                string sdate = Lastday.ToString("yyyyMMdd");
+                string today = DateTime.Now.ToString("yyyyMMdd");
+                if (T2Operate.IsExistUnreadMsg(sdate,today))
+                {
+                    this.btnEMail.Background = TryFindResource("MessageNew") as ImageBrush;
+                    this.btnEMail.IconResourceKey = "";
+                }
+                else
+                {
+                    this.btnEMail.Background = Brushes.Transparent;
+                    this.btnEMail.IconResourceKey = "ico_email";
+                }
 
                 #endregion
 
@@ -750,7 +774,19 @@ namespace LANVOVIK
         private void OnMessage_Leave(object sender, MouseEventArgs e)
         {
             // Leaving the mail button restores the unread or read look that hovering replaced.
-            RefreshMsg();
+            DateTime Lastday = DateTime.Now.AddMonths(-1);
+            string sdate = Lastday.ToString("yyyyMMdd");
+            string today = DateTime.Now.ToString("yyyyMMdd");
+            if (T2Operate.IsExistUnreadMsg(sdate, today))
+            {
+                this.btnEMail.Background = TryFindResource("MessageNew") as ImageBrush;
+                this.btnEMail.IconResourceKey = "";
+            }
+            else
+            {
+                this.btnEMail.Background = Brushes.Transparent;
+                this.btnEMail.IconResourceKey = "ico_email";
+            }
         }
         #endregion
 
@@ -871,8 +907,28 @@ namespace LANVOVIK
         /// </summary>
         public void ServerInit_Success(object sender, EventArgs e)
         {
-            // The same re-initialisation as the quote grid's request (OnDelistGridRequestReInitMarket).
-            Application.Current.Dispatcher.BeginInvoke(new Action(OnDelistGridRequestReInitMarket));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                //设置行情服务器的市场状态
+                SdkConnection.Instance.GetMarketList();
+
+                T2Operate.GetTradeTimeList();
+
+                quotaMain.InitialQuotaGrid();
+
+                analysePlugin.RefreshCurrentStock();
+
+                RefreshTimeEntrustData();
+
+                UcfContext.EventAggregator.Publish(true, false, "H5InitSuccess");
+                HSUCF.WPF.Core.UcfContext.LogInfo("行情服务器，主界面初始化成功!", null);
+
+                //重置当前日期
+                GlobalData.nowDate = "";
+                //设置市场状态
+                SetTradeFlag();
+
+            }));
         }
         public void onConnectSuccess(object sender, EventArgs e)
         {

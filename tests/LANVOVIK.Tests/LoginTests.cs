@@ -42,7 +42,7 @@ namespace LANVOVIK.Tests
             try
             {
 
-                Assert.NotNull(Dispatcher.CurrentDispatcher);
+                Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
                 ForgetpwdWnd window = (ForgetpwdWnd)FormatterServices.GetUninitializedObject(typeof(ForgetpwdWnd));
                 typeof(DispatcherObject).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(window, null);
                 Action<string, object> set = (name, value) => typeof(ForgetpwdWnd).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, value);

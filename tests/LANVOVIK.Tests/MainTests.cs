@@ -65,7 +65,8 @@ namespace LANVOVIK.Tests
             // Mono's DispatcherObject finds its dispatcher by the thread it was made on.
             typeof(DispatcherObject).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                 .First(f => f.FieldType == typeof(Thread)).SetValue(window, Thread.CurrentThread);
-            Assert.NotNull(Dispatcher.CurrentDispatcher);
+            // Makes this thread's dispatcher, which the window's queued UI work goes to.
+            Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
             return window;
         }
 
@@ -121,31 +122,6 @@ namespace LANVOVIK.Tests
             SetField(window, "_t2Flag", false);
             Run(window, "ChangeStatus");
             Assert.Equal("网络异常", status.Text);
-        }
-
-        [Fact]
-        public void TheMenuRouterOpensTheNativeViewsAndTheWebPagesOfTheShippedMenus()
-        {
-            // The menus as the login builds them (the window's CheckLogin): the server's groups and, for a member
-            // with the over-the-counter groups, the system menus of SystemMenu.xml.
-            object login = FormatterServices.GetUninitializedObject(typeof(LoginWndNew));
-            SetField(login, "cmbUser", new HsComboBox());
-            SetField(login, "cmbOperator", new HsComboBox());
-            SetField(login, "listRemoveUser", new List<Operator>());
-            SetField(login, "_operatorList", new ObservableCollection<Operator>());
-            SetField(login, "UserAccountList", new ObservableCollection<Operator>());
-            GlobalData.IsPayFees = T2Operate.GetPayFees("trader01");
-            object[] args = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
-            Assert.True((bool)Run(login, "CheckLogin", args), (string)args[5]);
-
-            var views = XmlGlobal.SystemMenuList.SelectMany(m => m.Children)
-                .ToDictionary(m => m.ID, m => MenuRoute.ViewOf(m.ID, MenuRoute.Find(XmlGlobal.SystemMenuList, m.ID)));
-            Assert.Equal(MenuView.SpotSale, views[LANVOVIKConfig.TransactID]);
-            Assert.Equal(MenuView.TradeHang, views[LANVOVIKConfig.TradeHangID]);
-            foreach (int web in new[] { 11, 12, 13, 21, 22, 23 })
-                Assert.Equal(MenuView.WebPage, views[web]);
-            // A web menu without its page is not opened.
-            Assert.Equal(MenuView.None, MenuRoute.ViewOf(24, new MenuInfo { ID = 24, IndexURL = string.Empty }));
         }
 
         [Fact]
@@ -206,14 +182,17 @@ namespace LANVOVIK.Tests
             Run(window, "InitMCSub");
 
             // trader01 (10001) lists 500 of CCER0002 at 68.00; trader02 (10002) picks 200 of it.
-            long seen = LogLength();
             try
             {
                 string listed = Trade("user_id", "10001", "trade_account", "C10001", "goods_code", "CCER0002", "entrust_amount", "500", "entrust_price", "6800", "entrust_bs", "2", "biz_type", "10");
                 Trade("user_id", "10002", "trade_account", "C10002", "goods_code", "CCER0002", "entrust_amount", "200", "entrust_price", "0", "entrust_bs", "1",
                     "target_entrust_no", listed, "biz_type", "10");
-                // The first notice is the seller's: the buyer's, pushed first, goes to trader02's user only.
-                Assert.Contains("委托单号 -[" + listed + "]；成交价格 -[68]；成交数量 -[200]", LogLine(seen, "成交信息："));
+                // The notice shown is the seller's: the buyer's goes to trader02's user only.
+                object notice = null;
+                for (int i = 0; i < 50 && notice == null; i++, Thread.Sleep(100))
+                    notice = typeof(System.Windows.Window).GetProperty("LastShown").GetValue(null);
+                string text = Assert.IsType<LANVOVIK.Controls.Dialog.View.SysNotice>(notice).NContent;
+                Assert.Contains("委托单号：" + listed + "</h5><h5>成交价格：68</h5><h5>成交数量：200</h5><h5>交易账号：C10001", text);
             }
             finally
             {

@@ -246,13 +246,17 @@ namespace EntrustAll.ViewModel
             return true;
         }
 
-        /// <summary>
-        /// QuickAmountCmd (btnAll, btn2-btn4): obj is a divisor of the maximum, as 014's QuickAmount sets it.
-        /// For example, MaxAmount 1000 with obj 4 gives 250; zero changes nothing.
-        /// </summary>
         protected override void QuickAmount(object obj)
         {
-            base.QuickAmount(obj);
+            // obj is a divisor. For example, MaxAmount 1000 with obj 4 gives 250. Zero returns
+            // early because decimal division by zero throws. A null or non-numeric obj throws
+            // before that.
+            int type = Convert.ToInt32(obj.ToString());
+            if (type == 0)
+            {
+                return;
+            }
+            Amount = MaxAmount / type;
         }
 
         /// <summary>

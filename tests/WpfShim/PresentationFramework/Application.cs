@@ -16,6 +16,11 @@ namespace System.Windows
         public static Application Current { get; private set; }
 
         public Window MainWindow { get; set; }
+
+        /// <summary>A window's XAML is not loaded under the tests: its named parts stay null.</summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+        }
     }
 
     public enum MessageBoxButton

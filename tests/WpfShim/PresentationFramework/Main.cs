@@ -17,14 +17,18 @@ namespace System.Windows
         }
     }
 
-    /// <summary>The main window's non-modal notices: placed, then shown (nothing is shown under the tests).</summary>
+    /// <summary>The main window's non-modal notices: placed, then shown (nothing is shown under the tests; the last one is kept).</summary>
     public partial class Window
     {
         public double Left { get; set; }
         public double Top { get; set; }
 
+        /// <summary>The last window shown (tests read it by reflection).</summary>
+        public static Window LastShown { get; private set; }
+
         public void Show()
         {
+            LastShown = this;
         }
     }
 
