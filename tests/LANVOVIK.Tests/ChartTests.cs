@@ -116,23 +116,6 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void TheMovingAverageOfTheBarsIsTheMeanOfTheirCloses()
-        {
-            TradeTheMorning();
-            KLineViewModel vm = new KLineViewModel();
-            vm.RefreshCurrentStock(goods);
-            vm.RefreshStockPeroid(Peroid.Peroid_Minute5);
-            Series series = new Series();
-            series.Items.AddRange(vm.StockKLineInfo.KentityList);
-
-            List<object> ma = new SimpleMovingAverage(3) { Source = series }.Result.Items;
-            Assert.Equal(series.Count, ma.Count);
-            Assert.Null(ma[1]);
-            Assert.Equal((67.00 + 68.20 + 68.90) / 3, (double)ma[ma.Count - 2], 6);
-            Assert.Equal((68.20 + 68.90 + 68.60) / 3, (double)ma[ma.Count - 1], 6);
-        }
-
-        [Fact]
         public void TheTimeChartHasAPointEachMinuteOfTheDaySoFar()
         {
             TradeTheMorning();

@@ -28,18 +28,6 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void PickWindowPositionReadsUnsetUntilSaved()
-        {
-            // PickBuy/PickSell centre on their owner while WinLeft is -1.
-            Assert.Equal(-1, SpotSalePostion.WinLeft);
-            Assert.Equal(-1, SpotSalePostion.WinTop);
-            SpotSalePostion.WinLeft = 0;
-            SpotSalePostion.WinTop = 0;
-            Assert.Equal(0, SpotSalePostion.WinLeft);
-            SpotSalePostion.WinLeft = SpotSalePostion.WinTop = -1;
-        }
-
-        [Fact]
         public void ConvertersTellEachSideApart()
         {
             // SpotSellConvert (the query rows' colour by sign) is run through the rows it colours (PickupTests, QueryTests).

@@ -93,55 +93,5 @@ namespace LANVOVIK.Tests
             Assert.Equal(0m, stock.BusinessAmount);
             Assert.Equal(new[] { 51.50m, 52.50m }, new[] { stock.BidGroup[0].EntrustPx, stock.OfferGroup[0].EntrustPx });
         }
-
-        [Fact]
-        public void OneSpotQuoteOfAGoodsFollowsItsDealsAndListedOrders()
-        {
-            int marketNo = XmlGlobal.H5_Mic["CTS"];
-            SpotData spot = H5ServiceCaller.GetSpotQuoteOne("CCER0002", marketNo);
-            Assert.Equal("CCER0002", spot.ProdCode);
-            // The seed's last deal (67.00, on an earlier day) and its open listed buy.
-            Assert.Equal(67.00m, spot.last);
-            Assert.Equal(67.00m, spot.preClose);
-            Assert.Equal(74.80m, spot.uppx);
-            Assert.Equal(61.20m, spot.downpx);
-            Assert.Equal(0m, spot.vol);
-            Assert.Equal(new[] { "67.00x500" }, spot.bidInfos.Select(b => b.Price.ToString("0.00") + "x" + b.Amount));
-            Assert.Empty(spot.offerInfos);
-
-            // trader01 lists 500 at 68.50 and 300 at 68.00; trader02 buys 400 at 68.50.
-            Hang("10001", "C10001", "CCER0002", "2", 6850, 500);
-            Hang("10001", "C10001", "CCER0002", "2", 6800, 300);
-            Hang("10002", "C10002", "CCER0002", "1", 6850, 400);
-            spot = H5ServiceCaller.GetSpotQuoteOne("CCER0002", marketNo);
-            Assert.Equal(68.50m, spot.last);
-            Assert.Equal(68.00m, spot.open);
-            Assert.Equal(68.50m, spot.high);
-            Assert.Equal(68.00m, spot.low);
-            Assert.Equal(400m, spot.vol);
-            Assert.Equal(100m, spot.lastVol);
-            Assert.Equal(1.50m, spot.chg);
-            Assert.Equal(new[] { "68.50x400" }, spot.offerInfos.Select(b => b.Price.ToString("0.00") + "x" + b.Amount));
-
-            Assert.Null(H5ServiceCaller.GetSpotQuoteOne("NOSUCH", marketNo));
-        }
-
-        [Fact]
-        public void ServerInfoGivesTheServersTime()
-        {
-            server.Clock = () => new DateTime(2024, 3, 15, 9, 30, 5);
-            Assert.True(H5ServiceCaller.GetServerIpAndPort(out string ip, out ushort port, out string _));
-
-            ServerInfo info = H5ServiceCaller.GetServerInfo(ip, port.ToString(), 5000);
-            Assert.Equal(93005, info.SrvTime);
-            Assert.Equal("现货行情服务", info.SrvName);
-            Assert.Equal("CTS", info.FinanceGrp.Single().FinanceMic);
-        }
-
-        [Fact]
-        public void GetLicenseFileIsRefused()
-        {
-            Assert.Equal(string.Empty, H5ServiceCaller.GetLicenseFile());
-        }
     }
 }

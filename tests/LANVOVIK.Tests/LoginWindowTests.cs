@@ -5,12 +5,15 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Controls;
+using System.Windows.Threading;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
 using Alnonex.Framework.H5Service;
 using ExchangeServer;
 using H5SDK.Connection;
+using HSUCF.Communication;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using Xunit;
@@ -137,6 +140,39 @@ namespace LANVOVIK.Tests
             finally
             {
                 UcfContext.T2.Disconnect();
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheStartStopsAtTheLicenceCheckWithNoTradeLink()
+        {
+            // The start's licence step: the shipped LicenseFlag 1 read as the constructor reads it, then, once the
+            // quote link is up (onConnectSuccess), ConnectT2 asks the quote server for the licence, which it refuses.
+            Exchange server = TestServer.Start();
+            UcfContext.T2.Disconnect();
+            try
+            {
+                Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+                Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
+                object window = Window();
+                typeof(DispatcherObject).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(window, null);
+                TextBlock msg = new TextBlock();
+                SetField(window, "msg", msg);
+                SetField(window, "tipMsdg", new TextBlock());
+                SetField(window, "btBrowshMarket", new HsButton());
+                Run(window, "GetT2LicenseFrom");
+                Assert.Equal(1, LANVOVIKConfig.licenseFlag);
+
+                ((LoginWndNew)window).onConnectSuccess(null, EventArgs.Empty);
+                Assert.Equal("获取交易证书失败！", msg.Text);
+                Assert.False(UcfContext.T2.Connected);
+            }
+            finally
+            {
+                // The window's link handlers go with it.
+                typeof(T2DataHandler).GetField("OnRegister", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
+                typeof(T2DataHandler).GetField("OnClose", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
                 server.Dispose();
             }
         }

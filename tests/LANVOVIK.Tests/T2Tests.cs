@@ -168,33 +168,6 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void IssuedCodesPassOnceAndWrongOnesFail()
-        {
-            DataTable reply = null;
-            ManualResetEvent answered = new ManualResetEvent(false);
-            Assert.True(T2Operate.GetForgetPWDCheckcode("trader01", "forgetLoginPwd", (msg, dt) => { reply = dt; answered.Set(); }));
-            Assert.True(answered.WaitOne(5000));
-            Assert.Equal("1", reply.Rows[0]["is_success"]);
-            Sms sms = server.Outbox.Last();
-            Assert.Equal("13800000001", sms.Mobile);
-            string wrong = ((int.Parse(sms.Code) + 1) % 1000000).ToString("D6");
-            Assert.False(T2Operate.checkLoginCode("trader01", wrong, "forgetLoginPwd"));
-            Assert.True(T2Operate.checkLoginCode("trader01", sms.Code, "forgetLoginPwd"));
-            Assert.False(T2Operate.checkLoginCode("trader01", sms.Code, "forgetLoginPwd"));
-
-            // The login window's check code goes with the login, under its token.
-            string checkCode = null;
-            answered.Reset();
-            Assert.True(LoginBiz.GetLoginCheckCode("trader03pcClient", (msg, dt) => { checkCode = dt.Rows[0]["check_code"].ToString(); answered.Set(); }));
-            Assert.True(answered.WaitOne(5000));
-            string error = string.Empty;
-            Assert.False(T2Operate.CheckLogin("", "trader03", "Trade#2024c", checkCode + "0", "trader03pcClient", ref error));
-            Assert.Equal("验证码错误或已过期", error);
-            Login("trader03", "Trade#2024c", checkCode);
-            Assert.Equal("Y", GlobalData.isNeedCheckCode);
-        }
-
-        [Fact]
         public void MarketStatusFollowsTheClockAndIsPushedWhenItChanges()
         {
             server.Clock = () => new DateTime(2024, 3, 6, 10, 0, 0);

@@ -11,6 +11,8 @@ namespace System.Windows
         /// <summary>Nothing is shown under the tests.</summary>
         public bool IsVisible => false;
 
+        public bool IsEnabled { get; set; } = true;
+
         public bool Focus()
         {
             return false;

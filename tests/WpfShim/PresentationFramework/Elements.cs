@@ -42,6 +42,7 @@ namespace System.Windows.Controls
 
     public class ContentControl : Control
     {
+        public object Content { get; set; }
     }
 
     public class Panel : FrameworkElement
