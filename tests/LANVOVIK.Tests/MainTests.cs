@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using Alnonex.Framework.H5Service;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
@@ -122,6 +123,15 @@ namespace LANVOVIK.Tests
             SetField(window, "_t2Flag", false);
             Run(window, "ChangeStatus");
             Assert.Equal("网络异常", status.Text);
+        }
+
+        [Fact]
+        public void TheClockTakesTheQuoteServersTimeOfDay()
+        {
+            Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+            server.Clock = () => new DateTime(2024, 3, 15, 9, 30, 5);
+            DateTime time = (DateTime)Run(Window(), "GetDateTimeFromH5");
+            Assert.Equal(new TimeSpan(9, 30, 5), time.TimeOfDay);
         }
 
         [Fact]
