@@ -41,8 +41,8 @@ namespace EntrustAll.ViewModel
         #region property
         public List<TradeAccountModel> TradeAccount
         {
-            get { return GetValue<List<TradeAccountModel>>(() => TradeAccount); }
-            set { SetValue<List<TradeAccountModel>>(() => TradeAccount, value); }
+            get { return GetValue<List<TradeAccountModel>>(() => { return TradeAccount; }); }
+            set { SetValue<List<TradeAccountModel>>(() => { return TradeAccount; }, value); }
         }
         #endregion
 

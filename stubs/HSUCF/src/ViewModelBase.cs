@@ -1,5 +1,6 @@
 // Stand-in for the HSUCF view-model base (outside code): property-change notification, and a
-// value store keyed by the property named in a lambda (GetValue(() => P) / SetValue(() => P, v)).
+// value store keyed by the calling property (GetValue(() => P) / SetValue(() => P, v), the lambda's
+// body in either form, so also () => { return P; }).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,15 +25,14 @@ namespace HSUCF.WPF.Core
             OnPropertyChanged(NameOf(property));
         }
 
-        protected T GetValue<T>(Expression<Func<T>> property)
+        protected T GetValue<T>(Func<T> property, [CallerMemberName] string name = null)
         {
             object value;
-            return values.TryGetValue(NameOf(property), out value) ? (T)value : default(T);
+            return values.TryGetValue(name, out value) ? (T)value : default(T);
         }
 
-        protected void SetValue<T>(Expression<Func<T>> property, T value)
+        protected void SetValue<T>(Func<T> property, T value, [CallerMemberName] string name = null)
         {
-            string name = NameOf(property);
             object old;
             if (values.TryGetValue(name, out old) && Equals(old, value))
                 return;
