@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using COM;
 using COM.Model;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Controls.Select;
 using LANVOVIK.Controls.Dialog.ViewModel;
 using System.Windows.Controls;
+using H5SDK.Connection;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Timers;
 
 namespace LANVOVIK.Controls.Dialog.View
 {

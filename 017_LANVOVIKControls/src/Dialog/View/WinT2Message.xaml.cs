@@ -2,13 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HSUCF.WPF.Controls;
+using HSUCF.Tools;
+using H5SDK.Connection;
 using System.Collections.ObjectModel;
 using COM.Model;
 using COM.Model.TradeModel;
 using COM.T2;
 using System.Collections.Specialized;
 using HSUCF.WPF.Common;
+using COM;
 using System.Windows.Controls;
+using COM.Interface;
+using LANVOVIK.Controls.Dialog.ViewModel;
 
 namespace LANVOVIK.Controls.Dialog.View
 {

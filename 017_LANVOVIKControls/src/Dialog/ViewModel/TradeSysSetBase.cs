@@ -2,6 +2,7 @@ using HSUCF.WPF.Core;
 using System.Windows.Input;
 using COM;
 using System.Windows.Threading;
+using COM.Layout;
 using Alnonex.Framework.H5Common;
 using COM.Interface;
 using COM.Model;

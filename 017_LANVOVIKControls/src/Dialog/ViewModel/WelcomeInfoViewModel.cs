@@ -4,6 +4,7 @@ using HSUCF.WPF.Core;
 using System.Runtime.InteropServices;
 using Alnonex.Framework.H5Common;
 using COM;
+using COM.Layout;
 
 namespace LANVOVIK.Controls.Dialog.ViewModel
 {

@@ -4,14 +4,17 @@ using COM.T2;
 using COM.TradeCore;
 using COM.XmlOperate;
 using HSUCF.Communication;
+using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using LANVOVIK.SpotSale.T2;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
+using System.Runtime.CompilerServices;
 using System.Linq;
 using System.Windows;
+using System.Windows.Documents;
 
 namespace LANVOVIK.Controls.Dialog.ViewModel
 {
