@@ -188,7 +188,7 @@ namespace COM.T2
                     List<string> lstKeys = new List<string>() { "market_id" };
                     List<object> lstValues = new List<object>() { "CTS" };
 
-                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "GetTradeTimeList", lstKeys, lstValues));
+                    TradeHelper.GetTradeInfoStr(functionId, "GetTradeTimeList", lstKeys, lstValues);
                     dt = UcfContext.T2.GetDataTable(esbmsg, lstKeys, lstValues);
 
                     if (dt == null || (dt != null && dt.Rows.Count == 0))
@@ -320,7 +320,7 @@ namespace COM.T2
                     _logValues.Add(token); //手机验证票
        
 
-                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "Login", _lstKeys, _logValues));
+                    TradeHelper.GetTradeInfoStr(functionId, "Login", _lstKeys, _logValues);
                     dt = UcfContext.T2.GetDataTable(esbmsg, _lstKeys, _lstValues);
 
                     // A null or empty reply returns the configured no-data message.
@@ -401,7 +401,7 @@ namespace COM.T2
 
                     List<string> lstKeys = new List<string>() { "user_id" };
                     List<object> lstValues = new List<object>() { userid };
-                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(functionId, "GetOperatorBillInfo", lstKeys, lstValues));
+                    TradeHelper.GetTradeInfoStr(functionId, "GetOperatorBillInfo", lstKeys, lstValues);
                     DataTable dt = UcfContext.T2.GetDataTable(esbmsg, lstKeys, lstValues);
 
                     if (dt != null && dt.Rows.Count > 0)
@@ -1430,11 +1430,11 @@ namespace COM.T2
                     // values.
                     if (logValues != null)
                     {
-                        UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues));
+                        TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues);
                     }
                     else
                     {
-                        UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values));
+                        TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values);
                     }
 
                     // With no callback, nothing is sent. The call is still logged and the message
@@ -1488,11 +1488,11 @@ namespace COM.T2
                 esbmsg.SystemNo = (int) eT2Module.T2;
                 if (logValues != null)
                 {
-                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues));
+                    TradeHelper.GetTradeInfoStr(funcID, userFor, keys, logValues);
                 }
                 else
                 {
-                    UcfContext.LogDebug(TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values));
+                    TradeHelper.GetTradeInfoStr(funcID, userFor, keys, values);
                 }
                 // The caller-supplied timeout is passed through here, with 10000 as the default.
                 _dt = UcfContext.T2.GetDataTable(esbmsg, keys, values, null, timeout);
@@ -1676,11 +1676,11 @@ namespace COM.T2
                 perEmail,
                 regChkCode,
                 "mchtType02"};
-            UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(
+            TradeHelper.GetTradeInfoStr(
                 functionID,
                 "会员注册",
                 lstKeys,
-                lstValues));
+                lstValues);
             // The whole form travels as one JSON string under the single key "jsonObject".
             List<string> _lstkeys = new List<string>() { "jsonObject" };
 
@@ -2031,7 +2031,7 @@ namespace COM.T2
                 {
                     esbmsg = UcfContext.T2.GetT2Esbmsg(functionId);
                     esbmsg.SystemNo = (int) eT2Module.T2;
-                    UcfContext.LogInfo(TradeHelper.GetTradeInfoStr(functionId, "GetGoodsInfo", lstKeys, lstValues));
+                    TradeHelper.GetTradeInfoStr(functionId, "GetGoodsInfo", lstKeys, lstValues);
                     UcfContext.T2.AsyncGetDataTable(esbmsg, Callback, lstKeys, lstValues);
                 }
                 catch (T2Exception ex)
