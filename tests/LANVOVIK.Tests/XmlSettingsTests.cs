@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
 using COM.Model;
 using COM.XmlOperate;
+using HSUCF.Tools;
 using Xunit;
 
 namespace LANVOVIK.Tests
@@ -107,6 +109,15 @@ namespace LANVOVIK.Tests
             Assert.False(TradeSettings.IsUseKeyboard);
             // DisplayMain.xml
             Assert.Equal("请先选择商品", XmlGlobal.GB_MessageBoxDic["NoStock"]);
+        }
+
+        [Fact]
+        public void UserSettingsGiveTheLoginWindowItsLanguageAndSkin()
+        {
+            // As LoginWndNew's constructor reads them, the language without a check.
+            HSXmlReader reader = new HSXmlReader { Document = DESCryptoService.GetDocument("Config/user/UserSettings.xml") };
+            Assert.Equal("zh-CN", CultureInfo.GetCultureInfo(reader.GetXmlNode("UserSettings/Language", 0).InnerText).Name);
+            Assert.Equal("Dark", reader.GetXmlNode("UserSettings/CurrentTheme", 0).InnerText);
         }
 
         [Fact]
