@@ -182,6 +182,7 @@ namespace H5SDK.Connection
         {
             // 清除缓存的股票数据
             SnapShotCaches.Instance.ClearData();
+            Database.AllStockList.Clear();
             #region H5登录成功访问服务获取行情列表
             string result = string.Empty;
 
@@ -245,6 +246,7 @@ namespace H5SDK.Connection
                                     // The same instances go into the per-market list, so the board
                                     // view and the market view share one object per product.
                                     marketStockCol.Add(stockData);
+                                    Database.AllStockList.Add(stockData);
                                 }
                             }
                         }
@@ -256,6 +258,8 @@ namespace H5SDK.Connection
                 }
 
 
+                // The user's boards and the quote screen's goods now hold the goods just loaded.
+                OptionalStockRemapper.RemapOptionalStockRefs();
                 XmlGlobal.H5InitSuccess = true;
                 HSUCF.WPF.Core.UcfContext.LogInfo("行情初始化成功!");
             }

@@ -32,7 +32,8 @@ namespace COM.XmlOperate
         public static Dictionary<string, BoardGroupXMLIn> GB_SystemBoardGroup = new Dictionary<string, BoardGroupXMLIn>();
         public static Dictionary<string, List<StockXMLIn>> GB_SystemBlock = new Dictionary<string, List<StockXMLIn>>();
         public static Dictionary<string, List<StockXMLIn>> GB_OptionalBoard = new Dictionary<string, List<StockXMLIn>>();
-        public static Dictionary<string, BoardXMLIn> GB_OptionalBoardList = new Dictionary<string, BoardXMLIn>();
+        /// <summary>The user's own boards: the quote data's optional boards (DB.Database.Database.OptionBoardList).</summary>
+        public static Dictionary<string, BoardXMLIn> GB_OptionalBoardList { get { return DB.Database.Database.OptionBoardList; } set { DB.Database.Database.OptionBoardList = value; } }
         public static Dictionary<string, BoardXMLIn> GB_SystemBoardList = new Dictionary<string, BoardXMLIn>();
         #endregion
 

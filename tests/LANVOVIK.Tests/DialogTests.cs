@@ -6,11 +6,12 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
+using Alnonex.Framework.H5Service;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
-using DB.Database;
 using ExchangeServer;
+using H5SDK.Connection;
 using HSUCF.WPF.Core;
 using LANVOVIK.Controls.Dialog.Model;
 using LANVOVIK.Controls.Dialog.View;
@@ -31,7 +32,7 @@ namespace LANVOVIK.Tests
 
         public DialogTests()
         {
-            server = TestServer.Start();
+            server = TestServer.Start(initialXml: true);
             TestServer.LoginTrader01();
         }
 
@@ -90,31 +91,22 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void KeyboardWizardFindsGoodsByTheStartOfTheirCode()
+        public void KeyboardWizardFindsGoodsOfTheMarketListByTheStartOfTheirCode()
         {
-            List<CCERStock> all = Database.AllStockList;
-            Database.AllStockList = new List<CCERStock>
-            {
-                new CCERStock { ProdCode = "CCER0001", ProdName = "内蒙风电减排量2021", FirstPinyin = new List<string> { "NMFDJPL2021" } },
-                new CCERStock { ProdCode = "CCER0002", ProdName = "四川林业碳汇2022", FirstPinyin = new List<string> { "SCLYTH2022" } },
-                new CCERStock { ProdCode = "HBEA2024", ProdName = "湖北配额2024", FirstPinyin = new List<string> { "HBPE2024" } }
-            };
-            try
-            {
-                KeyboardViewModel wizard = new KeyboardViewModel(0);
-                wizard.SearchStocks("ccer0");
-                Assert.Equal(new[] { "CCER0001", "CCER0002" }, wizard.StockList.Select(s => s.ProdCode));
-                wizard.SearchStocks("CCER0002");
-                Assert.Equal(new[] { "CCER0002" }, wizard.StockList.Select(s => s.ProdCode));
-                wizard.SearchStocks("0002");
-                Assert.Empty(wizard.StockList);
-                wizard.SearchStocks("hb");
-                Assert.Equal(new[] { "HBEA2024" }, wizard.StockList.Select(s => s.ProdCode));
-            }
-            finally
-            {
-                Database.AllStockList = all;
-            }
+            // The goods the market list loads from the quote server's boards (SB01: CCER0001, CCER0004; SB02:
+            // CCER0002 四川林业碳汇2022, CCER0003).
+            Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+            Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+
+            KeyboardViewModel wizard = new KeyboardViewModel(0);
+            wizard.SearchStocks("ccer0");
+            Assert.Equal(new[] { "CCER0001", "CCER0004", "CCER0002", "CCER0003" }, wizard.StockList.Select(s => s.ProdCode));
+            wizard.SearchStocks("CCER0002");
+            Assert.Equal(new[] { "CCER0002" }, wizard.StockList.Select(s => s.ProdCode));
+            wizard.SearchStocks("0002");
+            Assert.Empty(wizard.StockList);
+            wizard.SearchStocks("sc");
+            Assert.Equal(new[] { "CCER0002" }, wizard.StockList.Select(s => s.ProdCode));
         }
 
         [Fact]

@@ -133,6 +133,15 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void ACodeTypedInTheEntryPageTakesTheGoodsTheMarketListLoaded()
+        {
+            // The quote screen shows CCER0001; CCER0002 is typed in: the page and the quote screen take the goods
+            // the market list loaded (the object its quotes update).
+            EnterCode(Create("HangBuyViewModel", "1"), "CCER0002");
+            Assert.Same(SnapShotCaches.Instance.AllmarketStockList["CTS"].Single(s => s.ProdCode == "CCER0002"), DB.Database.Database.QuoteStock);
+        }
+
+        [Fact]
         public void HangBuyIsRefusedAtEachInvalidFieldThenAValidOneIsListedInTodaysOrders()
         {
             HangEntrustViewModel vm = Create("HangBuyViewModel", "1");

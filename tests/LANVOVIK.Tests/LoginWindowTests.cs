@@ -140,5 +140,32 @@ namespace LANVOVIK.Tests
                 server.Dispose();
             }
         }
+
+        [Fact]
+        public void AReloadOfTheMarketListPointsTheUsersBoardAtTheLiveGoods()
+        {
+            // The login builds the user's board from the server's board goods; the main window loads the market
+            // list again (on a quote reconnect or the listing grid's request): the board then holds the goods the
+            // quotes update.
+            Exchange server = TestServer.Start(initialXml: true);
+            try
+            {
+                Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                if (Application.Current == null)
+                    new Application();
+                object[] login = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
+                Assert.True((bool)Run(Window(), "CheckLogin", login), (string)login[5]);
+
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                CCERStock live = SnapShotCaches.Instance.AllsnapshotList["CTS.SB01"].Single(s => s.ProdCode == "CCER0001");
+                Assert.Same(live, Assert.Single(Assert.Single(XmlGlobal.GB_OptionalBoardList.Values).StockList));
+            }
+            finally
+            {
+                UcfContext.T2.Disconnect();
+                server.Dispose();
+            }
+        }
     }
 }
