@@ -5,16 +5,20 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Threading;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
 using Alnonex.Framework.H5Service;
 using ExchangeServer;
 using H5SDK.Connection;
+using HSUCF.Communication;
 using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using Xunit;
 using Application = System.Windows.Application;
+using TextBlock = System.Windows.Controls.TextBlock;
 
 namespace LANVOVIK.Tests
 {
@@ -163,6 +167,46 @@ namespace LANVOVIK.Tests
             }
             finally
             {
+                UcfContext.T2.Disconnect();
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void WithLicenseFlag0TheLoginOpensNoTradeLink()
+        {
+            // SystemSettings.xml changed to LicenseFlag 0: the window's T2 step (as HsWindow_Loaded runs it) takes the
+            // local licence, which the link refuses, though a trade server listens at the ini's address.
+            Exchange server = TestServer.Start();
+            string settings = "Config/sys/Resources/SystemSettings.xml", ini = "Config/sys/Communication/t2sdk.ini";
+            string shippedSettings = File.ReadAllText(settings), shippedIni = File.ReadAllText(ini);
+            // The window's link handlers come off the shared T2 client afterwards.
+            FieldInfo[] events = { typeof(T2DataHandler).GetField("OnRegister", BindingFlags.Instance | BindingFlags.NonPublic), typeof(T2DataHandler).GetField("OnClose", BindingFlags.Instance | BindingFlags.NonPublic) };
+            object[] handlers = events.Select(e => e.GetValue(UcfContext.T2)).ToArray();
+            try
+            {
+                UcfContext.T2.Disconnect();
+                File.WriteAllText(settings, DESCryptoService.Encode(DESCryptoService.Decode(shippedSettings).Replace("<LicenseFlag>1<", "<LicenseFlag>0<")));
+                File.WriteAllText(ini, "servers=127.0.0.1:" + server.T2Port);
+                object window = Window();
+                SetField(window, "msg", new TextBlock());
+                SetField(window, "btnLogin", new HsButton());
+                SetField(window, "txtForget", new TextBlock());
+                typeof(DispatcherObject).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                    .First(f => f.FieldType == typeof(Thread)).SetValue(window, Thread.CurrentThread);
+                Run(window, "GetT2LicenseFrom");
+                Assert.Equal(0, LANVOVIKConfig.licenseFlag);
+
+                ((LoginWndNew)window).ConnectT2();
+                Assert.False(UcfContext.T2.Connected);
+                Assert.NotEmpty(((TextBlock)Field(window, "msg")).Text);
+            }
+            finally
+            {
+                for (int i = 0; i < events.Length; i++)
+                    events[i].SetValue(UcfContext.T2, handlers[i]);
+                File.WriteAllText(settings, shippedSettings);
+                File.WriteAllText(ini, shippedIni);
                 UcfContext.T2.Disconnect();
                 server.Dispose();
             }

@@ -1,6 +1,8 @@
 // Stand-in for the HSUCF T2 communication client (outside code): the link to the trade server.
 // Init reads the server address from t2sdk.ini, Connect opens a TCP link to it and raises
-// OnRegister, a link closed by the other side raises OnClose. Each frame is a 4-byte big-endian
+// OnRegister, a link closed by the other side raises OnClose. A link set up with the local
+// licence (Init with withLicense) is refused with a licence error, as by a licence server that
+// always refuses. Each frame is a 4-byte big-endian
 // length and UTF-8 JSON: a request {"seq":n,"func":id,"keys":[..],"values":[..]} is answered by
 // {"seq":n,"error_no":0,"error_info":"","columns":[..],"rows":[[..]]}; a push
 // {"seq":0,"topic":"..","columns":[..],"rows":[[..]]} goes to the subscribers of its topic.
@@ -60,6 +62,7 @@ namespace HSUCF.Communication
         private string iniPath;
         private int seq;
         private volatile bool connected;
+        private bool localLicense;
 
         public event EventHandler OnRegister;
         public event OnCloseEventHandler OnClose;
@@ -81,6 +84,7 @@ namespace HSUCF.Communication
             {
                 Configuration = T2Configuration.Load(path, withLicense);
                 this.iniPath = path;
+                localLicense = withLicense;
             }
             catch (IOException ex)
             {
@@ -97,6 +101,8 @@ namespace HSUCF.Communication
 
         public void Connect(int timeout)
         {
+            if (localLicense)
+                throw new T2CommunicationException("licence refused: the local licence is not valid");
             if (connected)
                 return;
             if (!Configuration.TryGetServer(out string host, out int port))

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the mouse handler the login window overrides (its drag),
-// and the shown state its dialogs check before a message, the focus they move.
+// and the shown state its dialogs check before a message, the focus they move, the enabled state of its buttons.
 namespace System.Windows
 {
     public partial class UIElement
@@ -14,6 +14,13 @@ namespace System.Windows
         public bool Focus()
         {
             return false;
+        }
+
+        /// <summary>The enabled state the login window sets on its buttons.</summary>
+        public bool IsEnabled
+        {
+            get { return (bool)GetValue(IsEnabledProperty); }
+            set { SetValue(IsEnabledProperty, value); }
         }
     }
 }
