@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using COM.Model;
@@ -18,6 +19,7 @@ using HSUCF.WPF.Controls;
 using HSUCF.WPF.Core;
 using Xunit;
 using Application = System.Windows.Application;
+using TextBlock = System.Windows.Controls.TextBlock;
 
 namespace LANVOVIK.Tests
 {
@@ -173,6 +175,73 @@ namespace LANVOVIK.Tests
                 // The window's link handlers go with it.
                 typeof(T2DataHandler).GetField("OnRegister", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
                 typeof(T2DataHandler).GetField("OnClose", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AReloadOfTheMarketListPointsTheUsersBoardAtTheLiveGoods()
+        {
+            // The login builds the user's board from the server's board goods; the main window loads the market
+            // list again (on a quote reconnect or the listing grid's request): the board then holds the goods the
+            // quotes update.
+            Exchange server = TestServer.Start(initialXml: true);
+            try
+            {
+                Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                if (Application.Current == null)
+                    new Application();
+                object[] login = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
+                Assert.True((bool)Run(Window(), "CheckLogin", login), (string)login[5]);
+
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                CCERStock live = SnapShotCaches.Instance.AllsnapshotList["CTS.SB01"].Single(s => s.ProdCode == "CCER0001");
+                Assert.Same(live, Assert.Single(Assert.Single(XmlGlobal.GB_OptionalBoardList.Values).StockList));
+            }
+            finally
+            {
+                UcfContext.T2.Disconnect();
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void WithLicenseFlag0TheLoginOpensNoTradeLink()
+        {
+            // SystemSettings.xml changed to LicenseFlag 0: the window's T2 step (as HsWindow_Loaded runs it) takes the
+            // local licence, which the link refuses, though a trade server listens at the ini's address.
+            Exchange server = TestServer.Start();
+            string settings = "Config/sys/Resources/SystemSettings.xml", ini = "Config/sys/Communication/t2sdk.ini";
+            string shippedSettings = File.ReadAllText(settings), shippedIni = File.ReadAllText(ini);
+            // The window's link handlers come off the shared T2 client afterwards.
+            FieldInfo[] events = { typeof(T2DataHandler).GetField("OnRegister", BindingFlags.Instance | BindingFlags.NonPublic), typeof(T2DataHandler).GetField("OnClose", BindingFlags.Instance | BindingFlags.NonPublic) };
+            object[] handlers = events.Select(e => e.GetValue(UcfContext.T2)).ToArray();
+            try
+            {
+                UcfContext.T2.Disconnect();
+                File.WriteAllText(settings, DESCryptoService.Encode(DESCryptoService.Decode(shippedSettings).Replace("<LicenseFlag>1<", "<LicenseFlag>0<")));
+                File.WriteAllText(ini, "servers=127.0.0.1:" + server.T2Port);
+                object window = Window();
+                SetField(window, "msg", new TextBlock());
+                SetField(window, "btnLogin", new HsButton());
+                SetField(window, "txtForget", new TextBlock());
+                typeof(DispatcherObject).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                    .First(f => f.FieldType == typeof(Thread)).SetValue(window, Thread.CurrentThread);
+                Run(window, "GetT2LicenseFrom");
+                Assert.Equal(0, LANVOVIKConfig.licenseFlag);
+
+                ((LoginWndNew)window).ConnectT2();
+                Assert.False(UcfContext.T2.Connected);
+                Assert.NotEmpty(((TextBlock)Field(window, "msg")).Text);
+            }
+            finally
+            {
+                for (int i = 0; i < events.Length; i++)
+                    events[i].SetValue(UcfContext.T2, handlers[i]);
+                File.WriteAllText(settings, shippedSettings);
+                File.WriteAllText(ini, shippedIni);
+                UcfContext.T2.Disconnect();
                 server.Dispose();
             }
         }
