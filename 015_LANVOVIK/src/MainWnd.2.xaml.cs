@@ -194,7 +194,8 @@ namespace LANVOVIK
         }
 
         /// <summary>
-        /// Opens the buy (F2) or sell (F3) page of the trade view shown; its page takes the quote's goods
+        /// Opens the buy (F2) or sell (F3) page of the trade view shown; the listing view opens it by its quick
+        /// button (menu id 11 or 12, whatever keys its settings bind), and its page takes the quote's goods
         /// (Database.QuoteStock) and price.
         /// </summary>
         private void OpenQuickEntrust(Key key, decimal price)
@@ -209,9 +210,12 @@ namespace LANVOVIK
             }
             else if (tradeHangMain != null)
             {
-                tradeHangMain.ExeShortKey(key);
-                // The entry page shown takes the price as a click on its five levels hands it.
-                (tradeHangMain.curPage?.DataContext as EntrustAll.ViewModel.HangEntrustViewModel)?.DealClick(EntrustParaType.Price, price);
+                tradeHangMain.ChangeSubForm(key == Key.F2 ? 1 : 2);
+                // The entry page shown takes the quote's goods (also when it does not follow the quote screen) and
+                // the price, as a click on its five levels hands it.
+                EntrustAll.ViewModel.HangEntrustViewModel page = tradeHangMain.curPage?.DataContext as EntrustAll.ViewModel.HangEntrustViewModel;
+                page?.Update();
+                page?.DealClick(EntrustParaType.Price, price);
             }
         }
 

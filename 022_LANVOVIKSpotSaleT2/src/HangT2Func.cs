@@ -14,14 +14,17 @@ namespace LANVOVIK.Trade.HangT2
     {
         /// <summary>
         /// 挂牌委托: lists amount at price (biz type "10"); with a target order number, picks that listed
-        /// order at its price. entrustNo is the new order's number (0 when refused).
+        /// order at its price. The side goes as entrust_bs and as entrust_way ("1" buy, "2" sell), which the
+        /// deal rows carry back to today's deals and the deal evidence. entrustNo is the new order's number
+        /// (0 when refused).
         /// </summary>
         public static bool SubmitHangEntrust(string account, string code, decimal amount, decimal price, string bs, string prop, string noName, string targetNo, string targetAccount,
             out string result, out int entrustNo)
         {
             DataTable dt;
             bool isOK = Submit(T2FuncCons.HangTrade, "挂牌委托", Keys("trade_account", "goods_code", "entrust_amount", "entrust_price", "entrust_bs", "entrust_prop", "no_name",
-                "target_entrust_no", "target_trade_account", "biz_type"), Values(account, code, amount, Fen(price), bs, prop, noName, targetNo, targetAccount, "10"), out result, out dt);
+                "target_entrust_no", "target_trade_account", "biz_type", "entrust_way"), Values(account, code, amount, Fen(price), bs, prop, noName, targetNo, targetAccount, "10", bs),
+                out result, out dt);
             entrustNo = isOK ? Convert.ToInt32(dt.Rows[0]["entrust_no"]) : 0;
             return isOK;
         }

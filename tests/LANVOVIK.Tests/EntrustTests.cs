@@ -17,6 +17,7 @@ using EntrustAll.ViewModel;
 using ExchangeServer;
 using H5SDK.Connection;
 using LANVOVIK.Controls.Dialog.ViewModel;
+using LANVOVIK.Controls.ViewModel;
 using HSUCF.WPF.Core;
 using LANVOVIK.Trade.Query.Model;
 using LANVOVIK.Trade.Query.ViewModel;
@@ -194,7 +195,7 @@ namespace LANVOVIK.Tests
             Func<string> dealt = () =>
             {
                 Await(deals, "LstTodayDeal", deals.Refresh);
-                return string.Join(",", deals.LstTodayDeal.Select(d => $"{d.StockCode}|{d.TradeAccount}|{d.DealPrice:F2}|{d.DealAmount}"));
+                return string.Join(",", deals.LstTodayDeal.Select(d => $"{d.StockCode}|{d.TradeAccount}|{d.DealPrice:F2}|{d.DealAmount}|{d.EntrustWay}"));
             };
             Func<decimal> held = () =>
             {
@@ -202,18 +203,26 @@ namespace LANVOVIK.Tests
                 return assets.LstHold.Single(h => h.StockCode == "CCER0001").InitAmount;
             };
 
-            // trader03 picks the listed buy from the delist sell page (PgDelistSell opens WinHangTrade with "1" and the amount):
-            // sells into it at its price.
+            // trader03 clicks the best bid on the delist sell page's five levels (PgDelistSell opens WinHangTrade with "1",
+            // the level and its amount): sells into the listed buy at its price, the seller's side ("2") on the deal.
             GlobalData.UserId = "10003";
-            WinHangTradeViewModel pick = new WinHangTradeViewModel(new Stock { ProdCode = "CCER0001" }, "1", 0, 100, null);
+            DelistEntrustViewModel page = new DelistEntrustViewModel(false);
+            page.Refresh();
+            EntrustInfo level = FivePostionViewModel.GetInstance().LstFivePostion[0];
+            WinHangTradeViewModel pick = new WinHangTradeViewModel(page.CurStock, "1", level.EntrustIndex, level.EntrustAmount, null);
             Poll(() => pick.LstHang != null && pick.SelectAccount != null, "the listed buys and the seller's account");
             Assert.Equal(listed.ToString(), pick.LstHang.Single(h => h.IsCheck).TargetOrderNo);
             Assert.True(pick.SendEntrust(out result), result);
-            Assert.Equal("CCER0001|C10003|52.00|100", dealt());
+            Assert.Equal("CCER0001|C10003|52.00|100|2", dealt());
             Assert.Equal(900m, held());
+            // The refresh after the pick checks nothing more (trader03's own 51.50 is left); a pick of none fails.
+            Await(pick, "LstHang", pick.RefreshCurrent);
+            Assert.DoesNotContain(pick.LstHang, h => h.IsCheck);
+            Assert.False(pick.SendEntrust(out result));
+            Assert.Equal("摘牌委托失败", pick.GetResultStr());
 
             GlobalData.UserId = "10001";
-            Assert.Equal("CCER0001|C10001|52.00|100", dealt());
+            Assert.Equal("CCER0001|C10001|52.00|100|1", dealt());
             Assert.Equal(5100m, held());
             // 5,200.00 and a fee of 1.56.
             Await(assets, "LstAsset", assets.RefreshAsset);
@@ -245,6 +254,12 @@ namespace LANVOVIK.Tests
                 ((ICommand)Member(vm, "CmdSubmitLocal")).Execute(null);
             }
             Assert.Equal(new[] { "50.00|200", "49.00|200" }, queued.Cast<HangPreBuyModel>().Select(m => $"{m.OrderPrice:F2}|{m.OrderAmount}"));
+            // 全选 checks every row, each telling the grid.
+            List<string> shown = new List<string>();
+            foreach (HangPreBuyModel m in queued)
+                m.PropertyChanged += (s, e) => shown.Add(e.PropertyName + "=" + m.IsCheck);
+            ((ICommand)Member(vm, "SelectCmd")).Execute("1");
+            Assert.Equal(new[] { "IsCheck=True", "IsCheck=True" }, shown);
             // Queuing cleared the amount: the form itself would be refused now.
             Assert.Equal(0, vm.Amount);
 

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using System.Xml.Linq;
 using COM.Model;
 using COM.XmlOperate;
+using LANVOVIK.Controls.UIHelp;
 using LANVOVIK.Trade.MainViewModel;
 using Xunit;
 
@@ -54,6 +56,23 @@ namespace LANVOVIK.Tests
             Assert.Equal(new[] { 11, 12, 14, 111, 112, 113 }, keys.Select(vm.GetQuickKeyId).ToArray());
             Assert.DoesNotContain(Key.Z, keys);
             Assert.Equal(-1, vm.GetQuickKeyId(Key.Z));
+        }
+
+        [Fact]
+        public void QuickButtonsOpenThePagesOfTheirKeys()
+        {
+            XmlGlobal.InitialXml();
+            HangMainViewModel vm = new HangMainViewModel();
+
+            // TradeMain's quick buttons hand their Tag to ClickbtnFrame as a menu id, which opens the page a menu group holds.
+            XDocument xaml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../003_EntrustAll/src/View/TradeMain.xaml"));
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            int[] tags = new[] { "btnBuy", "btnSell", "btnCancel", "btnHold", "btnOrder", "btnDeal" }
+                .Select(name => (int)xaml.Descendants().Single(e => (string)e.Attribute(x + "Name") == name).Attribute("Tag")).ToArray();
+            Key[] keys = { TradeSettings.ShortCutBuy, TradeSettings.ShortCutSell, TradeSettings.ShortCutCancel,
+                TradeSettings.ShortCutHold, TradeSettings.ShortCutOrder, TradeSettings.ShortCutDeal };
+            Assert.Equal(keys.Select(vm.GetQuickKeyId), tags);
+            Assert.All(tags, id => Assert.True(UICommerHelp.IndexOfParent(vm.LstMenu, id, out MenuInfo group) > -1));
         }
 
         [Fact]

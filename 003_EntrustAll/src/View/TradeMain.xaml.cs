@@ -104,7 +104,7 @@ namespace EntrustAll.View
             // trade parts.
             LoadingHelper.Add2LockerManager(new Tuple<string, ITradePartFunc>("Hang", this));
 
-            // The array order matches Tags 1–6.
+            // The quick buttons, in the order of their Tags (the menu ids 11, 12, 14, 111, 112, 113).
             btns = new HsButton[] { btnBuy, btnSell, btnCancel, btnHold, btnOrder, btnDeal };
             // 默认半屏
             sizeState = TrendState.Half;
@@ -489,9 +489,9 @@ namespace EntrustAll.View
         // tag为6个功能按钮的Tag
         private void ColorBtn(string tag)
         {
-            // Only the first six children of dpFunc are checked. These are the quick buttons with
-            // Tags "1".."6", so they must stay declared first. For example, menu id 3 highlights
-            // btnCancel.
+            // Only the first six children of dpFunc are checked. These are the quick buttons, whose
+            // Tags are their menu ids, so they must stay declared first. For example, menu id 14
+            // highlights btnCancel.
             if (dpFunc.Children.Count < 6)
             {
                 return;
@@ -710,7 +710,7 @@ namespace EntrustAll.View
             Button btn = sender as Button;
             if (btn != null)
             {
-                // The Tag holds the menu id as text ("1".."6" in the XAML). Convert.ToInt32 would
+                // The Tag holds the menu id as text ("11" for buy in the XAML). Convert.ToInt32 would
                 // throw on a non-numeric Tag.
                 string strid = btn.Tag.ToString();
                 if (strid != string.Empty)

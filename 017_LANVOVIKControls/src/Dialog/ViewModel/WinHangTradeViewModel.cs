@@ -411,8 +411,9 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
 
         /// <summary>
         /// The listing rows (prices in hundredths become yuan). With initSum the amount asked for is
-        /// spread from the first listing of the chosen price level (SelectedIndex, 0 the best) on,
-        /// each taking what it has left; the user's own listings cannot be picked.
+        /// spread from the first listing of the clicked price level on (SelectedIndex, the level's
+        /// number as the five levels give it: 1 the best; 0, no level clicked, also the best), each
+        /// taking what it has left.
         /// </summary>
         private ObservableCollection<HangTradeModel> DealDt(DataTable dt, bool initSum = true)
         {
@@ -437,25 +438,21 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
                     MarketID = row["market_id"].ToString(),
                     TargetOrderNo = row["entrust_no"].ToString(),
                     EntrustNoStr = row["entrust_no"].ToString(),
-                    Enable = row["user_id"].ToString() != GlobalData.UserId
+                    Enable = true
                 });
             }
             if (initSum)
             {
-                List<decimal> prices = rows.Select(r => r.HangPrice).Distinct().ToList();
                 decimal left = m_hangAmount;
-                if (SelectedIndex >= 0 && SelectedIndex < prices.Count)
+                foreach (HangTradeModel row in rows.GroupBy(r => r.HangPrice).Skip(SelectedIndex - 1).SelectMany(g => g))
                 {
-                    foreach (HangTradeModel row in rows.SkipWhile(r => r.HangPrice != prices[SelectedIndex]).Where(r => r.Enable))
+                    if (left <= 0)
                     {
-                        if (left <= 0)
-                        {
-                            break;
-                        }
-                        row.DelistAmount = Math.Min(left, row.HangAmount);
-                        row.IsCheck = true;
-                        left -= row.DelistAmount;
+                        break;
                     }
+                    row.DelistAmount = Math.Min(left, row.HangAmount);
+                    row.IsCheck = true;
+                    left -= row.DelistAmount;
                 }
                 sumAmount = m_hangAmount - left;
             }
@@ -475,27 +472,24 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
 
         /// <summary>
         /// Picks each checked listing with its amount, at its price, with the chosen account; result
-        /// lists each listing's order number or the server's reason.
+        /// lists each listing's order number or the server's reason. With none checked nothing is sent
+        /// and the pick fails; what is picked is taken off the amount asked for, so a refresh does not
+        /// spread it again.
         /// </summary>
         public bool SendEntrust(out string result)
         {
             List<string> lines = new List<string>();
-            bool allOK = SelectAccount != null;
-            if (SelectAccount == null)
+            List<HangTradeModel> picks = LstHang.Where(r => r.IsCheck && r.DelistAmount > 0).ToList();
+            bool allOK = picks.Count > 0;
+            foreach (HangTradeModel row in picks)
             {
-                lines.Add("请选择交易账户");
-            }
-            else
-            {
-                foreach (HangTradeModel row in LstHang.Where(r => r.IsCheck && r.DelistAmount > 0).ToList())
-                {
-                    string reason;
-                    int entrustNo;
-                    bool ok = LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust(SelectAccount.TradeAccount, row.StockCode, row.DelistAmount, row.HangPrice, entrustBs, "1",
-                        IsNoName ? "2" : "1", row.TargetOrderNo, row.TradeAccount, out reason, out entrustNo);
-                    lines.Add(string.Format("挂牌{0} 摘{1}：{2}", row.TargetOrderNo, row.DelistAmount, ok ? "委托编号" + entrustNo : reason));
-                    allOK &= ok;
-                }
+                string reason;
+                int entrustNo;
+                bool ok = LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust(SelectAccount?.TradeAccount, row.StockCode, row.DelistAmount, row.HangPrice, entrustBs, "1",
+                    IsNoName ? "2" : "1", row.TargetOrderNo, row.TradeAccount, out reason, out entrustNo);
+                lines.Add(string.Format("挂牌{0} 摘{1}：{2}", row.TargetOrderNo, row.DelistAmount, ok ? "委托编号" + entrustNo : reason));
+                allOK &= ok;
+                m_hangAmount -= ok ? row.DelistAmount : 0;
             }
             isOK = allOK;
             result = string.Join("\r\n", lines);
