@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -10,6 +12,7 @@ using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
 using ExchangeServer;
+using HSUCF.Communication;
 using HSUCF.WPF.Core;
 using LANVOVIK.SpotSale.Pickup.Model;
 using LANVOVIK.SpotSale.ViewModelBase;
@@ -65,6 +68,16 @@ namespace LANVOVIK.Tests
         private static void SellIntoListedBuy()
         {
             Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0002", 200, 0, "2", "1", "1", "12", "C10002", out string result, out int no), result);
+        }
+
+        /// <summary>trader02 lists 100 CCER0002 for sale at 67.50 and trader01 picks it: trader01 buys today.</summary>
+        private static void BuyFromAListedSale()
+        {
+            T2Exception t2ex = null;
+            string info = string.Empty;
+            DataTable listed = T2Operate.SyncSendT2(T2FuncPara.HangTrade, "test", new List<string> { "user_id", "trade_account", "goods_code", "entrust_amount", "entrust_price", "entrust_bs" },
+                new List<object> { "10002", "C10002", "CCER0002", "100", "6750", "2" }, ref t2ex, ref info);
+            Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0002", 100, 0, "1", "1", "1", listed.Rows[0]["entrust_no"].ToString(), "C10002", out string result, out int no), result);
         }
 
         /// <summary>trader01 lists 100 CCER0001 for sale at 53.00, above every buy: it stays open.</summary>
@@ -123,6 +136,8 @@ namespace LANVOVIK.Tests
 
             TodayDealViewModel deals = TodayDealViewModel.GetVm();
             Await(deals, "LstTodayDeal", deals.RefreshCurrent);
+            // Every column the grid shows names a member its rows fill.
+            Assert.Empty(FormatterHelper.GetGrid(T2FuncPara.QueryTodayDeal, "dgvHangDeal").ColumnList.Where(c => c.Visible && typeof(LANVOVIK.Trade.Query.Model.TodayDealModel).GetProperty(c.ColName) == null).Select(c => c.ColName));
             Assert.Equal(new[] { "4|13|CCER0002|C10001|67.00|200|13400.00|4.02|4.02|西南林业", "5|14|CCER0002|C10001|67.00|200|13400.00|4.02|4.02|西南林业", "400|26800.00" },
                 deals.LstTodayDeal.OrderBy(d => d.DealNo).Select(d => $"{d.DealNo}|{d.OrderNo}|{d.StockCode}|{d.TradeAccount}|{d.DealPrice:0.00}|{d.DealAmount}|{d.DealBalance:0.00}|{d.BusinessFare:0.00}|{d.FarexCommission:0.00}|{d.OppUserName}")
                 .Concat(deals.LstSummery.Select(t => $"{t.DealAmount}|{t.DealBalance:0.00}")));
@@ -180,20 +195,23 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void HistoryDealsAreGroupedByGoodsOrByGoodsAndDay()
+        public void HistoryDealsAreGroupedByGoodsAndSideOrByGoodsSideAndDay()
         {
             SellIntoListedBuy();
+            BuyFromAListedSale();
             HistoryDealViewModel vm = new HistoryDealViewModel { StartDate = new DateTime(2024, 3, 1), EndDate = DateTime.Now.Date };
             Await(vm, "LstHistoryDeal", vm.RefreshCurrent);
-            Assert.Equal(3, vm.LstHistoryDeal.Count);
+            Assert.Equal(4, vm.LstHistoryDeal.Count);
 
+            // A buy and a sell of one goods are two rows, each with its side (the grid's EntrustBs column).
             vm.CmdGather.Execute("2");
-            Assert.Equal(new[] { "CCER0002|700|46900.00|67.00", "CCER0001|1000|51500.00|51.50" },
-                vm.LstGatherCodeOp.Select(g => $"{g.StockCode}|{g.DealAmount}|{g.DealBalance:0.00}|{g.AvgBalance:0.00}"));
+            Assert.Equal(new[] { "CCER0001|2|1000|51500.00|51.50", "CCER0002|1|100|6750.00|67.50", "CCER0002|2|700|46900.00|67.00" },
+                vm.LstGatherCodeOp.Select(g => $"{g.StockCode}|{g.EntrustBs}|{g.DealAmount}|{g.DealBalance:0.00}|{g.AvgBalance:0.00}").OrderBy(g => g));
 
             vm.CmdGather.Execute("3");
-            Assert.Equal(new[] { "20240311|CCER0002|500", "20240312|CCER0001|1000", DateTime.Now.ToString("yyyyMMdd") + "|CCER0002|200" },
-                vm.LstGatherOpDate.OrderBy(g => g.DealDate).Select(g => $"{g.DealDate:yyyyMMdd}|{g.StockCode}|{g.DealAmount}"));
+            string today = DateTime.Now.ToString("yyyyMMdd");
+            Assert.Equal(new[] { "20240311|CCER0002|2|500", "20240312|CCER0001|2|1000", today + "|CCER0002|1|100", today + "|CCER0002|2|200" },
+                vm.LstGatherOpDate.Select(g => $"{g.DealDate:yyyyMMdd}|{g.StockCode}|{g.EntrustBs}|{g.DealAmount}").OrderBy(g => g));
             Assert.Equal(System.Windows.Visibility.Visible, vm.VisGatherOpDate);
         }
 

@@ -376,7 +376,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
         }
 
         /// <summary>
-        /// "0" shows the plain list, "2" sums per product and entrust property, and "3" does the
+        /// "0" shows the plain list, "2" sums per product and side, and "3" does the
         /// same per day. Other values change nothing. With no list loaded, the parameter is ignored
         /// and the plain view is forced.
         /// </summary>
@@ -423,18 +423,18 @@ namespace LANVOVIK.Trade.Query.ViewModel
                 VisGatherOpDate = Visibility.Collapsed;
                 VisGatherOp = Visibility.Visible;
             }
-            // Rows are grouped by ProdCode, ProdName and EntrustProp. AvgBalance is total money
+            // Rows are grouped by ProdCode, ProdName and side (EntrustBs). AvgBalance is total money
             // over total amount, so 1000.00 over 40 gives 25.00. A zero total amount gives 0
             // instead of dividing by zero.
-            var ls = lstHistoryDeal.GroupBy(tmp => new { tmp.ProdCode, tmp.ProdName, tmp.EntrustProp })
-                            .Select(g => { return new { g.Key.ProdCode, g.Key.ProdName, EntrustWay = g.Key.EntrustProp, SumAmount = g.Sum(a => a.DealAmount), SumBalance = g.Sum(a => a.DealMoney) }; });
+            var ls = lstHistoryDeal.GroupBy(tmp => new { tmp.ProdCode, tmp.ProdName, tmp.EntrustBs })
+                            .Select(g => { return new { g.Key.ProdCode, g.Key.ProdName, g.Key.EntrustBs, SumAmount = g.Sum(a => a.DealAmount), SumBalance = g.Sum(a => a.DealMoney) }; });
             List<GatherCodeOpModel> lst = new List<GatherCodeOpModel>();
             foreach (var l in ls)
             {
                 GatherCodeOpModel m = new GatherCodeOpModel();
                 m.StockName = l.ProdName;
                 m.StockCode = l.ProdCode;
-                m.EntrustWay = l.EntrustWay;
+                m.EntrustBs = l.EntrustBs;
                 m.DealAmount = l.SumAmount;
                 m.DealBalance = l.SumBalance;
                 m.AvgBalance = l.SumAmount == 0 ? 0 : l.SumBalance / l.SumAmount;
@@ -452,16 +452,16 @@ namespace LANVOVIK.Trade.Query.ViewModel
                 VisGatherOpDate = Visibility.Visible;
             }
             // This is the same as GatherByOp, with DealDate added to the key, so each product and
-            // property gets one row per day.
-            var ls = lstHistoryDeal.GroupBy(tmp => new { tmp.ProdCode, tmp.ProdName, tmp.EntrustProp, tmp.DealDate })
-                .Select(g => { return new { g.Key.ProdCode, g.Key.ProdName, EntrustWay = g.Key.EntrustProp, g.Key.DealDate, SumAmount = g.Sum(a => a.DealAmount), SumBalance = g.Sum(a => a.DealMoney) }; });
+            // side gets one row per day.
+            var ls = lstHistoryDeal.GroupBy(tmp => new { tmp.ProdCode, tmp.ProdName, tmp.EntrustBs, tmp.DealDate })
+                .Select(g => { return new { g.Key.ProdCode, g.Key.ProdName, g.Key.EntrustBs, g.Key.DealDate, SumAmount = g.Sum(a => a.DealAmount), SumBalance = g.Sum(a => a.DealMoney) }; });
             List<GatherOpDateModel> lst = new List<GatherOpDateModel>();
             foreach (var l in ls)
             {
                 GatherOpDateModel m = new GatherOpDateModel();
                 m.StockName = l.ProdName;
                 m.StockCode = l.ProdCode;
-                m.EntrustWay = l.EntrustWay;
+                m.EntrustBs = l.EntrustBs;
                 m.DealAmount = l.SumAmount;
                 m.DealBalance = l.SumBalance;
                 m.AvgBalance = l.SumAmount == 0 ? 0 : l.SumBalance / l.SumAmount;
