@@ -172,6 +172,26 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void EachSpotSaleMenuIsAPageWhoseViewModelFillsTheRowsOfItsGridsColumns()
+        {
+            TwoBuysToday();
+            // The pages of the shipped SpotSaleMenus.xml as the spot-sale view builds them (its page's WPF part cannot run here).
+            MethodInfo pageOf = typeof(LANVOVIK.SpotSale.Main.SpotSaleMain).GetMethod("PageOf", BindingFlags.Static | BindingFlags.NonPublic);
+            int[] ids = SpotSaleXmlHelper.GetMenus().SelectMany(m => m.Children).Select(m => m.ID).ToArray();
+            Assert.Equal(new[] { 111, 112, 113, 114, 115, 116, 120, 121, 18 }, ids);
+            foreach (int id in ids)
+            {
+                var (vm, rows, grid, funcID) = ((DataGridViewModelBase, string, string, int))pageOf.Invoke(null, new object[] { id });
+                if (vm is DatagridWithDateViewModel dated)
+                    Range(dated, new DateTime(2024, 3, 1), DateTime.Now.Date);
+                Await(vm, vm.RefreshCurrent);
+                object row = ((IEnumerable)Get(vm, rows))?.Cast<object>().FirstOrDefault();
+                Assert.True(row != null, id + ": no rows");
+                Assert.Empty(FormatterHelper.GetGrid(funcID, grid).ColumnList.Where(c => c.Visible && row.GetType().GetProperty(c.ColName) == null).Select(c => id + ": " + c.ColName));
+            }
+        }
+
+        [Fact]
         public void AnEmptyReplyLeavesNoRows()
         {
             // Matching and finance stop at an empty reply as the other grids do: no rows, nothing to export.
@@ -270,20 +290,32 @@ namespace LANVOVIK.Tests
             TodayEntrustModel Row(int no, decimal price, decimal amount) =>
                 new TodayEntrustModel { EntrustNo = no, TradeAccount = "P10001", ProdCode = "CCER0003", EntrustBs = "1", EntrustPrice = price, EntrustAmount = amount };
 
-            // The confirmation is answered Yes (the test box's default button); the result is shown, then the orders are read again.
-            Await(vm, () => vm.CancelOrder(Row(17, 44.00m, 300)));
+            // A double-click asks cancel (Yes) or amend (No); Yes (the test box's default button), then the confirmation
+            // answered Yes: the result is shown, then the orders are read again.
+            Await(vm, () => vm.MouseDoubleClick(Row(17, 44.00m, 300)));
             Assert.StartsWith("撤单成功！", LastText());
             Await(vm, () => vm.CancelOrder(Row(14, 45.00m, 100)));
             Assert.StartsWith("撤单失败！", LastText());
             Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|0|2|up", "700|200|300" }, orders());
 
-            // The amend window cannot open under Mono: what its OK hands over is set as ChangeOrder sets it, then sent as ChangeOrder sends it.
+            // Answered No, the double-click amends the order: the amend window cannot open under Mono; what its OK hands
+            // over is set as ChangeOrder sets it, then sent as ChangeOrder sends it.
+            var answer = typeof(MessageBox).GetProperty("Result");
+            answer.SetValue(null, MessageBoxResult.No);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => vm.MouseDoubleClick(Row(18, 44.20m, 200)));
+            }
+            finally
+            {
+                answer.SetValue(null, null);
+            }
+            Assert.Equal("委托18：撤单请选“是”，改单请选“否”", LastText());
             Type changeModel = Pickup.GetType("LANVOVIK.SpotSale.Pickup.Model.ChangeOrderModel");
             object change = Activator.CreateInstance(changeModel);
             foreach (var (name, value) in new (string, object)[] { ("Account", "P10001"), ("StockCode", "CCER0003"), ("Amount", 100m), ("Price", 44.50m), ("EntrustBs", "1"), ("EntrustMode", "1") })
                 changeModel.GetProperty(name).SetValue(change, value);
             BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
-            typeof(TodayOrderViewModel).GetField("cancelModel", field).SetValue(vm, Row(18, 44.20m, 200));
             typeof(TodayOrderViewModel).GetField("changModel", field).SetValue(vm, change);
             typeof(TodayOrderViewModel).GetField("isSubmitOrder", field).SetValue(vm, true);
             Assert.Equal(string.Join(Environment.NewLine, "改单：撤销原委托后按新价格和数量委托", "商品代码：CCER0003", "委托价格：44.50", "委托数量：100", "是否确认改单？"), vm.GetMsg());

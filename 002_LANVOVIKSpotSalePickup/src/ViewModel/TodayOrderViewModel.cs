@@ -15,6 +15,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Windows;
 using LANVOVIK.Controls.Converter;
+using HSUCF.WPF.Controls;
 
 namespace LANVOVIK.SpotSale.Pickup.ViewModel
 {
@@ -22,7 +23,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
     /// Single view model for today's orders. It fetches and totals them, and it acts as the
     /// confirmation and send handler for cancelling or amending the order held in cancelModel.
     /// </summary>
-    public class TodayOrderViewModel : DataGridViewModelBase, ISendEntrust
+    public class TodayOrderViewModel : DataGridViewModelBase, ISendEntrust, COM.Interface.TradeSP.IDoubleClick
     {
         #region 单例模式
         static TodayOrderViewModel vm;
@@ -94,6 +95,27 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             }
         }
       
+        /// <summary>
+        /// 双击当日委托: the user picks cancel (Yes) or amend (No) of the order; Cancel leaves it.
+        /// </summary>
+        public void MouseDoubleClick(object obj)
+        {
+            TodayEntrustModel model = obj as TodayEntrustModel;
+            if (model == null)
+            {
+                return;
+            }
+            MessageBoxResult choice = HsMessageBox.Show(Application.Current.MainWindow, string.Format(IniOperate.GetDisplaySetting("TodayOrder", "DoubleClick", enumBizType.Trade), model.EntrustNo), LANVOVIKConfig.MsgInfo, MessageBoxButton.YesNoCancel);
+            if (choice == MessageBoxResult.Yes)
+            {
+                CancelOrder(model);
+            }
+            else if (choice == MessageBoxResult.No)
+            {
+                ChangeOrder(model);
+            }
+        }
+
         /// <summary>
         /// 当日委托查询
         /// </summary>

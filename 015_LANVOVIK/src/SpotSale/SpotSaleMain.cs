@@ -5,9 +5,10 @@ using System.Windows.Input;
 using COM.Layout;
 using COM.Model;
 using COM.XmlOperate;
+using LANVOVIK.SpotSale.Pickup.View;
 using LANVOVIK.SpotSale.Pickup.ViewModel;
+using LANVOVIK.SpotSale.T2;
 using LANVOVIK.SpotSale.ViewModelBase;
-using System.Windows.Data;
 using System.Windows.Navigation;
 
 namespace LANVOVIK.SpotSale.Main
@@ -61,33 +62,45 @@ namespace LANVOVIK.SpotSale.Main
             }
         }
 
-        /// <summary>The page of a spot-sale menu id: a grid of 002's rows (holdings, today's orders, today's
-        /// deals) read by its view model when shown, or null for an id with none.</summary>
-        private static Page GetPage(int id)
+        /// <summary>The view model of a spot-sale menu id (002's), the list of rows its page shows and that grid's columns
+        /// in ColumnLayout.xml (grid name, function id); a null view model for an id with none.</summary>
+        internal static (DataGridViewModelBase vm, string rows, string grid, int funcID) PageOf(int id)
         {
-            DataGridViewModelBase vm;
-            string rows;
             switch (id)
             {
                 case 111:
-                    vm = AssetAndHoldViewModel.GetHoldVm();
-                    rows = "LstHold";
-                    break;
+                    return (AssetAndHoldViewModel.GetHoldVm(), "LstHold", "dgvSpotSaleHold", T2FuncCons.QueryHold);
                 case 112:
-                    vm = TodayOrderViewModel.GetVm();
-                    rows = "LstTodayEntrust";
-                    break;
+                    return (TodayOrderViewModel.GetVm(), "LstTodayEntrust", "dgvSpotSaleQueryOrder", T2FuncCons.QueryTodayOrder);
                 case 113:
-                    vm = TodayDealViewModel.GetVm();
-                    rows = "LstTodayDeal";
-                    break;
+                    return (TodayDealViewModel.GetVm(), "LstTodayDeal", "dgvSpotSaleNowDayDeal", T2FuncCons.QueryTodayDeal);
+                case 114:
+                    return (new HistoryDealViewModel(), "LstHistoryDeal", "dgvSpotSaleHistoryDeal", T2FuncCons.QueryHistoryDeal);
+                case 115:
+                    return (new HistoryOrderViewModel(), "LstHistoryOrder", "dgvSpotSaleHistoryOrder", T2FuncCons.QueryHistoryOrder);
+                case 116:
+                    return (new FundsDetailViewModel(), "LstFundsDetail", "dgvSpotSaleFundsDetail", T2FuncCons.QueryFundsDetail);
+                case 120:
+                    return (new LuckViewModel(), "LstLuck", "dgvSpotSaleZhongQian", T2FuncCons.QueryLuck);
+                case 121:
+                    return (new MatchViewModel(), "LstMatch", "dgvSpotSalePeiHao", T2FuncCons.QueryMatch);
+                case 18:
+                    return (new QueryFinanceViewModel(), "LstData", "dgvQueryFinance", T2FuncCons.QueryFinance);
                 default:
-                    return null;
+                    return (null, null, null, 0);
             }
-            DataGrid grid = new DataGrid { IsReadOnly = true };
-            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(rows));
-            Page page = new Page { DataContext = vm, Content = grid };
-            page.Loaded += (s, e) => vm.RefreshCurrent();
+        }
+
+        /// <summary>The page of a spot-sale menu id, its rows read by its view model when shown, or null for an id with none.</summary>
+        private static Page GetPage(int id)
+        {
+            var of = PageOf(id);
+            if (of.vm == null)
+            {
+                return null;
+            }
+            Page page = new PgQuery(of.vm, of.rows, of.grid, of.funcID);
+            page.Loaded += (s, e) => of.vm.RefreshCurrent();
             return page;
         }
 
@@ -130,11 +143,11 @@ namespace LANVOVIK.SpotSale.Main
             tabs.SelectedItem = shown;
         }
 
-        /// <summary>The trade hot keys: F2 buy, F3 sell, F4 revoke, F7 holdings, F8 orders, F9 deals open the page of
-        /// that name.</summary>
+        /// <summary>The trade hot keys: F2 buy, F3 sell, F4 revoke (today's orders, where a double-click cancels or
+        /// amends), F7 holdings, F8 orders, F9 deals open the page of that name.</summary>
         public void ExeShortKey(Key key)
         {
-            string[] names = { "买入", "卖出", "撤单", "持仓", "委托", "成交" };
+            string[] names = { "买入", "卖出", "当日委托", "持仓", "委托", "成交" };
             Key[] keys = { Key.F2, Key.F3, Key.F4, Key.F7, Key.F8, Key.F9 };
             int index = Array.IndexOf(keys, key);
             if (index < 0)
