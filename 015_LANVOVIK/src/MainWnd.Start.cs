@@ -98,9 +98,10 @@ namespace LANVOVIK
         private int _cntBeat = 10;
         private int _mqCounter;
         private int _nCounter;
-        /// <summary>Notices are asked once a minute (ticks of one second).</summary>
-        private int _mqMax = 60;
-        private int _nMax = 60;
+        /// <summary>The announcements and the system notices are asked every this many ticks of one second: the
+        /// system settings' SysAnnounceInterval and QueryNotifyInterval, 60 where one is not set.</summary>
+        private int _mqMax => SystemSetting("SysAnnounceInterval", 60);
+        private int _nMax => SystemSetting("QueryNotifyInterval", 60);
 
         #endregion
 
@@ -129,6 +130,8 @@ namespace LANVOVIK
                 InitMCSub();
             }
 
+            // The auto-lock minutes the system settings keep (0: never).
+            LockWindowService.AutoLockMinutes = (uint)SystemSetting("AutoLockdTime", 0);
             LockWindowService.AutoLockEvent += LockWindowService_AutoLockEvent;
             LockWindowService.LockWindowCloseEvent += LockWindowService_LockWindowCloseEvent;
             UcfContext.T2.OnRegister += T2_OnRegister;
@@ -141,6 +144,13 @@ namespace LANVOVIK
             UcfContext.EventAggregator.Subscribe(this);
             GlobalData.AccountChanged += ChangeAccount;
             LoadingHelper.BusyChanged += ShowOrHideRect;
+        }
+
+        /// <summary>A whole number the system settings keep (UserSettings.xml's System list), or unset.</summary>
+        private static int SystemSetting(string name, int unset)
+        {
+            int value;
+            return XmlGlobal.OperateSystem.ContainsKey(name) && int.TryParse(XmlGlobal.OperateSystem[name], out value) ? value : unset;
         }
 
         /// <summary>

@@ -448,6 +448,9 @@ namespace LANVOVIK {
         /// 重新登录,断线后有操作返回数据时弹出
         /// </summary>
         private void ReLoginWindow() {
+            // Logged out: no heartbeat or token refresh until the next login starts them (UpdataTradeUI).
+            StopTimerToken();
+            StopRefreshTimerToken();
             // If the window is already visible, it is left alone, so what the user has typed is
             // not wiped.
             if (LoginWndNew.reLoginWnd == null || LoginWndNew.reLoginWnd.Visibility == System.Windows.Visibility.Visible) {

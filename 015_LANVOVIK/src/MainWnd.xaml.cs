@@ -470,7 +470,7 @@ namespace LANVOVIK
         /// </summary>
         private void StopTimerToken()
         {
-            timerToken.Stop();
+            timerToken?.Stop();
         }
         #endregion
 
@@ -516,7 +516,7 @@ namespace LANVOVIK
         /// </summary>
         private void StopRefreshTimerToken()
         {
-            timerRefreshToken.Stop();
+            timerRefreshToken?.Stop();
         }
         #endregion
         #region 系统公告
@@ -964,7 +964,7 @@ namespace LANVOVIK
             // screen is locked. The clock keeps running.
             if (enableT2)
             {
-                //服务器1分钟获取一次
+                //按系统设置的间隔从服务器获取
                 _mqCounter++;
                 _nCounter++;
                 // Notices are fetched once every _mqMax ticks, which is every _mqMax seconds.
@@ -976,10 +976,11 @@ namespace LANVOVIK
 
                 }
 
-                // A _nMax of zero means _nCounter is never reset.
+                // System notices are asked once every _nMax ticks; a _nMax of zero asks none.
                 if (_nCounter >= _nMax && _nMax != 0)
                 {
                     _nCounter = 0;
+                    OnSysNoticeTimer_Tick(null, null);
                 }
 
                 if (enableInfo)

@@ -36,6 +36,8 @@ namespace LANVOVIK.Tests
             if (Application.Current == null)
                 new Application();
             GlobalData.IsLock = false;
+            // A login elsewhere (another test) locks the trade parts.
+            LoadingHelper.UnLockAllTrade();
         }
 
         public void Dispose()
@@ -52,10 +54,11 @@ namespace LANVOVIK.Tests
 
         private static object Run(object target, string method, params object[] args)
         {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
-                args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)?.Invoke(target, args)
+            // Found by the arguments' types, else by name and count (a null argument has no type); called once.
+            return (target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
+                args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)
                 ?? target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+                    .First(m => m.Name == method && m.GetParameters().Length == args.Length)).Invoke(target, args);
         }
 
         /// <summary>A main window object with this thread's dispatcher (its queued UI work waits, as no loop runs).</summary>
@@ -122,6 +125,64 @@ namespace LANVOVIK.Tests
             SetField(window, "_t2Flag", false);
             Run(window, "ChangeStatus");
             Assert.Equal("网络异常", status.Text);
+        }
+
+        [Fact]
+        public void TheReportViewShowsTheMarketStatusTheServerGives()
+        {
+            MainWnd window = Window();
+            SetField(window, "lbTradeStatus", new TextBlock());
+            // Read once before the report view is there: the market is closed.
+            server.Clock = () => new DateTime(2026, 12, 14, 20, 0, 0);
+            Run(window, "SetTradeFlag");
+            var report = new H5SDK.QuotaModule.View.ReportMainCtrl();
+            SetField(window, "reportMain", report);
+            var expected = new Dictionary<DateTime, string>
+            {
+                { new DateTime(2026, 12, 14, 10, 0, 0), "交易" },
+                { new DateTime(2026, 12, 14, 12, 0, 0), "休市" },
+                { new DateTime(2026, 12, 14, 9, 10, 0), "就绪" },
+                { new DateTime(2026, 12, 14, 20, 0, 0), "闭市" },
+            };
+            foreach (var time in expected)
+            {
+                server.Clock = () => time.Key;
+                Run(window, "SetTradeFlag");
+                Assert.Equal(time.Value, ((TextBlock)report.Content).Text);
+            }
+        }
+
+        [Fact]
+        public void ALogoutStopsTheHeartbeatAndTokenTimers()
+        {
+            // The minutes the login reads from App.config (HeartInterval 10, H5ServerInterval 2 x 3).
+            LANVOVIKConfig.HeartInterval = 10;
+            LANVOVIKConfig.H5ServerInterval = 6;
+            MainWnd window = Window();
+            // A logged-in user's window starts both.
+            Run(window, "StartTimerToken");
+            Run(window, "StartRefreshTimerToken");
+            // Every logout (ReLogin, the logged-out trade and quick buy/sell clicks) ends in the login window.
+            Run(window, "ReLoginWindow");
+            foreach (string timer in new[] { "timerToken", "timerRefreshToken" })
+                Assert.False(((System.Timers.Timer)typeof(MainWnd).GetField(timer, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).Enabled, timer);
+        }
+
+        [Fact]
+        public void TheSystemNoticesAreAskedAtTheIntervalTheSettingsKeep()
+        {
+            Login();
+            MainWnd window = Window();
+            SetField(window, "enableT2", true);
+            SetField(window, "dateTime", new TextBlock());
+            PropertyInfo shown = typeof(System.Windows.Window).GetProperty("LastShown");
+            shown.SetValue(null, null);
+            // The system settings dialog keeps the notice interval (seconds) under this name.
+            XmlGlobal.OperateSystem["QueryNotifyInterval"] = "2";
+            Run(window, "timer_Tick", null, EventArgs.Empty);
+            Assert.Null(shown.GetValue(null));
+            Run(window, "timer_Tick", null, EventArgs.Empty);
+            Assert.Equal("关于调整交易手续费的公告", Assert.IsType<LANVOVIK.Controls.Dialog.View.SysNotice>(shown.GetValue(null)).NTitle);
         }
 
         [Fact]

@@ -4,7 +4,7 @@ namespace H5SDK.QuotaModule.View
 {
     /// <summary>
     /// The report view (plugin 1006): shows the market status the main window reads from the server
-    /// (0 trading, 1 closed for the day, 2 ready, 3 closed, else none).
+    /// as the status bar does (1 trading, 2 and 4 a break, 11 ready, any other closed).
     /// </summary>
     public class ReportMainCtrl : UserControl
     {
@@ -17,8 +17,7 @@ namespace H5SDK.QuotaModule.View
 
         public void OnMarketStatusChanged(int marketStatus)
         {
-            string[] texts = { "交易", "休市", "就绪", "闭市" };
-            status.Text = marketStatus >= 0 && marketStatus < texts.Length ? texts[marketStatus] : string.Empty;
+            status.Text = marketStatus == 1 ? "交易" : marketStatus == 2 || marketStatus == 4 ? "休市" : marketStatus == 11 ? "就绪" : "闭市";
         }
     }
 }

@@ -11,6 +11,8 @@ namespace System.Windows
 {
     public partial class UIElement : Media.Visual
     {
+        public Visibility Visibility { get; set; }
+
         protected virtual void OnKeyDown(Input.KeyEventArgs e)
         {
         }

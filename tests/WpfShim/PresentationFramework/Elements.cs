@@ -42,6 +42,7 @@ namespace System.Windows.Controls
 
     public class ContentControl : Control
     {
+        public object Content { get; set; }
     }
 
     public class Panel : FrameworkElement
@@ -59,6 +60,11 @@ namespace System.Windows.Controls
     public class TextBox : Primitives.TextBoxBase
     {
         public string Text { get; set; }
+
+        public void Clear()
+        {
+            Text = string.Empty;
+        }
     }
 }
 

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the types of the main window's fields (015 MainWnd),
-// which its class needs to load.
+// which its class needs to load, and the members its clock, notices, report view and login window's reopening use.
 namespace System.Windows
 {
     /// <summary>The sizes the main window's notices are placed by.</summary>
@@ -9,6 +9,7 @@ namespace System.Windows
         public double ActualHeight { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }
+        public object Tag { get; set; }
 
         /// <summary>No resources under the tests.</summary>
         public object TryFindResource(object resourceKey)
@@ -22,6 +23,8 @@ namespace System.Windows
     {
         public double Left { get; set; }
         public double Top { get; set; }
+        public bool IsActive => false;
+        public bool ShowInTaskbar { get; set; }
 
         /// <summary>The last window shown (tests read it by reflection).</summary>
         public static Window LastShown { get; private set; }

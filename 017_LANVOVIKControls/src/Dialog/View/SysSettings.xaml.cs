@@ -10,7 +10,7 @@ namespace LANVOVIK.Controls.Dialog.View
     /// 系统选项: the user settings of UserSettings.xml's System list (XmlGlobal.OperateSystem, written
     /// by XMLOperate.SaveTemParam): the announcement interval (SysAnnounceInterval), the marquee time
     /// (MarqueeTime, handed to the main window at once), whether the announcement shows
-    /// (DisplayAnnounce), the notice interval and count; the auto-lock minutes are the screen lock's.
+    /// (DisplayAnnounce), the notice interval and count, the screen lock's auto-lock minutes (AutoLockdTime).
     /// </summary>
     public partial class SysSettings : HSUCF.WPF.Controls.HsWindow
     {
@@ -40,6 +40,7 @@ namespace LANVOVIK.Controls.Dialog.View
             XmlGlobal.OperateSystem["QueryTopN"] = ((uint)(decimal)this.txtTopN.Value).ToString();
             XmlGlobal.OperateSystem["QueryNotifyInterval"] = ((uint)(decimal)this.txtNotifyInterval.Value).ToString();
             LockWindowService.AutoLockMinutes = (uint)(decimal)this.txtAutoLockTime.Value;
+            XmlGlobal.OperateSystem["AutoLockdTime"] = LockWindowService.AutoLockMinutes.ToString();
             XmlGlobal.OperateSystem["MarqueeTime"] = ((int)(decimal)this.marqueSpeed.Value).ToString();
             XmlGlobal.OperateSystem["DisplayAnnounce"] = (bool)this.chkDisplay.IsChecked ? "1" : "0";
             // The main window's marquee takes the new time at once (seconds).

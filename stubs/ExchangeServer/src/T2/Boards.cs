@@ -188,12 +188,12 @@ namespace ExchangeServer
         }
 
         private static Table NoticeTable() => new Table("id", "notice_code", "notice_title", "notice_content", "notice_type", "notice_status", "market_id",
-            "create_operator", "gmt_create", "gmt_modify", "user_id", "read_status", "total_rows");
+            "create_operator", "gmt_create", "gmt_modify", "user_id", "user_name", "read_status", "total_rows");
 
-        private static void AddNotice(Table table, Notice n, string reader, int total)
+        private void AddNotice(Table table, Notice n, string reader, int total)
         {
             table.Add(n.Id, n.NoticeCode, n.NoticeTitle, n.NoticeContent, n.NoticeType, n.NoticeStatus, n.MarketId,
-                n.CreateOperator, n.GmtCreate, n.GmtModify, reader, n.ReadBy.Contains(reader) ? "Y" : "N", total);
+                n.CreateOperator, n.GmtCreate, n.GmtModify, reader, UserById(reader)?.Name, n.ReadBy.Contains(reader) ? "Y" : "N", total);
         }
 
         /// <summary>One row: the number of mails found and one page of them as a nested table.</summary>
