@@ -133,23 +133,31 @@ namespace LANVOVIK
             this.leftDefinition = new ColumnDefinition { Width = GridLength.Auto };
             this.mainContentHost.ColumnDefinitions.Add(this.leftDefinition);
             this.mainContentHost.ColumnDefinitions.Add(new ColumnDefinition());
+            // The title and status rows take ContinuTrans's heights, so the web pages cover its content row only.
+            Grid.SetIsSharedSizeScope(this.mainContentHost, true);
+            this.mainContentHost.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto, SharedSizeGroup = "titleRow" });
+            this.mainContentHost.RowDefinitions.Add(new RowDefinition());
+            this.mainContentHost.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto, SharedSizeGroup = "statusRow" });
             this.bdroot.Child = this.mainContentHost;
 
             this.leftMenu = new Label();
             this.leftMenu.MouseDown += new MouseButtonEventHandler(leftMenu_MouseDown);
+            Grid.SetRowSpan(this.leftMenu, 3);
             this.mainContentHost.Children.Add(this.leftMenu);
 
             this.ContinuTrans = new Grid();
             Grid.SetColumn(this.ContinuTrans, 1);
-            this.ContinuTrans.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            Grid.SetRowSpan(this.ContinuTrans, 3);
+            this.ContinuTrans.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto, SharedSizeGroup = "titleRow" });
             this.gd_main = new RowDefinition();
             this.ContinuTrans.RowDefinitions.Add(this.gd_main);
-            this.ContinuTrans.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            this.ContinuTrans.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto, SharedSizeGroup = "statusRow" });
             this.mainContentHost.Children.Add(this.ContinuTrans);
 
-            // The web pages, beside the native content: the two swap their z-index.
+            // The web pages, beside the native content (over its content row): the two swap their z-index.
             this.grdBrowser = new Grid();
             Grid.SetColumn(this.grdBrowser, 1);
+            Grid.SetRow(this.grdBrowser, 1);
             this.mainContentHost.Children.Add(this.grdBrowser);
             StackPanel browserButtons = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Top };
             this.grdBrowser.Children.Add(browserButtons);
