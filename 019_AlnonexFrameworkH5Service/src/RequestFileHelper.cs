@@ -9,8 +9,8 @@ using Alnonex.Framework.H5Service;
 namespace Alnonex.Framework.H5Sdk
 {
     /// <summary>
-    /// How exported bars are written: SELF_INT, the bar's numbers as the server sends them
-    /// (prices in thousandths, turnover in hundredths).
+    /// How exported bars are written: SELF_INT, the only kind the program asks for (prices and turnover
+    /// in yuan, as the time-line export writes them).
     /// </summary>
     public enum SelfType
     {
@@ -32,7 +32,7 @@ namespace Alnonex.Framework.H5Sdk
             {
                 KLine kline = H5ServiceCaller.RequestKLine(prodCode, null, period, long.Parse(startTime), long.Parse(endTime), 0);
                 List<string> lines = new List<string> { "date_time\topen\thigh\tlow\tclose\tamount\tbalance" };
-                lines.AddRange(kline.KentityList.Select(k => string.Join("\t", k.date_time, k.new_px, k.high_px, k.low_px, k.close_px, k.business_amount, k.business_balance)));
+                lines.AddRange(kline.KentityList.Select(k => string.Join("\t", k.date_time, k.new_px / 1000m, k.high_px / 1000m, k.low_px / 1000m, k.close_px / 1000m, k.business_amount, k.business_balance / 100m)));
                 File.WriteAllLines(path, lines, Encoding.UTF8);
                 return 0;
             }
