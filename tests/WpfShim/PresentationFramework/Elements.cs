@@ -60,6 +60,11 @@ namespace System.Windows.Controls
     public class TextBox : Primitives.TextBoxBase
     {
         public string Text { get; set; }
+
+        public void Clear()
+        {
+            Text = string.Empty;
+        }
     }
 }
 
