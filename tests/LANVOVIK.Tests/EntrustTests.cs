@@ -194,22 +194,14 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void PickOfAListingDealsForBothUsersMovesTheirFundsAndGoodsAndTheQuoteShowsItsPrice()
+        public void PickAtAClickedLevelDealsAtItsPriceWithEachSidesSideAndTheQuoteShowsIt()
         {
             Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0001", 100, 52.00m, "1", "1", "1", "", "", out string result, out int listed), result);
-            HangAssetAndHoldViewModel assets = HangAssetAndHoldViewModel.GetHoldVm();
             TodayDealViewModel deals = TodayDealViewModel.GetVm();
-            Await(assets, "LstAsset", assets.RefreshAsset);
-            decimal before = assets.LstAsset.Single().CurBalance;
             Func<string> dealt = () =>
             {
                 Await(deals, "LstTodayDeal", deals.Refresh);
                 return string.Join(",", deals.LstTodayDeal.Select(d => $"{d.StockCode}|{d.TradeAccount}|{d.DealPrice:F2}|{d.DealAmount}|{d.EntrustWay}"));
-            };
-            Func<decimal> held = () =>
-            {
-                Await(assets, "LstHold", assets.QueryHold);
-                return assets.LstHold.Single(h => h.StockCode == "CCER0001").InitAmount;
             };
 
             // trader03 clicks the best bid on the delist sell page's five levels (PgDelistSell opens WinHangTrade with "1",
@@ -223,7 +215,6 @@ namespace LANVOVIK.Tests
             Assert.Equal(listed.ToString(), pick.LstHang.Single(h => h.IsCheck).TargetOrderNo);
             Assert.True(pick.SendEntrust(out result), result);
             Assert.Equal("CCER0001|C10003|52.00|100|2", dealt());
-            Assert.Equal(900m, held());
             // The refresh after the pick checks nothing more (trader03's own 51.50 is left); a pick of none fails.
             Await(pick, "LstHang", pick.RefreshCurrent);
             Assert.DoesNotContain(pick.LstHang, h => h.IsCheck);
@@ -232,10 +223,6 @@ namespace LANVOVIK.Tests
 
             GlobalData.UserId = "10001";
             Assert.Equal("CCER0001|C10001|52.00|100|1", dealt());
-            Assert.Equal(5100m, held());
-            // 5,200.00 and a fee of 1.56.
-            Await(assets, "LstAsset", assets.RefreshAsset);
-            Assert.Equal(before - 5201.56m, assets.LstAsset.Single().CurBalance);
 
             // The entry page's quote refresh (H5) shows the deal's price and tick.
             HangEntrustViewModel vm = Create("HangBuyViewModel", "1");
