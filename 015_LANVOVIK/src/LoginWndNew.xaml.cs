@@ -1721,6 +1721,8 @@ namespace LANVOVIK
                 QuerySysBoardListCallback(T2Operate.QuerySysBoardList());
                 GetAllSystemBlockGroupNew(XmlGlobal.GB_SystemBoardList);
                 QueryUserPlateCallback(T2Operate.QueryUserBoardList(GlobalData.UserId));
+                // The market list loaded before the login: the user's boards take its live goods now.
+                OptionalStockRemapper.RemapOptionalStockRefs();
                 if (resultMenuList)
                 {
                     return true;

@@ -103,7 +103,7 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
-        public void TheLoginLoadsTheMenusAndTheBoards()
+        public void TheLoginLoadsTheMenusAndTheBoardsOfTheLiveGoods()
         {
             // What the login button runs (SynccheckLogin), after the licence check: the window's CheckLogin, which
             // logs in and loads the goods, the menus (the server's and the system menus) and the boards.
@@ -137,7 +137,12 @@ namespace LANVOVIK.Tests
                 Assert.Contains(XmlGlobal.GB_SystemBlock.Values.SelectMany(s => s), s => s.ProdCode == "CCER0002" && s.HqTypeCode == "CTS.OTH");
                 BoardXMLIn mine = Assert.Single(XmlGlobal.GB_OptionalBoardList.Values);
                 Assert.Equal("我的自选", mine.BoardName);
-                Assert.Equal("CCER0001", Assert.Single(mine.StockList).ProdCode);
+                // The board holds the goods the quotes update, the market list's own, also after a reload of it
+                // (a quote reconnect, the listing grid's request).
+                Func<CCERStock> live = () => SnapShotCaches.Instance.AllsnapshotList["CTS.SB01"].Single(s => s.ProdCode == "CCER0001");
+                Assert.Same(live(), Assert.Single(mine.StockList));
+                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
+                Assert.Same(live(), Assert.Single(mine.StockList));
             }
             finally
             {
@@ -175,33 +180,6 @@ namespace LANVOVIK.Tests
                 // The window's link handlers go with it.
                 typeof(T2DataHandler).GetField("OnRegister", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
                 typeof(T2DataHandler).GetField("OnClose", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UcfContext.T2, null);
-                server.Dispose();
-            }
-        }
-
-        [Fact]
-        public void AReloadOfTheMarketListPointsTheUsersBoardAtTheLiveGoods()
-        {
-            // The login builds the user's board from the server's board goods; the main window loads the market
-            // list again (on a quote reconnect or the listing grid's request): the board then holds the goods the
-            // quotes update.
-            Exchange server = TestServer.Start(initialXml: true);
-            try
-            {
-                Assert.True(H5ServiceCaller.H5LoginIn("YOUR_H5_APPKEY", "YOUR_H5_APPSECRET", "127.0.0.1:" + server.H5Port));
-                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
-                if (Application.Current == null)
-                    new Application();
-                object[] login = { "", "trader01", "Trade#2024a", "", "trader01pcClient", string.Empty };
-                Assert.True((bool)Run(Window(), "CheckLogin", login), (string)login[5]);
-
-                Assert.Equal(string.Empty, SdkConnection.Instance.GetMarketList());
-                CCERStock live = SnapShotCaches.Instance.AllsnapshotList["CTS.SB01"].Single(s => s.ProdCode == "CCER0001");
-                Assert.Same(live, Assert.Single(Assert.Single(XmlGlobal.GB_OptionalBoardList.Values).StockList));
-            }
-            finally
-            {
-                UcfContext.T2.Disconnect();
                 server.Dispose();
             }
         }
