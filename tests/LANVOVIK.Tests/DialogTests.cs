@@ -112,15 +112,18 @@ namespace LANVOVIK.Tests
         [Fact]
         public void PickWindowListsTheListedBuyAndSellsIntoIt()
         {
-            // From a sell page ("1"): trader02's listed buy of CCER0002 (500 at 67.00) takes 200 of trader01's.
+            // From a sell page ("1"): trader02's listed buy of CCER0002 (500 at 67.00) takes 200 of trader01's; trader01's
+            // own better buy is listed but not usable, and takes none.
+            Assert.True(LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust("C10001", "CCER0002", 100, 67.50m, "1", "1", "1", "", "", out string result, out int own), result);
             WinHangTradeViewModel vm = new WinHangTradeViewModel(new Stock { ProdCode = "CCER0002", ProdName = "四川林业碳汇2022" }, "1", 0, 200, null);
             WaitFor(() => vm.LstHang != null && vm.SelectAccount != null);
-            HangTradeModel listed = Assert.Single(vm.LstHang);
+            Assert.Equal(own + "|False|False", $"{vm.LstHang[0].TargetOrderNo}|{vm.LstHang[0].Enable}|{vm.LstHang[0].IsCheck}");
+            HangTradeModel listed = vm.LstHang[1];
             Assert.Equal(new object[] { "12", "10002", 67.00m, 500m, true, 200m, true },
                 new object[] { listed.TargetOrderNo, listed.TargetId, listed.HangPrice, listed.HangAmount, listed.IsCheck, listed.DelistAmount, listed.Enable });
             Assert.Equal("C10001", vm.SelectAccount.TradeAccount);
 
-            Assert.True(vm.SendEntrust(out string result), result);
+            Assert.True(vm.SendEntrust(out result), result);
 
             DataTable deals = null;
             Assert.True(LANVOVIK.Trade.HangT2.T2Func.QueryTodayDeal((msg, dt) => deals = dt, 0, "2"));

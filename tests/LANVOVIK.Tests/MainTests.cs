@@ -108,10 +108,11 @@ namespace LANVOVIK.Tests
             TextBlock status = new TextBlock();
             SetField(window, "lbTradeStatus", status);
             SetField(window, "_t2Flag", true);
-            // Read once before the report view is there: the market is closed.
-            server.Clock = () => new DateTime(2026, 12, 14, 20, 0, 0);
+            // Read once before the report view is there (as at login): the view, once made, shows it.
+            server.Clock = () => new DateTime(2026, 12, 14, 10, 0, 0);
             Run(window, "SetTradeFlag");
             var report = new H5SDK.QuotaModule.View.ReportMainCtrl();
+            Assert.Equal("交易", ((TextBlock)report.Content).Text);
             SetField(window, "reportMain", report);
             // A Monday, trading 09:30-11:30 and 13:00-15:00, ready 30 minutes before.
             var expected = new Dictionary<DateTime, string>

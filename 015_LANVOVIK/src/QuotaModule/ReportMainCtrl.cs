@@ -1,10 +1,12 @@
+using COM.Model;
 using System.Windows.Controls;
 
 namespace H5SDK.QuotaModule.View
 {
     /// <summary>
     /// The report view (plugin 1006): shows the market status the main window reads from the server
-    /// as the status bar does (1 trading, 2 and 4 a break, 11 ready, any other closed).
+    /// as the status bar does (1 trading, 2 and 4 a break, 11 ready, any other closed), from the status
+    /// read at login on.
     /// </summary>
     public class ReportMainCtrl : UserControl
     {
@@ -13,6 +15,7 @@ namespace H5SDK.QuotaModule.View
         public ReportMainCtrl()
         {
             this.Content = status;
+            OnMarketStatusChanged(GlobalData.marketStatus);
         }
 
         public void OnMarketStatusChanged(int marketStatus)

@@ -21,9 +21,9 @@ namespace LANVOVIK.Controls.Dialog.View
 
         private void OnOptions_Loaded(object sender, RoutedEventArgs e)
         {
-            this.txtAnnounceInterval.Value = new decimal?(ReadSetting("SysAnnounceInterval"));
+            this.txtAnnounceInterval.Value = new decimal?(ReadSetting("SysAnnounceInterval", 60));
             this.txtTopN.Value = new decimal?(ReadSetting("QueryTopN"));
-            this.txtNotifyInterval.Value = new decimal?(ReadSetting("QueryNotifyInterval"));
+            this.txtNotifyInterval.Value = new decimal?(ReadSetting("QueryNotifyInterval", 60));
             this.txtAutoLockTime.Value = new decimal?(LockWindowService.AutoLockMinutes);
             this.marqueSpeed.Value = new decimal?(ReadSetting("MarqueeTime"));
             this.chkDisplay.IsChecked = new bool?(ReadSetting("DisplayAnnounce") == 1);
@@ -51,11 +51,14 @@ namespace LANVOVIK.Controls.Dialog.View
             base.DialogResult = new bool?(true);
         }
 
-        /// <summary>A whole-number setting of the System list; 0 when it is not set.</summary>
-        private static uint ReadSetting(string name)
+        /// <summary>
+        /// A whole-number setting of the System list; when it is not set, unset (the main window polls
+        /// notices and announcements every 60 seconds then), else 0.
+        /// </summary>
+        private static uint ReadSetting(string name, uint unset = 0)
         {
             uint value;
-            return XmlGlobal.OperateSystem.ContainsKey(name) && uint.TryParse(XmlGlobal.OperateSystem[name], out value) ? value : 0;
+            return XmlGlobal.OperateSystem.ContainsKey(name) && uint.TryParse(XmlGlobal.OperateSystem[name], out value) ? value : unset;
         }
     }
 }

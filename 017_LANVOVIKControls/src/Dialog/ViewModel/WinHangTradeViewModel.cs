@@ -416,7 +416,7 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         /// The listing rows (prices in hundredths become yuan). With initSum the amount asked for is
         /// spread from the first listing of the clicked price level on (SelectedIndex, the level's
         /// number as the five levels give it: 1 the best; 0, no level clicked, also the best), each
-        /// taking what it has left.
+        /// taking what it has left. The user's own listings are not usable (Enable) and take none.
         /// </summary>
         private ObservableCollection<HangTradeModel> DealDt(DataTable dt, bool initSum = true)
         {
@@ -441,13 +441,13 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
                     MarketID = row["market_id"].ToString(),
                     TargetOrderNo = row["entrust_no"].ToString(),
                     EntrustNoStr = row["entrust_no"].ToString(),
-                    Enable = true
+                    Enable = row["user_id"].ToString() != GlobalData.UserId
                 });
             }
             if (initSum)
             {
                 decimal left = m_hangAmount;
-                foreach (HangTradeModel row in rows.GroupBy(r => r.HangPrice).Skip(SelectedIndex - 1).SelectMany(g => g))
+                foreach (HangTradeModel row in rows.GroupBy(r => r.HangPrice).Skip(SelectedIndex - 1).SelectMany(g => g).Where(r => r.Enable))
                 {
                     if (left <= 0)
                     {
