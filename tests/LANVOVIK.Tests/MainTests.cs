@@ -178,6 +178,22 @@ namespace LANVOVIK.Tests
         }
 
         [Fact]
+        public void TheSettingsDialogKeepsTheIntervalsTheMainWindowTakesWhenNoneIsSet()
+        {
+            XmlGlobal.OperateSystem.Remove("QueryNotifyInterval");
+            XmlGlobal.OperateSystem.Remove("SysAnnounceInterval");
+            // 系统选项 opened and closed with OK, nothing typed (a window not shown: its named parts set as its XAML makes them).
+            var dialog = (LANVOVIK.Controls.Dialog.View.SysSettings)FormatterServices.GetUninitializedObject(typeof(LANVOVIK.Controls.Dialog.View.SysSettings));
+            foreach (string box in new[] { "txtAnnounceInterval", "txtTopN", "txtNotifyInterval", "txtAutoLockTime", "marqueSpeed" })
+                SetField(dialog, box, new HsNumericUpDown());
+            SetField(dialog, "chkDisplay", new HsCheckBox());
+            SetField(dialog, "lblWelcomeInfoRemark", new Label { Content = "显示" });
+            Run(dialog, "OnOptions_Loaded", null, null);
+            Run(dialog, "OnBtnOk_Click", null, null);
+            Assert.Equal(new object[] { 60, 60 }, new[] { "_mqMax", "_nMax" }.Select(n => typeof(MainWnd).GetProperty(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Window())));
+        }
+
+        [Fact]
         public void AFailedHeartbeatLocksTheScreen()
         {
             // No live session (never logged in, or replaced by a later login): the server refuses the heartbeat.

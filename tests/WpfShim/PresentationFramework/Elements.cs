@@ -74,7 +74,7 @@ namespace System.Windows.Controls.Primitives
     {
     }
 
-    public class TextBoxBase : Control
+    public partial class TextBoxBase : Control
     {
     }
 }
