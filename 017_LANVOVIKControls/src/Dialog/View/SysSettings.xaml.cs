@@ -52,8 +52,8 @@ namespace LANVOVIK.Controls.Dialog.View
         }
 
         /// <summary>
-        /// A whole-number setting of the System list; when it is not set, unset (the main window polls
-        /// notices and announcements every 60 seconds then), else 0.
+        /// A whole-number setting of the System list, or <paramref name="unset"/> when it is not set (60 for the
+        /// two intervals, as the main window polls every 60 seconds then).
         /// </summary>
         private static uint ReadSetting(string name, uint unset = 0)
         {
