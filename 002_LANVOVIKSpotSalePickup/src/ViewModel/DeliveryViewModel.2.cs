@@ -150,6 +150,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             index += T2Data.OnceQueryAmount;
             if (!T2Func.QueryDelivery(lastQueryCode, lastQueryStartDate, lastQueryEndDate, goodMode, CallbackMore, index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;
