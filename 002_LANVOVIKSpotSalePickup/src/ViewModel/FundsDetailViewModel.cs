@@ -436,11 +436,15 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             // Clearing isLatest marks both grouped lists as out of date, so the next grouping
             // request rebuilds from the new rows instead of reusing the cached result.
             isLatest = false;
+            hasOpGather = false;
+            hasOpDateGather = false;
             // A null or empty result leaves LstFundsDetail null, and GatherDeal then falls back to
             // the plain view whatever grouping is asked for.
             if (dataTable == null || dataTable.Rows.Count <= 0)
             {
                 LstFundsDetail = null;
+                LstGatherCodeOp = null;
+                LstGatherOpDate = null;
                 Visloading = Visibility.Collapsed;
                 return;
             }
@@ -449,6 +453,14 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             System.Threading.Tasks.Task.Factory.StartNew(() => DealDt(dataTable)).ContinueWith(t =>
             {
                 LstFundsDetail = t.Result;
+                if (VisGatherOp == Visibility.Visible)
+                {
+                    GatherByOp();
+                }
+                else if (VisGatherOpDate == Visibility.Visible)
+                {
+                    GatherByOpDate();
+                }
                 Visloading = Visibility.Collapsed;
             });            
         }
