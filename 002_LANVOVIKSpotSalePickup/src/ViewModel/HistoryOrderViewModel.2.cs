@@ -469,11 +469,15 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             // regroups the new rows.
             T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHistoryOrder, dataTable);
             isLatest = false;
+            hasOpGather = false;
+            hasOpDateGather = false;
             // No rows gives a null list rather than an empty one. CanExport and GatherDeal both
             // handle null.
             if (dataTable == null || dataTable.Rows.Count <= 0)
             {
                 LstHistoryOrder = null;
+                LstGatherCodeOp = null;
+                LstGatherOpDate = null;
                 Visloading = Visibility.Collapsed;
                 return;
             }
@@ -489,6 +493,14 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                  t =>
                  {
                      LstHistoryOrder = t.Result;
+                     if (VisGatherOp == Visibility.Visible)
+                     {
+                         GatherByOp();
+                     }
+                     else if (VisGatherOpDate == Visibility.Visible)
+                     {
+                         GatherByOpDate();
+                     }
                      Visloading = Visibility.Collapsed;
                  }
                  );
