@@ -153,6 +153,8 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
         /// </summary>
         private void GatherDeal(object obj)
         {//1费用按交易品种汇总，2费用按交易日汇总
+            LstGatherCodeOp = null;
+            LstGatherOpDate = null;
             if (obj.ToString() == "1") GatherByOp();//按交易品种汇总
             if (obj.ToString() == "2") GatherByOpDate();//按交易日汇总
             if (obj.ToString() == "1")
@@ -173,8 +175,8 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                 VisGatherOpDate = Visibility.Hidden;
                 VisNormal = Visibility.Visible;
             }
-            // The popup opens once either summary list exists. Neither list is reset here, so a
-            // list built by an earlier call also lets it open.
+            // The popup opens once either summary list exists. Both lists are reset at the start of
+            // this call, so only a list built by this call lets it open.
             if (LstGatherCodeOp == null && LstGatherOpDate == null)
             {
                 return;
