@@ -287,10 +287,13 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
              if (isSubmitOrder)
              {
                  // An amend revokes the original order and then enters a new one with the dialog's
-                 // values. The revoke's outcome is not used: result and isOK come only from the
-                 // new entry.
-                 T2Func.SubmitRevoke(cancelModel.TradeAccount, cancelModel.EntrustNo.ToString(), out result, cancelModel.ProdCode);
-                 isOK = T2Func.SubmitEntrust(changModel.Account, changModel.StockCode, changModel.Amount, changModel.Price, "0", "1", changModel.EntrustBs, out result);
+                 // values. When the revoke fails, no new order is entered and result and isOK
+                 // come from the revoke.
+                 isOK = T2Func.SubmitRevoke(cancelModel.TradeAccount, cancelModel.EntrustNo.ToString(), out result, cancelModel.ProdCode);
+                 if (isOK)
+                 {
+                     isOK = T2Func.SubmitEntrust(changModel.Account, changModel.StockCode, changModel.Amount, changModel.Price, "0", "1", changModel.EntrustBs, out result);
+                 }
              }
              else
              {
