@@ -616,7 +616,7 @@ namespace EntrustAll.View
 
             // When called from ChangeSubForm(98), e is null and sender is not used. A page whose
             // VM cannot export is silently ignored.
-            IExport2FileWithName excel = this.curPage.DataContext as IExport2FileWithName;
+            IExport2FileWithName excel = this.curPage?.DataContext as IExport2FileWithName;
 
             if (excel == null)
             {
@@ -1177,7 +1177,7 @@ namespace EntrustAll.View
 
         private  void Btn_GetMore_Click(object sender, RoutedEventArgs e)
         {
-            IExTradeFunc  trade =  this.curPage.DataContext as IExTradeFunc;
+            IExTradeFunc  trade =  this.curPage?.DataContext as IExTradeFunc;
             if (trade == null)
             {
                 HsMessageBox.Show(Application.Current.MainWindow, "不需要请求更多数据！", LANVOVIKConfig.MsgInfo, MessageBoxButton.OK);
