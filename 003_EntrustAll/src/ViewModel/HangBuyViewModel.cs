@@ -309,8 +309,7 @@ namespace EntrustAll.ViewModel
             string isKJ = IsNoName ? "2" : "1";
             int errorNo;
             isOK = LANVOVIK.Trade.HangT2.T2Func.SubmitHangEntrust(SelectAccount.TradeAccount, StockCode, Amount, Price, EntrustBS, "1", isKJ, "", "", out result, out errorNo);
-            // Runs whether or not the submit succeeded. It needs curStock and QuoteStock to be
-            // non-null.
+            // Runs whether or not the submit succeeded. It needs curStock to be non-null.
             RefreshTimeEntrust();
             return isOK;
 		}
@@ -393,6 +392,7 @@ namespace EntrustAll.ViewModel
             #endregion
 
             // Raw Price and Amount are used here, while GetMsg formats them with N2 and N0 first.
+            GetMsg();
             string info = string.Format(strInfo, StockCode, StockName, SelectAccount.TradeAccount, Price, Amount);
 
             // The confirmation appears only when SumbitEntrustInfo is set. Any answer other than
@@ -585,7 +585,7 @@ namespace EntrustAll.ViewModel
             int marketNo = H5CommonData.MicMarketNoDic[str];
 
             SpotData data = H5ServiceCaller.GetSpotQuoteOne(StockCode, marketNo);
-            H5ServiceCaller.SetLatestTick(data, SearchDirection.Backward, DB.Database.Database.QuoteStock.SharesPerHand, 10);
+            H5ServiceCaller.SetLatestTick(data, SearchDirection.Backward, curStock.SharesPerHand, 10);
             UpdatePirce(data, true);
             UpdataTimeAndFive(data);
         }
