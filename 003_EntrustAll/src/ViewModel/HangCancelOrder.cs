@@ -389,9 +389,10 @@ namespace EntrustAll.ViewModel
 			isAllSuccess = true;
 			// Cancels run on a worker thread so the UI stays responsive. Any dialog they raise is
 			// marshalled back through the Dispatcher.
+			var batchItems = new List<CancelModel>(LstApply);
 			Task.Factory.StartNew(() =>
 			{
-				foreach (var item in LstApply)
+				foreach (var item in batchItems)
 				{
 					if (item.IsCheck)
 					{
@@ -438,7 +439,7 @@ namespace EntrustAll.ViewModel
 		private string str = string.Empty;
 
 		/// <summary>
-		/// Cancels one order and returns true only if the first submission succeeds. On failure the
+		/// Cancels one order and returns true if the submission or a chosen retry succeeds. On failure the
 		/// worker thread shows a retry dialog on the UI thread and blocks on areWork until the
 		/// answer is in. A Yes resubmits the same order once more through a recursive call.
 		/// </summary>
@@ -464,7 +465,7 @@ namespace EntrustAll.ViewModel
 				areWork.WaitOne();
 				if (isContinue)
 				{
-					CancelOneOrder(model);
+					return CancelOneOrder(model);
 				}
 				return false;
 			}
@@ -518,9 +519,10 @@ namespace EntrustAll.ViewModel
 			}
 			LoadingHelper.IsBusy = true;
 			isAllSuccess = true;
+			var batchItems = new List<CancelModel>(LstApply);
 			Task.Factory.StartNew(() =>
 			{
-				foreach (var item in LstApply)
+				foreach (var item in batchItems)
 				{
 					if (item.EntrustBs == way)
 					{
@@ -583,10 +585,11 @@ namespace EntrustAll.ViewModel
 			}
 			LoadingHelper.IsBusy = true;
 			isAllSuccess = true;
+			var batchItems = new List<CancelModel>(LstApply);
 			Task.Factory.StartNew(() =>
 			{
 				// Submits every listed order, checked or not.
-				foreach (var item in LstApply)
+				foreach (var item in batchItems)
 				{
 					if (!CancelOneOrder(item))
 					{
