@@ -124,7 +124,7 @@ namespace EntrustAll.ViewModel
             // All four grids are hidden first so that exactly one stays visible. Index 0 is
             // holdings, 1 today's orders, 2 assets and 3 today's deals. The same mapping is used
             // for export, paging and the "use for" text.
-            vmOrder.VisOrder = entrustDg.VisAsset = entrustDg.VisHold = vmDeal.VisDeal = System.Windows.Visibility.Collapsed;
+            VmOrder.VisOrder = entrustDg.VisAsset = entrustDg.VisHold = VmDeal.VisDeal = System.Windows.Visibility.Collapsed;
             switch (value)
             {
                 case 0:
