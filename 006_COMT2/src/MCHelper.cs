@@ -129,8 +129,8 @@ namespace COM.T2
             }
             
 
-            // A failed subscribe is only logged, so the caller still caches this subscriber for
-            // the topic.
+            // A failed subscribe is logged and rethrown, so the caller does not cache this
+            // subscriber for the topic.
             try
             {
                 subscriber.Subscribe(para, 3000u);//进行订阅，返回订阅ID
@@ -138,6 +138,7 @@ namespace COM.T2
             catch (MC2Exception ex)
             {
                 UcfContext.LogError(ex.ToString());
+                throw;
             }
             finally
             {
