@@ -1559,7 +1559,7 @@ namespace COM.T2
                 // Every value is written as a JSON string, whatever its type. The char '3' becomes
                 // "3" and the int 5 becomes "5". Convert.ToString turns a null value into an empty
                 // string.
-                sb.Append(string.Format("\"{0}\":\"{1}\",", EscapeJsonString(keys[i]), EscapeJsonString(Convert.ToString(values[i]))));
+                sb.Append(string.Format("{0}\"{1}\":\"{2}\"", i > 0 ? "," : "", EscapeJsonString(keys[i]), EscapeJsonString(Convert.ToString(values[i]))));
             }
             sb.Append("}");
 
