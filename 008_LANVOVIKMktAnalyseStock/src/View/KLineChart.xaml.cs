@@ -905,9 +905,9 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             }
             else
             {
-                // Unless the chart's stock matches the active stock by code and market, an empty
-                // Stock is passed to the watchlist.
-                Stock stock = new Stock("", "");
+                // Unless the chart's stock matches the active stock by code and market, the
+                // chart's own stock is passed to the watchlist.
+                Stock stock = KLineChartContol.CurrentStock;
                 if (KLineChartContol.CurrentStock.ProdCode == maket_data.ActiveStock.ProdCode && KLineChartContol.CurrentStock.MarketCode == maket_data.ActiveStock.MarketCode)
                 {
                     stock = maket_data.ActiveStock;
@@ -1230,7 +1230,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             {
                 savename = KLineChartContol.CurrentStock.ProdCode + " " + DateTime.Now.ToString("yyyyMMdd") + ".txt";
             }
-            // File name rules: "*" becomes "8", "?" becomes "9", and \ / : [ ] . < > are removed.
+            // File name rules: "*" becomes "8", "?" becomes "9", and \ / : [ ] < > are removed,
+            // as is "." everywhere except in the ".txt" extension.
             savename = savename.Replace("*", "8");
             savename = savename.Replace("?", "9");
             savename = savename.Replace("\\", "");
@@ -1238,7 +1239,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.View
             savename = savename.Replace(":", "");
             savename = savename.Replace("[", "");
             savename = savename.Replace("]", "");
-            savename = savename.Replace(".", "");
+            savename = savename.Substring(0, savename.Length - 4).Replace(".", "") + ".txt";
             savename = savename.Replace("<", "");
             savename = savename.Replace(">", "");
 
