@@ -324,12 +324,14 @@ namespace H5SDK.Connection
                 {
                     stockInfo.ProjectType = oneRow["ccer_sub_type"] + "";
                     stockInfo.AreaCode = oneRow["region_code"] + "";
-                    // Names are filled only when AllCDList has entries, and then both
-                    // "CCERProject" and "CCERArea" must be present, because the indexer throws on
-                    // a missing key.
-                    if (GlobalData.AllCDList.Count > 0)
+                    // Each name is filled only when its list, "CCERProject" or "CCERArea", is
+                    // present in AllCDList.
+                    if (GlobalData.AllCDList.ContainsKey("CCERProject"))
                     {
                         stockInfo.ProjectTypeName = ListUtils.GetShowNameByCode(oneRow["ccer_sub_type"] + "", GlobalData.AllCDList["CCERProject"]);
+                    }
+                    if (GlobalData.AllCDList.ContainsKey("CCERArea"))
+                    {
                         stockInfo.AreaName = ListUtils.GetShowNameByCode(oneRow["region_code"] + "", GlobalData.AllCDList["CCERArea"]);
                     }
                     stockInfo.StartDate = oneRow["start_date"] + "";
