@@ -767,10 +767,11 @@ namespace H5SDK.Connection
             }
             // Writes the new values into the caller's existing items rather than replacing the
             // collection, so the caller's objects hold the latest levels for the next comparison.
-            // When PreFiveInfos is non-empty it must have at least as many items as the result, or
-            // indexing throws; this overload has no catch.
+            // When PreFiveInfos is shorter than the result, blank items are added to it first.
             for (int index = 0; index < resultFiveInfos.Count; index++)
             {
+                if (index >= PreFiveInfos.Count)
+                    PreFiveInfos.Add(new T());
                 PreFiveInfos[index].EntrustStr = resultFiveInfos[index].EntrustStr;
                 PreFiveInfos[index].AmountDiff = resultFiveInfos[index].AmountDiff;
                 PreFiveInfos[index].EntrustAmount = resultFiveInfos[index].EntrustAmount;
