@@ -477,7 +477,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
                 // 5, 浮动差价 becomes 97.
                 if ((decimal)hisModel.出库价格 != 0)
                 {
-                    hisModel.浮动差价 = (decimal)((decimal)(hisModel.浮动差价 == null ? 0 : hisModel.浮动差价) + (decimal)hisModel.开盘价格 -
+                    hisModel.浮动差价 = (decimal)((decimal)(hisModel.浮动差价 == null ? 0 : hisModel.浮动差价) + (decimal)(hisModel.开盘价格 == null ? 0 : hisModel.开盘价格) -
                            (decimal)(hisModel.涨跌差价 == null ? 0 : hisModel.涨跌差价));
                     lstHistoryOrder.Add(hisModel);
                     continue;
