@@ -405,6 +405,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
                 // pages can still be requested.
                 isLast = false;
                 isMoreGetting = false;
+                index -= T2Data.OnceQueryAmount;
                 Visloading = Visibility.Collapsed;
             }
         }
