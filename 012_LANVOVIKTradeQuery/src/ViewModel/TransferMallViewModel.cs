@@ -57,6 +57,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             }
             else
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;
