@@ -201,15 +201,9 @@ namespace COM.XmlOperate
             //2.将列按照 order 进行排序
             var dic_columns = new Dictionary<string, string>();
             //3.先给他赋初值
-            for (int j = 0; j < lst.Count; j++)
+            foreach (var q in lst.Where(q => q.Order >= 0).OrderBy(q => q.Order))
             {
-                lst.ForEach(q =>
-                {
-                    if (q.Order == j)
-                    {
-                        dic_columns.Add(q.Name, q.Header);
-                    }
-                });
+                dic_columns.Add(q.Name, q.Header);
             }
             return dic_columns;
         }
