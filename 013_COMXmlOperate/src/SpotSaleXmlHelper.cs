@@ -188,6 +188,10 @@ namespace COM.XmlOperate
                                 model.OrderAmount = Convert.ToInt32(xNodeItem.Attributes[strAmount].Value);
                                 model.OrderPrice = Convert.ToDecimal(xNodeItem.Attributes[strPrice].Value);
                                 model.JqNoInfo = Convert.ToString(xNodeItem.Attributes[strjqNo].Value);
+                                if (xNodeItem.Attributes[strjqNum] != null)
+                                {
+                                    model.JqNumInfo = Convert.ToString(xNodeItem.Attributes[strjqNum].Value);
+                                }
                                 model.MarkOrTransfer = xNodeItem.Attributes[strMarkOrTransfer].Value;
                                 lstModel.Add(model);
                             }
