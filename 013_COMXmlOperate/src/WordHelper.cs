@@ -424,7 +424,9 @@ namespace COM.XmlOperate
                 if (doc != null)
                 {
                     //关闭文档
-                    doc.Close();
+                    object saveChanges = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
+                    object missing = System.Reflection.Missing.Value;
+                    doc.Close(ref saveChanges, ref missing, ref missing);
                 }
                 if (app != null)
                 {

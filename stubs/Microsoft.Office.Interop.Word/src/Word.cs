@@ -10,6 +10,11 @@ namespace Microsoft.Office.Interop.Word
         wdReplaceAll = 2
     }
 
+    public enum WdSaveOptions
+    {
+        wdDoNotSaveChanges = 0
+    }
+
     public enum WdExportFormat
     {
         wdExportFormatPDF = 17,
