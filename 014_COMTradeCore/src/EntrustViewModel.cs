@@ -179,7 +179,7 @@ namespace COM.TradeCore
                 if (this.holdAmount != value)
                 {
                     this.holdAmount = value;
-                    this.OnAmountChange(value);
+                    this.OnAmountChange(this.amount);
                     this.OnPropertyChanged("HoldAmount");
                 }
             }
