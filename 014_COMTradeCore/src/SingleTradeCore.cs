@@ -28,6 +28,8 @@ namespace COM.TradeCore
                 // Busy is set before the task starts and cleared as its last step.
                 sender.SetBusy(true);
                 Task.Factory.StartNew(delegate {
+                    try
+                    {
                     bool re = sender.SendEntrust(out result);
                     if (sender.IsShowResult())
                     {
@@ -45,7 +47,15 @@ namespace COM.TradeCore
                     {
                         sender.RefreshCurrent();
                     }
-                    sender.SetBusy(false);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        MsgHelper.ShowMsg(ex.Message);
+                    }
+                    finally
+                    {
+                        sender.SetBusy(false);
+                    }
                 });
             }
             else
@@ -70,6 +80,8 @@ namespace COM.TradeCore
             }
             sender.SetBusy(true);
             Task.Factory.StartNew(delegate {
+                try
+                {
                 string result = string.Empty;
                 bool re = sender.SendEntrust(out result);
                 if (sender.IsShowResult())
@@ -86,7 +98,15 @@ namespace COM.TradeCore
                 {
                     sender.RefreshCurrent();
                 }
-                sender.SetBusy(false);
+                }
+                catch (System.Exception ex)
+                {
+                    MsgHelper.ShowMsg(ex.Message);
+                }
+                finally
+                {
+                    sender.SetBusy(false);
+                }
             });
         }
 
