@@ -269,7 +269,7 @@ namespace LANVOVIK
 
                 ut.AddValue("1");
                 ut.AddValue("usersvr");
-                ut.AddValue(string.Format("select * from UcfUserInfo where name='{0}' && password='{1}'", (user ?? "").Replace("'", "''"), (pwd ?? "").Replace("'", "''")));
+                ut.AddValue(string.Format("select * from UcfUserInfo where name='{0}' && password='{1}'", (user ?? "").Replace("\\", "\\\\").Replace("'", "''"), (pwd ?? "").Replace("\\", "\\\\").Replace("'", "''")));
                 ut.EndPack();
 
                 var pkg = T2.SyncSend(70, ut, 10000);
