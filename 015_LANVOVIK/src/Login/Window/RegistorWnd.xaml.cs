@@ -217,6 +217,12 @@ namespace LANVOVIK.Login.Window
                 return;
             }
 
+            if (cmdCertType.SelectedIndex < 0)
+            {
+                cmdCertType.Focus();
+                return;
+            }
+
             BtnNextEnable = false;
             // cmdCertType's items are added in the same order as lst's keys, so index 0..2 maps
             // straight to a code; adding a certificate type needs an entry in both.
