@@ -1179,7 +1179,7 @@ namespace LANVOVIK
                         ClientId = clientId,
                         CommPwd = commPwd,
                         CertFile = certPath,//新增
-                        CertPwd = "<cert-password>"
+                        CertPwd = certPwd
 
                     };
                     t2.SaveConfiguration(false); //将连接参数C写入t2sdk.ini里面
@@ -1938,7 +1938,7 @@ namespace LANVOVIK
                             MenusList.
                                 Where(q => q.ID == item.ParentId)
                                 .FirstOrDefault()
-                                .Children
+                                ?.Children
                                 .Add(new MenuInfo()
                                 {
                                     ID = item.MenuId,
@@ -2185,7 +2185,7 @@ namespace LANVOVIK
             {
                 fileupdatemode = result.Version.UpdateMode;
             }
-            if (fileupdatemode == FileUpdateMode.Full)
+            if (result != null && fileupdatemode == FileUpdateMode.Full)
             {
                 AutoResetEvent notify = new AutoResetEvent(false);
                 this.Dispatcher.Invoke((Action)(() =>
