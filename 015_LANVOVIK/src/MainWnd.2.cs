@@ -101,7 +101,8 @@ namespace LANVOVIK
                 }
                 if (rtlogo != null && sp_continuenmae != null)
                 {
-                    sp_continuenmae.Visibility = Visibility.Visible;
+                    rtlogo.Visibility = Visibility.Visible;
+                    sp_continuenmae.Visibility = Visibility.Collapsed;
                 }
                 MinWind.WindowButtonBrush = this.TryFindResource("TitleFuncBtnContinForeground") as Brush;
                 btnHelp.Foreground = this.TryFindResource("TitleFuncBtnContinForeground") as Brush;
