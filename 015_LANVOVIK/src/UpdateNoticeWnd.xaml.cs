@@ -22,6 +22,7 @@ namespace LANVOVIK
            typeof(string), typeof(UpdateNoticeWnd), new PropertyMetadata(""));
 
         private int _timeoutCounter = 0;
+        private bool _isClosed = false;
         public int Timout { get; set; }
         public string NoticeText
         {
@@ -56,6 +57,8 @@ namespace LANVOVIK
                         da.EasingFunction = new CubicEase() { EasingMode = EasingMode.EaseOut };
                         da.Completed += (ss, ee) =>
                         {
+                            if (_isClosed)
+                                return;
                             Cancel_Click(null, null);
                         };
                         this.Grid.RenderTransform.BeginAnimation(TranslateTransform.YProperty, da);
@@ -63,6 +66,11 @@ namespace LANVOVIK
                     this.TimeoutText.Text = _timeoutCounter.ToString();
                 };
             updateTimeoutTextTimer.Start();
+            this.Closed += (s, e) =>
+                {
+                    _isClosed = true;
+                    updateTimeoutTextTimer.Stop();
+                };
         }
 
         public void SetMessage(string size, string date)
@@ -74,8 +82,10 @@ namespace LANVOVIK
         {
             //设置此页显示在桌面的右下角
             var screen = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(this).Handle);
-            this.Left = screen.WorkingArea.Width - this.Width;
-            this.Top = screen.WorkingArea.Height - this.Height;
+            var fromDevice = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice;
+            var bottomRight = fromDevice.Transform(new Point(screen.WorkingArea.Right, screen.WorkingArea.Bottom));
+            this.Left = bottomRight.X - this.Width;
+            this.Top = bottomRight.Y - this.Height;
 
             //动态出现的动画效果
             var da = new DoubleAnimation(0, new Duration(new TimeSpan(0, 0, 0, 1, 500)));
