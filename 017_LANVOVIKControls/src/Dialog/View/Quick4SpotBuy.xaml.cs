@@ -399,7 +399,9 @@ namespace LANVOVIK.Controls.Dialog.View
                 return;
             }
             //获取最大可买量
-            Task.Factory.StartNew(() => { GetMaxBuy(((BuyViewModel)this.DataContext).coinEntty.Code, ((BuyViewModel)this.DataContext).price, model.Account); });
+            var maxBuyCode = ((BuyViewModel)this.DataContext).coinEntty.Code;
+            var maxBuyPrice = ((BuyViewModel)this.DataContext).price;
+            Task.Factory.StartNew(() => { GetMaxBuy(maxBuyCode, maxBuyPrice, model.Account); });
             //获取余额
             GetBalance(model.Account);
         }
