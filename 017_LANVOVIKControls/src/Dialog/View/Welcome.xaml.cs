@@ -131,6 +131,7 @@ namespace LANVOVIK.Controls.Dialog.View
             }
 
             this.wbDetail.BeginInit();         
+            this.wbDetail.EndInit();
         }
     }
 }
