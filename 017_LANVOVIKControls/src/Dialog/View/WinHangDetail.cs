@@ -49,6 +49,8 @@ namespace LANVOVIK.Controls.Dialog.View
             }
             // Places the window right of centre and vertically centred on the tab, below its top
             // margin. For example, a tab 1200 wide with a window 300 wide gives Left 600.
+            this.Loaded += (s, e) =>
+            {
             winLeft = MainWindow.CurrenTab.ActualWidth - this.ActualWidth * 2;
             winTop = (MainWindow.CurrenTab.ActualHeight - this.ActualHeight) / 2 + MainWindow.CurrenTab.Margin.Top;
 
@@ -65,6 +67,7 @@ namespace LANVOVIK.Controls.Dialog.View
             }
             this.Left = winLeft;
             this.Top = winTop;
+            };
             customerNO = MainWindow._AccoutNO;
             txtCustomer.Text = customerNO;
 
