@@ -464,14 +464,10 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
 
             string dataString = dataRow[MaxbuyResponseConstant.Can_Bid_Amount].ToString();
             int dataValue = 0;
-            int dataInput = 0;
-            // Thousands separators are stripped from the typed volume before parsing. For example,
-            // can-bid 1000 and typed "300" give 700, while can-bid 1000 and "1,200" give -200. If
-            // either value fails to parse as an int, such as empty text or a decimal, the result
-            // is 0.
-            if (int.TryParse(dataString, out dataValue) && int.TryParse(this.InputVolume.Replace(",", "").Trim(), out dataInput))
+            // The can-bid amount is used as returned. For example, can-bid 1000 gives 1000. If it
+            // fails to parse as an int, such as empty text or a decimal, the result is 0.
+            if (int.TryParse(dataString, out dataValue))
             {
-                dataValue = dataValue - dataInput;
                 this.ReportableQuantity = dataValue;
                 return;
             }
