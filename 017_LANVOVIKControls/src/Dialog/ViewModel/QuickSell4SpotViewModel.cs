@@ -253,6 +253,11 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             }
             else
             {
+                // A reply that arrives after the product was cleared is dropped.
+                if (queryInfo == null)
+                {
+                    return;
+                }
                 ObservableCollection<AccountBusinessInfoModel> lstModel = ComConvert.ToAccountBusinessInfoCollection(dataTable);
                 if (lstModel.Count > 0)
                 {
