@@ -80,11 +80,13 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         internal bool CheckReceipt(ReceiptModel model)
         {
             bool flag = false;
+            if (this.curCode != model.SecurityCode)
+                this.dicLst.Clear();
             this.curCode = model.SecurityCode;
 
             // Each security starts from the first page. The page cache is keyed by page index
-            // only, not by security code, so a page 0 already cached is shown instead of being
-            // requested.
+            // only and is cleared when the security code changes, so a cached page 0 is shown
+            // only for the same security.
             index = 0;
             preIndex = 0;
             if (this.dicLst.ContainsKey(this.index) == false)
@@ -155,8 +157,8 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             // Seeds page 0 from records the caller already put in LstData. LstData must hold at
             // least one record, and Dictionary.Add throws if page 0 or this security code is
             // already cached.
-            this.dicLst.Add(this.index, this.LstData);
-            this.Add2DicCache(this.index, this.LstData);
+            this.dicLst.Add(this.index, this.LstData.ToList());
+            this.Add2DicCache(this.index, this.dicLst[this.index]);
             this.dic.Add(this.LstData[0].SecurityCode, this.LstData[0].OrderUnit);
             return true;
         }
@@ -205,8 +207,8 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             // Does nothing on the first page. Reaching page 0 disables the previous-page command.
             if (this.index > 0)
             {
-                this.index = this.index - 1;
                 this.preIndex = this.index;
+                this.index = this.index - 1;
                 if (this.dicLst.ContainsKey(this.index) == false)
                 {
                     this.EnableNext = true;
@@ -228,8 +230,8 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         /// <param name="obj">The object.</param>
         private void NextPage(object obj)
         {
-            this.index = this.index + 1;
             this.preIndex = this.index;
+            this.index = this.index + 1;
             if (this.dicLst.ContainsKey(this.index) == false)
             {
                 // Requesting an uncached later page re-enables the previous-page command.
