@@ -417,6 +417,8 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
             keySell = EconfXmlClass.Instance.ShortcutKeyConfig.Sell;
             keyCancel = EconfXmlClass.Instance.ShortcutKeyConfig.Cancel;
             keyHold = EconfXmlClass.Instance.ShortcutKeyConfig.Hold;
+            keyOrder = EconfXmlClass.Instance.ShortcutKeyConfig.Order;
+            keyDeal = EconfXmlClass.Instance.ShortcutKeyConfig.Deal;
             islinkHq = EconfXmlClass.Instance.SystemConfig.IsFiveGear;
             isShowFivePostion = EconfXmlClass.Instance.SystemConfig.IsFiveGearPanel;
             isShowTimePostion = EconfXmlClass.Instance.SystemConfig.IsTradingTimePanel;
