@@ -55,6 +55,7 @@ namespace LANVOVIK.Controls.View
                 if (value.Equals(timeDelay)) { return; }
 
                 this.timeDelay = value;
+                RaiseChange("RestTime");
 
                 if (value == (nMaxSendInterval - 1))
                 {
@@ -257,6 +258,8 @@ namespace LANVOVIK.Controls.View
 
                     try
                     {
+                        if (this.timerCheckCode != null) { this.timerCheckCode.Dispose(); }
+                        this.timeDelay = 0;
                         this.timerCheckCode = new Timer(new TimerCallback(UpdateUi), DateTime.Now, 0, 1000);
                     }
                     catch { ; }
@@ -301,6 +304,11 @@ namespace LANVOVIK.Controls.View
         }
         private void UpdateUi(object obj)
         {
+            if (this.TimeDelay >= this.nMaxSendInterval)
+            {
+                if (this.timerCheckCode != null) { this.timerCheckCode.Dispose(); }
+                return;
+            }
             this.TimeDelay++;
         }
         #endregion
