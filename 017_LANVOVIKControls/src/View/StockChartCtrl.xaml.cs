@@ -146,9 +146,9 @@ namespace LANVOVIK.Controls.View
                         || Curstock.CurLastPrice.CompareTo(Curstock.LowPrice) < 0
                         || Curstock.CurLastPrice.CompareTo(Curstock.ClosePrice) != 0)
                     {
-                        // A live quote always redraws the single one-minute chart, whatever period
-                        // or month count was shown last.
-                        this.UpdateStockChart(Peroid.MINUTE_1Min, Curstock, AnalyseMultePic.One);
+                        // A live quote redraws the chart with the period and month count shown
+                        // last.
+                        this.UpdateStockChart(last_klineType, Curstock, last_picCount);
                     }
                 };
                 // The delegate runs at once on the thread that raised the quote event.
@@ -215,8 +215,8 @@ namespace LANVOVIK.Controls.View
                     QuoteStock.GetKLine(LayoutFramework.beckUrl, UserInformation.GetLocalUserInformation().BelongBroker.BrokerCode,
                             UserInformation.GetLocalUserInformation().UserToken, prodName, Peroid.DAY_K, stock.Market, out stockkLineInfo);
 
-                    // Only null is checked here. The trimming in InitKLineChart needs a non-empty
-                    // list longer than k_num_old.
+                    // Only null is checked here. InitKLineChart skips trimming for an empty list
+                    // and drops no bars by count from a list of k_num_old bars or fewer.
                     if (null != stockkLineInfo)
                     {
                         this.InitKLineChart(prodName, klineType, stockkLineInfo, picCount);
@@ -321,16 +321,16 @@ namespace LANVOVIK.Controls.View
             //CCSD1821 M页版面增加展示近几月（最近1-4个月）的日K线图
             var klist = stockkLineInfo.KentityList;
 
-            if (picCount != AnalyseMultePic.One)
+            if (picCount != AnalyseMultePic.One && klist.Count > 0)
             {
                 // This is the number of daily bars to keep: (int)picCount minus one, times 120.
                 // For example, a picCount of 3 gives 240.
                 var k_num_old = Convert.ToInt32((((int)picCount) - 1) * 120);
                 // This drops every bar dated on or before the bar k_num_old places from the end,
-                // so with dates ascending only the last k_num_old bars remain. The list must hold
-                // more than k_num_old bars, or the index falls outside it. Dates are yyyyMMdd
+                // so with dates ascending only the last k_num_old bars remain. A list of
+                // k_num_old bars or fewer is kept whole. Dates are yyyyMMdd
                 // strings compared as integers, which keeps them in date order.
-                var count = klist.RemoveAll(k => Convert.ToInt32(k.Date) <= Convert.ToInt32(klist[klist.Count() - k_num_old - 1].Date));
+                var count = klist.Count > k_num_old ? klist.RemoveAll(k => Convert.ToInt32(k.Date) <= Convert.ToInt32(klist[klist.Count() - k_num_old - 1].Date)) : 0;
                 var first = klist[0].Date;
 
                 // This parses the first remaining date as yyyyMMdd and steps back picCount months
@@ -605,7 +605,7 @@ namespace LANVOVIK.Controls.View
                                                                                                     {
                                                                                                         // For example, 50000 gives 5 followed by
                                                                                                         // TenThousandUnit.
-                                                                                                        if (value == value / 10000 * 10000)
+                                                                                                        if (value % 10000 == 0)
                                                                                                             return ((int)value / 10000) + TenThousandUnit;
                                                                                                         return (value / 10000).ToString("####.#") + TenThousandUnit;
                                                                                                     });
