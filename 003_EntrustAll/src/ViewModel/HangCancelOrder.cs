@@ -60,6 +60,7 @@ namespace EntrustAll.ViewModel
 			{
 				// When the request cannot be sent, isLast stays false so the user can ask for more
 				// again.
+				index -= T2Data.OnceQueryAmount;
 				this.isLast = false;
 				isMoreGetting = false;
 				Visloading = System.Windows.Visibility.Collapsed;

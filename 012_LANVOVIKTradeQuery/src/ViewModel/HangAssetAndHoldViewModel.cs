@@ -178,6 +178,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             // them.
             if (!T2Func.QueryHold("10", CallbackMoreHold, index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Hidden;

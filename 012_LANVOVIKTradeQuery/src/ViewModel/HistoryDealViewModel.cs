@@ -154,6 +154,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             // reset here, and isLast stays false so another page can still be asked for.
             if (!T2Func.QueryHistoryDeal(lastQueryStartDate, lastQueryEndDate, "", "", CallbackMore, index: index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Hidden;

@@ -164,6 +164,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             {
                 // The request could not be sent, so isLast stays false and another "more" may be
                 // tried.
+                this.index -= T2Data.OnceQueryAmount;
                 this.isLast = false;
                 this.isMoreGetting = false;
                 this.Visloading = System.Windows.Visibility.Collapsed;

@@ -95,6 +95,7 @@ namespace LANVOVIK.Trade.Query.ViewModel
             {
                 // No callback will come, so the loading flags are cleared here. isLast stays false
                 // so more pages can still be requested.
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;
