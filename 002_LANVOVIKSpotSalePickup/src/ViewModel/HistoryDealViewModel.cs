@@ -456,9 +456,11 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
         private void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHistoryDeal, dataTable);
-            // Any arrival of a new result clears this flag, so the next gather request regroups
+            // Any arrival of a new result clears these flags, so the next gather request regroups
             // instead of returning early.
             isLatest = false;
+            hasOpGather = false;
+            hasOpDateGather = false;
             if (dataTable != null && dataTable.Rows.Count > 0)
             {
                 // The grid is filled from a worker task, and the loading indicator is hidden only
@@ -468,12 +470,22 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                          (t =>
                          {
                              LstHistoryDeal = t.Result;
+                             if (VisGatherOp == Visibility.Visible)
+                             {
+                                 GatherByOp();
+                             }
+                             else if (VisGatherOpDate == Visibility.Visible)
+                             {
+                                 GatherByOpDate();
+                             }
                              this.Visloading = Visibility.Hidden;
                          }));
             }
             else
             {
                 LstHistoryDeal = null;
+                LstGatherCodeOp = null;
+                LstGatherOpDate = null;
                 this.Visloading = Visibility.Hidden;
             }
         }
