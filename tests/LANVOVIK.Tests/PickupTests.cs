@@ -233,6 +233,15 @@ namespace LANVOVIK.Tests
             ((System.Windows.Input.ICommand)gather).Execute("0");
             Assert.Equal(Visibility.Visible, Get(flow, "VisNormal"));
             Assert.Equal(Visibility.Collapsed, Get(flow, "VisGatherOpDate"));
+
+            // A new query (March only) grouped by day and then by code: the code totals are the new rows'.
+            Await(flow, Range(flow, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31)).RefreshCurrent);
+            ((System.Windows.Input.ICommand)gather).Execute("3");
+            ((System.Windows.Input.ICommand)gather).Execute("2");
+            Assert.Equal(new[] { "||0|0|0", "CCER0003|1|200|9000|45" }, Rows(flow, "LstGatherCodeOp", "StockCode", "EntrustBs", "DealAmount", "DealBalance", "AvgBalance"));
+            // A query while the grouping is shown groups its reply.
+            Await(flow, Range(flow, new DateTime(2024, 3, 1), today).RefreshCurrent);
+            Assert.Equal(new[] { "||0|0|0", "CCER0003|1|400|18010|45.025" }, Rows(flow, "LstGatherCodeOp", "StockCode", "EntrustBs", "DealAmount", "DealBalance", "AvgBalance"));
         }
 
         [Fact]
@@ -321,6 +330,12 @@ namespace LANVOVIK.Tests
             Assert.Equal(string.Join(Environment.NewLine, "改单：撤销原委托后按新价格和数量委托", "商品代码：CCER0003", "委托价格：44.50", "委托数量：100", "是否确认改单？"), vm.GetMsg());
             Await(vm, () => SingleTradeCore.SendSingleEntrust(vm));
             Assert.StartsWith("改单委托成功！", LastText());
+            Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|200|6|up", "5|19|44.5|100|0|0|2|up", "800|200|500" }, orders());
+            // An amend of a filled order: its revoke fails, so no new order is entered.
+            typeof(TodayOrderViewModel).GetField("cancelModel", field).SetValue(vm, Row(14, 45.00m, 100));
+            typeof(TodayOrderViewModel).GetField("isSubmitOrder", field).SetValue(vm, true);
+            Await(vm, () => SingleTradeCore.SendSingleEntrust(vm));
+            Assert.StartsWith("改单委托失败！", LastText());
             Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|200|6|up", "5|19|44.5|100|0|0|2|up", "800|200|500" }, orders());
         }
     }
