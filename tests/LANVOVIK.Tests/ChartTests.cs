@@ -22,7 +22,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 008's chart view models on the quote server replacement (in-process, free loopback ports), and its
+    /// LANVOVIK.Mkt.AnalyseStock's chart view models on the quote server replacement (in-process, free loopback ports), and its
     /// export. The server's clock stands on Monday 2024-03-18 of the seed, where trader01 lists and
     /// trader02 picks CCER0002 through T2, minute by minute: 5-minute bars (09:35) 68.00 68.50 67.80
     /// 68.20 x500, (09:40) 69.00 69.00 68.90 68.90 x200, (09:45) 68.60 x100, after the seed's deal of

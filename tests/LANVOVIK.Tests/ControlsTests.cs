@@ -12,7 +12,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 017 LANVOVIK.Controls: the input rules, the pick windows' saved position, the converters, the quote panel.
+    /// LANVOVIK.Controls: the input rules, the pick windows' saved position, the converters, the quote panel.
     /// </summary>
     public class ControlsTests
     {

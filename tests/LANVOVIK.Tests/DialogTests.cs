@@ -21,7 +21,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 017's dialogs through the code they run, against the server replacement started in-process: the
+    /// LANVOVIK.Controls's dialogs through the code they run, against the server replacement started in-process: the
     /// message center's date rule, query and read mark (on a window that is not shown: Mono has no WPF to
     /// build one), the keyboard wizard's search and the pick window's view model.
     /// </summary>

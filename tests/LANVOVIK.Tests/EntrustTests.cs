@@ -26,7 +26,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 003's listing screens through their view models, against the server replacement (T2 and H5), logged in as
+    /// EntrustAll's listing screens through their view models, against the server replacement (T2 and H5), logged in as
     /// trader01. CCER0001 trades between 46.80 and 57.20 in steps of 0.01, at least 100; trader01 holds 5000 of it
     /// and lists sells of it at 52.50 (No. 8) and 53.00 (No. 9). The confirmation and the result box are off.
     /// </summary>
@@ -63,7 +63,7 @@ namespace LANVOVIK.Tests
             server.Dispose();
         }
 
-        /// <summary>An entry view model of 003 (they are internal), its side set as its page sets it.</summary>
+        /// <summary>An entry view model of EntrustAll (they are internal), its side set as its page sets it.</summary>
         private static HangEntrustViewModel Create(string name, string entrustBS = null)
         {
             Type type = typeof(HangEntrustViewModel).Assembly.GetType("EntrustAll.ViewModel." + name, true);

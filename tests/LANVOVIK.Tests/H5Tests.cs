@@ -16,7 +16,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 009's snapshot copy and the program's H5 calls, against the quote server replacement
+    /// H5SDK.Connection's snapshot copy and the program's H5 calls, against the quote server replacement
     /// started in-process on free loopback ports. Each test connects as the program does once its
     /// licence check has passed: the settings files (MarketMic.xml gives the market numbers), the T2
     /// client (Init + Connect), through which the users trade, and the H5 login with the program's app

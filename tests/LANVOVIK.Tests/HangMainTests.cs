@@ -13,7 +13,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The listing trade's main view model (010), which the trade panel drives: its menu from the shipped
+    /// The listing trade's main view model (LANVOVIK.Trade.MainViewModel), which the trade panel drives: its menu from the shipped
     /// HangMenu.xml, its hot keys and its refresh setting from the shipped user settings. The pages it builds
     /// are WPF pages and are not made here.
     /// </summary>
@@ -65,7 +65,7 @@ namespace LANVOVIK.Tests
             HangMainViewModel vm = new HangMainViewModel();
 
             // TradeMain's quick buttons hand their Tag to ClickbtnFrame as a menu id, which opens the page a menu group holds.
-            XDocument xaml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../003_EntrustAll/src/View/TradeMain.xaml"));
+            XDocument xaml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../EntrustAll/src/View/TradeMain.xaml"));
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             int[] tags = new[] { "btnBuy", "btnSell", "btnCancel", "btnHold", "btnOrder", "btnDeal" }
                 .Select(name => (int)xaml.Descendants().Single(e => (string)e.Attribute(x + "Name") == name).Attribute("Tag")).ToArray();

@@ -17,7 +17,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The start (015): the login window's rules, run through the program's own code.
+    /// The start (LANVOVIK): the login window's rules, run through the program's own code.
     /// </summary>
     [Collection("Settings files")]
     public class LoginTests

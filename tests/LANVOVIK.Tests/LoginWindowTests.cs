@@ -24,7 +24,7 @@ using TextBlock = System.Windows.Controls.TextBlock;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The login window's own methods (015 LoginWndNew), run on a window object that is not shown (Mono has no
+    /// The login window's own methods (LANVOVIK LoginWndNew), run on a window object that is not shown (Mono has no
     /// WPF to build one; the test WPF shim lets its class load): the account list, and the loads after a login.
     /// </summary>
     [Collection("Settings files")]

@@ -22,7 +22,7 @@ using Application = System.Windows.Application;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The main window's jobs (015 MainWnd), run on a window object that is not shown (Mono has no WPF to build
+    /// The main window's jobs (LANVOVIK MainWnd), run on a window object that is not shown (Mono has no WPF to build
     /// one; the test WPF shim lets its class load), against the server replacement, behind the licence check
     /// (the T2 client is connected as ConnectT2 does once a licence passed).
     /// </summary>

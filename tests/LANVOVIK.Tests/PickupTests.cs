@@ -25,9 +25,9 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The spot-sale query screens of 002 (LANVOVIK.SpotSale.Pickup), logged in as trader01 against the server
+    /// The spot-sale query screens of LANVOVIK.SpotSale.Pickup, logged in as trader01 against the server
     /// replacement in-process: each view model sends its query, its callback (on a worker) fills the rows, which
-    /// are read when the view model hides its loading spinner. Most of these view models are internal to 002:
+    /// are read when the view model hides its loading spinner. Most of these view models are internal to LANVOVIK.SpotSale.Pickup:
     /// they are made and read by reflection, through their public base (DatagridWithDateViewModel).
     /// A row's colour is read as the quote colour it is (up, down, equal).
     /// </summary>

@@ -23,7 +23,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 012's listing-trade queries through their view models, against the server replacement, logged in as
+    /// LANVOVIK.Trade.Query's listing-trade queries through their view models, against the server replacement, logged in as
     /// trader01 (the seed's March 2024 deals and transfers). A view model's reply comes on a T2 worker
     /// thread and is seen by the property it sets.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 006's trade-server calls against the server replacement, started in-process on a free loopback
+    /// COM.T2's trade-server calls against the server replacement, started in-process on a free loopback
     /// port. Each test connects the T2 client as ConnectT2 does once the licence check has passed: the
     /// shipped t2sdk.ini, then the server to use, then Connect.
     /// </summary>

@@ -13,7 +13,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// 014's entry form, checks, order pipeline and batch selection. Under Mono the WPF types come from the
+    /// COM.TradeCore's entry form, checks, order pipeline and batch selection. Under Mono the WPF types come from the
     /// test-only shim (tests/WpfShim), whose message box answers with MessageBox.Result. The pipeline runs
     /// here with the result box off (PickupTests reads that box).
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace LANVOVIK.Tests
 {
     /// <summary>
-    /// The shipped settings files (015's Config, copied to the test output) read through 013's readers.
+    /// The shipped settings files (LANVOVIK's Config, copied to the test output) read through COM.XmlOperate's readers.
     /// </summary>
     [Collection("Settings files")]
     public class XmlSettingsTests
@@ -50,7 +50,7 @@ namespace LANVOVIK.Tests
         public void RowReadersTakeTheReplyColumnsOfTheLayoutAndFallBackOnMissingOrBadValues()
         {
             T2FuncPara.ReadT2Para(@"Config\sys\DataConfig\Function.xml");
-            // The holdings grid as 002's holdings query reads it (ColumnLayout.xml).
+            // The holdings grid as LANVOVIK.SpotSale.Pickup's holdings query reads it (ColumnLayout.xml).
             Dictionary<string, string> names = FormatterHelper.GetT2OutParaDic(T2FuncPara.QueryHold, "dgvSpotSaleHold",
                 new[] { "ProdCode", "CurAmount", "CanUseAmount", "FreezeAmount", "Index", "NoSuchColumn" });
             Assert.Equal("goods_code", names["ProdCode"]);

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the routed event of the number box (HSUCF HsNumericUpDown)
-// in the settings dialog (017 SysSettings), and the input its auto-lock minutes watch. No handler is called under the tests.
+// in the settings dialog (LANVOVIK.Controls SysSettings), and the input its auto-lock minutes watch. No handler is called under the tests.
 namespace System.Windows
 {
     public enum RoutingStrategy

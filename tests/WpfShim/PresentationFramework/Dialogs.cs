@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the control types of the message center's fields
-// (017 MsgCenter), which Mono resolves when the window's class is loaded.
+// (LANVOVIK.Controls MsgCenter), which Mono resolves when the window's class is loaded.
 namespace System.Windows.Controls
 {
     public class DatePicker : Control

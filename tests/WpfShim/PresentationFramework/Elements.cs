@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the window and its bases (Application.MainWindow,
-// MessageBox owner), the fields of the password window, the cell style and the value converter that 013's FormatterHelper holds in its fields.
+// MessageBox owner), the fields of the password window, the cell style and the value converter that COM.XmlOperate's FormatterHelper holds in its fields.
 using System.Globalization;
 using System.Windows.Threading;
 

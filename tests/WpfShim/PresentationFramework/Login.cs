@@ -1,4 +1,4 @@
-// Test-only stand-in for WPF under Mono, never shipped: the control types of the login window's fields (015
+// Test-only stand-in for WPF under Mono, never shipped: the control types of the login window's fields (LANVOVIK
 // LoginWndNew), which Mono resolves when the window's class is loaded, and the combo box's text its account
 // list reads and writes.
 namespace System.Windows.Markup

@@ -1,4 +1,4 @@
-// Test-only stand-in for WPF under Mono, never shipped: the types of the main window's fields (015 MainWnd),
+// Test-only stand-in for WPF under Mono, never shipped: the types of the main window's fields (LANVOVIK MainWnd),
 // which its class needs to load, and the members its clock, notices, report view and login window's reopening use.
 namespace System.Windows
 {

@@ -1,5 +1,5 @@
 // Test-only stand-in for WPF under Mono, never shipped: the page that the listing trade's main view model
-// (010 HangMainViewModel) keeps per menu id in its field.
+// (LANVOVIK.Trade.MainViewModel HangMainViewModel) keeps per menu id in its field.
 namespace System.Windows.Controls
 {
     public class Page : FrameworkElement

@@ -1,4 +1,4 @@
-// Test-only stand-in for WPF under Mono, never shipped: the controls of the settings dialog (017 SysSettings), the
+// Test-only stand-in for WPF under Mono, never shipped: the controls of the settings dialog (LANVOVIK.Controls SysSettings), the
 // number box's property metadata and events, and the dialog's result.
 
 namespace System.Windows
