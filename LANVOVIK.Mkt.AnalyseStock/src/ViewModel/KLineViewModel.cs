@@ -100,18 +100,14 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                 // Only the first subscriber is stored. Later subscriptions are ignored while a
                 // handler is set, so a second listener receives nothing until the first one is
                 // removed.
-                bool flag = this.initialCompleteHandler == null;
-                bool flag2 = flag;
-                if (flag2)
+                if (this.initialCompleteHandler == null)
                 {
                     this.initialCompleteHandler += value;
                 }
             }
             remove
             {
-                bool flag = this.initialCompleteHandler != null;
-                bool flag2 = flag;
-                if (flag2)
+                if (this.initialCompleteHandler != null)
                 {
                     this.initialCompleteHandler -= value;
                 }
@@ -165,9 +161,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         {
             // This reloads only when the same symbol arrives with a changed product name. It keeps
             // the current stock's period, whereas RefreshCurrentStock uses KlineType.
-            bool flag = this.CurrentStock != null && this.CurrentStock.ProdCode == stock.ProdCode && this.CurrentStock.ProdName != stock.ProdName;
-            bool flag2 = flag;
-            if (flag2)
+            if (this.CurrentStock != null && this.CurrentStock.ProdCode == stock.ProdCode && this.CurrentStock.ProdName != stock.ProdName)
             {
                 CCERStock cCERStock = new CCERStock(stock);
                 this.InitialKLineData(this.CurrentStock.KLineType, cCERStock.ProdCode, this.CurrentStock.HqTypeCode, this.CurrentStock.SharesPerHand);
@@ -379,8 +373,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                 // become Visible and all others Collapsed, the header item included. Passing
                 // "Collapsed" therefore swaps the shown and hidden groups.
                 string text = this.OblistPeriod[i].Visibility.ToString();
-                bool flag = text == str;
-                if (flag)
+                if (text == str)
                 {
                     this.OblistPeriod[i].Visibility = Visibility.Visible;
                 }
@@ -400,8 +393,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             {
                 // Same rule as DealVisibility, applied to the price-adjustment list.
                 string text = this.OblistAmount[i].Visibility.ToString();
-                bool flag = text == str;
-                if (flag)
+                if (text == str)
                 {
                     this.OblistAmount[i].Visibility = Visibility.Visible;
                 }
@@ -423,29 +415,22 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             // and MIHeader only match when they were assigned from the cached fields. The sender
             // must be a KLineBase, because the cast throws otherwise. The membership test uses the
             // sender's stock, but the stock that gets added is read from this instance.
-            bool flag = object.ReferenceEquals(this.OptionalBtContent, this.str_AddOptional) && (CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty) != null && !((KLineBase)sender).OptionalStocks.Contains((CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty)) && object.ReferenceEquals(this.MIHeader, this.str_menuAddOptn);
-            bool flag2 = flag;
-            if (flag2)
+            if (object.ReferenceEquals(this.OptionalBtContent, this.str_AddOptional) && (CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty) != null && !((KLineBase)sender).OptionalStocks.Contains((CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty)) && object.ReferenceEquals(this.MIHeader, this.str_menuAddOptn))
             {
                 // When OptionalNum equals 1, the maximal-count message is shown and nothing is
                 // added.
                 int optionalNum = StockManager.GetInstance().OptionalNum;
-                bool flag3 = optionalNum == 1;
-                bool flag4 = flag3;
-                if (flag4)
+                if (optionalNum == 1)
                 {
                     MessageBox.Show(ApplicationConstant.CONST_STR_indexMaximal);
                     return;
                 }
-                bool flag5 = optionalNum != 1;
-                if (flag5)
+                if (optionalNum != 1)
                 {
                     StockManager optionalStockManager = StockManager.GetInstance();
                     CCERStock cCERStock = (CCERStock)base.GetValue(KLineBase.CurrentStockProperty);
                     // The button text changes only if the watchlist accepted the stock.
-                    bool flag6 = optionalStockManager.OptionalViewModel.AddOptionalStock(cCERStock);
-                    bool flag7 = flag6;
-                    if (flag7)
+                    if (optionalStockManager.OptionalViewModel.AddOptionalStock(cCERStock))
                     {
                         this.OptionalBtContent = this.str_DeleteOptional;
                     }
@@ -456,15 +441,11 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             {
                 // The delete path also returns whether or not removal succeeded. It skips the
                 // button resync below.
-                bool flag8 = (CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty) != null && object.ReferenceEquals(this.MIHeader, this.str_menuDeleteOptn);
-                bool flag9 = flag8;
-                if (flag9)
+                if ((CCERStock)((KLineBase)sender).GetValue(KLineBase.CurrentStockProperty) != null && object.ReferenceEquals(this.MIHeader, this.str_menuDeleteOptn))
                 {
                     StockManager optionalStockManager = StockManager.GetInstance();
                     CCERStock cCERStock = (CCERStock)base.GetValue(KLineBase.CurrentStockProperty);
-                    bool flag10 = optionalStockManager.OptionalViewModel.DeleteOptionalStock(cCERStock);
-                    bool flag11 = flag10;
-                    if (flag11)
+                    if (optionalStockManager.OptionalViewModel.DeleteOptionalStock(cCERStock))
                     {
                         this.OptionalBtContent = this.str_AddOptional;
                     }
@@ -472,17 +453,13 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                 }
                 // With no add or delete match, the button text is only brought in line with
                 // current watchlist membership. A null stock leaves it unchanged.
-                bool flag12 = base.CurrentStock != null && base.OptionalStocks.Contains(base.CurrentStock);
-                bool flag13 = flag12;
-                if (flag13)
+                if (base.CurrentStock != null && base.OptionalStocks.Contains(base.CurrentStock))
                 {
                     this.OptionalBtContent = this.str_DeleteOptional;
                 }
                 else
                 {
-                    bool flag14 = base.CurrentStock != null && !base.OptionalStocks.Contains(base.CurrentStock);
-                    bool flag15 = flag14;
-                    if (flag15)
+                    if (base.CurrentStock != null && !base.OptionalStocks.Contains(base.CurrentStock))
                     {
                         this.OptionalBtContent = this.str_AddOptional;
                     }
@@ -495,17 +472,13 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         /// </summary>
         public void RefreshCurrentStock(CCERStock curstock)
         {
-            bool flag = curstock == null;
-            bool flag2 = flag;
-            if (!flag2)
+            if (curstock != null)
             {
                 this.CurrentStock = curstock;
                 base.SetKLineStock(this.CurrentStock);
                 // Null input is ignored. Intraday stocks are set on the chart but get no K-line
                 // reload.
-                bool flag3 = this.CurrentStock.KLineType != Peroid.Peroid_IntraDay;
-                bool flag4 = flag3;
-                if (flag4)
+                if (this.CurrentStock.KLineType != Peroid.Peroid_IntraDay)
                 {
                     this.InitialKLineData(this.KlineType, this.CurrentStock.ProdCode, this.CurrentStock.HqTypeCode, this.CurrentStock.SharesPerHand);
                 }
@@ -548,13 +521,9 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStyle(ModulusFE.StockChartX chart)
         {
-            bool flag = chart != null;
-            bool flag2 = flag;
-            if (flag2)
+            if (chart != null)
             {
-                bool flag3 = chart.ShowGridLines != 0;
-                bool flag4 = flag3;
-                if (flag4)
+                if (chart.ShowGridLines != 0)
                 {
                     chart.GridStroke = KLineViewModel.GridStrokeBrush;
                     // The vertical gridline spacing never drops below 30. For example, a
@@ -562,8 +531,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                     chart.VertGridLineInterval = Math.Max(30, chart.MaxDrawingSpace + chart.MinDrawingSpace);
                     chart.HorzGridLineInterval = 40;
                 }
-                bool flag5 = chart.ShowCrossHair != 0;
-                if (flag5)
+                if (chart.ShowCrossHair != 0)
                 {
                     chart.CrossHairBackground = KLineViewModel.CrosssHairBackgroudBrush;
                     chart.CrossHairBorderBrush = KLineViewModel.CrosssHairBoderBrush;
@@ -573,9 +541,7 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStyle(ModulusFE.ChartPanel panel)
         {
-            bool flag = panel != null;
-            bool flag2 = flag;
-            if (flag2)
+            if (panel != null)
             {
                 panel.TrendStroke = KLineViewModel.TrendStroke;
                 panel.InfoPanelForeground = KLineViewModel.InfoPanelForeground;
@@ -610,71 +576,53 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             // A name missing from the table, or a code that matches none of the constants, is
             // resolved by the base class. All five minute names share one code, so they always
             // resolve to the same result here.
-            bool flag = this.PeriodTypeDic.ContainsKey(klinename);
-            bool flag2 = flag;
             Peroid result;
-            if (flag2)
+            if (this.PeriodTypeDic.ContainsKey(klinename))
             {
-                string text = this.PeriodTypeDic[klinename];
-                string text2 = text;
-                bool flag3 = text2 == ApplicationConstant.CONST_STR_Day;
-                bool flag4 = flag3;
-                if (flag4)
+                string code = this.PeriodTypeDic[klinename];
+                if (code == ApplicationConstant.CONST_STR_Day)
                 {
                     result = Peroid.Peroid_Day;
                 }
                 else
                 {
-                    bool flag5 = text2 == ApplicationConstant.CONST_STR_Week;
-                    bool flag6 = flag5;
-                    if (flag6)
+                    if (code == ApplicationConstant.CONST_STR_Week)
                     {
                         result = Peroid.Peroid_Week;
                     }
                     else
                     {
-                        bool flag7 = text2 == ApplicationConstant.CONST_STR_Month;
-                        bool flag8 = flag7;
-                        if (flag8)
+                        if (code == ApplicationConstant.CONST_STR_Month)
                         {
                             result = Peroid.Peroid_Month;
                         }
                         else
                         {
-                            bool flag9 = text2 == ApplicationConstant.CONST_STR_Min1;
-                            bool flag10 = flag9;
-                            if (flag10)
+                            if (code == ApplicationConstant.CONST_STR_Min1)
                             {
                                 result = Peroid.Peroid_Minute1;
                             }
                             else
                             {
-                                bool flag11 = text2 == ApplicationConstant.CONST_STR_Min5;
-                                bool flag12 = flag11;
-                                if (flag12)
+                                if (code == ApplicationConstant.CONST_STR_Min5)
                                 {
                                     result = Peroid.Peroid_Minute5;
                                 }
                                 else
                                 {
-                                    bool flag13 = text2 == ApplicationConstant.CONST_STR_Min15;
-                                    bool flag14 = flag13;
-                                    if (flag14)
+                                    if (code == ApplicationConstant.CONST_STR_Min15)
                                     {
                                         result = Peroid.Peroid_Minute15;
                                     }
                                     else
                                     {
-                                        bool flag15 = text2 == ApplicationConstant.CONST_STR_Min30;
-                                        bool flag16 = flag15;
-                                        if (flag16)
+                                        if (code == ApplicationConstant.CONST_STR_Min30)
                                         {
                                             result = Peroid.Peroid_Minute30;
                                         }
                                         else
                                         {
-                                            bool flag17 = text2 == ApplicationConstant.CONST_STR_Min60;
-                                            if (flag17)
+                                            if (code == ApplicationConstant.CONST_STR_Min60)
                                             {
                                                 result = Peroid.Peroid_Minute60;
                                             }
@@ -734,10 +682,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PICTURE_COUNT GetPicCount(string str_analyse)
         {
-            bool flag = !this.MultePicDic.ContainsKey(str_analyse);
-            bool flag2 = flag;
             PICTURE_COUNT result;
-            if (flag2)
+            if (!this.MultePicDic.ContainsKey(str_analyse))
             {
                 // An unknown layout name gives four panels, not one. This is the same as the
                 // result when a code matches no MulteTypeID name.
@@ -745,35 +691,27 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             }
             else
             {
-                string text = this.MultePicDic[str_analyse];
-                string text2 = text;
-                bool flag3 = text2 == MulteTypeID.PIC_ONE.ToString();
-                bool flag4 = flag3;
-                if (flag4)
+                string code = this.MultePicDic[str_analyse];
+                if (code == MulteTypeID.PIC_ONE.ToString())
                 {
                     result = PICTURE_COUNT.ONE_PIC;
                 }
                 else
                 {
-                    bool flag5 = text2 == MulteTypeID.PIC_TWO.ToString();
-                    bool flag6 = flag5;
-                    if (flag6)
+                    if (code == MulteTypeID.PIC_TWO.ToString())
                     {
                         // The two-window choice maps to the up-down split layout.
                         result = PICTURE_COUNT.TWO_PIC_UD;
                     }
                     else
                     {
-                        bool flag7 = text2 == MulteTypeID.PIC_FOUR.ToString();
-                        bool flag8 = flag7;
-                        if (flag8)
+                        if (code == MulteTypeID.PIC_FOUR.ToString())
                         {
                             result = PICTURE_COUNT.FOUR_PIC;
                         }
                         else
                         {
-                            bool flag9 = text2 == MulteTypeID.PIC_SIX.ToString();
-                            if (flag9)
+                            if (code == MulteTypeID.PIC_SIX.ToString())
                             {
                                 result = PICTURE_COUNT.SIX_PIC;
                             }
@@ -790,10 +728,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MulteType ConvertToMulteType(string str_Type)
         {
-            bool flag = this.MulteTypeDic.ContainsKey(str_Type);
-            bool flag2 = !flag;
             MulteType result;
-            if (flag2)
+            if (!this.MulteTypeDic.ContainsKey(str_Type))
             {
                 // An unknown adjustment name gives backward adjustment, while the constructor's
                 // default is MET_Di.
@@ -801,29 +737,22 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             }
             else
             {
-                string text = this.MulteTypeDic[str_Type];
-                string text2 = text;
+                string code = this.MulteTypeDic[str_Type];
                 // The dictionary values are compared with MulteTypeID enum names, so the two must
                 // stay spelled alike.
-                bool flag3 = text2 == MulteTypeID.MulteTypeDiEx.ToString();
-                bool flag4 = flag3;
-                if (flag4)
+                if (code == MulteTypeID.MulteTypeDiEx.ToString())
                 {
                     result = MulteType.MET_Di;
                 }
                 else
                 {
-                    bool flag5 = text2 == MulteTypeID.MulteTypeForwardEx.ToString();
-                    bool flag6 = flag5;
-                    if (flag6)
+                    if (code == MulteTypeID.MulteTypeForwardEx.ToString())
                     {
                         result = MulteType.MET_Qj;
                     }
                     else
                     {
-                        bool flag7 = text2 == MulteTypeID.MulteTypeBackWardEx.ToString();
-                        bool flag8 = flag7;
-                        if (flag8)
+                        if (code == MulteTypeID.MulteTypeBackWardEx.ToString())
                         {
                             result = MulteType.MET_He;
                         }
@@ -841,15 +770,11 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         {
             // Nothing changes when no stock is selected. Otherwise the button shows delete for
             // watchlist members and add for others.
-            bool flag = base.CurrentStock != null && base.OptionalStocks.Contains(base.CurrentStock);
-            bool flag2 = flag;
-            if (flag2)
+            if (base.CurrentStock != null && base.OptionalStocks.Contains(base.CurrentStock))
             {
                 this.OptionalBtContent = this.str_DeleteOptional;
             }
-            bool flag3 = base.CurrentStock != null && !base.OptionalStocks.Contains(base.CurrentStock);
-            bool flag4 = flag3;
-            if (flag4)
+            if (base.CurrentStock != null && !base.OptionalStocks.Contains(base.CurrentStock))
             {
                 this.OptionalBtContent = this.str_AddOptional;
             }
@@ -873,10 +798,8 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
             string prodCode = this.CurrentStock.ProdCode;
             string hqTypeCode = this.CurrentStock.HqTypeCode;
             // A return code of 0 counts as success, and any other value shows the failure text.
-            bool flag = RealTime.RequestExportsDaaFile(prodCode, hqTypeCode, path) == 0;
-            bool flag2 = flag;
             string text;
-            if (flag2)
+            if (RealTime.RequestExportsDaaFile(prodCode, hqTypeCode, path) == 0)
             {
                 text = ApplicationConstant.CONST_STR_ExprotSuccess;
             }
@@ -902,31 +825,25 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
         {
             // A return code of 0 counts as success. The range comes from StockKLineInfo's start
             // and end times as strings, so StockKLineInfo must be set before export.
-            bool flag = RequestFileHelper.RequestExportToFile(path, CurrentStock.ProdCode, this.KlineType, this.StockKLineInfo.m_StartTime.ToString(), this.StockKLineInfo.m_EndTime.ToString(), SelfType.SELF_INT) == 0;
-            bool flag2 = flag;
-            string text2;
-            if (flag2)
+            string text;
+            if (RequestFileHelper.RequestExportToFile(path, CurrentStock.ProdCode, this.KlineType, this.StockKLineInfo.m_StartTime.ToString(), this.StockKLineInfo.m_EndTime.ToString(), SelfType.SELF_INT) == 0)
             {
-                text2 = ApplicationConstant.CONST_STR_ExprotSuccess;
+                text = ApplicationConstant.CONST_STR_ExprotSuccess;
             }
             else
             {
-                text2 = ApplicationConstant.CONST_STR_ExportFail;
+                text = ApplicationConstant.CONST_STR_ExportFail;
             }
-            MessageBox.Show(text2);
+            MessageBox.Show(text);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClickOptionalBT()
         {
-            bool flag = base.CurrentStock == null;
-            bool flag2 = flag;
-            if (!flag2)
+            if (base.CurrentStock != null)
             {
                 // Deletion is refused while the watchlist holds one stock or none. The dialog's
                 // callbacks are empty and its result is ignored.
-                bool flag3 = this.OptionalBtContent == ApplicationConstant.CONST_STR_DeleteOptional && base.OptionalStocks.Count <= 1;
-                bool flag4 = flag3;
-                if (flag4)
+                if (this.OptionalBtContent == ApplicationConstant.CONST_STR_DeleteOptional && base.OptionalStocks.Count <= 1)
                 {
                     ErrorInfo errorInfo = new ErrorInfo(ApplicationConstant.CONST_STR_Error, ApplicationConstant.CONST_STR_Atleast);
                     MessageBoxResult messageBoxResult = PopDialog.CreateAndShowMultiBtnDialog(ApplicationConstant.CONST_STR_Error, errorInfo, new PopDialogParam(ApplicationConstant.CONST_STR_OK, ApplicationConstant.CONST_STR_Cancel, new Action(delegate()
@@ -939,28 +856,21 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                 {
                     // Unlike ChangeOptionalContentEvent, this compares string contents with ==,
                     // not references.
-                    bool flag5 = this.OptionalBtContent == ApplicationConstant.CONST_STR_AddOptional;
-                    bool flag6 = flag5;
-                    if (flag6)
+                    if (this.OptionalBtContent == ApplicationConstant.CONST_STR_AddOptional)
                     {
                         // Adding is blocked when OptionalNum equals 1, the same rule as in the
                         // context-menu path.
                         int optionalNum = StockManager.GetInstance().OptionalNum;
-                        bool flag7 = optionalNum == 1;
-                        bool flag8 = flag7;
-                        if (flag8)
+                        if (optionalNum == 1)
                         {
                             MessageBox.Show(ApplicationConstant.CONST_STR_indexMaximal);
                             return;
                         }
-                        bool flag9 = optionalNum != 1;
-                        if (flag9)
+                        if (optionalNum != 1)
                         {
                             StockManager optionalStockManager = StockManager.GetInstance();
                             CCERStock currentStock = base.CurrentStock;
-                            bool flag10 = optionalStockManager.OptionalViewModel.AddOptionalStock(currentStock);
-                            bool flag11 = flag10;
-                            if (flag11)
+                            if (optionalStockManager.OptionalViewModel.AddOptionalStock(currentStock))
                             {
                                 this.OptionalBtContent = this.str_DeleteOptional;
                             }
@@ -968,21 +878,15 @@ namespace LANVOVIK.Mkt.AnalyseStock.ViewModel
                     }
                     else
                     {
-                        bool flag12 = this.OptionalBtContent == ApplicationConstant.CONST_STR_DeleteOptional;
-                        bool flag13 = flag12;
-                        if (flag13)
+                        if (this.OptionalBtContent == ApplicationConstant.CONST_STR_DeleteOptional)
                         {
                             // The removal runs only with at least two stocks in the watchlist, so
                             // the list never becomes empty from here.
-                            bool flag14 = base.OptionalStocks.Count >= 2;
-                            bool flag15 = flag14;
-                            if (flag15)
+                            if (base.OptionalStocks.Count >= 2)
                             {
                                 StockManager optionalStockManager = StockManager.GetInstance();
                                 CCERStock currentStock = base.CurrentStock;
-                                bool flag16 = optionalStockManager.OptionalViewModel.DeleteOptionalStock(currentStock);
-                                bool flag17 = flag16;
-                                if (flag17)
+                                if (optionalStockManager.OptionalViewModel.DeleteOptionalStock(currentStock))
                                 {
                                     this.OptionalBtContent = this.str_AddOptional;
                                 }
