@@ -111,7 +111,7 @@ namespace LANVOVIK.Controls.View
         private bool _loaded = false;
         //klineType K线类型--走势、日K、周K、月K等等
         private Peroid last_klineType = Peroid.MINUTE_ALL;
-        //CCSD1821 M页版面增加展示近几月（最近1-4个月）的日K线图
+        //M页版面增加展示近几月（最近1-4个月）的日K线图
         private AnalyseMultePic last_picCount = AnalyseMultePic.One;
 
         public StockChartCtrlViewModel ViewModel
@@ -318,7 +318,7 @@ namespace LANVOVIK.Controls.View
                 chart.HorizontalScroller.Visibility = Visibility.Collapsed;
             }
 
-            //CCSD1821 M页版面增加展示近几月（最近1-4个月）的日K线图
+            //M页版面增加展示近几月（最近1-4个月）的日K线图
             var klist = stockkLineInfo.KentityList;
 
             if (picCount != AnalyseMultePic.One && klist.Count > 0)
