@@ -30,23 +30,23 @@ namespace COM.TradeCore
                 Task.Factory.StartNew(delegate {
                     try
                     {
-                    bool re = sender.SendEntrust(out result);
-                    if (sender.IsShowResult())
-                    {
-                        string tmpResult = sender.GetResultStr();
-                        // With GetResultStr "Done" and result "OK", this shows "Done\r\nOK".
-                        // ShowMsg blocks the task until the box is closed, so clearing and refresh
-                        // follow the user's dismissal.
-                        MsgHelper.ShowMsg(string.Format("{0}\r\n{1}", tmpResult, result));
-                    }
-                    if (sender.IsClearData())
-                    {
-                        sender.ClearData();
-                    }
-                    if (sender.IsRefresh())
-                    {
-                        sender.RefreshCurrent();
-                    }
+                        bool re = sender.SendEntrust(out result);
+                        if (sender.IsShowResult())
+                        {
+                            string tmpResult = sender.GetResultStr();
+                            // With GetResultStr "Done" and result "OK", this shows "Done\r\nOK".
+                            // ShowMsg blocks the task until the box is closed, so clearing and refresh
+                            // follow the user's dismissal.
+                            MsgHelper.ShowMsg(string.Format("{0}\r\n{1}", tmpResult, result));
+                        }
+                        if (sender.IsClearData())
+                        {
+                            sender.ClearData();
+                        }
+                        if (sender.IsRefresh())
+                        {
+                            sender.RefreshCurrent();
+                        }
                     }
                     catch (System.Exception ex)
                     {
@@ -82,22 +82,22 @@ namespace COM.TradeCore
             Task.Factory.StartNew(delegate {
                 try
                 {
-                string result = string.Empty;
-                bool re = sender.SendEntrust(out result);
-                if (sender.IsShowResult())
-                {
-                    string tmpResult = sender.GetResultStr();
-                    // An empty result drops the second line, so only GetResultStr is shown.
-                    MsgHelper.ShowMsg((result == string.Empty) ? tmpResult : string.Format("{0}\r\n{1}", tmpResult, result));
-                }
-                if (sender.IsClearData())
-                {
-                    sender.ClearData();
-                }
-                if (sender.IsRefresh())
-                {
-                    sender.RefreshCurrent();
-                }
+                    string result = string.Empty;
+                    bool re = sender.SendEntrust(out result);
+                    if (sender.IsShowResult())
+                    {
+                        string tmpResult = sender.GetResultStr();
+                        // An empty result drops the second line, so only GetResultStr is shown.
+                        MsgHelper.ShowMsg((result == string.Empty) ? tmpResult : string.Format("{0}\r\n{1}", tmpResult, result));
+                    }
+                    if (sender.IsClearData())
+                    {
+                        sender.ClearData();
+                    }
+                    if (sender.IsRefresh())
+                    {
+                        sender.RefreshCurrent();
+                    }
                 }
                 catch (System.Exception ex)
                 {

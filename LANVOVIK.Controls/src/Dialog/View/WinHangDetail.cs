@@ -47,26 +47,26 @@ namespace LANVOVIK.Controls.Dialog.View
                 // closes first.
                 cmbAccount.ItemsSource = AutoOrderCon.GetSimulateAccountInfo(MainWindow.custInfo);
             }
-            // Places the window right of centre and vertically centred on the tab, below its top
+            // Once loaded (its size known), the window is placed right of centre and vertically centred on the tab, below its top
             // margin. For example, a tab 1200 wide with a window 300 wide gives Left 600.
             this.Loaded += (s, e) =>
             {
-            winLeft = MainWindow.CurrenTab.ActualWidth - this.ActualWidth * 2;
-            winTop = (MainWindow.CurrenTab.ActualHeight - this.ActualHeight) / 2 + MainWindow.CurrenTab.Margin.Top;
+                winLeft = MainWindow.CurrenTab.ActualWidth - this.ActualWidth * 2;
+                winTop = (MainWindow.CurrenTab.ActualHeight - this.ActualHeight) / 2 + MainWindow.CurrenTab.Margin.Top;
 
 
-            //弹出窗口位置改变，使弹出窗口在所有挂牌量的3/4位置，避免遮挡重要数据
-            if (MainWindow.musicGroupBoardNames != null)
-            {
-                if (MainWindow.musicGroupBoardNames.Count != 0)
+                //弹出窗口位置改变，使弹出窗口在所有挂牌量的3/4位置，避免遮挡重要数据
+                if (MainWindow.musicGroupBoardNames != null)
                 {
-                    // With board names shown, the window moves further right. With the same sizes,
-                    // 1200 - 300 - 100 gives Left 800.
-                    winLeft = MainWindow.CurrenTab.ActualWidth - this.ActualWidth - 100;
+                    if (MainWindow.musicGroupBoardNames.Count != 0)
+                    {
+                        // With board names shown, the window moves further right. With the same sizes,
+                        // 1200 - 300 - 100 gives Left 800.
+                        winLeft = MainWindow.CurrenTab.ActualWidth - this.ActualWidth - 100;
+                    }
                 }
-            }
-            this.Left = winLeft;
-            this.Top = winTop;
+                this.Left = winLeft;
+                this.Top = winTop;
             };
             customerNO = MainWindow._AccoutNO;
             txtCustomer.Text = customerNO;
