@@ -337,6 +337,21 @@ namespace LANVOVIK.Tests
             Await(vm, () => SingleTradeCore.SendSingleEntrust(vm));
             Assert.StartsWith("改单委托失败！", LastText());
             Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|200|6|up", "5|19|44.5|100|0|0|2|up", "800|200|500" }, orders());
+            // An amend declined at its confirmation sends nothing; a cancel after it is a cancel: a revoke only.
+            typeof(TodayOrderViewModel).GetField("isSubmitOrder", field).SetValue(vm, true);
+            answer.SetValue(null, MessageBoxResult.No);
+            try
+            {
+                SingleTradeCore.SendSingleEntrust(vm);
+            }
+            finally
+            {
+                answer.SetValue(null, null);
+            }
+            Assert.StartsWith("改单：撤销原委托后按新价格和数量委托", LastText());
+            Await(vm, () => vm.CancelOrder(Row(19, 44.50m, 100)));
+            Assert.StartsWith("撤单成功！", LastText());
+            Assert.Equal(new[] { "1|14|45|100|100|0|8|up", "2|16|45.1|100|100|0|8|up", "3|17|44|300|0|300|6|up", "4|18|44.2|200|0|200|6|up", "5|19|44.5|100|0|100|6|up", "800|200|600" }, orders());
         }
     }
 }

@@ -69,6 +69,7 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
                 return;
             }
             cancelModel = model;
+            isSubmitOrder = false;
             SingleTradeCore.SendSingleEntrust(this);
         }
         /// <summary>
@@ -88,8 +89,8 @@ namespace LANVOVIK.SpotSale.Pickup.ViewModel
             if (rst.HasValue && rst.Value)
             {
                 changModel = wnd.changeModel;
-                // This flag switches GetMsg, SendEntrust and GetResultStr to the amend branch. It
-                // stays set until IsRefresh clears it.
+                // This flag switches GetMsg, SendEntrust and GetResultStr to the amend branch. IsRefresh
+                // clears it after a send, CancelOrder before a cancel (a declined amend leaves it set).
                 isSubmitOrder = true;
                 SingleTradeCore.SendSingleEntrust(this);
             }
