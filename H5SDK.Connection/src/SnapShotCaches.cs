@@ -855,7 +855,7 @@ namespace H5SDK.Connection
         public ObservableCollection<TransactionInfo> copy(List<Transaction> transactions)
         {
             // Builds trade-by-trade rows in reverse push order, each flagged by its price move
-            // against the row before it.
+            // against the trade before it.
             ObservableCollection<TransactionInfo> resultTransactions = new ObservableCollection<TransactionInfo>();
             if (transactions == null)
             {
@@ -885,20 +885,20 @@ namespace H5SDK.Connection
                 resultTransactions.Insert(0, transInfo);
             }
 
-            // Each row is compared with the row above it in the reversed order, and the first row
-            // is always 0. Pushed prices 10.0, 10.2, 10.1 become rows 10.1, 10.2, 10.0 with flags
-            // 0, 1, -1.
+            // Each row is compared with the trade before it, the row below it in the reversed order,
+            // and the last row is always 0. Pushed prices 10.0, 10.2, 10.1 become rows 10.1, 10.2,
+            // 10.0 with flags -1, 1, 0.
             for (int index = 0; index < resultTransactions.Count; index++)
             {
                 TransactionInfo transactionInfo = resultTransactions[index];
                 transactionInfo.PriceChgFlag = 0;
-                if (index > 0)
+                if (index < resultTransactions.Count - 1)
                 {
-                    if (resultTransactions[index].HqPrice > resultTransactions[index - 1].HqPrice)
+                    if (resultTransactions[index].HqPrice > resultTransactions[index + 1].HqPrice)
                     {
                         transactionInfo.PriceChgFlag = 1;
                     }
-                    else if (resultTransactions[index].HqPrice < resultTransactions[index - 1].HqPrice)
+                    else if (resultTransactions[index].HqPrice < resultTransactions[index + 1].HqPrice)
                     {
                         transactionInfo.PriceChgFlag = -1;
                     }

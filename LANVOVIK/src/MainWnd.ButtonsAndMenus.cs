@@ -574,9 +574,16 @@ namespace LANVOVIK
             var session = GlobalData.Session;
             var token = GlobalData.Token;
             var flag = GlobalData.UserIdFlag;
-            e.Headers["sid"] = session;
-            e.Headers["utoken"] = token;
-            e.Headers["flag"] = flag;
+            // The session goes only to the user centre (urlbase) and the menu page's own site, not to the other hosts
+            // a page loads from.
+            Uri target;
+            if (Uri.TryCreate(e.Url, UriKind.Absolute, out target) && new[] { urlbase, CurMenuInfo?.IndexURL }.Any(u =>
+                Uri.TryCreate(u, UriKind.Absolute, out Uri site) && site.GetLeftPart(UriPartial.Authority) == target.GetLeftPart(UriPartial.Authority)))
+            {
+                e.Headers["sid"] = session;
+                e.Headers["utoken"] = token;
+                e.Headers["flag"] = flag;
+            }
 
             if (LANVOVIKConfig.ShowDevTools == "1")
             {

@@ -92,6 +92,11 @@ namespace LANVOVIK.Tests
             Assert.Equal(52.17m, stock.WavgPx);
             Assert.Equal(0m, stock.BusinessAmount);
             Assert.Equal(new[] { 51.50m, 52.50m }, new[] { stock.BidGroup[0].EntrustPx, stock.OfferGroup[0].EntrustPx });
+
+            // The day's ticks, newest first, each flagged against the trade before it: 51.50 down, 52.50 the first.
+            SpotData quote = H5ServiceCaller.GetSpotQuoteOne(stock.ProdCode, marketNo);
+            H5ServiceCaller.SetLatestTick(quote, SearchDirection.Backward, 0);
+            Assert.Equal(new[] { -1, 0 }, SnapShotCaches.Instance.copy(quote.Transactions).Select(t => t.PriceChgFlag));
         }
     }
 }

@@ -289,14 +289,14 @@ namespace EntrustAll.ViewModel
                             tran.PriceChgFlag = 0;
 
                             // The price-change flag compares with the newest tick already in the
-                            // list. A null or empty list leaves it at 0.
+                            // list, its first row. A null or empty list leaves it at 0.
                             if (LstTime != null && LstTime.Count > 0)
                             {
-                                if (tran.HqPrice > LstTime.Last().HqPrice)
+                                if (tran.HqPrice > LstTime.First().HqPrice)
                                 {
                                     tran.PriceChgFlag = 1;
                                 }
-                                else if (tran.HqPrice < LstTime.Last().HqPrice)
+                                else if (tran.HqPrice < LstTime.First().HqPrice)
                                 {
                                     tran.PriceChgFlag = -1;
                                 }

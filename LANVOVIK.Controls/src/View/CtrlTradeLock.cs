@@ -1,14 +1,18 @@
 using System;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using COM.Model;
+using COM.T2;
+using COM.Utils;
 
 namespace LANVOVIK.Controls.View
 {
     /// <summary>
     /// The cover the trade panel (EntrustAll's TradeMain) lays over itself while the trade is locked: the reason,
-    /// the login password box, unlock and minimise. As the main window's lock screen (LocalWndCtrl), an
-    /// entered password unlocks.
+    /// the login password box, unlock and minimise. As the main window's lock screen (LocalWndCtrl), the
+    /// login password unlocks.
     /// </summary>
     public class CtrlTradeLock : UserControl
     {
@@ -56,6 +60,12 @@ namespace LANVOVIK.Controls.View
             {
                 SetMsg("请输入登录密码！");
                 SetFocus();
+                return;
+            }
+            if (T2Operate.GetSM4Password(StringUtils.Base64Encode(Encoding.UTF8, txtPasswd.Password.Trim())) != GlobalData.SecretPwd)
+            {
+                SetMsg("密码不正确");
+                ClearAndFoucus();
                 return;
             }
             unlock?.Invoke();

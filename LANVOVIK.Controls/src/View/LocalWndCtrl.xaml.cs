@@ -1,6 +1,7 @@
 using LANVOVIK.Controls.Rules;
 using COM.Model;
 using COM.T2;
+using COM.Utils;
 using COM.XmlOperate;
 using HSUCF.Communication;
 using HSUCF.Tools;
@@ -8,6 +9,7 @@ using HSUCF.WPF.Controls;
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -126,6 +128,11 @@ namespace LANVOVIK.Controls.View
             if (str == null || str.Length == 0)
             {
                 this.SetInfo("请输入登录密码！");
+                return;
+            }
+            if (T2Operate.GetSM4Password(StringUtils.Base64Encode(Encoding.UTF8, str)) != GlobalData.SecretPwd)
+            {
+                this.SetInfo("密码不正确");
                 return;
             }
 
