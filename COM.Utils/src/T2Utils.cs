@@ -89,6 +89,7 @@ namespace COM.Utils
                     iT2ESBMessage = UcfContext.T2.GetT2Esbmsg(funcId, -1, -1, -1, -1);
                     iT2ESBMessage.SystemNo = 2;
                     UcfContext.T2.AsyncGetDataTable(iT2ESBMessage, callback, funcPara, funcValue);
+                    bResult = true;
                 }
                 catch (T2Exception t2e)
                 {
@@ -101,7 +102,6 @@ namespace COM.Utils
                 finally
                 {
                     UcfContext.T2.ReleaseT2Esbmsg(iT2ESBMessage);
-                    bResult = true;
 
                     stopwatch.Stop();
                     // The elapsed time covers only sending the request, not the reply.

@@ -104,11 +104,12 @@ namespace LANVOVIK
                     rtlogo.Visibility = Visibility.Visible;
                     sp_continuenmae.Visibility = Visibility.Collapsed;
                 }
-                MinWind.WindowButtonBrush = this.TryFindResource("TitleFuncBtnContinForeground") as Brush;
-                btnHelp.Foreground = this.TryFindResource("TitleFuncBtnContinForeground") as Brush;
-                gridStatusBar.Background = this.TryFindResource("WndButomTitleContinBackgrund") as Brush;
-                MinWind.WindowTitleBrush = this.TryFindResource("WndTitleContinueBackground") as Brush;
-                MinWind.NonActiveWindowTitleBrush = this.TryFindResource("WndTitleContinueBackground") as Brush;
+                // Back to the skin's normal window colours.
+                MinWind.WindowButtonBrush = this.TryFindResource("WindowForeground") as Brush;
+                btnHelp.Foreground = this.TryFindResource("WindowForeground") as Brush;
+                gridStatusBar.Background = this.TryFindResource("WindowBackground") as Brush;
+                MinWind.WindowTitleBrush = this.TryFindResource("WindowBackground") as Brush;
+                MinWind.NonActiveWindowTitleBrush = this.TryFindResource("WindowBackground") as Brush;
                 convertToolBar.Visibility = Visibility.Visible;
                 bt_Browsers.ForEach(q => { q.Visibility = Visibility.Visible; });
             };

@@ -852,7 +852,12 @@ namespace LANVOVIK.Controls.Dialog.View
                 titleList.Add(list);
             }
 
-            _announceTitleList = titleList;
+            // The grid is bound to this collection, so it is refilled, not replaced.
+            _announceTitleList.Clear();
+            foreach (NewsList row in titleList)
+            {
+                _announceTitleList.Add(row);
+            }
             _announceList = titleList.ToList();
 
             // The pager is capped at 500 records. For example, a total of 1234 shows as 500 and a
@@ -898,7 +903,12 @@ namespace LANVOVIK.Controls.Dialog.View
                 titleList.Add(list);
             }
 
-            _newsTitleList = titleList;
+            // The grid is bound to this collection, so it is refilled, not replaced.
+            _newsTitleList.Clear();
+            foreach (NewsList row in titleList)
+            {
+                _newsTitleList.Add(row);
+            }
             _newsList = titleList.ToList();
 
             // Capped at 500 records, as for announcements.

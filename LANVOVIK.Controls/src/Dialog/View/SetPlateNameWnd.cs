@@ -91,10 +91,10 @@ namespace LANVOVIK.Controls.Dialog.View
             }
 
             // Reached only when all checks pass. An early return leaves DialogResult unset, so the
-            // caller sees no accepted name.
-            this.DialogResult = true;
+            // caller sees no accepted name; a window not shown as a dialog takes no DialogResult.
             if (this.IsModal)
             {
+                this.DialogResult = true;
                 this.Close();
             }
             else

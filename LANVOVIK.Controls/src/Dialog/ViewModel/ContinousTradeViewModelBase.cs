@@ -33,9 +33,9 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
         /// <param name="args"></param>
         protected void MsgHandle(Stock value, EventArgs args)
         {
-            // A push is accepted when either its code or its name matches, and dropped only when
-            // both differ. For example, the same code with a different name still updates.
-            if (value == null || (StockCode != value.ProdCode && StockName != value.ProdName))
+            // A push is accepted only for the dialog's code. For example, the same code with a
+            // different name still updates, and another code with the same name does not.
+            if (value == null || StockCode != value.ProdCode)
             {
                 return;
             }

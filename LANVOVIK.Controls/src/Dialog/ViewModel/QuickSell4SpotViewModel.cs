@@ -57,10 +57,9 @@ namespace LANVOVIK.Controls.Dialog.ViewModel
                 }
                 else
                 {
-                    // Falls back to 0.001 when there is no positive listed price. This keeps
-                    // PriceValue above zero, so the price check in SendT2EntrustMsg does not
-                    // reject it.
-                    PriceValue = 0.001m;
+                    // With no positive listed price the price is cleared to 0, which the price
+                    // check in SendT2EntrustMsg rejects.
+                    PriceValue = 0m;
                 }
             }
             catch
